@@ -1,0 +1,20 @@
+using Photon.Pun;
+using UnityEngine;
+
+public class CargoObject : InteractableItem
+{
+    public InventoryItemData ghostData;
+    public InventoryItem correspodingItem;
+
+    public override void interactObject()
+    {
+        {
+            PickupManager pickupManager=MainSystemController.MainController.pickupManager;
+            // Pickup only happens when nothing is held already.
+            if (pickupManager.GetPickedItem() == null)
+            {
+                pickupManager.PickupItem(this);
+            }
+        }
+    }
+}

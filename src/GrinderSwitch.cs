@@ -1,0 +1,41 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Flips the grinder switch between two local rotations with a click sound.
+/// </summary>
+public class GrinderSwitch : MachineButtonAnimation
+{
+    public GameObject switchObject;
+    public Vector3 beforeTog = new Vector3(0, 0, 0);
+    public Vector3 afterTog = new Vector3(0, 0, 180);
+
+    Tween t1;
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public override void UseButton(bool b, int functionIndex = 0)
+    {
+        if (!b)
+        {
+            b = !b;
+            // Kill first so only the latest toggle's rotation runs.
+            t1.Kill();
+            t1 = switchObject.transform.DOLocalRotate(beforeTog, 0.15f).SetEase(Ease.Linear);
+            MainSystemController.MainController._SoundSystem.ButtonClickPlay();
+        }
+        else
+        if (b)
+        {
+            b = !b;
+            t1.Kill();
+            t1 = switchObject.transform.DOLocalRotate(afterTog, 0.15f).SetEase(Ease.Linear);
+            MainSystemController.MainController._SoundSystem.ButtonClickPlay();
+        }
+
+    }
+}

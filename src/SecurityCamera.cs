@@ -1,0 +1,113 @@
+using DG.Tweening;
+using HighlightPlus;
+using UnityEngine;
+
+/// <summary>
+/// Camera prop whose swing animation runs only while it has power and is switched on.
+/// </summary>
+public class SecurityCamera : InteractableItem
+{
+    public int securityCamLevel = 1;
+    private bool isActive = true;
+    public MachineButtonUse[] switchs;
+    public GameObject movableCamGFX;
+
+    private void Awake()
+    {
+        this.electricSwitch = base.GetComponent<ElectricSwitch>();
+        if (this.electricSwitch)
+        {
+            ElectricSwitch obj = this.electricSwitch;
+            // Subscribes to power changes; unsubscribed in OnDisable.
+            obj.switchChangeAction = (System.Action<bool>)System.Delegate.Combine(obj.switchChangeAction, new System.Action<bool>(ElectricSwitchChange));
+        }
+
+        this.effect = base.GetComponent<HighlightEffect>();
+    }
+
+    /// <summary>
+    /// Power loss hides the button objects but leaves isActive unchanged, so power returning
+    /// resumes the previous on/off state.
+    /// </summary>
+    public void ElectricSwitchChange(bool status)
+    {
+        this.electricSwitch.isElectricEnable = status;
+        foreach (MachineButtonUse m in switchs)
+        {
+            m.switchObject.gameObject.SetActive(status);
+        }
+
+    }
+
+    /// <summary>
+    /// isActive is flipped regardless of the status argument; interactObject passes !isActive so
+    /// the two stay consistent.
+    /// </summary>
+    public void OnOff(bool status)
+    {
+
+        foreach (MachineButtonUse m in switchs)
+        {
+            m.switchObject.gameObject.SetActive(this.electricSwitch.isElectricEnable);
+            // Buttons are pressed to the opposite of status.
+            m.UseButton(!status, 0);
+        }
+
+        isActive = !isActive;
+
+    }
+
+    void OnDisable()
+    {
+        this.electricSwitch.switchChangeAction -= ElectricSwitchChange;
+    }
+    void Start()
+    {
+        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, true);
+    }
+
+    /// <summary>
+    /// Plays or pauses the looping camera tween only on a change, so DOPlay and DOPause are not
+    /// called every frame.
+    /// </summary>
+    void Update()
+    {
+        if (this.electricSwitch.isElectricEnable && isActive)
+        {
+            if (!movableCamGFX.GetComponent<DOTweenAnimation>().tween.IsPlaying())
+            {
+                movableCamGFX.GetComponent<DOTweenAnimation>().DOPlay();
+            }
+
+        }
+        else
+        {
+            if (movableCamGFX.GetComponent<DOTweenAnimation>().tween.IsPlaying())
+            {
+                movableCamGFX.GetComponent<DOTweenAnimation>().DOPause();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Removed from possible interactions before the canPickedUp check, so it is dropped even if
+    /// pickup does not happen.
+    /// </summary>
+    public override void pickUpItem()
+    {
+        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
+        if (canPickedUp)
+        {
+            MainSystemController.MainController.pickupManager.PickupItem(this);
+            if (stackParent != null)
+            {
+                stackParent.removeFromStackList(this);
+            }
+        }
+    }
+    public override void interactObject()
+    {
+        OnOff(!isActive);
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace StaffAI
+{
+    /// <summary>
+    /// The kinds of automated staff that can be given tasks.
+    /// </summary>
+    public enum StaffType
+    {
+        Barista,
+        Cleaner
+    }
+}
