@@ -1,10 +1,8 @@
 using DG.Tweening;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using TMPro;
-using UnityEngine.EventSystems;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization;
 using UnityEngine.ResourceManagement.AsyncOperations;

@@ -4,12 +4,10 @@ using Photon.Pun;
 using UnityEngine;
 using DG.Tweening;
 using System;
-using DG.Tweening.Core;
 using TMPro;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 
 //AnimationController class is the most important class to the animation states of the player .
 public class AnimationController : MonoBehaviour

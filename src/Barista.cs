@@ -327,7 +327,7 @@ public class MovementData
     public GameObject targetObject;
     public Vector3 destination;
     public System.Action<Barista> moveCompletionAction;
-    public MovementData(GameObject targetObject, Vector3 destination, System.Action<Barista> moveCompletionAction)
+    public MovementData(GameObject targetObject, Vector3 destination, System.Action<Barista> moveCompletionAction = null)
     {
         this.targetObject = targetObject;
         this.destination = destination;

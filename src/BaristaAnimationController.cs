@@ -120,7 +120,7 @@ public class BaristaAnimationController : MonoBehaviour
     public void DirtIntentionally()
     {
         if (_Barista.isDirtinessAllowed == true)
-            MainSystemController.MainController.cleaningController.CreateDirt(baristaGarbageSpawnPoint.position, Quaternion.identity);
+            MainSystemController.MainController.cleaningController.CreateDirt(baristaGarbageSpawnPoint.position, Quaternion.identity, DirtType.pickup);
     }
 
     void Update()

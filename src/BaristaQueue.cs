@@ -286,7 +286,7 @@ public class BaristaQueue
                     customer._CustomerAnimationController.StartRunAnimation();
                 }
 
-                customer.LeaveShop(type: type, avoid_target: true);
+                customer.LeaveShop(type, true);
             }
         }
     }

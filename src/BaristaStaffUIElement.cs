@@ -3,14 +3,12 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
-using UnityEngine.Localization.Components;
 using UnityEngine.Localization.Settings;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.UI;
-using static StaffAI;
+using StaffAI;
 using UnityEngine.Localization.Tables;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.PostProcessing;
 
 /// <summary>
 /// Card for one barista or cleaner, filled by Initialize and reused for both the hire list and the
@@ -72,7 +70,7 @@ public class BaristaStaffUIElement : MonoBehaviour
 		}
 		dailySalary.text = "$" + staffData.StaffPropertySet.salary;
 		performance.text = "%" + GetExperiencePercent(staffData);
-		if (staffData.StaffType == StaffType.StaffBarista)
+		if (staffData.StaffType == StaffType.Barista)
 		{
 			staffImageCleaner.gameObject.SetActive(value: false);
 			staffImageBarista.gameObject.SetActive(value: true);
@@ -206,7 +204,7 @@ public class BaristaStaffUIElement : MonoBehaviour
 			return;
 		}
 		int num = 0;
-		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Amateur)
+		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Novice)
 		{
 			num = 1;
 		}
@@ -234,7 +232,7 @@ public class BaristaStaffUIElement : MonoBehaviour
 	/// </summary>
 	private float GetExperiencePercent(StaffData staffData)
 	{
-		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Amateur)
+		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Novice)
 		{
 			return 25f;
 		}
@@ -254,7 +252,7 @@ public class BaristaStaffUIElement : MonoBehaviour
 	/// </summary>
 	private string GetExperienceText(StaffData staffData)
 	{
-		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Amateur)
+		if (staffData.StaffPropertySet.Experience == StaffPropertySet.StaffExperience.Novice)
 		{
 			return "Amateur";
 		}

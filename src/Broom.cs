@@ -1,11 +1,9 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Localization;
-using UnityEngine.Localization.Components;
 using UnityEngine.Localization.Settings;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.PostProcessing;
 
 /// <summary>
 /// Swinging sweeps garbage only while the collider is on, which is during a swing.

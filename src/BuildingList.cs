@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Tilemaps;
 
 
 //This class fascilitate having a list of all furnitures to change their layers. 

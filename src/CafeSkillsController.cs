@@ -1,5 +1,4 @@
 using System;
-using Photon.Pun.Demo.PunBasics;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization.Settings;

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class CargoObject : InteractableItem
 {
-    public InventoryItemData ghostData;
-    public InventoryItem correspodingItem;
 
     public override void interactObject()
     {

@@ -1,4 +1,3 @@
-using Cafe.Employee;
 using HighlightPlus;
 using Photon.Pun;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Photon.Pun;
-using Cafe.Employee;
 
 public class CollectableItem : InteractableItem
 {

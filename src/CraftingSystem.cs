@@ -91,7 +91,7 @@ public class CraftingSystem : MonoBehaviour
     /// The click sound plays before any check, so it also sounds on a failed attempt. The callback
     /// runs only on failure.
     /// </summary>
-    public bool craftItem(CraftingItem _craft, interactionCallback _comletionCallback = null)
+    public bool craftItem(CraftingItem _craft, InteractableItem.interactionCallback _comletionCallback = null)
     {
         MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("ClickButton", 1);
         if (checkMaterials(_craft))

@@ -225,7 +225,7 @@ public class Customer : InteractableItem
             orderCanvas.gameObject.GetComponent<CustomerHeadCanvas>().UpdateCanvas(CharType.nonCustomer, "");
         }
 
-        if (damageHandler._charType == CharType.bodyGuard) meshAgent.speed = MainSystemController.MainController.bodyGuardManager.GetBodyGuardSpeed();
+        if (damageHandler._charType == CharType.bodyGuard) meshAgent.speed = MainSystemController.MainController.bodyGuardManager.GetBodyGuardSpeed(true);
 
         if (damageHandler._charType == CharType.parkingCar)
         {
@@ -1101,7 +1101,7 @@ public class Customer : InteractableItem
                 
                 // Only a closing-time exit records the closedTime satisfaction. writeComment is
                 // passed through with it.
-                if(clearType == CustomerManager.QueueClearType.ClosingWithHour)
+                if(clearType == CustomerManager.QueueClearType.CafeClosed)
                 {
                     StopGrumble();
                     satisfactionSystem.PlaySatisfaction(Satisfaction.closedTime, writeComment);

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.Characters.FirstPerson;
-using static UnityStandardAssets.Characters.FirstPerson.FirstPersonController;
 using UnityEngine.InputSystem;
-using tripolygon.UModeler.Demo;
 
 /// <summary>
 /// Tracks how many customers are on one floor and fades the crowd audio toward a matching volume

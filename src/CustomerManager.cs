@@ -13,7 +13,8 @@ public class CustomerManager : MonoBehaviour
         CafeClosed,
         PoliceAmbush,
         CustomerLeave,
-        Immediately
+        Immediately,
+        UponDelivery
     }
     
     public bool spawnActive = true;
@@ -850,7 +851,7 @@ public class CustomerManager : MonoBehaviour
         {
             if (itemOrders.Contains(order.Item))
             {
-                orderListController.CompleteOrderObject(order.Item);
+                orderListController.CompleteOrderObject(order.Item, order.amount);
             }
         }
     }
@@ -976,7 +977,7 @@ public class CustomerManager : MonoBehaviour
             }
             else
             {
-                _playerQueue.baristaQueue[0].OrderDelivered(Satisfaction.verybad, 
+                _playerQueue.baristaQueue[0].OrderDelivered(Satisfaction.veryBad, 
                     deliveredOrder.CoffeeContainer.Count, true);
             }
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Characters.FirstPerson;
 
 /// <summary>
 /// Applies damage to a customer or non-customer, plays the hurt sound, and may trigger a negative

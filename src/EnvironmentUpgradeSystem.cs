@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using BaristaSimulator.Save;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TorviRa;
-using RhythmControllerNote;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using TMPro;
 using OBVODEX;
-using MainSystemManager;
 using Photon.Pun;
 using Random = System.Random;
 using UnityEngine.Localization;
@@ -83,7 +80,7 @@ public class GameUIController : MonoBehaviour
 
 
 
-    public PlayerInput _playerInput;
+    public UnityEngine.InputSystem.PlayerInput _playerInput;
     public InputDeviceChangeHandler inputDeviceChangeHandler;
     public bool f_Clicked;
     public bool f_Pressing;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using MainSystemManager;
 
 /// <summary>
 /// Bin animation: the lid opens when rubbish goes in and shuts itself one second after the last

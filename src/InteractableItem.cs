@@ -5,8 +5,6 @@ using Photon.Pun;
 using Photon.Realtime;
 using System;
 using BaristaSimulator.Save;
-using PoolManager;
-using AsmodeeNet.Utils;
 using HighlightPlus;
 using DG.Tweening;
 

@@ -1,4 +1,3 @@
-using DigitalRuby.PyroParticles;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using AsmodeeNet.Utils;
 using HighlightPlus;
-using BaristaSimulator.Multiplayer;
 
 /// <summary>
 /// A lamp item whose lamps and switch visuals follow both its own toggle and the power switch.

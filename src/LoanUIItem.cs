@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.Rendering.Universal;
 using Color = UnityEngine.Color;
 
 /// <summary>

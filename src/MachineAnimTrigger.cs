@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using BaristaSimulator.Multiplayer;
 
 
 public class MachineAnimTrigger : InteractableItem

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
-using BaristaSimulator.Multiplayer;
 
 [RequireComponent(typeof(BoxCollider))]
 public class MachineButton : InteractableItem

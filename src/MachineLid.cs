@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
 using HighlightPlus;
-using BaristaSimulator.Multiplayer;
 
 /// <summary>
 /// An openable lid that tweens a separate lid object while its rest pose is taken from this

@@ -1,5 +1,5 @@
 using UnityEngine;
-using static AchievementSystem;
+using AchievementSystem;
 
 /// <summary>
 /// Recipe asset for a machine: inputs, output, base quality, crafting time and achievements.

@@ -3,7 +3,6 @@ using UnityEngine;
 using Photon.Realtime;
 using Photon.Pun;
 using DG.Tweening;
-using BaristaSimulator.Multiplayer;
 /// <summary>
 /// A machine input or output position that holds one container and connects it to its
 /// MachineFunction's inputCup or targetCup.

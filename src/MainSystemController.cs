@@ -1,5 +1,4 @@
 using AchievementSystem;
-using com.cyborgAssets.inspectorButtonPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

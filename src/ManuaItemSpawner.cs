@@ -1,5 +1,3 @@
-using AYellowpaper.SerializedCollections;
-using com.cyborgAssets.inspectorButtonPro;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
 using HighlightPlus;
-using BaristaSimulator.Multiplayer;
 
 /// <summary>
 /// Like MachineLid, but it tweens its own transform, so the stored rest pose and the animated

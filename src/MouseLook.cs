@@ -320,7 +320,7 @@ public class MouseLook : MonoBehaviour
     {
         float temp_deviceMultiplierValue = 25f;
         // Any device type other than these two keeps the mouse factor of 25.
-        if (MainSystemController.MainController._gameUIController.inputDeviceChangeHandler.currentControlDevice == OBVODEX.InputDeviceChangeHandler.ControlDeviceType.mouseKeyboard)
+        if (MainSystemController.MainController._gameUIController.inputDeviceChangeHandler.currentControlDevice == OBVODEX.InputDeviceChangeHandler.ControlDeviceType.KeyboardAndMouse)
         {
             temp_deviceMultiplierValue = 25f;
         }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using AsmodeeNet.Utils;
 using HighlightPlus;
-using BaristaSimulator.Multiplayer;
 
 /// <summary>
 /// A music box whose music object follows its own toggle. The power switch only shows or hides the

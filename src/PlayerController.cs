@@ -2,21 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using Inventory_Stuff;
 using Photon.Pun;
 using System;
-using Unity.Send.Nerd;
 using System.Linq;
-using UnityEngine.Networking;
-using TNRD;
 using Photon.Realtime;
-using MalbersAnimations.IK;
-using MalbersAnimations.Scriptables;
-using static mgsUsefull;
 using System.Security.Cryptography;
-using static UnityEngine.EventSystems.EventTrigger;
-using AK.Wwise;
-using VolumetricFogAndMist;
 using UnityEngine.Rendering;
 
 

@@ -1,5 +1,5 @@
 using System.Collections;
-using MainSystemController;
+using static MainSystemController;
 using UnityEngine;
 
 /// <summary>

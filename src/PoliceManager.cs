@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TrailsFX;
 using static CafeController;
 using UnityEngine.InputSystem;
 using DG.Tweening;

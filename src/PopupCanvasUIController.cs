@@ -1,9 +1,8 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CafeCanvas;
-using MainSystemController;
+using static MainSystemController;
 
 /// <summary>
 /// Opens and closes the modal panels. Each Open shows the black backdrop, sets the utility flags,

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BaristaSimulator.Save;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Fridge storage that cools stored cups and containers while it has power.

@@ -6,7 +6,6 @@ using DG.Tweening;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using static AudioManager;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 

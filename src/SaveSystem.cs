@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using BaristaSimulator.Save;
-using FlatBuffers;
+using Google.FlatBuffers;
 using UnityEngine;
 using StaffAI;
 
@@ -235,8 +235,8 @@ public class SaveSystem : MonoBehaviour
         Offset<CustomerData> customerData = CustomerData.EndCustomerData(builder);
 
         //Save Barista Customer Queue Data for coffee machine baristas
-        Offset<BaristaQueue> baristaQueueDataOne = default;
-        Offset<BaristaQueue> baristaQueueDataTwo = default;
+        Offset<BaristaSimulator.Save.BaristaQueue> baristaQueueDataOne = default;
+        Offset<BaristaSimulator.Save.BaristaQueue> baristaQueueDataTwo = default;
 
         var baristQueueOne = MainSystemController.MainController.customerManager.GetQueue(1);
         var baristaStaffAI1 = MainSystemController.MainController.customerManager.GetQueue(1).assignedBarista;
@@ -298,14 +298,14 @@ public class SaveSystem : MonoBehaviour
             }
 
 
-            BaristaQueue.StartBaristaQueue(builder);
-            BaristaQueue.AddAssignedBarista(builder, baristaData);
-            BaristaQueue.AddQueueIndex(builder, 1);
+            BaristaSimulator.Save.BaristaQueue.StartBaristaQueue(builder);
+            BaristaSimulator.Save.BaristaQueue.AddAssignedBarista(builder, baristaData);
+            BaristaSimulator.Save.BaristaQueue.AddQueueIndex(builder, 1);
             // Saves a count, not the customers themselves. On load the queue is rebuilt from this
             // number plus the first order.
-            BaristaQueue.AddCustomersInQueue(builder, baristQueueOne.baristaQueue.Count);
-            BaristaQueue.AddFirstCustomerOrder(builder, customerDataBaristaQueueOne);
-            baristaQueueDataOne = BaristaQueue.EndBaristaQueue(builder);
+            BaristaSimulator.Save.BaristaQueue.AddCustomersInQueue(builder, baristQueueOne.baristaQueue.Count);
+            BaristaSimulator.Save.BaristaQueue.AddFirstCustomerOrder(builder, customerDataBaristaQueueOne);
+            baristaQueueDataOne = BaristaSimulator.Save.BaristaQueue.EndBaristaQueue(builder);
         }
 
         var baristQueueTwo = MainSystemController.MainController.customerManager.GetQueue(2);
@@ -362,12 +362,12 @@ public class SaveSystem : MonoBehaviour
             }
 
 
-            BaristaQueue.StartBaristaQueue(builder);
-            BaristaQueue.AddAssignedBarista(builder, baristaData);
-            BaristaQueue.AddQueueIndex(builder, 2);
-            BaristaQueue.AddCustomersInQueue(builder, baristQueueTwo.baristaQueue.Count);
-            BaristaQueue.AddFirstCustomerOrder(builder, customerDataBaristaQueueTwo);
-            baristaQueueDataTwo = BaristaQueue.EndBaristaQueue(builder);
+            BaristaSimulator.Save.BaristaQueue.StartBaristaQueue(builder);
+            BaristaSimulator.Save.BaristaQueue.AddAssignedBarista(builder, baristaData);
+            BaristaSimulator.Save.BaristaQueue.AddQueueIndex(builder, 2);
+            BaristaSimulator.Save.BaristaQueue.AddCustomersInQueue(builder, baristQueueTwo.baristaQueue.Count);
+            BaristaSimulator.Save.BaristaQueue.AddFirstCustomerOrder(builder, customerDataBaristaQueueTwo);
+            baristaQueueDataTwo = BaristaSimulator.Save.BaristaQueue.EndBaristaQueue(builder);
         }
 
         var cleanerAI = MainSystemController.MainController.StaffManager.cleanerAIController;
@@ -602,7 +602,7 @@ public class SaveSystem : MonoBehaviour
             StringOffset prefabName = builder.CreateString(interactableItem.prefabName);
 
             Transform transform = interactableItem.transform;
-            List<Offset<MachineFunction>> machineFunctions = new List<Offset<MachineFunction>>();
+            List<Offset<BaristaSimulator.Save.MachineFunction>> machineFunctions = new List<Offset<BaristaSimulator.Save.MachineFunction>>();
 
             Offset<ContainerData> handMachineContainerData = default;
             Offset<StorageData> storageData = default;
@@ -656,7 +656,7 @@ public class SaveSystem : MonoBehaviour
 
                     // The input and target cups are saved as item IDs, with -1 when there is no
                     // cup. These IDs point into the saved spawned items.
-                    Offset<MachineFunction> item = MachineFunction.CreateMachineFunction(builder,
+                    Offset<BaristaSimulator.Save.MachineFunction> item = BaristaSimulator.Save.MachineFunction.CreateMachineFunction(builder,
                         inputItem == null ? -1 : inputItem.itemID, targetItem == null ? -1 : targetItem.itemID,
                         inputContainerData, targetContainerData);
 
@@ -696,7 +696,7 @@ public class SaveSystem : MonoBehaviour
 
                     // Hand machine functions never carry their own container data. Their contents
                     // go into HandMachineContainer instead.
-                    Offset<MachineFunction> item = MachineFunction.CreateMachineFunction(builder,
+                    Offset<BaristaSimulator.Save.MachineFunction> item = BaristaSimulator.Save.MachineFunction.CreateMachineFunction(builder,
                         inputItem == null ? -1 : inputItem.itemID, targetItem == null ? -1 : targetItem.itemID, default,
                         default);
                     machineFunctions.Add(item);

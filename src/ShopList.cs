@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TorviRa;
-using Kantoku;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
-using UnityEngine.AddressableAssets;
 
 /// <summary>
 /// One row naming an achievement an item needs, with a check mark when it is earned.

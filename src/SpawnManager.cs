@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using BaristaSimulator.Save;
 using Photon.Pun;
 using UnityEngine;
-using UnityEngine.Animations;
-using UnityEngine.Playables;
-using UnityEngine.Serialization;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using TorviRa.Utility;
 using Photon.Pun;
 using UnityEngine;
 using Photon.Realtime;
-using UnityEngine.Serialization;
 using UnityEngine.Rendering;
 
 

@@ -1,9 +1,7 @@
 using System;
 using TorviRa;
-using Kantoku;
 using UnityEngine;
 using TMPro;
-using UnityEngine.AddressableAssets;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using TorviRa;
-using Kantoku;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HighlightPlus;
-using LorraTia;
 
 /// <summary>
 /// Table prop with chair positions and a dirt level.

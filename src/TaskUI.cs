@@ -40,7 +40,7 @@ public class TaskUI : MonoBehaviour
 
 
         // Tasks of type None get no counter here.
-        if(task.type != QuestSystem.QuestTask.questType.None)
+        if(task.type != QuestSystem.questType.None)
         {
             Progress.text = task.tmpValue + "/" + task.goal;
         }

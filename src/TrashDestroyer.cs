@@ -1,4 +1,3 @@
-using Crest;
 using DG.Tweening;
 using HighlightPlus;
 using UnityEngine;
@@ -47,7 +46,7 @@ public class TrashDestroyer : InteractableItem
 
                     // A knock box is emptied rather than destroyed and stays held; an empty one
                     // only gives a toast.
-                    if (i._type == InteractableItem.interactableType.KnockBox)
+                    if (i._type == interactableType.KnockBox)
                     {
                         if (i.GetComponent<EspressoKnockBox>().container._containerType == Container.ContainerType.Knockbox)
                         {
@@ -92,7 +91,7 @@ public class TrashDestroyer : InteractableItem
 
                 if (i && i.canDestroyable)
                 {
-                    if (i._type == InteractableItem.interactableType.KnockBox)
+                    if (i._type == interactableType.KnockBox)
                     {
                         if (i.GetComponent<EspressoKnockBox>().container._containerType == Container.ContainerType.Knockbox)
                         {

@@ -777,7 +777,7 @@ public class UIOverlayController : MonoBehaviour
     /// </summary>
     private Sprite GetCupTypeSprite(Container.ContainerType item)
     {
-        if (item == Container.ContainerType.Coffee)
+        if (item == Container.ContainerType.Cup)
             return sliderBGImages[0];
         else if (item == Container.ContainerType.Coffeebag)
             return sliderBGImages[1];
@@ -828,7 +828,7 @@ public class UIOverlayController : MonoBehaviour
     /// </summary>
     private Sprite GetCupFillSprite(Container.ContainerType item)
     {
-        if (item == Container.ContainerType.Coffee)
+        if (item == Container.ContainerType.Cup)
             return sliderFillImages[0];
         else if (item == Container.ContainerType.Coffeebag)
             return sliderFillImages[1];

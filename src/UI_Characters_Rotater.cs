@@ -1,4 +1,3 @@
-using SickscoreGames.HUDNavigationSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Rendering;

@@ -280,7 +280,7 @@ public class UtilityController : MonoBehaviour
                 }
             }
         }
-        else if (MainSystemController.MainController._gameUIController._playerInput.actions.FindAction("Inventory", false).WasPressedThisFrame() == true && !MainSystemController.MainController.utilityController.isPlayerSitting && MainSystemController.MainController._animationController._Controller.status != OverCooked2Dim.Player.Status.crouching && PlayerPrefs.GetInt("BackPackInteractionMode") == 0 && MainSystemController.MainController._gameUIController.menuController.saveGameUIFlag == false)
+        else if (MainSystemController.MainController._gameUIController._playerInput.actions.FindAction("Inventory", false).WasPressedThisFrame() == true && !MainSystemController.MainController.utilityController.isPlayerSitting && MainSystemController.MainController._animationController._Controller.status != Status.crouching && PlayerPrefs.GetInt("BackPackInteractionMode") == 0 && MainSystemController.MainController._gameUIController.menuController.saveGameUIFlag == false)
         {
             if (!MainSystemController.MainController.interactionController.inGamePauseMenuOpenStatement)
             {
@@ -452,7 +452,7 @@ public class UtilityController : MonoBehaviour
                         {
                             return;
                         }
-                        else if (MainSystemController.MainController._gameUIController._TutorialController.currentTutorial.closeType == Tutorial.CloseType.OutSide | MainSystemController.MainController._gameUIController._TutorialController.currentTutorial.closeType == Tutorial.CloseType.Space)
+                        else if (MainSystemController.MainController._gameUIController._TutorialController.currentTutorial.closeType == Tutorial.CloseType.All | MainSystemController.MainController._gameUIController._TutorialController.currentTutorial.closeType == Tutorial.CloseType.Space)
                         {
                             MainSystemController.MainController._gameUIController._TutorialController.closeAllTutorials(true);
                         }
@@ -801,11 +801,11 @@ public class UtilityController : MonoBehaviour
 
     /// <summary>
     /// This maps cup size to an index in the hold-object arrays. Unknown sizes fall back to 0, the
-    /// medium slot.
+    /// short slot.
     /// </summary>
     public int CupIndex(CupSize size)
     {
-        if (size == CupSize.mediumCup)
+        if (size == CupSize.shortCup)
         {
             return 0;
         }

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 using RectTransform = UnityEngine.RectTransform;
 
 namespace CafeCanvas

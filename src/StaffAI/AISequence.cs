@@ -4,22 +4,6 @@ using UnityEngine;
 
 namespace StaffAI
 {
-    /// <summary>
-    /// A staff task made of ordered subtasks; CanBeExecuted gives a reason through Error when it
-    /// cannot run.
-    /// </summary>
-    public interface IAITask
-    {
-        public List<IAISubTask> SubTasks { get; set; }
-        public int ActiveSubtaskIndex { get; set; }
-        public bool IsComplete { get; set; }
-        void Execute();
-
-        void RecalculateSubTask(IAITask subTask);
-
-        (bool,Error) CanBeExecuted();
-
-    }
 
     [Serializable]
     /// <summary>

@@ -13,17 +13,9 @@ namespace StaffAI
         List<IAISubTask> SubTasks { get; set; }
 
         /// <summary>
-        /// Runs the task and reports the resulting TaskRule.
-        /// </summary>
-        TaskRule Execute();
-        void CalculateSubTasks();
-        /// <summary>
         /// A method named like the interface itself that takes the master sequence.
         /// </summary>
         void IAITask(AISequence masterSequence);
-        (float duration, Vector3 position, Action operation) GetTaskDetails();
-        IAITask GetNextSubTask();
-        IAITask GetTask();
         void RecalculateSubTask(IAISubTask subTask);
         (bool, Error) CanBeExecuted();
     }

@@ -1,0 +1,60 @@
+using ExitGames.Client.Photon;
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine;
+
+/// <summary>
+/// The main menu's link to the network: logs in with the nickname, opens the room a game starts in
+/// (an offline room for single player) and hands over to the menu's loading stage.
+/// </summary>
+public class LobbyMainPanel : MonoBehaviourPunCallbacks
+{
+    public void OnLoginButtonClicked(string nickName)
+    {
+        PhotonNetwork.LocalPlayer.NickName = nickName;
+        PhotonNetwork.ConnectUsingSettings();
+    }
+
+    public void OnStartGameButtonClicked()
+    {
+        StartRoom();
+    }
+
+    public void OnStartLoadGameButtonClicked()
+    {
+        StartRoom();
+    }
+
+    /// <summary>
+    /// Single player plays in an offline room; a multiplayer host already sits in its room, and
+    /// its clients follow when the room is marked with "backpackPrep".
+    /// </summary>
+    private void StartRoom()
+    {
+        if (PlayerPrefs.GetInt("isPlayModeSinglePlayer") == 1)
+        {
+            PhotonNetwork.OfflineMode = true;
+            PhotonNetwork.CreateRoom(PlayerPrefs.GetString("CafeName"));
+        }
+        else if (PhotonNetwork.InRoom)
+        {
+            FindObjectOfType<MainMenuController_H>().moveToLoadingStage();
+        }
+    }
+
+    public override void OnJoinedRoom()
+    {
+        if (PhotonNetwork.OfflineMode)
+        {
+            FindObjectOfType<MainMenuController_H>().moveToLoadingStage();
+        }
+    }
+
+    public override void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged)
+    {
+        if (propertiesThatChanged.ContainsKey("backpackPrep"))
+        {
+            FindObjectOfType<MainMenuController_H>().moveToLoadingStage();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for Unity Localization's LocalizedString (UnityEngine.Localization).
+using System;
+using UnityEngine.Localization.Settings;
+using UnityEngine.Localization.Tables;
+using UnityEngine.ResourceManagement.AsyncOperations;
+
+namespace UnityEngine.Localization
+{
+    /// <summary>A reference to one entry of a string table, set in the inspector.</summary>
+    [Serializable]
+    public class LocalizedString
+    {
+        [SerializeField]
+        TableReference m_TableReference;
+        [SerializeField]
+        TableEntryReference m_TableEntryReference;
+
+        public LocalizedString()
+        {
+        }
+
+        public LocalizedString(TableReference tableReference, TableEntryReference entryReference)
+        {
+            m_TableReference = tableReference;
+            m_TableEntryReference = entryReference;
+        }
+
+        public TableReference TableReference
+        {
+            get => m_TableReference;
+            set => m_TableReference = value;
+        }
+
+        public TableEntryReference TableEntryReference
+        {
+            get => m_TableEntryReference;
+            set => m_TableEntryReference = value;
+        }
+
+        public bool IsEmpty => string.IsNullOrEmpty(m_TableReference.TableCollectionName) || string.IsNullOrEmpty(m_TableEntryReference.Key);
+
+        /// <summary>The text as a finished handle: callers read .Result.</summary>
+        public AsyncOperationHandle<string> GetLocalizedString()
+        {
+            return LocalizationSettings.StringDatabase.GetLocalizedStringAsync(m_TableReference, m_TableEntryReference);
+        }
+    }
+}
