@@ -262,6 +262,43 @@ namespace UnityEngine
             return result;
         }
 
+        // A new script's serialized fields are never null, as after Unity's deserialization: strings are empty,
+        // arrays and List<T> empty, [Serializable] classes created (to Unity's depth limit).
+        internal static void FillDefaults(object obj, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
+            {
+                if (f.GetValue(obj) != null)
+                {
+                    continue;
+                }
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string))
+                {
+                    value = "";
+                }
+                else if (t.IsArray && t.GetArrayRank() == 1)
+                {
+                    value = Array.CreateInstance(t.GetElementType(), 0);
+                }
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    value = Activator.CreateInstance(t);
+                }
+                else if (depth < 7 && t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
+                    && !IsSystemType(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(t);
+                    FillDefaults(value, depth + 1);
+                }
+                if (value != null)
+                {
+                    f.SetValue(obj, value);
+                }
+            }
+        }
+
         static bool IsSystemType(Type t)
         {
             return t.Namespace != null && (t.Namespace == "System" || t.Namespace.StartsWith("System."));

@@ -317,6 +317,10 @@ namespace UnityEngine
             {
                 Component c = (Component)Activator.CreateInstance(type, true);
                 c.m_go = go;
+                if (c is MonoBehaviour)
+                {
+                    Cloner.FillDefaults(c, 0);
+                }
                 return c;
             }
             finally

@@ -14,6 +14,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillDefaults(so, 0);
             Engine.AwakeAsset(so);
             return so;
         }

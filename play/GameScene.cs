@@ -1,0 +1,12 @@
+// Scene built in code as its scene file would hold it.
+using UnityEngine;
+
+namespace Play
+{
+    public static class GameScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}

@@ -1,0 +1,138 @@
+// The engine's part: registers the scenes and prefabs, steps the frame loop, turns typed lines into input
+// and prints what the screen would show (label text as it changes).
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+
+namespace Play
+{
+    public static class Host
+    {
+        public const float FrameTime = 1f / 30f;
+        public const string GameSceneName = "Barista Simulator";
+
+        public static TextWriter Output = TextWriter.Null;
+
+        static bool s_subscribed;
+
+        public static void Boot()
+        {
+            Engine.Reset();
+            DG.Tweening.DOTween.Clear();
+            InputHost.Reset();
+            if (!s_subscribed)
+            {
+                s_subscribed = true;
+                Text.AnyTextChanged += (label, text) =>
+                {
+                    if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text))
+                    {
+                        Output.WriteLine("[" + label.name + "] " + text);
+                    }
+                };
+            }
+            Engine.RegisterScene(0, "Main Menu", MenuScene.Build);
+            Engine.RegisterScene(1, GameSceneName, GameScene.Build);
+            Engine.LoadScene(0);
+            Frames(FrameTime);
+        }
+
+        public static void Frames(float seconds)
+        {
+            for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
+            {
+                Engine.Step(FrameTime);
+            }
+        }
+
+        // Runs one typed line; false once the player quits.
+        public static bool Run(string line)
+        {
+            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                Frames(FrameTime);
+                return true;
+            }
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    Frames(Seconds(words, 1));
+                    return true;
+                case "press":
+                    InputHost.Press(words[1]);
+                    Frames(FrameTime);
+                    InputHost.Release(words[1]);
+                    return true;
+                case "hold":
+                    InputHost.Press(words[1]);
+                    Frames(Seconds(words, 2));
+                    InputHost.Release(words[1]);
+                    return true;
+                case "click":
+                    Click(words[1]);
+                    Frames(FrameTime);
+                    return true;
+                case "type":
+                    Type(words[1], words.Length > 2 ? words[2] : "");
+                    Frames(FrameTime);
+                    return true;
+                case "look":
+                    Look(words[1]);
+                    Frames(FrameTime);
+                    return true;
+            }
+            Output.WriteLine("Unknown command: " + words[0]);
+            return true;
+        }
+
+        static float Seconds(string[] words, int index)
+        {
+            return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 1f;
+        }
+
+        public static void Click(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Button button = go != null ? go.GetComponent<Button>() : null;
+            if (button == null)
+            {
+                Output.WriteLine("No button named " + name + " on screen.");
+                return;
+            }
+            button.OnPointerClick(null);
+        }
+
+        public static void Type(string name, string text)
+        {
+            GameObject go = GameObject.Find(name);
+            InputField field = go != null ? go.GetComponent<InputField>() : null;
+            if (field == null)
+            {
+                Output.WriteLine("No input field named " + name + " on screen.");
+                return;
+            }
+            field.ActivateInputField();
+            field.text = text;
+            field.DeactivateInputField();
+        }
+
+        // Turns the player's view toward a named object: the body turns about y, the camera pitches.
+        public static void Look(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            Camera camera = Camera.main;
+            if (target == null || camera == null)
+            {
+                Output.WriteLine("Nothing named " + name + " to look at.");
+                return;
+            }
+            camera.transform.LookAt(target.transform.position);
+        }
+    }
+}
