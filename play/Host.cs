@@ -21,6 +21,7 @@ namespace Play
         public static void Boot()
         {
             Engine.Reset();
+            Application.quitRequested = false;
             DG.Tweening.DOTween.Clear();
             InputHost.Reset();
             if (!s_subscribed)
@@ -34,10 +35,30 @@ namespace Play
                     }
                 };
             }
+            GameData.Clear();
+            PlayerPrefab.Register();
+            BindActions();
             Engine.RegisterScene(0, "Main Menu", MenuScene.Build);
             Engine.RegisterScene(1, GameSceneName, GameScene.Build);
             Engine.LoadScene(0);
             Frames(FrameTime);
+        }
+
+        // The game's input actions on keyboard and mouse controls.
+        static void BindActions()
+        {
+            string[,] bindings =
+            {
+                { "Interaction", "e" }, { "Inventory", "tab" }, { "ESC", "escape" }, { "Look", "delta" },
+                { "Fill", "r" }, { "ManualRun", "f" }, { "Utility", "space" }, { "RotateLeft", "z" },
+                { "RotateRight", "x" }, { "LeftShift", "leftShift" }, { "RightShift", "rightShift" },
+                { "LeftCtrl", "leftCtrl" }, { "RightCtrl", "rightCtrl" }, { "RightClick", "rightButton" },
+                { "Enter", "enter" }, { "PrefDELETE", "delete" }
+            };
+            for (int i = 0; i < bindings.GetLength(0); i++)
+            {
+                InputHost.BindAction(bindings[i, 0], bindings[i, 1]);
+            }
         }
 
         public static void Frames(float seconds)
@@ -77,7 +98,7 @@ namespace Play
                 case "click":
                     Click(words[1]);
                     Frames(FrameTime);
-                    return true;
+                    return !Application.quitRequested;
                 case "type":
                     Type(words[1], words.Length > 2 ? words[2] : "");
                     Frames(FrameTime);

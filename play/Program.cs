@@ -7,9 +7,9 @@ namespace Play
     {
         public static void Main()
         {
+            Console.WriteLine("Type: press KEY | hold KEY SECONDS | click NAME | type NAME TEXT | look NAME | wait SECONDS | quit");
             Host.Output = Console.Out;
             Host.Boot();
-            Console.WriteLine("Type: press KEY | hold KEY SECONDS | click NAME | type NAME TEXT | look NAME | wait SECONDS | quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

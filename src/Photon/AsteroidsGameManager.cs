@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace Photon.Pun.Demo.Asteroids
@@ -11,10 +12,12 @@ namespace Photon.Pun.Demo.Asteroids
         public string playerPrefabName = "Player";
         public GameObject thisClient_MainPlayer;
 
-        private void Start()
+        private IEnumerator Start()
         {
             thisClient_MainPlayer = PhotonNetwork.Instantiate(playerPrefabName, transform.position, transform.rotation);
             PlayerPrefs.SetInt("startInitFlag", 1);
+            // The player's Start clears the local start flag, so the start command follows it.
+            yield return null;
             PlayerPrefs.SetInt("isGameLocalStartFlag", 1);
         }
     }

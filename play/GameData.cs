@@ -1,0 +1,163 @@
+// The game's data assets the scene refers to, with only the entries the jobs use.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Play
+{
+    public static class GameData
+    {
+        // Character skills by identifier, one asset each, shared by the player prefab and the skill controller.
+        static readonly Dictionary<string, Skill> s_characterSkills = new Dictionary<string, Skill>();
+
+        // Cafe skills in the order the code indexes them: prices 0-1, cargo time 2-3, popularity 4-5,
+        // dirt 6-7, customers 8-9, electricity 10-11, capacity 12-13 (unread), service 14-15,
+        // staff 16-17 (unread), tips 18-19, discounts 20-21, ventilation 22-23.
+        static readonly string[] CafeSkillIds =
+        {
+            "Price", "Price2", "Cargo", "Cargo2", "Popularity", "Popularity2", "Cleanliness", "Cleanliness2",
+            "Customer", "Customer2", "Electricity", "Electricity2", "Capacity", "Capacity2", "Service", "Service2",
+            "Staff", "Staff2", "Tip", "Tip2", "Discount", "Discount2", "Ventilation", "Ventilation2"
+        };
+
+        static readonly string[] CharacterSkillIds =
+        {
+            "Charisma", "Charisma2", "Connector", "Connector2", "Manager", "Manager2",
+            "Fighter", "Fighter2", "Professional", "Professional2"
+        };
+
+        static Skill[] s_cafeSkills;
+
+        // Drops the assets, so a new boot starts from fresh ones.
+        public static void Clear()
+        {
+            s_characterSkills.Clear();
+            s_cafeSkills = null;
+        }
+
+        public static Skill[] CafeSkills()
+        {
+            if (s_cafeSkills == null)
+            {
+                s_cafeSkills = new Skill[CafeSkillIds.Length];
+                for (int i = 0; i < s_cafeSkills.Length; i++)
+                {
+                    s_cafeSkills[i] = NewSkill(CafeSkillIds[i], Skill.SkillType.DecreasePercent);
+                }
+            }
+            return s_cafeSkills;
+        }
+
+        public static Skill[] CharacterSkills()
+        {
+            Skill[] skills = new Skill[CharacterSkillIds.Length];
+            for (int i = 0; i < skills.Length; i++)
+            {
+                skills[i] = CharacterSkill(CharacterSkillIds[i]);
+            }
+            return skills;
+        }
+
+        public static Skill CharacterSkill(string id)
+        {
+            if (!s_characterSkills.TryGetValue(id, out Skill skill))
+            {
+                skill = NewSkill(id, Skill.SkillType.IncreasePercent);
+                s_characterSkills[id] = skill;
+            }
+            return skill;
+        }
+
+        // The first quest chain, the one a new game starts: use the cafe computer.
+        public static List<QuestSystem.Quest> Quests()
+        {
+            QuestSystem.Quest chain = ScriptableObject.CreateInstance<QuestSystem.Quest>();
+            chain.name = "Quest_1";
+            chain.questID = 1;
+            chain.questName = "quest_1";
+            chain.questDescription = "";
+            QuestSystem.QuestTask task = new QuestSystem.QuestTask
+            {
+                taskName = "quest_1_task_1",
+                taskDescription = "",
+                type = QuestSystem.questType.custom,
+                goal = 1,
+                taskItem = new List<InventoryItem>(),
+                eventName = "cafe_computer_use",
+                glowItems = new List<QuestSystem.GlowItem>(),
+                completionMethodTrigger = ""
+            };
+            chain.questNodes = new List<QuestSystem.QuestNodeData>
+            {
+                new QuestSystem.QuestNodeData
+                {
+                    title = "quest_1_node_1",
+                    completionTasks = new List<QuestSystem.QuestTask> { task },
+                    startMethodTrigger = "",
+                    completionMethodTrigger = "",
+                    reward = new QuestSystem.QuestReward()
+                }
+            };
+            return new List<QuestSystem.Quest> { chain };
+        }
+
+        // The day-night tables, one entry per hour, and a plain preset.
+        public static void Lights(LightManager lights)
+        {
+            const int hours = 24;
+            lights.SkyBox_ExposuresData = new float[hours];
+            lights.SkyBox_RotationData = new float[hours];
+            lights.Sunlight_AngleData = new Vector3[hours];
+            lights.Sunlight_IntensityData = new float[hours];
+            lights.SunlightPaintable_IntensityData = new float[hours];
+            for (int h = 0; h < hours; h++)
+            {
+                // Daylight from 6 to 20, the sun's elevation following the hour.
+                bool day = h >= 6 && h < 20;
+                lights.SkyBox_ExposuresData[h] = day ? 1f : 0.2f;
+                lights.SkyBox_RotationData[h] = h * 15f;
+                lights.Sunlight_AngleData[h] = new Vector3((h - 6) * 180f / 14f, 170f, 0f);
+                lights.Sunlight_IntensityData[h] = day ? 1.5f : 0.1f;
+                lights.SunlightPaintable_IntensityData[h] = day ? 1f : 0.1f;
+            }
+            LightPreset preset = ScriptableObject.CreateInstance<LightPreset>();
+            preset.name = "DayNight";
+            preset.AmbientColour = DayGradient();
+            preset.DirectionalColour = DayGradient();
+            preset.FogColour = DayGradient();
+            preset.SkyboxExposure = DayGradient();
+            preset.AmbientSky = DayGradient();
+            preset.AmbientEquator = DayGradient();
+            preset.AmbientGround = DayGradient();
+            preset.FencesTintColor = DayGradient();
+            typeof(LightManager).GetField("DayNightPreset", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lights, preset);
+            typeof(LightManager).GetField("LampPreset", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lights, preset);
+            Light sun = SceneKit.Add<Light>("Directional Light", lights.transform);
+            sun.type = LightType.Directional;
+            typeof(LightManager).GetField("DirectionalLight", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lights, sun);
+        }
+
+        // Dark at midnight, white at noon.
+        static Gradient DayGradient()
+        {
+            Gradient gradient = new Gradient();
+            gradient.SetKeys(
+                new[] { new GradientColorKey(Color.black, 0f), new GradientColorKey(Color.white, 0.5f), new GradientColorKey(Color.black, 1f) },
+                new[] { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) });
+            return gradient;
+        }
+
+        static Skill NewSkill(string id, Skill.SkillType type)
+        {
+            Skill skill = ScriptableObject.CreateInstance<Skill>();
+            skill.name = id;
+            skill.skillIdentifier = id;
+            skill.skillName = id;
+            skill.skillType = type;
+            skill.value = 10f;
+            skill.price = 100f;
+            skill.requiredLevel = 1;
+            return skill;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using Play;
+using Xunit;
+
+// The engine is one static world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // A fresh start of the program with its own save folder, as `dotnet run --project play` does.
+    public sealed class Session : IDisposable
+    {
+        readonly string m_folder = Path.Combine(Path.GetTempPath(), "cafe-tests-" + Guid.NewGuid().ToString("N"));
+
+        public Session()
+        {
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", m_folder);
+            Host.Boot();
+        }
+
+        public void Run(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                Host.Run(line);
+            }
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_folder, true);
+        }
+    }
+}
