@@ -19,6 +19,12 @@ namespace Tests
             Host.Boot();
         }
 
+        // Quits and starts the program again on the same save folder.
+        public void Restart()
+        {
+            Host.Boot();
+        }
+
         public void Run(params string[] lines)
         {
             foreach (string line in lines)

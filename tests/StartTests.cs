@@ -7,13 +7,15 @@ namespace Tests
 {
     public class StartTests
     {
+        static readonly string[] NewCafe = { "wait 1", "click SinglePlayerButton", "wait 1", "click NewGameButton", "wait 1",
+            "type CafeNameInputField Corner Cafe", "click StartGameButton", "wait 3" };
+
         [Fact]
         public void NewCafeFromTheMenuOpensTheGameWithStartingMoneyAndARunningClock()
         {
             using (Session session = new Session())
             {
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click NewGameButton", "wait 1",
-                    "type CafeNameInputField Corner Cafe", "click StartGameButton", "wait 3");
+                session.Run(NewCafe);
 
                 Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
                 Assert.Equal("Corner Cafe", PlayerPrefs.GetString("CafeName"));
@@ -25,6 +27,27 @@ namespace Tests
                 session.Run("wait 10");
                 Assert.NotEqual(time, hud.timeText.text);
                 Assert.EndsWith("1", hud.dayText.text);
+            }
+        }
+
+        [Fact]
+        public void ASavedCafeLoadsBackFromTheMenuWithTheTutorialRewardOfSaving()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(NewCafe);
+                Economy.SpendCurrency(40f);
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 4");
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+
+                Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+                // Saving ends the tutorial, which pays 500: 250 - 40 + 500.
+                Assert.Equal(710f, Economy.GetCurrency());
+                Assert.Equal("$ 710.0", MainSystemController.MainController._gameUIController.money.text);
+                Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
             }
         }
     }
