@@ -6,6 +6,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Play
 {
@@ -105,7 +106,6 @@ namespace Play
                     return true;
                 case "look":
                     Look(words[1]);
-                    Frames(FrameTime);
                     return true;
             }
             Output.WriteLine("Unknown command: " + words[0]);
@@ -143,17 +143,23 @@ namespace Play
             field.DeactivateInputField();
         }
 
-        // Turns the player's view toward a named object: the body turns about y, the camera pitches.
+        // Turns the player's view toward a named object, as a mouse move of one frame would.
         public static void Look(string name)
         {
             GameObject target = GameObject.Find(name);
-            Camera camera = Camera.main;
-            if (target == null || camera == null)
+            MouseLook view = Object.FindObjectOfType<MouseLook>();
+            if (target == null || view == null)
             {
                 Output.WriteLine("Nothing named " + name + " to look at.");
                 return;
             }
-            camera.transform.LookAt(target.transform.position);
+            Vector3 to = target.transform.position - view.transform.position;
+            float yaw = MathF.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+            float pitch = -MathF.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
+            float perUnit = view.mouseSensitivity * FrameTime;
+            InputHost.SetAxis("Look", new Vector2(Mathf.DeltaAngle(view.rotY, yaw) / perUnit, -Mathf.DeltaAngle(view.rotX, pitch) / perUnit));
+            Frames(FrameTime);
+            InputHost.SetAxis("Look", Vector2.zero);
         }
     }
 }

@@ -50,5 +50,38 @@ namespace Tests
                 Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
             }
         }
+
+        [Fact]
+        public void ThePlayerWalksAndTurnsTowardWhatTheyLookAt()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(NewCafe);
+                Transform player = GameObject.FindWithTag("Player").transform;
+                Vector3 start = player.position;
+                session.Run("hold w 1");
+                Assert.True(Vector3.Distance(start, player.position) > 1f);
+
+                session.Run("look CafePC", "wait 1");
+                Transform view = Camera.main.transform;
+                Vector3 toTarget = GameObject.Find("CafePC").transform.position - view.position;
+                Assert.True(Vector3.Dot(view.forward, toTarget.normalized) > 0.99f);
+            }
+        }
+
+        [Fact]
+        public void TheMenuNamesANamelessCafeAndRefusesAnEmptySaveSlot()
+        {
+            using (Session session = new Session())
+            {
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click NewGameButton", "wait 1", "click StartGameButton", "wait 3");
+                Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+                Assert.Equal("Barista Coffee", PlayerPrefs.GetString("CafeName"));
+            }
+        }
     }
 }

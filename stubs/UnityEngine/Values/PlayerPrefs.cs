@@ -42,12 +42,6 @@ namespace UnityEngine
             }
         }
 
-        // Drops the values held in memory; the next call reads the file again.
-        internal static void Reload()
-        {
-            store = null;
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
@@ -92,27 +86,6 @@ namespace UnityEngine
                 store.strings[key] = value;
                 Save();
             }
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Data.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (HasKey(key))
-            {
-                DeleteKeyInMemory(key);
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            loadedPath = FilePath;
-            Save();
         }
 
         public static void Save()
