@@ -83,7 +83,7 @@ namespace Play
         public static void Wire(Component component)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            for (Type t = component.GetType(); t != null && t.Assembly == typeof(MainSystemController).Assembly && !t.Namespace.StartsWithAny(); t = t.BaseType)
+            for (Type t = component.GetType(); t != null && t.Assembly == typeof(MainSystemController).Assembly && !IsPackage(t); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(flags | BindingFlags.DeclaredOnly))
                 {
@@ -100,9 +100,12 @@ namespace Play
             }
         }
 
-        static bool StartsWithAny(this string ns)
+        // A type of the engine or its packages (the game's own Photon.Pun.Demo classes are not).
+        static bool IsPackage(Type type)
         {
-            return ns != null && (ns.StartsWith("UnityEngine") || ns.StartsWith("TMPro") || ns.StartsWith("DG.") || ns.StartsWith("Photon"));
+            string ns = type.Namespace;
+            return ns != null && (ns.StartsWith("UnityEngine") || ns.StartsWith("TMPro") || ns.StartsWith("DG.")
+                || ns.StartsWith("Photon") && !ns.StartsWith("Photon.Pun.Demo"));
         }
 
         static Object Make(Type type, string name, Transform parent)
@@ -147,7 +150,7 @@ namespace Play
             {
                 type = typeof(MeshRenderer);
             }
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || typeof(MonoBehaviour).IsAssignableFrom(type) && !type.Namespace.StartsWithAny())
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || typeof(MonoBehaviour).IsAssignableFrom(type) && !IsPackage(type))
             {
                 return null;
             }

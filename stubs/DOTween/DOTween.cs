@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the tween registry stepped by the engine's frame, DOTween.To, Kill, KillAll, and the enums and delegates.
+// Stand-in for DOTween (DG.Tweening): the tween registry stepped by the engine's frame, DOTween.To, Kill, and the enums and delegates.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -124,21 +124,6 @@ namespace DG.Tweening
                     count++;
                 }
             }
-            return count;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int count = 0;
-            foreach (Tween t in s_Tweens.ToArray())
-            {
-                if (t.active)
-                {
-                    t.DoKill(complete);
-                    count++;
-                }
-            }
-            s_Tweens.Clear();
             return count;
         }
 

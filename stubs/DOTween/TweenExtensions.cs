@@ -68,24 +68,6 @@ namespace DG.Tweening
             }
             return t;
         }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-            {
-                t.onUpdate = action;
-            }
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-            {
-                t.onKill = action;
-            }
-            return t;
-        }
     }
 
     public static class TweenExtensions
@@ -123,11 +105,6 @@ namespace DG.Tweening
                 t.playing = false;
             }
             return t;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
         }
 
         public static bool IsPlaying(this Tween t)

@@ -24,11 +24,7 @@ namespace UnityEngine.InputSystem.Controls
         {
         }
 
-        public bool isPressed => InputHost.IsHeld(key);
         public bool wasPressedThisFrame => InputHost.WasPressed(key);
-        public bool wasReleasedThisFrame => InputHost.WasReleased(key);
-
-        public float ReadValue() => isPressed ? 1f : 0f;
     }
 
     public class KeyControl : ButtonControl

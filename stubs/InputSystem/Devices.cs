@@ -38,8 +38,6 @@ namespace UnityEngine.InputSystem
         public static Keyboard current { get; } = new Keyboard();
 
         public KeyControl escapeKey => Control<KeyControl>("escape");
-        public KeyControl spaceKey => Control<KeyControl>("space");
-        public KeyControl eKey => Control<KeyControl>("e");
         public KeyControl xKey => Control<KeyControl>("x");
         public KeyControl zKey => Control<KeyControl>("z");
         public KeyControl digit0Key => Control<KeyControl>("digit0");
@@ -65,11 +63,6 @@ namespace UnityEngine.InputSystem
         public static Mouse current { get; } = new Mouse();
 
         public Vector2Control position => Control<Vector2Control>("position");
-        public Vector2Control delta => Control<Vector2Control>("delta");
-        public Vector2Control scroll => Control<Vector2Control>("scroll");
-        public ButtonControl leftButton => Control<ButtonControl>("leftButton");
-        public ButtonControl rightButton => Control<ButtonControl>("rightButton");
-        public ButtonControl middleButton => Control<ButtonControl>("middleButton");
 
         public void WarpCursorPosition(Vector2 position)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => InputHost.IsHeld(Name(key));
         public static bool GetKeyDown(KeyCode key) => InputHost.WasPressed(Name(key));
-        public static bool GetKeyUp(KeyCode key) => InputHost.WasReleased(Name(key));
 
         public static bool GetMouseButton(int button) => InputHost.IsHeld(Button(button));
         public static bool GetMouseButtonDown(int button) => InputHost.WasPressed(Button(button));

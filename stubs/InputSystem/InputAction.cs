@@ -32,7 +32,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
-        public bool triggered => WasPressedThisFrame();
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -105,12 +104,6 @@ namespace UnityEngine.InputSystem
 
             public InputAction action { get; }
             public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
-
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
-            public bool ReadValueAsButton() => action.IsPressed();
         }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine.InputSystem
         [NonSerialized]
         bool assetEnabled;
 
-        public InputAction this[string actionNameOrId] => FindAction(actionNameOrId, true);
-
         /// <summary>Finds an action by "Name" or "Map/Name".</summary>
         public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
         {

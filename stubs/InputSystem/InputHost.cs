@@ -91,15 +91,6 @@ namespace UnityEngine.InputSystem
             bindings.Remove(Canon(actionName));
         }
 
-        /// <summary>Switches the control scheme and raises PlayerInput.onControlsChanged.</summary>
-        public static void SetControlScheme(string scheme)
-        {
-            if (ControlScheme == scheme)
-                return;
-            ControlScheme = scheme;
-            PlayerInput.RaiseControlsChanged();
-        }
-
         /// <summary>Releases everything and zeroes the axes without raising events (bindings stay).</summary>
         public static void Reset()
         {

@@ -42,11 +42,5 @@ namespace UnityEngine.InputSystem
             if (m_Actions != null)
                 m_Actions.Disable();
         }
-
-        internal static void RaiseControlsChanged()
-        {
-            foreach (PlayerInput input in enabledInputs.ToArray())
-                input.onControlsChanged?.Invoke(input);
-        }
     }
 }

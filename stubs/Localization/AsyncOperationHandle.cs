@@ -1,15 +1,8 @@
-// Stand-in for the Addressables ResourceManager's AsyncOperationHandle<T> and AsyncOperationStatus (UnityEngine.ResourceManagement.AsyncOperations).
+// Stand-in for the Addressables ResourceManager's AsyncOperationHandle<T> (UnityEngine.ResourceManagement.AsyncOperations).
 using System;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus
-    {
-        None,
-        Succeeded,
-        Failed
-    }
-
     /// <summary>
     /// The handle of an operation that has already finished: Result is ready, and a handler added
     /// to Completed runs at once.
@@ -26,7 +19,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public TObject Result { get; }
         public bool IsDone => done;
-        public AsyncOperationStatus Status => done ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.None;
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {

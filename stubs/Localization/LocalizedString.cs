@@ -25,20 +25,6 @@ namespace UnityEngine.Localization
             m_TableEntryReference = entryReference;
         }
 
-        public TableReference TableReference
-        {
-            get => m_TableReference;
-            set => m_TableReference = value;
-        }
-
-        public TableEntryReference TableEntryReference
-        {
-            get => m_TableEntryReference;
-            set => m_TableEntryReference = value;
-        }
-
-        public bool IsEmpty => string.IsNullOrEmpty(m_TableReference.TableCollectionName) || string.IsNullOrEmpty(m_TableEntryReference.Key);
-
         /// <summary>The text as a finished handle: callers read .Result.</summary>
         public AsyncOperationHandle<string> GetLocalizedString()
         {

@@ -8,19 +8,6 @@ namespace Photon.Pun
 {
     public class MonoBehaviourPun : MonoBehaviour
     {
-        [System.NonSerialized]
-        PhotonView cachedView;
-
-        /// <summary>The PhotonView on this GameObject.</summary>
-        public PhotonView photonView
-        {
-            get
-            {
-                if (cachedView == null)
-                    cachedView = GetComponent<PhotonView>();
-                return cachedView;
-            }
-        }
     }
 
     /// <summary>Receives PhotonNetwork's callbacks while enabled.</summary>
@@ -39,18 +26,10 @@ namespace Photon.Pun
         public virtual void OnConnected() { }
         public virtual void OnConnectedToMaster() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
-        public virtual void OnJoinedLobby() { }
-        public virtual void OnRoomListUpdate(List<RoomInfo> roomList) { }
         public virtual void OnCreatedRoom() { }
-        public virtual void OnCreateRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinedRoom() { }
-        public virtual void OnJoinRoomFailed(short returnCode, string message) { }
-        public virtual void OnJoinRandomFailed(short returnCode, string message) { }
         public virtual void OnLeftRoom() { }
         public virtual void OnPlayerEnteredRoom(Player newPlayer) { }
-        public virtual void OnPlayerLeftRoom(Player otherPlayer) { }
-        public virtual void OnMasterClientSwitched(Player newMasterClient) { }
         public virtual void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged) { }
-        public virtual void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps) { }
     }
 }

@@ -22,25 +22,10 @@ namespace Photon.Pun
         public static Player LocalPlayer { get; } = new Player(1, true);
         public static Room CurrentRoom { get; private set; }
         public static bool InLobby { get; private set; }
-        public static bool AutomaticallySyncScene { get; set; }
-        public static int SendRate { get; set; } = 30;
-        public static int SerializationRate { get; set; } = 10;
 
         public static bool IsConnected => NetworkClientState != ClientState.PeerCreated && NetworkClientState != ClientState.Disconnected;
-        public static bool IsConnectedAndReady => IsConnected;
         public static bool IsMasterClient => true;
         public static bool InRoom => CurrentRoom != null;
-        public static Player MasterClient => LocalPlayer;
-        public static Player[] PlayerList => InRoom ? CurrentRoom.Players.Values.ToArray() : new Player[0];
-        public static Player[] PlayerListOthers => PlayerList.Where(p => !p.IsLocal).ToArray();
-        public static double Time => UnityEngine.Time.realtimeSinceStartup;
-        public static int ServerTimestamp => (int)(UnityEngine.Time.realtimeSinceStartup * 1000f);
-
-        public static string NickName
-        {
-            get => LocalPlayer.NickName;
-            set => LocalPlayer.NickName = value;
-        }
 
         /// <summary>Turning it on "connects" at once and calls OnConnectedToMaster; off leaves quietly.</summary>
         public static bool OfflineMode
@@ -72,40 +57,9 @@ namespace Photon.Pun
             return true;
         }
 
-        public static bool JoinLobby(TypedLobby typedLobby = null)
-        {
-            if (NetworkClientState != ClientState.ConnectedToMasterServer)
-                return Refuse("JoinLobby");
-            InLobby = true;
-            NetworkClientState = ClientState.JoinedLobby;
-            Raise(c => c.OnJoinedLobby());
-            Raise(c => c.OnRoomListUpdate(new List<RoomInfo>()));
-            return true;
-        }
-
         public static bool CreateRoom(string roomName, RoomOptions roomOptions = null, TypedLobby typedLobby = null, string[] expectedUsers = null)
         {
             return EnterRoom(roomName, roomOptions, "CreateRoom");
-        }
-
-        public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null)
-        {
-            return EnterRoom(roomName, roomOptions, "JoinOrCreateRoom");
-        }
-
-        public static bool JoinRandomRoom()
-        {
-            return EnterRoom(null, null, "JoinRandomRoom");
-        }
-
-        public static bool LeaveRoom(bool becomeInactive = true)
-        {
-            if (!InRoom)
-                return Refuse("LeaveRoom");
-            CurrentRoom = null;
-            NetworkClientState = ClientState.ConnectedToMasterServer;
-            Raise(c => c.OnLeftRoom());
-            return true;
         }
 
         /// <summary>Leaves the room and lobby without their callbacks, ends offline mode and calls OnDisconnected.</summary>
@@ -118,11 +72,6 @@ namespace Photon.Pun
             offlineMode = false;
             NetworkClientState = ClientState.Disconnected;
             Raise(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
-        }
-
-        public static void LoadLevel(int levelNumber)
-        {
-            SceneManager.LoadScene(levelNumber);
         }
 
         public static void LoadLevel(string levelName)
@@ -146,11 +95,6 @@ namespace Photon.Pun
                 view.TransferOwnership(LocalPlayer);
             }
             return instance;
-        }
-
-        public static void Destroy(GameObject targetGo)
-        {
-            UnityEngine.Object.Destroy(targetGo);
         }
 
         public static void AddCallbackTarget(object target)

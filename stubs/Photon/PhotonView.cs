@@ -25,7 +25,6 @@ namespace Photon.Pun
 
         public object[] InstantiationData { get; set; }
         public Player Owner => owner ?? PhotonNetwork.LocalPlayer;
-        public Player Controller => Owner;
         public bool IsMine => Owner.IsLocal;
 
         /// <summary>A new view gets the next free id on first use; Find looks views up by it.</summary>

@@ -37,29 +37,14 @@ namespace Photon.Realtime
         public bool IsLocal { get; }
         public string NickName { get; set; } = "";
         public string UserId { get; }
-        public Hashtable CustomProperties { get; } = new Hashtable();
-        public bool IsMasterClient => PhotonNetwork.MasterClient == this;
-
-        /// <summary>Merges the properties (null removes one); in a room the callbacks hear of it.</summary>
-        public bool SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedProperties = null)
-        {
-            if (propertiesToSet == null)
-                return false;
-            CustomProperties.Merge(propertiesToSet);
-            if (PhotonNetwork.InRoom)
-                PhotonNetwork.Raise(c => c.OnPlayerPropertiesUpdate(this, propertiesToSet));
-            return true;
-        }
     }
 
     public class RoomInfo
     {
         public string Name { get; internal set; }
-        public virtual int PlayerCount { get; internal set; }
         public int MaxPlayers { get; internal set; }
         public bool IsOpen { get; internal set; } = true;
         public bool IsVisible { get; internal set; } = true;
-        public bool RemovedFromList { get; internal set; }
         public Hashtable CustomProperties { get; } = new Hashtable();
     }
 
@@ -76,7 +61,6 @@ namespace Photon.Realtime
         }
 
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
-        public override int PlayerCount => Players.Count;
 
         public new int MaxPlayers
         {
@@ -113,13 +97,9 @@ namespace Photon.Realtime
         public bool IsOpen = true;
         public bool IsVisible = true;
         public Hashtable CustomRoomProperties;
-        public string[] CustomRoomPropertiesForLobby;
     }
 
     public class TypedLobby
     {
-        public static readonly TypedLobby Default = new TypedLobby();
-
-        public string Name;
     }
 }

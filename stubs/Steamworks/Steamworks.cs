@@ -6,12 +6,6 @@ namespace Steamworks
     [Serializable]
     public struct CSteamID
     {
-        public ulong m_SteamID;
-
-        public CSteamID(ulong id)
-        {
-            m_SteamID = id;
-        }
     }
 
     /// <summary>Every call throws, as the library does when Steam has not been initialized.</summary>

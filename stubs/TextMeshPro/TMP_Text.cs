@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's text components (TMPro): TMP_Text, TextMeshProUGUI, TextMeshPro, FontStyles, TextAlignmentOptions.
+// Stand-in for TextMeshPro's text components (TMPro): TMP_Text, TextMeshProUGUI, FontStyles, TextAlignmentOptions.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,10 +63,6 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text
-    {
-    }
-
-    public class TextMeshPro : TMP_Text
     {
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity UI event system (UnityEngine.EventSystems): EventSystem, UIBehaviour, event data and handler interfaces.
+// Stand-in for the Unity UI event system (UnityEngine.EventSystems): UIBehaviour and PointerEventData.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -9,62 +9,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        static EventSystem s_Current;
-        GameObject m_Selected;
-
-        public static EventSystem current
-        {
-            get { return s_Current != null ? s_Current : null; }
-            set { s_Current = value; }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_Selected; }
-        }
-
-        void OnEnable()
-        {
-            if (s_Current == null)
-            {
-                s_Current = this;
-            }
-        }
-
-        void OnDisable()
-        {
-            if (s_Current == this)
-            {
-                s_Current = null;
-            }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            m_Selected = selected;
-        }
-
-        // No pointer hovers over the stand-in's UI.
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-    }
-
-    public class BaseEventData
-    {
-        protected readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
-
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public enum InputButton
         {
@@ -73,24 +18,6 @@ namespace UnityEngine.EventSystems
             Middle = 2
         }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
         public InputButton button { get; set; }
-    }
-
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-        void OnSubmit(BaseEventData eventData);
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     // A listener wired in the inspector: a target object and a method name, with an optional
     // fixed argument. It is serialized, so Instantiate copies it and points it at the clone.
@@ -88,27 +87,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            if (m_Calls == null || call == null)
-            {
-                return;
-            }
-            int i = m_Calls.IndexOf(call);
-            if (i >= 0)
-            {
-                m_Calls.RemoveAt(i);
-            }
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (m_Calls != null)
-            {
-                m_Calls.Clear();
-            }
-        }
-
         protected void InvokeAll(object[] args, Action<Delegate> invokeRuntime)
         {
             if (m_PersistentCalls != null)
@@ -155,7 +133,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
         public void Invoke()
         {
@@ -166,9 +143,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-
         public void Invoke(T0 arg0)
         {
             InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
@@ -179,7 +153,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {

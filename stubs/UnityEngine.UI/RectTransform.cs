@@ -8,30 +8,6 @@ namespace UnityEngine
         [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
 
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { Vector2 p = anchoredPosition; m_AnchorMin = value; anchoredPosition = p; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { Vector2 p = anchoredPosition; m_AnchorMax = value; anchoredPosition = p; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
-        public Vector2 sizeDelta
-        {
-            get { return m_SizeDelta; }
-            set { m_SizeDelta = value; }
-        }
-
         // The pivot's position relative to the anchors' reference point in the parent's rectangle.
         public Vector2 anchoredPosition
         {

@@ -25,13 +25,10 @@ namespace UnityEngine
         RightHand = 3
     }
 
-    // Keeps its parameters, layer weights and the state last played or crossfaded to. No state
-    // machine runs, so parameters never move it to another state and triggers stay set until
-    // reset. The clip info of a layer is a clip named after its current state, none before one is
-    // played.
+    // Keeps its parameters and layer weights. No state machine runs, so parameters never move it
+    // to another state and triggers stay set. No state is played, so a layer has no clip info.
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
 
         private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
@@ -41,13 +38,10 @@ namespace UnityEngine
         private readonly Dictionary<int, AnimationClip> m_States = new Dictionary<int, AnimationClip>();
 
         public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetInteger(string name, int value) => m_Ints[name] = value;
-        public int GetInteger(string name) => m_Ints.TryGetValue(name, out int v) ? v : 0;
         public void SetBool(string name, bool value) => m_Bools[name] = value;
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => m_Bools[name] = true;
-        public void ResetTrigger(string name) => m_Bools[name] = false;
 
         // The base layer weighs 1, the others 0 until set.
         public float GetLayerWeight(int layerIndex)
@@ -58,20 +52,6 @@ namespace UnityEngine
         public void SetLayerWeight(int layerIndex, float weight)
         {
             m_LayerWeights[layerIndex] = weight;
-        }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            int index = layer < 0 ? 0 : layer;
-            if (!m_States.TryGetValue(index, out AnimationClip clip) || clip.name != stateName)
-            {
-                m_States[index] = new AnimationClip { name = stateName };
-            }
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1)
-        {
-            Play(stateName, layer);
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

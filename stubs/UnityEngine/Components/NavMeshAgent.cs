@@ -9,8 +9,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool updateRotation = true;
         public bool isStopped;
@@ -31,15 +29,7 @@ namespace UnityEngine.AI
             s_Agents.Add(this);
         }
 
-        public Vector3 destination
-        {
-            get => m_Destination;
-            set => SetDestination(value);
-        }
-
         public bool hasPath => m_HasPath;
-        public bool pathPending => false;
-        public bool isOnNavMesh => isActiveAndEnabled;
         public float remainingDistance => m_Remaining;
         public Vector3 velocity => isActiveAndEnabled ? m_Velocity : Vector3.zero;
 
@@ -53,20 +43,6 @@ namespace UnityEngine.AI
             m_Destination = target;
             m_Remaining = Vector3.Distance(transform.position, target);
             m_HasPath = true;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
-            m_Remaining = 0f;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
             return true;
         }
 

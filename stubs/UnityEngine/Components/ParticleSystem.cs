@@ -10,8 +10,6 @@ namespace UnityEngine
         private bool m_Playing;
         private int m_Emitted;
 
-        public bool isPlaying => m_Playing;
-        public int particleCount => m_Emitted;
         public MainModule main => new MainModule(this);
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
 

@@ -20,8 +20,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider => m_Collider;
-        public Transform transform => m_Collider == null ? null : m_Collider.transform;
-        public Rigidbody rigidbody => m_Collider == null ? null : m_Collider.attachedRigidbody;
     }
 
     // No simulation: queries test the world-space bounds of enabled colliders on active objects,
@@ -31,7 +29,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static bool queriesHitTriggers { get; set; } = true;
 
@@ -74,11 +71,6 @@ namespace UnityEngine
             RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
             hitInfo = hits.Length > 0 ? hits[0] : default;
             return hits.Length > 0;
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         // Hits sorted by distance. Like the engine, a ray does not hit a collider it starts inside.
@@ -133,38 +125,6 @@ namespace UnityEngine
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var found = new List<Collider>();
-            foreach (Collider c in Query(layerMask, queryTriggerInteraction))
-            {
-                if (c.bounds.SqrDistance(position) <= radius * radius)
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-        {
-            return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            Bounds box = new Bounds(center, 2f * WorldExtents(halfExtents, orientation * Vector3.right, orientation * Vector3.up, orientation * Vector3.forward));
-            var found = new List<Collider>();
-            foreach (Collider c in Query(layerMask, queryTriggerInteraction))
-            {
-                if (box.Intersects(c.bounds))
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
         }
 
         // Also stops trigger messages between the two, as in the engine.

@@ -89,7 +89,6 @@ namespace UnityEngine
         public override int width => m_Width;
         public override int height => m_Height;
 
-        public Color GetPixel(int x, int y) => m_Pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color color) => m_Pixels[Index(x, y)] = color;
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
 
@@ -123,15 +122,8 @@ namespace UnityEngine
     // shared materials the first time, as in the engine.
     public class Renderer : Component
     {
-        [SerializeField] internal bool m_Enabled = true;
         [SerializeField] internal Material[] m_Materials = new Material[0];
         private bool m_Instanced;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
 
         public Material sharedMaterial
         {

@@ -68,6 +68,5 @@ namespace UnityEngine
         public Vector3 relativeVelocity { get; }
         // The body's object when the other side has one, as in the engine.
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
     }
 }

@@ -61,11 +61,6 @@ namespace UnityEngine
             return m_go.GetComponent(type);
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_go.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_go.GetComponents<T>();
@@ -76,39 +71,9 @@ namespace UnityEngine
             return m_go.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_go.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return m_go.GetComponentInChildren(type);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_go.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_go.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_go.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_go.GetComponentInParent(type);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_go.SendMessage(methodName, value, options);
         }
     }
 

@@ -615,7 +615,7 @@ namespace UnityEngine
             c.m_go.m_components.Remove(c);
         }
 
-        // ---- Methods called by name (StartCoroutine(string), Invoke, SendMessage) ----
+        // ---- Methods called by name (StartCoroutine(string), Invoke) ----
 
         static readonly Dictionary<(Type, string, Type), MethodInfo> s_methods = new Dictionary<(Type, string, Type), MethodInfo>();
 
@@ -663,31 +663,7 @@ namespace UnityEngine
             return found;
         }
 
-        // SendMessage: the method with the value, or without arguments. True if the receiver has one.
-        internal static bool CallMessage(Component c, string name, object value)
-        {
-            MethodInfo m = FindMethod(c.GetType(), name, value);
-            if (m == null && value != null)
-            {
-                m = FindMethod(c.GetType(), name, null);
-            }
-            if (m == null)
-            {
-                return false;
-            }
-            object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-            try
-            {
-                m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
-            return true;
-        }
-
-        // ---- Invoke / InvokeRepeating (scaled time) ----
+        // ---- Invoke (scaled time) ----
 
         sealed class InvokeEntry
         {
@@ -703,30 +679,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
         {
             s_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time.time + Math.Max(0f, time), rate = rate });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string name)
-        {
-            foreach (InvokeEntry e in s_invokes)
-            {
-                if (ReferenceEquals(e.owner, owner) && (name == null || e.name == name))
-                {
-                    e.done = true;
-                }
-            }
-            s_invokes.RemoveAll(e => e.done);
-        }
-
-        internal static bool HasInvoke(MonoBehaviour owner, string name)
-        {
-            foreach (InvokeEntry e in s_invokes)
-            {
-                if (!e.done && ReferenceEquals(e.owner, owner) && (name == null || e.name == name))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static void RunInvokes()
@@ -841,7 +793,7 @@ namespace UnityEngine
                 {
                     foreach (GameObject go in s_gameObjects.ToArray())
                     {
-                        if (!go.m_destroyed && go.transform.m_parent is null && !go.m_dontDestroyOnLoad && !go.m_isPrefab)
+                        if (!go.m_destroyed && go.transform.m_parent is null && !go.m_isPrefab)
                         {
                             DestroyNow(go);
                         }

@@ -4,18 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         // components[0] is always the Transform (or a subclass such as RectTransform).
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
-        internal bool m_dontDestroyOnLoad;
         // A prefab asset: not part of the scene, never awake, but keeps activeSelf for its clones.
         internal bool m_isPrefab;
         string m_tag = "Untagged";
@@ -196,12 +189,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -213,11 +200,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -240,28 +222,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            foreach (Component c in GetComponentsInChildren<Component>(includeInactive))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -287,83 +247,6 @@ namespace UnityEngine
             foreach (Transform child in transform.m_children)
             {
                 child.m_go.CollectInChildren(result, includeInactive);
-            }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            for (Transform t = transform; !(t is null); t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_go.activeInHierarchy)
-                {
-                    continue;
-                }
-                T found = t.m_go.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; !(t is null); t = t.m_parent)
-            {
-                if (t.m_go.activeInHierarchy)
-                {
-                    Component found = t.m_go.GetComponent(type);
-                    if (!(found is null))
-                    {
-                        return found;
-                    }
-                }
-            }
-            return null;
-        }
-
-        // ---- Messages ----
-
-        // Calls the method of that name (with the value as its argument, or without arguments) on every
-        // MonoBehaviour of this object, disabled ones included; inactive objects receive nothing.
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (m_destroyed || !activeInHierarchy)
-            {
-                return;
-            }
-            bool received = false;
-            foreach (Component c in m_components.ToArray())
-            {
-                if (c is MonoBehaviour && !c.m_destroyed)
-                {
-                    received |= Engine.CallMessage(c, methodName, value);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
 
@@ -423,19 +306,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveGameObjects())
-            {
-                if (go.m_tag == tag && go.activeInHierarchy)
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
         }
     }
 }

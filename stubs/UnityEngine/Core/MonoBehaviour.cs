@@ -38,25 +38,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-            {
-                if (c.m_root == routine)
-                {
-                    Coroutines.Stop(c);
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_owner == this)
-            {
-                Coroutines.Stop(routine);
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in m_coroutines.ToArray())
@@ -81,31 +62,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.HasInvoke(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.HasInvoke(this, methodName);
         }
 
         public static void print(object message)

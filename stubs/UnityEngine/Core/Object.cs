@@ -69,11 +69,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return m_id;
-        }
-
         public override int GetHashCode()
         {
             return m_id;
@@ -146,25 +141,6 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go is null && target is Component c)
-            {
-                go = c.gameObject;
-            }
-            if (IsNull(go))
-            {
-                return;
-            }
-            if (go.transform.parent != null)
-            {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
-            go.m_dontDestroyOnLoad = true;
-        }
-
         // ---- Instantiate ----
 
         public static T Instantiate<T>(T original) where T : Object
@@ -175,11 +151,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

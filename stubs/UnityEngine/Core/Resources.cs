@@ -43,11 +43,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_bytes; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -68,11 +63,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         // A prefab registered by the host (or one of its components), else a text file under Resources/.

@@ -27,11 +27,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return m_name == null ? -1 : m_buildIndex; }
         }
-
-        public bool IsValid()
-        {
-            return m_name != null && m_buildIndex >= 0;
-        }
     }
 
     public static class SceneManager
@@ -41,7 +36,7 @@ namespace UnityEngine.SceneManagement
             return Engine.ActiveScene;
         }
 
-        // Destroys every object not kept by DontDestroyOnLoad (Single), then runs the scene's build action.
+        // Destroys every scene object (Single), then runs the scene's build action.
         // As in Unity the load is not immediate: it is done at the end of the frame (the next frame when
         // called between frames). The host loads at once with Engine.LoadScene.
         public static void LoadScene(int sceneBuildIndex)
@@ -49,19 +44,9 @@ namespace UnityEngine.SceneManagement
             Engine.RequestScene(sceneBuildIndex, null, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            Engine.RequestScene(sceneBuildIndex, null, mode);
-        }
-
         public static void LoadScene(string sceneName)
         {
             Engine.RequestScene(-1, sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Engine.RequestScene(-1, sceneName, mode);
         }
     }
 }

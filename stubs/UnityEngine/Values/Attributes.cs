@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's script attributes (UnityEngine, UnityEngine.Serialization).
+// Stand-in for the Unity engine's script attributes (UnityEngine).
 using System;
 
 namespace UnityEngine
@@ -103,16 +103,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-        }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public static Rendering.RenderPipelineAsset renderPipeline { get; set; }
 
-        public static int GetQualityLevel() => level;
-
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
             level = Mathf.Clamp(index, 0, names.Length - 1);

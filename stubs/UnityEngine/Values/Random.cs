@@ -5,12 +5,6 @@ namespace UnityEngine
     {
         private static System.Random rng = new System.Random();
 
-        // Reseeds the generator so that a run can be repeated.
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
-
         // 0..1, both ends included.
         public static float value => (float)(rng.Next(0x1000001) / (double)0x1000000);
 
