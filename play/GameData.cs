@@ -1,6 +1,7 @@
 // The game's data assets the scene refers to, with only the entries the jobs use.
 using System.Collections.Generic;
 using System.Reflection;
+using AchievementSystem;
 using UnityEngine;
 
 namespace Play
@@ -27,12 +28,14 @@ namespace Play
         };
 
         static Skill[] s_cafeSkills;
+        static Achievement[] s_achievements;
 
         // Drops the assets, so a new boot starts from fresh ones.
         public static void Clear()
         {
             s_characterSkills.Clear();
             s_cafeSkills = null;
+            s_achievements = null;
         }
 
         public static Skill[] CafeSkills()
@@ -46,6 +49,19 @@ namespace Play
                 }
             }
             return s_cafeSkills;
+        }
+
+        // The achievement of the first save: saving ends the tutorial, which counts "tutorial_complete".
+        public static Achievement[] Achievements()
+        {
+            if (s_achievements == null)
+            {
+                Achievement tutorial = ScriptableObject.CreateInstance<Achievement>();
+                tutorial.name = "TutorialComplete";
+                tutorial.progressEventName = "tutorial_complete";
+                s_achievements = new[] { tutorial };
+            }
+            return s_achievements;
         }
 
         public static Skill[] CharacterSkills()

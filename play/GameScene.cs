@@ -81,7 +81,7 @@ namespace Play
             characterSkills.characterSkills = GameData.CharacterSkills();
             characterSkills.characterSkillTotalUpgradableLevel = characterSkills.characterSkills.Length;
             S<LoanManager>("LoanManager", systems);
-            S<AchievementController>("AchievementController", systems);
+            S<AchievementController>("AchievementController", systems).achievementList = GameData.Achievements();
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
             S<StaffAI.StaffManager>("StaffManager", systems);
@@ -115,7 +115,11 @@ namespace Play
             S<SleepController>("SleepController", canvas);
             S<PopGainNotif>("PopGainNotif", canvas);
             S<MoneyGainNotif>("MoneyGainNotif", canvas);
-            S<CafeCanvas.AchTabController>("AchTabController", canvas);
+            S<CafeCanvas.AchTabController>("AchTabController", canvas).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
+            {
+                go.AddComponent<RectTransform>();
+                SceneKit.Wire(go.AddComponent<CafeCanvas.AchUIItem>());
+            });
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
             S<LoanTabUI>("LoanTabUI", canvas);

@@ -116,7 +116,13 @@ namespace Play
             }
             if (type == typeof(GameObject))
             {
-                return New(name, parent);
+                // Inside a UI the object is a UI element too.
+                GameObject go = New(name, parent);
+                if (parent is RectTransform)
+                {
+                    go.AddComponent<RectTransform>();
+                }
+                return go;
             }
             if (type == typeof(Sprite))
             {

@@ -38,7 +38,10 @@ namespace Tests
                 session.Run(NewCafe);
                 Economy.SpendCurrency(40f);
                 Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 4");
+                session.Run("wait 1");
+                // Ending the tutorial earns its achievement, announced by name.
+                Assert.Equal("Open for Business", Object.FindObjectOfType<AchNotifUIObject>().infoText.text);
+                session.Run("wait 3");
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
@@ -48,6 +51,7 @@ namespace Tests
                 Assert.Equal(710f, Economy.GetCurrency());
                 Assert.Equal("$ 710.0", MainSystemController.MainController._gameUIController.money.text);
                 Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
+                Assert.True(MainSystemController.MainController.achievementController.achievementList[0].GetAchievementStatus());
             }
         }
 
