@@ -11,6 +11,10 @@ namespace Tests
     // A fresh start of the program with its own save folder, as `dotnet run --project play` does.
     public sealed class Session : IDisposable
     {
+        // The typed lines that start a new cafe from the main menu.
+        public static readonly string[] NewCafe = { "wait 1", "click SinglePlayerButton", "wait 1", "click NewGameButton", "wait 1",
+            "type CafeNameInputField Corner Cafe", "click StartGameButton", "wait 3" };
+
         readonly string m_folder = Path.Combine(Path.GetTempPath(), "cafe-tests-" + Guid.NewGuid().ToString("N"));
 
         public Session()

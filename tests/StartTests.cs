@@ -7,15 +7,12 @@ namespace Tests
 {
     public class StartTests
     {
-        static readonly string[] NewCafe = { "wait 1", "click SinglePlayerButton", "wait 1", "click NewGameButton", "wait 1",
-            "type CafeNameInputField Corner Cafe", "click StartGameButton", "wait 3" };
-
         [Fact]
         public void NewCafeFromTheMenuOpensTheGameWithStartingMoneyAndARunningClock()
         {
             using (Session session = new Session())
             {
-                session.Run(NewCafe);
+                session.Run(Session.NewCafe);
 
                 Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
                 Assert.Equal("Corner Cafe", PlayerPrefs.GetString("CafeName"));
@@ -35,7 +32,7 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                session.Run(NewCafe);
+                session.Run(Session.NewCafe);
                 Economy.SpendCurrency(40f);
                 Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
                 session.Run("wait 1");
@@ -60,7 +57,7 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                session.Run(NewCafe);
+                session.Run(Session.NewCafe);
                 Transform player = GameObject.FindWithTag("Player").transform;
                 Vector3 start = player.position;
                 session.Run("hold w 1");
