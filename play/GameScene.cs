@@ -58,7 +58,6 @@ namespace Play
             S<OrderTray>("OrderTray", systems);
             S<TriggerButton>("TriggerButton", systems);
             S<OpenCloseSign>("OpenCloseSign", systems);
-            S<RecipeBook>("RecipeBook", systems);
             S<ManualDirtinessCreator>("TutorialGarbage", systems);
             S<CleaningController>("CleaningController", systems);
             S<CargoNotifyUI>("CargoNotifyUI", canvas);
@@ -130,6 +129,7 @@ namespace Play
             S<UIControllerDEMO>("UIControllerDEMO", canvas);
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
+            Recipes.Build(canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");

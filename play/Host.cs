@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -97,7 +98,7 @@ namespace Play
                     InputHost.Release(words[1]);
                     return true;
                 case "click":
-                    Click(words[1]);
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 1);
                     Frames(FrameTime);
                     return !Application.quitRequested;
                 case "type":
@@ -117,10 +118,10 @@ namespace Play
             return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 1f;
         }
 
-        public static void Click(string name)
+        // The n-th (from 1) button of that name on screen, in the order the objects were made.
+        public static void Click(string name, int n = 1)
         {
-            GameObject go = GameObject.Find(name);
-            Button button = go != null ? go.GetComponent<Button>() : null;
+            Button button = Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == name).ElementAtOrDefault(n - 1);
             if (button == null)
             {
                 Output.WriteLine("No button named " + name + " on screen.");

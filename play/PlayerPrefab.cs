@@ -70,7 +70,8 @@ namespace Play
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
             go.AddComponent<PickupManager>();
             go.AddComponent<UtilityController>();
-            go.AddComponent<InteractionController>();
+            // The ray finds every layer but the held item's (29).
+            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             // The device handler's cursor comes from the scene, set by its wiring pass.

@@ -16,6 +16,7 @@ public class CafeCanvasController : MonoBehaviour
     public DecorationTabController decorationTabController;
     public StockUIController stockUIController;
     public StaffHiringTabController staffHiringTabController;
+    public CafeCanvas.RecipeTabController recipeTabController;
     public GameObject CafeMainCanvas;
     public GameObject CafeMainTablet;
     public GameObject[] tabs;
@@ -46,6 +47,7 @@ public class CafeCanvasController : MonoBehaviour
         decorationTabController.Initialize();
         shopTabController.Initialize();
         supplyTabController.Initialize();
+        recipeTabController.Initialize(MainSystemController.MainController.cafeController.coffeeRecipeList.FindAll(r => r.GetRecipeSaleStatus()));
     }
     
     /// <summary>
