@@ -112,8 +112,10 @@ namespace Play
             S<OrderListController>("OrderListController", canvas);
             BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));
             S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            PopGainNotif pop = S<PopGainNotif>("PopGainNotif", canvas);
+            pop.addObjPrefab = pop.minusObjPrefab = NotifPrefab("PopNotif");
+            MoneyGainNotif money = S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            money.addObjPrefab = money.minusObjPrefab = NotifPrefab("MoneyNotif");
             S<CafeCanvas.AchTabController>("AchTabController", canvas).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
@@ -206,6 +208,17 @@ namespace Play
             {
                 go.AddComponent<RectTransform>();
                 SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+            });
+        }
+
+        // A floating amount: its text, faded in by its canvas group.
+        static GameObject NotifPrefab(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
             });
         }
 

@@ -44,5 +44,29 @@ namespace Tests
                 Assert.False(MainSystemController.MainController.utilityController.isPopupCanvasOpen);
             }
         }
+
+        [Fact]
+        public void ASaleToggleTakesARecipeOffTheMenuAndTheSaveKeepsItButEspressoStaysOnSale()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("look RecipeBook", "press e", "wait 1", "click SaleToggle 1", "click SaleToggle 2");
+                Assert.False(Cafe.GetRecipeByKey("coffee_latte").GetRecipeSaleStatus());
+                Assert.True(Row("coffee_latte").saleToggle.offObject.activeSelf);
+                // Customers order only what is on sale: espresso and latte are off, filter coffee is left.
+                Assert.Equal("coffee_filtercoffee", Cafe.GetRandomCraftableRecipe(true).recipeKey);
+                session.Run("press escape", "wait 1");
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 3");
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                session.Run("look RecipeBook", "press e", "wait 1");
+                Assert.True(Row("coffee_latte").saleToggle.offObject.activeSelf);
+                Assert.True(Row("coffee_espresso").saleToggle.onObject.activeSelf);
+                Assert.True(Row("coffee_filtercoffee").saleToggle.onObject.activeSelf);
+            }
+        }
     }
 }
