@@ -68,5 +68,28 @@ namespace Tests
                 Assert.True(Row("coffee_filtercoffee").saleToggle.onObject.activeSelf);
             }
         }
+
+        [Fact]
+        public void TheTutorialsAchievementUnlocksTheIcedDrinksForCustomersTheWallMenuAndTheBook()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                GameObject iced = GameObject.Find("CafeWallMenu").transform.Find("WallMenu_coffee_icedamericano").gameObject;
+                Assert.False(iced.activeSelf);
+                Assert.Equal(3, Cafe.GetCraftableRecipeList().Count);
+
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 1");
+                Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "New coffee recipe unlocked!");
+                // The frappe's base is blended, never ordered.
+                Assert.Equal(new[] { "coffee_espresso", "coffee_latte", "coffee_filtercoffee", "coffee_icedamericano", "coffee_frappe" },
+                    Cafe.GetCraftableRecipeList().Select(r => r.recipeKey));
+                Assert.True(iced.activeSelf);
+                Assert.Equal("5$", GameObject.Find("WallShort_coffee_icedamericano").GetComponent<TMPro.TMP_Text>().text);
+                session.Run("look RecipeBook", "press e", "wait 1");
+                Assert.False(Row("coffee_icedamericano").lockedObj.activeSelf);
+            }
+        }
     }
 }
