@@ -272,8 +272,8 @@ public class CargoQueue
         type = CargoType.WarehouseItem;
         foreach(WarehouseItem item in this.warehouseItems){
             // Total volume is summed once at construction, so later list changes are not
-            // reflected.
-            warehouseVolume+=item.item.warehouseVolume;
+            // reflected; packs × units per pack × unit volume.
+            warehouseVolume+=item.Amount * item.item._shopItemData.amount * item.item.warehouseVolume;
         }
     }
 

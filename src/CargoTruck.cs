@@ -22,10 +22,10 @@ public class CargoTruck : MonoBehaviour
         transform.position = startPosition.transform.position;
         
         t1.Kill();
-        // The truck drives away for all but the final ten seconds.
-        t1 = transform.DOMoveX(-250.0f, (deliveryDuration - 10.0f)).SetEase(Ease.Linear);
+        // The truck drives away for all but the final ten seconds (none for a shorter delivery).
+        t1 = transform.DOMoveX(-250.0f, Mathf.Max(0f, deliveryDuration - 10.0f)).SetEase(Ease.Linear);
 
-        yield return new WaitForSeconds(deliveryDuration-10f);
+        yield return new WaitForSeconds(Mathf.Max(0f, deliveryDuration - 10f));
 
         t1.Kill();
         // For the last ten seconds it drives back in, arriving as the order is delivered.

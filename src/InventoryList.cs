@@ -64,13 +64,14 @@ public class InventoryList : MonoBehaviour
         GetCategoryList(newItem.Item.category).Add(newItem);
     }
 
-    public void increaseItemCount(InventoryItem _item, int amount)
+    public void increaseItemCount(InventoryItem _item, int amount, bool notify = true)
     {
         // Expects the entry to exist already; the manager adds it with amount 0 before calling
         // this.
         FindItem(_item).amount += amount;
         
-        ToastMessageSystem.SendInfoWithTranslation("UI Text", "item_added_inventory", 5F);
+        if (notify)
+            ToastMessageSystem.SendInfoWithTranslation("UI Text", "item_added_inventory", 5F);
     }
 
     public void decreaseItemCount(InventoryItem _item, int amount)

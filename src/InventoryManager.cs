@@ -102,14 +102,14 @@ public class InventoryManager : MonoBehaviour
     /// Always returns true; an item not yet listed gets an entry with amount 0 first, so the count
     /// update that follows can find it.
     /// </summary>
-    public bool increaseItemCount(InventoryItem _item, int amount, bool sendNotification = false)
+    public bool increaseItemCount(InventoryItem _item, int amount, bool sendNotification = false, bool fromSave = false)
     {
         if (_inventoryList.IsListContains(_item)==false)
         {
             itemSet newItem = new itemSet(_item,0);
             _inventoryList.AddToList(newItem);
         }
-        _inventoryList.increaseItemCount(_item,amount);
+        _inventoryList.increaseItemCount(_item,amount,!fromSave);
 
         if(sendNotification)
         {
@@ -131,6 +131,7 @@ public class InventoryManager : MonoBehaviour
         CustomEventSystem.triggerCollectEvent(_item, amount);
 
         UpdateUI(_inventoryList.FindItem(_item));
+        inventoryChangeEvent.Invoke();
         return true;
     }  
 
@@ -161,6 +162,7 @@ public class InventoryManager : MonoBehaviour
             _MainController._gameUIController._inventoryUIController.UpdateItemCount(_item, _inventoryList.GetItemCount(_item));
 
             CustomEventSystem.TriggerItemUseEvent(_item, amount);
+            inventoryChangeEvent.Invoke();
             return true;
         }
         return false;
@@ -177,7 +179,7 @@ public class InventoryManager : MonoBehaviour
     {
         foreach (itemSet item in items)
         {
-            increaseItemCount(item.Item, item.amount);
+            increaseItemCount(item.Item, item.amount, false, true);
         }
     }
 

@@ -50,12 +50,18 @@ public class LoanManager : MonoBehaviour
     public void Initialize()
     {
         // Subscribed on every Initialize call, so calling it twice makes each day charge twice;
-        // OnDisable removes one subscription.
+        // OnDisable removes one subscription. The total debt is shown from the loans' state.
         MainSystemController.MainController.cafeController.TimeSystem.NewDayAction += OnDayChange;
+        int temp = 0;
         for (int i = 0; i < loans.Count; i++)
         {
             uiController.UiItems[i].Initialize(loans[i], this);
+            if (loans[i].isLoanOnCooldown)
+            {
+                temp += (loans[i].loanAmount / loans[i].loanPayTime) * loans[i].loanCooldown;
+            }
         }
+        uiController.totalDept.text = temp + " $";
     }
 
     private void ResetLoans()

@@ -222,8 +222,8 @@ public class Refrigerator : InteractableItem
     }
 
     /// <summary>
-    /// Before the fridge is moved, decorations go back to the warehouse and everything else drops
-    /// to the ground, so no item stays in slots that are then reset.
+    /// Before the fridge is moved, decorations go back to the warehouse while it has space and
+    /// everything else drops to the ground, so no item stays in slots that are then reset.
     /// </summary>
     public override void pickUpItem()
     {
@@ -233,7 +233,7 @@ public class Refrigerator : InteractableItem
         {
             if (filledItems.correspodingItem && filledItems.correspodingItem._shopItemData)
             {
-                if (filledItems.correspodingItem._shopItemData.shopItemType == ShopItemType.Decoration)
+                if (filledItems.correspodingItem._shopItemData.shopItemType == ShopItemType.Decoration && w.HasSpace(filledItems.correspodingItem.warehouseVolume))
                 {
                     w.AddItem(new WarehouseItem(filledItems.correspodingItem,1));
                     filledItems.destroyRoomObject();
@@ -261,7 +261,7 @@ public class Refrigerator : InteractableItem
         {
             if (filledItems.correspodingItem && filledItems.correspodingItem._shopItemData)
             {
-                if (filledItems.correspodingItem._shopItemData.shopItemType == ShopItemType.Decoration)
+                if (filledItems.correspodingItem._shopItemData.shopItemType == ShopItemType.Decoration && w.HasSpace(filledItems.correspodingItem.warehouseVolume))
                 {
                     w.AddItem(new WarehouseItem(filledItems.correspodingItem,1));
                     filledItems.destroyRoomObject();

@@ -87,7 +87,7 @@ public class SaveSystem : MonoBehaviour
         }
 
         CargoManager.instance.Initialize();
-        MainSystemController.MainController.loanManager.Initialize();
+        MainSystemController.MainController.billController.Initialize();
         MainSystemController.MainController._inventoryManager.Initialize(MainSystemController.MainController,
             new List<itemSet>());
         MainSystemController.MainController.questController.Initialize(MainSystemController.MainController.spawnManager,

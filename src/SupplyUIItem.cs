@@ -60,21 +60,20 @@ public class SupplyUIItem : MonoBehaviour
 
         var itemAchievements = inventoryItem.inventoryItem.achievementsToUnlock;
         bool requirementsNotComplete = false;
+        int objIndex = 0;
         for (int i = 0; i < itemAchievements.Length; i++)
         {
             if (!itemAchievements[i].GetAchievementStatus())
             {
                 // Extra requirement rows are cloned from the first one under the same parent, so
                 // the list must hold at least one row set up in the scene.
-                if (requirementsUIObjects.Count <= i)
+                if (requirementsUIObjects.Count <= objIndex)
                 {
                     var reqUIObject = Instantiate(requirementsUIObjects[0].gameObject,
                         requirementsUIObjects[0].transform.parent);
                     requirementsUIObjects.Add(reqUIObject.GetComponent<ShopUIItemRequirements>());
                 }
-                // Rows are indexed by achievement position, so the rows for completed achievements
-                // keep whatever state they already had.
-                requirementsUIObjects[i].Initialize(itemAchievements[i]);
+                requirementsUIObjects[objIndex++].Initialize(itemAchievements[i]);
                 requirementsNotComplete = true;
             }
         }
@@ -137,18 +136,19 @@ public class SupplyUIItem : MonoBehaviour
         
         var itemAchievements = inventoryItemData.inventoryItem.achievementsToUnlock;
         bool requirementsNotComplete = false;
+        int objIndex = 0;
         for (int i = 0; i < itemAchievements.Length; i++)
         {
             if (!itemAchievements[i].GetAchievementStatus())
             {
                 // As in Initialize, extra rows are cloned from the first row.
-                if (requirementsUIObjects.Count <= i)
+                if (requirementsUIObjects.Count <= objIndex)
                 {
                     var reqUIObject = Instantiate(requirementsUIObjects[0].gameObject,
                         requirementsUIObjects[0].transform.parent);
                     requirementsUIObjects.Add(reqUIObject.GetComponent<ShopUIItemRequirements>());
                 }
-                requirementsUIObjects[i].Initialize(itemAchievements[i]);
+                requirementsUIObjects[objIndex++].Initialize(itemAchievements[i]);
                 requirementsNotComplete = true;
             }
         }

@@ -64,6 +64,7 @@ public class WarehouseController : MonoBehaviour
         }
 
         reservedCapacity = tempReservedCapacity;
+        uiUpdateEvent.Invoke();
     }
 
     private void OnDisable()
