@@ -51,15 +51,31 @@ namespace Play
             return s_cafeSkills;
         }
 
-        // The achievement of the first save: saving ends the tutorial, which counts "tutorial_complete".
+        // An achievement for every event the game raises, by asset name, event and goal; the first is
+        // the tutorial's, which saving counts.
+        static readonly (string name, string eventName, int goal)[] AchievementTable =
+        {
+            ("TutorialComplete", "tutorial_complete", 1), ("FirstUpgrade", "cafe_upgrade", 1), ("Renovator", "cafe_upgrade", 3),
+            ("AllUpgrades", "all_upgrades_completed", 1), ("Warehouse", "warehouse_upgrade_complete", 1),
+            ("FirstFloor", "first_floor_unlock", 1), ("Roof", "roof_unlock", 1), ("GoodService", "positive_order_deliver", 10),
+            ("Seller", "item_sold", 1), ("Grinder", "grind_completed", 5), ("MilkFrother", "milk_frothered", 5),
+            ("Cleaner", "clean_item", 10), ("DayOne", "day_one", 1), ("WeekOne", "week_one", 1), ("MonthOne", "month_one", 1),
+            ("NewRecipe", "recipe_unlocked", 1), ("Earner", "money_earned", 1000), ("Espresso", "espresso_shot", 10),
+            ("Fighter", "customer_beat", 1), ("Delivery", "cargo_delivered", 1), ("HotDrinks", "hot_drink_serve", 10),
+            ("ColdDrinks", "cold_drink_serve", 10)
+        };
+
         public static Achievement[] Achievements()
         {
             if (s_achievements == null)
             {
-                Achievement tutorial = ScriptableObject.CreateInstance<Achievement>();
-                tutorial.name = "TutorialComplete";
-                tutorial.progressEventName = "tutorial_complete";
-                s_achievements = new[] { tutorial };
+                s_achievements = new Achievement[AchievementTable.Length];
+                for (int i = 0; i < s_achievements.Length; i++)
+                {
+                    Achievement achievement = ScriptableObject.CreateInstance<Achievement>();
+                    (achievement.name, achievement.progressEventName, achievement.goal) = AchievementTable[i];
+                    s_achievements[i] = achievement;
+                }
             }
             return s_achievements;
         }
@@ -115,6 +131,19 @@ namespace Play
                 }
             };
             return new List<QuestSystem.Quest> { chain };
+        }
+
+        // The cafe's upgrade stage: its levels in order, each dearer than the last.
+        public static UpgradeSystem.UpgradeStage CafeUpgradeStage(int levels)
+        {
+            UpgradeSystem.UpgradeStage stage = ScriptableObject.CreateInstance<UpgradeSystem.UpgradeStage>();
+            stage.name = stage.unlockID = "CafeUpgrade";
+            stage.upgradeLevels = new UpgradeSystem.UpgradeStageLevel[levels];
+            for (int i = 0; i < levels; i++)
+            {
+                stage.upgradeLevels[i] = new UpgradeSystem.UpgradeStageLevel { lvl = i + 1, price = 200f * (i + 1) };
+            }
+            return stage;
         }
 
         // The day-night tables, one entry per hour, and a plain preset.

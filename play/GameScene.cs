@@ -73,7 +73,8 @@ namespace Play
             S<CafeTimeSystem>("CafeTimeSystem", systems);
             S<ReviewSystem>("ReviewSystem", systems);
             S<BillController>("BillController", systems);
-            S<EnvironmentUpgradeSystem>("EnvironmentUpgradeSystem", systems).cafeLevelObj = SceneKit.Label("cafeLevel", canvas).gameObject;
+            EnvironmentUpgradeSystem upgrades = S<EnvironmentUpgradeSystem>("EnvironmentUpgradeSystem", systems);
+            upgrades.cafeLevelObj = SceneKit.Label("cafeLevel", canvas).gameObject;
             CafeSkillsController cafeSkills = S<CafeSkillsController>("CafeSkillsController", systems);
             cafeSkills.cafeSkills = GameData.CafeSkills();
             cafeSkills.cafeSkillTotalUpgradableLevel = cafeSkills.cafeSkills.Length;
@@ -88,7 +89,7 @@ namespace Play
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
-            Single(Game(ui.gameObject.AddComponent<PopupCanvasUIController>()));
+            PopupCanvasUIController popups = Single(Game(ui.gameObject.AddComponent<PopupCanvasUIController>()));
             S<InventoryUIController>("InventoryUIController", canvas);
             BuildQuestUI(S<QuestUIController>("QuestUIController", canvas));
             S<RadialMenuController>("RadialMenuController", canvas);
@@ -111,15 +112,13 @@ namespace Play
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
-            BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));
+            CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
+            BuildTablet(tablet);
+            Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
             S<SleepController>("SleepController", canvas);
             S<PopGainNotif>("PopGainNotif", canvas);
             S<MoneyGainNotif>("MoneyGainNotif", canvas);
-            S<CafeCanvas.AchTabController>("AchTabController", canvas).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
-            {
-                go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<CafeCanvas.AchUIItem>());
-            });
+            Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
             S<LoanTabUI>("LoanTabUI", canvas);
@@ -292,7 +291,7 @@ namespace Play
         }
 
         // A manager or UI controller: the scene's single instance of its type, on its own object.
-        static T S<T>(string name, Transform parent) where T : Component
+        internal static T S<T>(string name, Transform parent) where T : Component
         {
             return Single(Game(SceneKit.Add<T>(name, parent)));
         }
@@ -303,7 +302,7 @@ namespace Play
         }
 
         // Marks a component for wiring.
-        static T Game<T>(T c) where T : Component
+        internal static T Game<T>(T c) where T : Component
         {
             s_built.Add(c);
             return c;

@@ -27,6 +27,7 @@ public class BaristaSkill_UIElement : MonoBehaviour
 
     public void Initialize(CharacterSkillTabController controller)
     {
+        this.controller = controller;
         if (!isRequiredAchievement)
         {
             transform.Find("InfoButton").gameObject.SetActive(false);

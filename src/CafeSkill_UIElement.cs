@@ -26,6 +26,7 @@ public class CafeSkill_UIElement : MonoBehaviour
 
     public void Initialize(CafeSkillTabController controller)
     {
+        this.controller = controller;
         if (!isRequiredAchievement)
         {
             transform.Find("InfoButton").gameObject.SetActive(false);

@@ -310,9 +310,10 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
     /// <summary>
     /// Runs the area's upgrade once for each unlocked level, using lvl - 1 as the zero-based index
     /// into the enable and disable arrays. Calling it again for the same stage increments the level
-    /// counters again, because those counters are never reset here.
+    /// counters again, because those counters are never reset here. Events are raised for newLevel
+    /// alone, the level just bought.
     /// </summary>
-    public void UnlockStage(UpgradeSystem.UpgradeStage stage, bool isInitializing = false)
+    public void UnlockStage(UpgradeSystem.UpgradeStage stage, bool isInitializing = false, UpgradeStageLevel newLevel = null)
     {
         // unlockID is matched exactly, including case. An unknown id applies nothing but still
         // raises UpgradeTriggered.
@@ -322,7 +323,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeCafeLevel(level.lvl - 1, isInitializing);
+                    UpgradeCafeLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -333,7 +334,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeWcLevel(level.lvl - 1, isInitializing);
+                    UpgradeWcLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -344,7 +345,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeWarehouse1Level(level.lvl - 1, isInitializing);
+                    UpgradeWarehouse1Level(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -355,7 +356,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeWarehouse2Level(level.lvl - 1, isInitializing);
+                    UpgradeWarehouse2Level(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -366,7 +367,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeWarehouse3Level(level.lvl - 1, isInitializing);
+                    UpgradeWarehouse3Level(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -377,7 +378,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeSecondFloorLevel(level.lvl - 1, isInitializing);
+                    UpgradeSecondFloorLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -388,7 +389,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeBalconyLevel(level.lvl - 1, isInitializing);
+                    UpgradeBalconyLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -399,7 +400,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeRoofLevel(level.lvl - 1, isInitializing);
+                    UpgradeRoofLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -410,7 +411,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeCarParkingLevel(level.lvl - 1, isInitializing);
+                    UpgradeCarParkingLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
 
             }
@@ -437,7 +438,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 if (level.IsUnlocked())
                 {
-                    UpgradeBodyGuardLevel(level.lvl - 1, isInitializing);
+                    UpgradeBodyGuardLevel(level.lvl - 1, isInitializing || level != newLevel);
                 }
             }
         }
@@ -535,6 +536,12 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
         return temp;
     }
 
+    bool AllUpgradesCompleted()
+    {
+        CalculateTotalUpgradableCount();
+        return environmentUpgradeTotalUpgradedLevel == GetTotalUpgradedCount();
+    }
+
     string CalculateMaxCafeUpgradeLevel()
     {
         int temp = cafeUpgradeMaxLevel
@@ -597,6 +604,11 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
             {
                 CustomEventSystem.TriggerAchivementEvent("cafe_upgrade", 1);
             }
+
+            if (!isInitializing && AllUpgradesCompleted())
+            {
+                CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
+            }
         }
     }
     public void UpgradeWcLevel(int currentLevel, bool isInitializing = false)
@@ -619,9 +631,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("cafe_upgrade", 1);
             }
 
-            // The comparison is to a sum of max-level fields, not to progress, so it holds only
-            // when those fields add up to exactly 30.
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -650,7 +660,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("warehouse_upgrade_complete", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -679,7 +689,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("warehouse_upgrade_complete", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -707,7 +717,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("warehouse_upgrade_complete", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -736,7 +746,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("first_floor_unlock", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -764,7 +774,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -792,7 +802,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("roof_unlock", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -818,7 +828,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("cafe_upgrade", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }
@@ -844,7 +854,7 @@ public class EnvironmentUpgradeSystem : MonoBehaviour
                 CustomEventSystem.TriggerAchivementEvent("cafe_upgrade", 1);
             }
 
-            if (!isInitializing && GetTotalUpgradedCount() == 30)
+            if (!isInitializing && AllUpgradesCompleted())
             {
                 CustomEventSystem.TriggerAchivementEvent("all_upgrades_completed", 1);
             }

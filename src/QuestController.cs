@@ -181,7 +181,7 @@ public class QuestController : MonoBehaviourPunCallbacks
     }
 
     /// <summary>
-    /// Keeps only items whose own MachineSlot matches the slot type.
+    /// Keeps the slots of the given machines that match the slot type.
     /// </summary>
     List<InteractableItem> DecideFromMachineSlotType(List<InteractableItem> interactables, SlotType type)
     {
@@ -196,7 +196,7 @@ public class QuestController : MonoBehaviourPunCallbacks
             }
         }
         //Then handle desired slot type
-        foreach (InteractableItem item in interactables)
+        foreach (InteractableItem item in allSlots)
         {
             if (item && item.GetComponent<MachineSlot>() && item.GetComponent<MachineSlot>().type == type)
             {

@@ -55,7 +55,7 @@ public class QuestUIController : MonoBehaviour
         // Picks the background sized for the task count. A node needs 1 to
         // _BackgroundObjects.Length tasks, and at most taskUIs.Length.
         _BackgroundObjects[_quest.completionTasks.Count-1].SetActive(true);
-        StartCoroutine(SetQuestAnimation());
+        if (isAnimate) StartCoroutine(SetQuestAnimation());
 
     }
 

@@ -92,7 +92,7 @@ namespace CafeCanvas
                 lockedBG.gameObject.SetActive(true);
                 lockIcon.SetActive(false);
                 recipeIcon.color = Color.white;
-                backgroundColor.color = new Vector4(255, 41, 0f, 45f / 255f);
+                backgroundColor.color = new Vector4(1f, 41f / 255f, 0f, 45f / 255f);
                 bgColor.color = new Vector4(167f / 255f, 1 + 12f / 255f, 0f, 1f);
                 // Unlocked rows move to the top of their list.
                 transform.SetAsFirstSibling();

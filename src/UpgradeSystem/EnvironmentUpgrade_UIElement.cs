@@ -94,7 +94,7 @@ namespace UpgradeSystem
                     upgradeStage.upgradeLevels[upgradeLevelId - 1].UnlockLevel();
                     // The level is marked unlocked before the stage is applied, so the stage sees
                     // the new state.
-                    MainSystemController.MainController.environmentUpgradeSystem.UnlockStage(upgradeStage, false);
+                    MainSystemController.MainController.environmentUpgradeSystem.UnlockStage(upgradeStage, false, upgradeStage.upgradeLevels[upgradeLevelId - 1]);
                     buyButton.SetActive(false);
                     unlockedObj.SetActive(true);
                     if (bgObj != null)
@@ -119,7 +119,7 @@ namespace UpgradeSystem
                     if (Economy.SpendCurrency(upgradeStage.upgradeLevels[upgradeLevelId - 1].price))
                     {
                         upgradeStage.upgradeLevels[upgradeLevelId - 1].UnlockLevel();
-                        MainSystemController.MainController.environmentUpgradeSystem.UnlockStage(upgradeStage, false);
+                        MainSystemController.MainController.environmentUpgradeSystem.UnlockStage(upgradeStage, false, upgradeStage.upgradeLevels[upgradeLevelId - 1]);
                         buyButton.SetActive(false);
                         unlockedObj.SetActive(true);
                         if (bgObj != null)
