@@ -124,16 +124,16 @@ public class MachineMilkWand : MachineFunction
     {
         if (targetCup == null)
         {
-            // Animation index 0 means no cup, 1 froth and 2 steam.
+            // Animation index 0 means no cup, 1 steam and 2 froth.
             wandAnimation.UseButton(true, 0);
         }
         else if (wandFunction == WandFunction.froth)
         {
-            wandAnimation.UseButton(true, 1);
+            wandAnimation.UseButton(true, 2);
         }
         else if (wandFunction == WandFunction.steam)
         {
-            wandAnimation.UseButton(true, 2);
+            wandAnimation.UseButton(true, 1);
         }
 
         yield return new WaitForSeconds(_preparationTime);

@@ -43,8 +43,7 @@ public class Syrup : Container
                 fillList[0].DecreaseFillAmount(transferAmount);
                 UpdateFillGfx();
 
-                // Tests placeSound but plays singleSyrupPressSound.
-                if (placeSound != null)
+                if (singleSyrupPressSound != null)
                 {
                     MainSystemController.MainController._animationController._Controller.playCustomAudioClip(singleSyrupPressSound, 0.5f);
                 }
