@@ -88,6 +88,7 @@ namespace Play
         {
             GameObject bookObject = SceneKit.New("RecipeBook");
             bookObject.tag = "Interactable";
+            bookObject.layer = 8;
             bookObject.transform.position = new Vector3(2f, 1f, 2f);
             bookObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0.3f);
             bookObject.AddComponent<HighlightEffect>();
