@@ -109,6 +109,7 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));

@@ -21,6 +21,7 @@ namespace Play
 
         public static void Boot()
         {
+            Photon.Pun.PhotonNetwork.Disconnect();
             Engine.Reset();
             Application.quitRequested = false;
             DG.Tweening.DOTween.Clear();
@@ -104,6 +105,10 @@ namespace Play
                     Type(words[1], words.Length > 2 ? words[2] : "");
                     Frames(FrameTime);
                     return true;
+                case "set":
+                    Set(words[1], Seconds(words, 2));
+                    Frames(FrameTime);
+                    return true;
                 case "look":
                     Look(words[1]);
                     return true;
@@ -141,6 +146,19 @@ namespace Play
             field.ActivateInputField();
             field.text = text;
             field.DeactivateInputField();
+        }
+
+        // Drags the slider of that name to a value.
+        public static void Set(string name, float value)
+        {
+            GameObject go = GameObject.Find(name);
+            Slider slider = go != null ? go.GetComponent<Slider>() : null;
+            if (slider == null)
+            {
+                Output.WriteLine("No slider named " + name + " on screen.");
+                return;
+            }
+            slider.value = value;
         }
 
         // Turns the player's view toward a named object, as a mouse move of one frame would.

@@ -126,6 +126,8 @@ namespace Play
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", canvas.transform).gameObject;
             menu.FaderCanvas.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
 
+            Menus.BuildMain(menu, main, ui);
+
             // The other screens and popups start hidden; the rest is plain UI and placeholder sound.
             foreach (FieldInfo f in typeof(MainMenuController_H).GetFields())
             {
@@ -138,7 +140,7 @@ namespace Play
             SceneKit.Wire(menu);
         }
 
-        static Transform Page(MainMenuController_H menu, string field, Transform parent, bool active = false)
+        internal static Transform Page(MainMenuController_H menu, string field, Transform parent, bool active = false)
         {
             GameObject screen = SceneKit.New(field, parent, active);
             typeof(MainMenuController_H).GetField(field).SetValue(menu, screen);
@@ -146,7 +148,7 @@ namespace Play
         }
 
         // A button with its caption, wired to the menu handler as the inspector wires it.
-        static GameObject Button(Transform parent, string name, string caption, UnityAction onClick)
+        internal static GameObject Button(Transform parent, string name, string caption, UnityAction onClick)
         {
             Button button = SceneKit.Button(name, parent, onClick);
             Caption(name + "Text", button.transform, caption);

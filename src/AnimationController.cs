@@ -1526,7 +1526,7 @@ public class AnimationController : MonoBehaviour
                             {
                                 if (!isBackPackOpen)
                                 {
-                                    if (!inGamePauseMenuOpenStatement)
+                                    if (!MainSystemController.MainController.interactionController.inGamePauseMenuOpenStatement)
                                     {
                                         if (!MainSystemController.MainController.utilityController._isMarkerModeActive)
                                         {
@@ -1606,7 +1606,7 @@ public class AnimationController : MonoBehaviour
                 {
                     if (!isMeleeAttacking)
                     {
-                        if (!inGamePauseMenuOpenStatement)
+                        if (!MainSystemController.MainController.interactionController.inGamePauseMenuOpenStatement)
                         {
                             if (!isPlayerUnconscious)
                             {

@@ -2,6 +2,7 @@ using ExitGames.Client.Photon;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The main menu's link to the network: logs in with the nickname, opens the room a game starts in
@@ -9,10 +10,18 @@ using UnityEngine;
 /// </summary>
 public class LobbyMainPanel : MonoBehaviourPunCallbacks
 {
+    public Text PlayerListText;
+
     public void OnLoginButtonClicked(string nickName)
     {
         PhotonNetwork.LocalPlayer.NickName = nickName;
         PhotonNetwork.ConnectUsingSettings();
+    }
+
+    /// <summary>Creates an online room under the name typed on the create screen.</summary>
+    public void OnCreateRoomButtonClicked()
+    {
+        PhotonNetwork.CreateRoom(FindObjectOfType<MainMenuController_H>().RoomNameInputField.text);
     }
 
     public void OnStartGameButtonClicked()
@@ -44,10 +53,22 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
 
     public override void OnJoinedRoom()
     {
+        MainMenuController_H menu = FindObjectOfType<MainMenuController_H>();
         if (PhotonNetwork.OfflineMode)
         {
-            FindObjectOfType<MainMenuController_H>().moveToLoadingStage();
+            menu.moveToLoadingStage();
+            return;
         }
+        // Online: the room screen names the room and its players; the master client may start.
+        menu.MultiInsideRoom();
+        menu.ServerGameNameText.text = PhotonNetwork.CurrentRoom.Name;
+        string players = "";
+        foreach (Player player in PhotonNetwork.CurrentRoom.Players.Values)
+        {
+            players += player.NickName + "\n";
+        }
+        PlayerListText.text = players.TrimEnd();
+        menu.StartGamePhotonButton.SetActive(PhotonNetwork.IsMasterClient);
     }
 
     public override void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged)

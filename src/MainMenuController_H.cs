@@ -631,7 +631,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     // running.
     if (PlayerPrefs.GetInt("slot_" + (object) slotId) != 1 || this.isGameLoading)
       return;
-    this.isGameLoading = false;
+    this.isGameLoading = true;
     this.loadingGameUIFlag = true;
     PlayerPrefs.SetString("currentSaveSlot", slotId.ToString());
     this.LoadSingleSlotCanvas.SetActive(false);
@@ -1557,8 +1557,8 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   public void SetResolution()
   {
     Screen.SetResolution(this.width, this.height, true);
-    PlayerPrefs.SetInt("MFPS_Width", this.width);
-    PlayerPrefs.SetInt("MFPS_Height", this.height);
+    PlayerPrefs.SetInt("BaristaSim_Reso_Width", this.width);
+    PlayerPrefs.SetInt("BaristaSim_Reso_Height", this.height);
   }
 
   /// <summary>

@@ -1,8 +1,8 @@
-// Stand-in for the Steamworks.NET sample's SteamManager component (global): Steam never initializes.
+// Stand-in for the Steamworks.NET sample's SteamManager component (global): signed in as the local user.
 using UnityEngine;
 
-/// <summary>Steam is a sign-in service that is not here, so it is never initialized.</summary>
+/// <summary>Steam serves only as a sign-in service here, and the local user is always signed in.</summary>
 public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized => false;
+    public static bool Initialized => true;
 }

@@ -1,5 +1,7 @@
-// Stand-in for Steamworks.NET's SteamFriends and CSteamID (Steamworks): Steam is not running.
+// Stand-in for Steamworks.NET's SteamFriends and CSteamID (Steamworks): signed in as the local user,
+// whose name comes from $GAME_PLAYER_NAME, else the login name; the invite overlay only logs.
 using System;
+using UnityEngine;
 
 namespace Steamworks
 {
@@ -8,22 +10,17 @@ namespace Steamworks
     {
     }
 
-    /// <summary>Every call throws, as the library does when Steam has not been initialized.</summary>
     public static class SteamFriends
     {
         public static string GetPersonaName()
         {
-            throw NotInitialized();
+            string name = Environment.GetEnvironmentVariable("GAME_PLAYER_NAME");
+            return string.IsNullOrEmpty(name) ? Environment.UserName : name;
         }
 
         public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
         {
-            throw NotInitialized();
-        }
-
-        static InvalidOperationException NotInitialized()
-        {
-            return new InvalidOperationException("Steamworks is not initialized.");
+            Debug.Log("Invite overlay opened.");
         }
     }
 }

@@ -143,6 +143,8 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+
         public void Invoke(T0 arg0)
         {
             InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));

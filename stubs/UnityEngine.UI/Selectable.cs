@@ -120,6 +120,8 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
+        public SliderEvent onValueChanged => m_OnValueChanged;
+
         public float maxValue
         {
             get { return m_MaxValue; }

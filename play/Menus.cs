@@ -1,0 +1,109 @@
+// The menu screens as the scene files hold them: options and settings (main menu and pause menu),
+// character choice, the online lobby, and the in-game pause menu with its questions.
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+    public static class Menus
+    {
+        // Scene 0: the main menu's options, character choice and lobby screens.
+        public static void BuildMain(MainMenuController_H menu, Transform main, Transform ui)
+        {
+            MenuScene.Button(main, "OptionsButton", "Options", menu.Options);
+            MenuScene.Button(main, "CharacterSelectButton", "Character", menu.CharacterSelect);
+            Options(menu, ui, menu.BackMenu_FromOptions);
+
+            Transform select = MenuScene.Page(menu, "CharacterSelectCanvas", ui);
+            MenuScene.Button(select, "MaleButton", "Male", menu.SelectMaleCharacter);
+            MenuScene.Button(select, "FemaleButton", "Female", menu.SelectFemaleCharacter);
+            MenuScene.Button(select, "BackButton", "Back", menu.BackMenu_FromCustomizationCharacter);
+            MenuScene.Button(menu.CustomizationSystemMale.transform, "BackButton", "Back", menu.BackMenu_FromMaleSettingsCharacter);
+            MenuScene.Button(menu.CustomizationSystemFemale.transform, "BackButton", "Back", menu.BackMenu_FromFemaleSettingsCharacter);
+
+            // The lobby: its network scripts sign in and connect; the create screen names the room.
+            SceneKit.Add<SteamScript>("SteamScript")._MainMenuControllerH = menu;
+            LobbyMainPanel lobby = menu.PhotonScripts.GetComponent<LobbyMainPanel>();
+            Transform online = MenuScene.Page(menu, "MultiPlayerCanvas", ui);
+            MenuScene.Button(online, "HostButton", "Host", menu.MultiPlayerPrepareCreate);
+            MenuScene.Button(online, "BackButton", "Back", menu.BackMenu_FromMultiPlayerCanvas);
+            Transform prepare = MenuScene.Page(menu, "PrepareCreateRoomCanvas", ui);
+            MenuScene.Button(prepare, "NewGameButton", "New Game", menu.MultiPlayerCreate);
+            MenuScene.Button(prepare, "BackButton", "Back", menu.BackMenu_FromMultiPlayerPrepareCreate);
+            Transform create = MenuScene.Page(menu, "MultiCreateGameCanvas", ui);
+            menu.RoomNameInputField = SceneKit.Add<InputField>("RoomNameInputField", create);
+            MenuScene.Button(create, "CreateRoomButton", "Create", lobby.OnCreateRoomButtonClicked);
+            MenuScene.Button(create, "BackButton", "Back", menu.BackMenu_FromCreateGameMultiPlayerCanvas);
+            Transform room = menu.MultiInsideRoomCanvas.transform;
+            menu.ServerGameNameText = SceneKit.Add<Text>("ServerGameNameText", room);
+            lobby.PlayerListText = SceneKit.Add<Text>("PlayerListText", room);
+            UnityEventTools.AddPersistentListener(menu.StartGameMenuButton.GetComponent<Button>().onClick, menu.MultiPlayerBackpackLoadStage);
+            UnityEventTools.AddPersistentListener(menu.StartGameMenuButtonAllSetAndReady.GetComponent<Button>().onClick, menu.moveToBackpackStage);
+            MenuScene.Button(menu.MultiBackpackLoadingGameCanvas.transform, "InviteButton", "Invite", menu.InviteSteamFriends);
+        }
+
+        // Scene 1: the pause menu inside the menu controller's root canvas.
+        public static void BuildPause(MainMenuController_H menu)
+        {
+            Transform ui = menu.RootCanvas.transform;
+            Transform pause = MenuScene.Page(menu, "MainMenuCanvas", ui, true);
+            MenuScene.Button(pause, "ContinueButton", "Continue", menu.ContiuneGames);
+            MenuScene.Button(pause, "OptionsButton", "Options", menu.Options);
+            MenuScene.Button(pause, "MainMenuButton", "Main Menu", menu.ReturnToMenu);
+            MenuScene.Button(pause, "QuitButton", "Quit", menu.Quit);
+            Transform back = MenuScene.Page(menu, "AreYouSureReturnMenuMenu", ui);
+            MenuScene.Button(back, "ReturnYesButton", "Yes", menu.ReturnYes);
+            MenuScene.Button(back, "ReturnNoButton", "No", menu.ReturnNo);
+            Transform quit = MenuScene.Page(menu, "AreYouSureQuitMenu", ui);
+            MenuScene.Button(quit, "QuitYesButton", "Yes", menu.QuitYes);
+            MenuScene.Button(quit, "QuitNoButton", "No", menu.QuitNo);
+            Transform graphics = MenuScene.Page(menu, "GraphicsCanvas", ui);
+            menu.FPSCapText = SceneKit.Add<Text>("FPSCapText", graphics);
+            menu.FOVSliderText = SceneKit.Add<Text>("FOVSliderText", graphics);
+            menu.ResolutionValue = SceneKit.Add<Text>("ResolutionValue", graphics);
+            Options(menu, ui, menu.BackMenu_FromOptions);
+        }
+
+        // The options screen and its settings screen: resolution, quality, vsync, frame cap, field of
+        // view and volumes.
+        static void Options(MainMenuController_H menu, Transform ui, UnityEngine.Events.UnityAction back)
+        {
+            Transform options = MenuScene.Page(menu, "OptionsCanvas", ui);
+            MenuScene.Button(options, "GraphicsButton", "Settings", menu.GraphicsOptions);
+            MenuScene.Button(options, "BackButton", "Back", back);
+            Transform graphics = menu.GraphicsCanvas.transform;
+            MenuScene.Button(graphics, "ResolutionButton", "Resolution", menu.ChangeResolution);
+            MenuScene.Button(graphics, "ApplyResolutionButton", "Apply", menu.SetResolution);
+            UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("QualityLeftButton", graphics).onClick, menu.ChangeQuality, 0);
+            UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("QualityRightButton", graphics).onClick, menu.ChangeQuality, 1);
+            MenuScene.Button(graphics, "ApplyQualityButton", "Apply", menu.SetQuality);
+            Setting(graphics, "VSyncSwitch", "_VSYNCModeToggleValue", 1f, true);
+            Setting(graphics, "FPSCapSlider", "_FPSCapValue", 240f);
+            Setting(graphics, "FOVSlider", "_FOVSliderValue", 120f);
+            Setting(graphics, "SoundsSlider", "_SoundsValue", 1f);
+            Setting(graphics, "MusicSlider", "_MusicValue", 1f);
+            MenuScene.Button(graphics, "BackButton", "Back", menu.BackMenu_FromGraphicsOptions);
+        }
+
+        // A slider of the menu's UI kit: it keeps its value in PlayerPrefs under its key (a switch as
+        // 0 or 1) and starts at the saved value.
+        static void Setting(Transform parent, string name, string key, float max, bool isSwitch = false)
+        {
+            Slider slider = SceneKit.Add<Slider>(name, parent);
+            slider.maxValue = max;
+            slider.value = isSwitch ? PlayerPrefs.GetInt(key) : PlayerPrefs.GetFloat(key);
+            slider.onValueChanged.AddListener(value =>
+            {
+                if (isSwitch)
+                {
+                    PlayerPrefs.SetInt(key, (int)value);
+                }
+                else
+                {
+                    PlayerPrefs.SetFloat(key, value);
+                }
+            });
+        }
+    }
+}

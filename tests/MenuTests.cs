@@ -1,0 +1,38 @@
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    public class MenuTests
+    {
+        static MainMenuController_H Menu => Object.FindObjectOfType<MainMenuController_H>();
+
+        [Fact]
+        public void SettingsAreAppliedKeptAndRestoredAndTheFieldOfViewFollowsInTheGame()
+        {
+            using (Session session = new Session())
+            {
+                session.Run("wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "click ResolutionButton",
+                    "click ApplyResolutionButton", "click QualityLeftButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
+                Assert.Equal("(144)", Menu.FPSCapText.text);
+                Assert.Equal(144, Application.targetFrameRate);
+                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+
+                session.Restart();
+                session.Run("wait 1");
+                Assert.Equal("1280 X 720", Menu.ResolutionValue.text);
+                Assert.Equal(1280, Screen.width);
+                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+                Assert.Equal("(95)", Menu.FOVSliderText.text);
+
+                session.Run(Session.NewCafe);
+                Assert.Equal(95f, Camera.main.fieldOfView, 1);
+                session.Run("press escape", "wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "set FOVSlider 70", "wait 1");
+                Assert.Equal(0f, Time.timeScale);
+                Assert.Equal(70f, Camera.main.fieldOfView, 1);
+            }
+        }
+    }
+}
