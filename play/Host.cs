@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -109,6 +110,9 @@ namespace Play
                     Set(words[1], Seconds(words, 2));
                     Frames(FrameTime);
                     return true;
+                case "drag":
+                    Drag(words[1], Seconds(words, 2));
+                    return true;
                 case "look":
                     Look(words[1]);
                     return true;
@@ -159,6 +163,32 @@ namespace Play
                 return;
             }
             slider.value = value;
+        }
+
+        // Drags rightward over the named object with the left mouse button for some seconds; as Unity
+        // does for an object with a collider, its scripts get OnMouseDrag each frame.
+        public static void Drag(string name, float seconds)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null || target.GetComponent<Collider>() == null)
+            {
+                Output.WriteLine("Nothing to drag named " + name + ".");
+                return;
+            }
+            InputHost.SetAxis("position", new Vector2(Screen.width * 0.75f, Screen.height * 0.5f));
+            InputHost.Press("mouse0");
+            InputHost.SetAxis("delta", new Vector2(10f, 0f));
+            for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
+            {
+                Engine.Step(FrameTime);
+                foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+                {
+                    script.GetType().GetMethod("OnMouseDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, null);
+                }
+            }
+            InputHost.SetAxis("delta", Vector2.zero);
+            InputHost.Release("mouse0");
+            Frames(FrameTime);
         }
 
         // Turns the player's view toward a named object, as a mouse move of one frame would.

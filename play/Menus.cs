@@ -22,6 +22,18 @@ namespace Play
             MenuScene.Button(menu.CustomizationSystemMale.transform, "BackButton", "Back", menu.BackMenu_FromMaleSettingsCharacter);
             MenuScene.Button(menu.CustomizationSystemFemale.transform, "BackButton", "Back", menu.BackMenu_FromFemaleSettingsCharacter);
 
+            // Both preview models stand on one turntable, which turns when dragged; the face panels stay closed.
+            GameObject turntable = SceneKit.New("MenuCharacters");
+            menu.CustomizationPlayerMale.transform.SetParent(turntable.transform, false);
+            menu.CustomizationPlayerFemale.transform.SetParent(turntable.transform, false);
+            UI_Characters_Rotater rotater = SceneKit.Add<UI_Characters_Rotater>("UI_Char1_Rotater", menu.RootCanvas.transform);
+            rotater.gameObject.AddComponent<BoxCollider>();
+            rotater.Player_1 = turntable;
+            rotater.MaleControllerDEMO = menu.CustomizationSystemMale.GetComponent<UIControllerDEMO>();
+            rotater.FemaleControllerDEMO = menu.CustomizationSystemFemale.GetComponent<UIControllerDEMO>();
+            rotater.MaleControllerDEMO.FaceEditPanel = SceneKit.New("FaceEditPanel", rotater.MaleControllerDEMO.transform, false).transform;
+            rotater.FemaleControllerDEMO.FaceEditPanel = SceneKit.New("FaceEditPanel", rotater.FemaleControllerDEMO.transform, false).transform;
+
             // The lobby: its network scripts sign in and connect; the create screen names the room.
             SceneKit.Add<SteamScript>("SteamScript")._MainMenuControllerH = menu;
             LobbyMainPanel lobby = menu.PhotonScripts.GetComponent<LobbyMainPanel>();

@@ -34,5 +34,28 @@ namespace Tests
                 Assert.Equal(70f, Camera.main.fieldOfView, 1);
             }
         }
+
+        [Fact]
+        public void TheChosenCharacterIsShownTurnedByDraggingAndKept()
+        {
+            using (Session session = new Session())
+            {
+                session.Run("wait 1", "click CharacterSelectButton", "wait 1", "click FemaleButton", "wait 1");
+                Assert.Equal(1, PlayerPrefs.GetInt("characterGenderType"));
+                Assert.True(Menu.CustomizationPlayerFemale.activeInHierarchy);
+                Assert.False(Menu.CustomizationPlayerMale.activeInHierarchy);
+                Assert.True(Menu.CustomizationSystemFemale.activeInHierarchy);
+                Transform turntable = Menu.CustomizationPlayerFemale.transform.parent;
+                session.Run("drag UI_Char1_Rotater 1");
+                Assert.NotEqual(0f, turntable.eulerAngles.y);
+                session.Run("click BackButton", "wait 1");
+                Assert.True(Menu.CharacterSelectCanvas.activeInHierarchy);
+
+                session.Restart();
+                session.Run("wait 1");
+                Assert.True(Menu.CustomizationPlayerFemale.activeInHierarchy);
+                Assert.False(Menu.CustomizationPlayerMale.activeInHierarchy);
+            }
+        }
     }
 }
