@@ -49,7 +49,9 @@ namespace Play
             MenuScene.Button(create, "BackButton", "Back", menu.BackMenu_FromCreateGameMultiPlayerCanvas);
             Transform room = menu.MultiInsideRoomCanvas.transform;
             menu.ServerGameNameText = SceneKit.Add<Text>("ServerGameNameText", room);
+            menu.ServerGameNameText.gameObject.AddComponent<Reshown>();
             lobby.PlayerListText = SceneKit.Add<Text>("PlayerListText", room);
+            lobby.PlayerListText.gameObject.AddComponent<Reshown>();
             UnityEventTools.AddPersistentListener(menu.StartGameMenuButton.GetComponent<Button>().onClick, menu.MultiPlayerBackpackLoadStage);
             UnityEventTools.AddPersistentListener(menu.StartGameMenuButtonAllSetAndReady.GetComponent<Button>().onClick, menu.moveToBackpackStage);
             MenuScene.Button(menu.MultiBackpackLoadingGameCanvas.transform, "InviteButton", "Invite", menu.InviteSteamFriends);
@@ -116,6 +118,18 @@ namespace Play
                     PlayerPrefs.SetFloat(key, value);
                 }
             });
+        }
+
+        // A label filled while its screen is hidden: it shows its text again when the screen appears.
+        sealed class Reshown : MonoBehaviour
+        {
+            void OnEnable()
+            {
+                Text label = GetComponent<Text>();
+                string text = label.text;
+                label.text = "";
+                label.text = text;
+            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -56,6 +55,27 @@ namespace Tests
                 Assert.True(Menu.CustomizationPlayerFemale.activeInHierarchy);
                 Assert.False(Menu.CustomizationPlayerMale.activeInHierarchy);
             }
+        }
+
+        [Fact]
+        public void AHostCreatesARoomUnderTheSignedInNameSeesItselfAndStartsANewCafe()
+        {
+            System.Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Alex");
+            using (Session session = new Session())
+            {
+                session.Run("wait 1", "click MultiPlayerButton", "wait 1", "click HostButton", "wait 1", "click NewGameButton", "wait 1");
+                Assert.Equal("Alex's Room", Menu.RoomNameInputField.text);
+                session.Run("click CreateRoomButton", "wait 1");
+                Assert.True(Menu.MultiInsideRoomCanvas.activeInHierarchy);
+                Assert.Equal("Alex's Room", Menu.ServerGameNameText.text);
+                Assert.Equal("Alex", GameObject.Find("PlayerListText").GetComponent<UnityEngine.UI.Text>().text);
+
+                session.Run("click StartGameMenuButton", "wait 1", "click StartGameMenuButtonAllSetAndReady", "wait 3");
+                Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+                Assert.Equal("$ 250.0", MainSystemController.MainController._gameUIController.money.text);
+                Assert.Equal(1, PlayerPrefs.GetInt("isPlayModeMultiplayer"));
+            }
+            System.Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", null);
         }
     }
 }
