@@ -77,5 +77,43 @@ namespace Tests
             }
             System.Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", null);
         }
+
+        [Fact]
+        public void EscapeClosesAPopupFirstThenPausesAndThePauseMenuContinuesReturnsAndQuits()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                UtilityController utility = MainSystemController.MainController.utilityController;
+                InteractionController interaction = MainSystemController.MainController.interactionController;
+                session.Run("press tab", "wait 1");
+                Assert.True(utility.isInventoryOpen);
+                session.Run("press escape", "wait 1");
+                Assert.False(utility.isInventoryOpen);
+                Assert.False(interaction.inGamePauseMenuOpenStatement);
+
+                session.Run("press escape", "wait 1");
+                Assert.True(interaction.inGamePauseMenuOpenStatement);
+                Assert.Equal(0f, Time.timeScale);
+                Transform player = GameObject.FindWithTag("Player").transform;
+                Vector3 start = player.position;
+                float yaw = Camera.main.transform.eulerAngles.y;
+                session.Run("hold w 1", "press c", "look CafePC", "wait 1");
+                Assert.Equal(start, player.position);
+                Assert.Equal(yaw, Camera.main.transform.eulerAngles.y);
+                // The pause menu's flag is the one the crouch reads.
+                Assert.NotEqual(Status.crouching, MainSystemController.MainController._animationController._Controller.status);
+
+                session.Run("click ContinueButton", "wait 1");
+                Assert.False(interaction.inGamePauseMenuOpenStatement);
+                Assert.Equal(1f, Time.timeScale);
+
+                session.Run("press escape", "wait 1", "click QuitButton", "wait 1", "click QuitYesButton");
+                Assert.True(Application.quitRequested);
+                session.Run("click QuitNoButton", "wait 1", "click MainMenuButton", "wait 1", "click ReturnYesButton", "wait 2");
+                Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+                Assert.Equal(1f, Time.timeScale);
+            }
+        }
     }
 }
