@@ -113,9 +113,8 @@ namespace Play
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));
-            S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             S<CafeCanvas.AchTabController>("AchTabController", canvas).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
             {
                 go.AddComponent<RectTransform>();

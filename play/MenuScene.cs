@@ -78,19 +78,7 @@ namespace Play
             Caption("GameAboutToStartText", starting, "The game is about to start...");
 
             Transform load = Page(menu, "LoadSingleSlotCanvas", ui);
-            menu.LoadSlots = new GameObject[SlotCount];
-            for (int i = 0; i < SlotCount; i++)
-            {
-                string name = "LoadSlot" + (i + 1);
-                Button button = SceneKit.Add<Button>(name, load);
-                LoadSlotIdentifier slot = button.gameObject.AddComponent<LoadSlotIdentifier>();
-                slot.slotId = i + 1;
-                slot.menuController = menu;
-                slot.slotNameText = SceneKit.Label(name + "NameText", button.transform);
-                slot.slotDateText = SceneKit.Label(name + "DateText", button.transform);
-                UnityEventTools.AddPersistentListener(button.onClick, slot.SlotClicked);
-                menu.LoadSlots[i] = button.gameObject;
-            }
+            Slots(menu, load);
             Button(load, "BackButton", "Back", menu.BackMenu_FromLoadGame);
 
             // The online lobby's start buttons: each frame the menu sets their captions and shows or hides
@@ -138,6 +126,24 @@ namespace Play
                 }
             }
             SceneKit.Wire(menu);
+        }
+
+        // The save slots, each a button that loads (or, on the save screen, saves) its slot.
+        internal static void Slots(MainMenuController_H menu, Transform load)
+        {
+            menu.LoadSlots = new GameObject[SlotCount];
+            for (int i = 0; i < SlotCount; i++)
+            {
+                string name = "LoadSlot" + (i + 1);
+                Button button = SceneKit.Add<Button>(name, load);
+                LoadSlotIdentifier slot = button.gameObject.AddComponent<LoadSlotIdentifier>();
+                slot.slotId = i + 1;
+                slot.menuController = menu;
+                slot.slotNameText = SceneKit.Label(name + "NameText", button.transform);
+                slot.slotDateText = SceneKit.Label(name + "DateText", button.transform);
+                UnityEventTools.AddPersistentListener(button.onClick, slot.SlotClicked);
+                menu.LoadSlots[i] = button.gameObject;
+            }
         }
 
         internal static Transform Page(MainMenuController_H menu, string field, Transform parent, bool active = false)

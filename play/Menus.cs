@@ -77,6 +77,60 @@ namespace Play
             menu.FOVSliderText = SceneKit.Add<Text>("FOVSliderText", graphics);
             menu.ResolutionValue = SceneKit.Add<Text>("ResolutionValue", graphics);
             Options(menu, ui, menu.BackMenu_FromOptions);
+
+            // The save screen the bed's panel opens, and its popups.
+            Transform save = MenuScene.Page(menu, "LoadSingleSlotCanvas", ui);
+            MenuScene.Slots(menu, save);
+            MenuScene.Button(save, "BackButton", "Back", menu.SaveGameCancelUI);
+            MenuScene.Page(menu, "LoadSingleSavingPop", ui);
+            MenuScene.Page(menu, "LoadMultiSlotCanvas", ui);
+            MenuScene.Page(menu, "LoadMultiSavingPop", ui);
+        }
+
+        // The bed in the cafe and its sleep/save panel: hours to sleep, Sleep, Save, Close.
+        public static void BuildSleep(GameUIController ui, Transform canvas)
+        {
+            PopupCanvasUIController popup = ui.GetComponent<PopupCanvasUIController>();
+            Transform panel = SceneKit.New("SleepSavePanel", canvas, false).transform;
+            popup.sleepSavePanel = panel.gameObject;
+            SleepController sleep = ui.gameObject.AddComponent<SleepController>();
+            sleep.hourText = SceneKit.Label("HourText", panel, "0").gameObject;
+            MenuScene.Button(panel, "IncreaseHourButton", "+", sleep.IncreaseHour);
+            MenuScene.Button(panel, "DecreaseHourButton", "-", sleep.DecreaseHour);
+            MenuScene.Button(panel, "SleepButton", "Sleep", sleep.SleepFunc);
+            MenuScene.Button(panel, "SaveButton", "Save", sleep.SaveFunc);
+            MenuScene.Button(panel, "CloseButton", "Close", popup.CloseSleepSave);
+            sleep.sleepFader = SceneKit.New("SleepFader", canvas, false);
+            sleep.sleepFader.AddComponent<CanvasGroup>();
+
+            GameObject bed = SceneKit.New("Bed");
+            bed.transform.position = new Vector3(-3f, 0.5f, 2f);
+            bed.tag = "Interactable";
+            bed.layer = LayerMask.NameToLayer("Interactable");
+            bed.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 2f);
+            bed.AddComponent<HighlightPlus.HighlightEffect>();
+            bed.AddComponent<BedItem>()._type = interactableType.Bed;
+        }
+
+        // The popularity and money gain notices: each rises from its own label prefab, plus or minus.
+        public static void BuildNotices(PopGainNotif popularity, MoneyGainNotif money)
+        {
+            popularity.parent = popularity.transform;
+            popularity.addObjPrefab = Notice("PopAddNotice");
+            popularity.minusObjPrefab = Notice("PopMinusNotice");
+            money.parent = money.transform;
+            money.addObjPrefab = Notice("MoneyAddNotice");
+            money.minusObjPrefab = Notice("MoneyMinusNotice");
+        }
+
+        static GameObject Notice(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
+            });
         }
 
         // The options screen and its settings screen: resolution, quality, vsync, frame cap, field of

@@ -34,14 +34,26 @@ namespace Tests
             {
                 session.Run(Session.NewCafe);
                 Economy.SpendCurrency(40f);
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 1");
+                // During the tutorial the bed's Save is refused until the tutorial's chain allows saving.
+                session.Run("look Bed", "press e", "wait 1", "click SaveButton");
+                Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "Complete the tutorial first.");
+                Assert.False(MainSystemController.MainController._gameUIController.menuController.LoadSingleSlotCanvas.activeSelf);
+                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+                session.Run("click SaveButton", "wait 1", "click LoadSlot1", "wait 1");
                 // Ending the tutorial earns its achievement, announced by name.
                 Assert.Equal("Open for Business", Object.FindObjectOfType<AchNotifUIObject>().infoText.text);
                 session.Run("wait 3");
+                Assert.Contains(Object.FindObjectsOfType<AchNotifUIObject>(), n => n.notifyText.text == "Game saved.");
+                GameObject reminder = MainSystemController.MainController._gameUIController._OverlayController.dontForgetToSaveGame;
+                Assert.False(reminder.activeSelf);
+                session.Run("wait 31");
+                Assert.True(reminder.activeSelf);
 
                 session.Restart();
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1");
+                Assert.Equal("Corner Cafe", GameObject.Find("LoadSlot1NameText").GetComponent<TMPro.TMP_Text>().text);
+                Assert.NotEqual("", GameObject.Find("LoadSlot1DateText").GetComponent<TMPro.TMP_Text>().text);
+                session.Run("click LoadSlot1", "wait 3");
 
                 Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
                 // Saving ends the tutorial, which pays 500: 250 - 40 + 500.
