@@ -109,14 +109,14 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
             BuildTablet(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
-            S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
