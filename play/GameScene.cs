@@ -109,16 +109,14 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
             BuildTablet(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
-            S<SleepController>("SleepController", canvas);
-            PopGainNotif pop = S<PopGainNotif>("PopGainNotif", canvas);
-            pop.addObjPrefab = pop.minusObjPrefab = NotifPrefab("PopNotif");
-            MoneyGainNotif money = S<MoneyGainNotif>("MoneyGainNotif", canvas);
-            money.addObjPrefab = money.minusObjPrefab = NotifPrefab("MoneyNotif");
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
@@ -207,17 +205,6 @@ namespace Play
             {
                 go.AddComponent<RectTransform>();
                 SceneKit.Wire(go.AddComponent<InventoryUIItem>());
-            });
-        }
-
-        // A floating amount: its text, faded in by its canvas group.
-        static GameObject NotifPrefab(string name)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
             });
         }
 
