@@ -9,6 +9,13 @@ namespace Tests
     {
         static CafeController Cafe => MainSystemController.MainController.cafeController;
 
+        // Saving from the bed into slot 1, once the tutorial's chain allows it.
+        static void Save(Session session)
+        {
+            MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+            session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 1");
+        }
+
         static RecipeUIItem Row(string key) => Object.FindObjectsOfType<RecipeUIItem>().First(r => r.GetRelatedRecipe().recipeKey == key);
 
         [Fact]
@@ -57,7 +64,7 @@ namespace Tests
                 // Customers order only what is on sale: espresso and latte are off, filter coffee is left.
                 Assert.Equal("coffee_filtercoffee", Cafe.GetRandomCraftableRecipe(true).recipeKey);
                 session.Run("press escape", "wait 1");
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                Save(session);
                 session.Run("wait 3");
 
                 session.Restart();
@@ -79,15 +86,14 @@ namespace Tests
                 Assert.False(iced.activeSelf);
                 Assert.Equal(3, Cafe.GetCraftableRecipeList().Count);
 
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 1");
+                Save(session);
                 Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "New coffee recipe unlocked!");
                 // The frappe's base is blended, never ordered.
                 Assert.Equal(new[] { "coffee_espresso", "coffee_latte", "coffee_filtercoffee", "coffee_icedamericano", "coffee_frappe" },
                     Cafe.GetCraftableRecipeList().Select(r => r.recipeKey));
                 Assert.True(iced.activeSelf);
                 Assert.Equal("5$", GameObject.Find("WallShort_coffee_icedamericano").GetComponent<TMPro.TMP_Text>().text);
-                session.Run("look RecipeBook", "press e", "wait 1");
+                session.Run("wait 3", "look RecipeBook", "press e", "wait 1");
                 Assert.False(Row("coffee_icedamericano").lockedObj.activeSelf);
             }
         }
