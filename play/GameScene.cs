@@ -150,6 +150,8 @@ namespace Play
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
 
+            Props.Build(canvas);
+
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);

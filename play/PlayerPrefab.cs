@@ -73,6 +73,7 @@ namespace Play
             go.AddComponent<InteractionController>();
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
+            Props.BuildHands(go);
             // The device handler's cursor comes from the scene, set by its wiring pass.
             foreach (Component c in go.GetComponents<Component>())
             {

@@ -881,7 +881,7 @@ public class AnimationController : MonoBehaviour
             _Controller.status == Status.crouching || _Controller.status == Status.sprinting)
         {
             if (!_camMovement.is_can_play_Animation && !IsInteracting && !watchLayerWeightFlag &&
-                !handFlashLightWeightFlag && !placementLayerWeightFlag && !_Controller.isSittingOnCampChair)
+                !handFlashLightWeightFlag && !placementLayerWeightFlag && !MainSystemController.MainController.utilityController.isPlayerSitting)
             {
                 if (_Status)
                 {
@@ -1898,6 +1898,7 @@ public class AnimationController : MonoBehaviour
 
     IEnumerator playEndCampChair_InteractionFuncNum(InteractableItem interactableItem)
     {
+        canPlayerInteractSitChair = false;
         _AnimationController.SetInteger("_int_Chair_Sit", 0);
         _camMovement.setCameraUpdateFreeLookEnd();
 

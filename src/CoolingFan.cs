@@ -17,6 +17,7 @@ public class CoolingFan : InteractableItem
 
     void Awake()
     {
+        base.Awake();
         electricSwitch = GetComponent<ElectricSwitch>();
         if (electricSwitch)    
             electricSwitch.switchChangeAction += ElectricSwitchChange;

@@ -17,6 +17,7 @@ public class Heaters : InteractableItem
 
     void Awake()
     {
+        base.Awake();
         electricSwitch = GetComponent<ElectricSwitch>();
         if (electricSwitch)
             electricSwitch.switchChangeAction += ElectricSwitchChange;

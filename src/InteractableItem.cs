@@ -92,7 +92,7 @@ public class InteractableItem : MonoBehaviourPunCallbacks
 
     #region Unity Methods
 
-    void Awake()
+    protected void Awake()
     {
         effect = GetComponent<HighlightEffect>();
         body = GetComponent<Rigidbody>();
@@ -424,14 +424,15 @@ public class InteractableItem : MonoBehaviourPunCallbacks
     }
 
     /// <summary>
-    /// Switches the highlight only when an effect is held, but always asks the overlay controller
-    /// to show this item.
+    /// Switches the highlight only when an effect is held, and asks the overlay controller to show
+    /// this item when it becomes interactable.
     /// </summary>
     public virtual void setInteractable(bool _status)
     {
         if(effect)
             effect.highlighted = _status;
-        MainSystemController.MainController._gameUIController._OverlayController.EnableItemOverlay(this);
+        if(_status)
+            MainSystemController.MainController._gameUIController._OverlayController.EnableItemOverlay(this);
     }
     /// <summary>
     /// Interactable only when both flags allow it and the HighlightEffect is currently highlighted.

@@ -77,7 +77,7 @@ public class InteractionController : MonoBehaviour
             return;
         }
         // -------- Interactable Control
-        if (!inGamePauseMenuOpenStatement && !IsInteracting && !MainSystemController.MainController._BuildManager.isBuildingEnabled && 
+        if (!inGamePauseMenuOpenStatement && !IsInteracting && !MainSystemController.MainController.utilityController.isBuildingModeEnable && 
             !MainSystemController.MainController.utilityController.isPlayerSitting && !MainSystemController.MainController.utilityController.isPlayerTableCleaning &&
             !MainSystemController.MainController.utilityController._isMarkerModeActive && !MainSystemController.MainController.utilityController._isInteractionModeActive)
         {
@@ -281,7 +281,7 @@ public class InteractionController : MonoBehaviour
 
         // Actions on the target run only outside build mode and when the CraftingPanelMode
         // preference is 0.
-        if (!inGamePauseMenuOpenStatement && Interactable_Object != null && !MainSystemController.MainController._BuildManager.isBuildingEnabled && PlayerPrefs.GetInt("CraftingPanelMode") == 0)
+        if (!inGamePauseMenuOpenStatement && Interactable_Object != null && !MainSystemController.MainController.utilityController.isBuildingModeEnable && PlayerPrefs.GetInt("CraftingPanelMode") == 0)
         {
             // The return value is ignored here; the call is made only for its effects.
             MainSystemController.MainController.utilityController.IsUtilityUsage();
@@ -633,10 +633,6 @@ public class InteractionController : MonoBehaviour
                                     sourceContainer.UpdateFillGfx();
                                     MainSystemController.MainController._MouseLook.mouseLookEnabled = true;
                                     MainSystemController.MainController._gameUIController._OverlayController.DisableTransferOverlay();
-                                }
-                                else if (!sourceContainer.isInfiniteFill)
-                                {
-                                    sourceContainer.fillList[cupIndex].DecreaseFillAmount(remainingAmount);
                                 }
                                 sourceContainer.UpdateFillGfx();
                                 // The "_full" event and the CupIsFull toast fire on every branch

@@ -24,6 +24,7 @@ public class ItemStorage : InteractableItem
 
     private void Awake()
     {
+        base.Awake();
         StorageUpdated = null;
         // Counts slots already filled in the scene, so capacity is the number of empty slots at
         // load time.

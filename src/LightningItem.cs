@@ -13,6 +13,7 @@ public class LightningItem : InteractableItem
     public Lamps[] lamps;
 
     void Awake(){
+        base.Awake();
         electricSwitch = GetComponent<ElectricSwitch>();
         if(electricSwitch){
             electricSwitch.switchChangeAction += ElectricSwitchChange;

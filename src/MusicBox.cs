@@ -16,6 +16,7 @@ public class MusicBox : InteractableItem
 
     void Awake()
     {
+        base.Awake();
         electricSwitch = GetComponent<ElectricSwitch>();
         if (electricSwitch)
         {

@@ -543,6 +543,7 @@ public class PickupManager : MonoBehaviour
         }
 
         MainSystemController.MainController._gameUIController._OverlayController.DisableCupFillOverlay();
+        dummyPlaceObject.gameObject.SetActive(false);
         pickedItem = null;
     }
 

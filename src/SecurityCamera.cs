@@ -14,6 +14,7 @@ public class SecurityCamera : InteractableItem
 
     private void Awake()
     {
+        base.Awake();
         this.electricSwitch = base.GetComponent<ElectricSwitch>();
         if (this.electricSwitch)
         {

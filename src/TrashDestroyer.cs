@@ -131,6 +131,7 @@ public class TrashDestroyer : InteractableItem
 
     void Awake()
     {
+        base.Awake();
         // Start positions are captured so repeated shakes can reset and never drift.
         this.lidStartPos = this.lidObject.transform.localPosition;
         this.garbageBagStartPos = this.transform.localPosition;

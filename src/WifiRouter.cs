@@ -13,6 +13,7 @@ public class WifiRouter : InteractableItem
 
     private void Awake()
     {
+        base.Awake();
         this.electricSwitch = base.GetComponent<ElectricSwitch>();
         if (this.electricSwitch)
         {

@@ -1,0 +1,205 @@
+// The player's props in the game scene, built as the scene file and prefabs would hold them: a counter
+// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair; and what
+// the player prefab holds for aiming at them, holding them and pouring.
+using System.Collections.Generic;
+using System.Linq;
+using HighlightPlus;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    public static class Props
+    {
+        // The layer a held item's colliders move to (InteractableItem.SetLayer), which the player's rays skip.
+        const int HeldLayer = 29;
+        static readonly int Interactable = LayerMask.NameToLayer("Interactable");
+        static readonly string[] CupSizes = { "short", "tall", "grande", "venti" };
+
+        // The items the props are and hold (the coffee item set lives with the machines; these are the props' own).
+        static readonly Dictionary<string, InventoryItem> s_items = new Dictionary<string, InventoryItem>();
+
+        public static InventoryItem Item(string id)
+        {
+            return s_items[id];
+        }
+
+        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost.
+        public static void BuildHands(GameObject player)
+        {
+            int rays = ~(1 << HeldLayer | 1 << 2);
+            player.GetComponent<InteractionController>().interactionLayers = rays;
+            PickupManager hands = player.GetComponent<PickupManager>();
+            hands.hitMask = rays;
+            GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
+            BoxCollider box = ghost.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            ghost.AddComponent<Rigidbody>().isKinematic = true;
+            ghost.AddComponent<MeshRenderer>();
+            hands.dummyPlaceObject = ghost.AddComponent<BuildingGhost>();
+            hands.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
+            hands.dummyPlaceObject.canPlaceMat = new Material(Shader.Find("Standard"));
+            hands.dummyPlaceObject.cantPlaceMat = new Material(Shader.Find("Standard"));
+        }
+
+        public static void Build(Transform canvas)
+        {
+            s_items.Clear();
+            InventoryItem milk = NewItem("milk", interactableType.default_, false);
+            milk.fillColor = new Color32(250, 250, 245, 255);
+            InventoryItem water = NewItem("water", interactableType.default_, false);
+            water.fillColor = new Color32(180, 220, 255, 255);
+            InventoryItem[] liquids = { milk, water };
+
+            List<GameObject> prefabs = new List<GameObject>();
+            List<InteractableItem> placed = new List<InteractableItem>();
+            Transform props = SceneKit.New("Props").transform;
+
+            // The counter before the player and a shelf beside it; both take what is put on them.
+            Surface("Counter", props, new Vector3(0f, 0.45f, 2.5f), new Vector3(3f, 0.9f, 0.8f), "Placeable");
+
+            // A cup holder per size, each handing out cups of its size from the warehouse's stock.
+            List<CupHolder> holders = new List<CupHolder>();
+            for (int i = 0; i < CupSizes.Length; i++)
+            {
+                string size = CupSizes[i];
+                InventoryItem cupItem = NewItem("cup_" + size, interactableType.cup, false);
+                GameObject cup = SceneKit.Prefab(Capital(size) + "Cup", go =>
+                {
+                    Container c = Prop<Container>(go, interactableType.cup, new Vector3(0.1f, 0.15f, 0.1f), cupItem);
+                    c._containerType = Container.ContainerType.Cup;
+                    c.cupSize = (CupSize)i;
+                    c.cupCapacity = 150f + 100f * i;
+                    c.acceptedItems = liquids;
+                });
+                cupItem.itemPrefab = cup;
+                prefabs.Add(cup);
+                CupHolder holder = Prop<CupHolder>(SceneKit.New("CupHolder" + Capital(size), props, false), interactableType.CupHolder, new Vector3(0.15f, 0.3f, 0.15f), null);
+                holder.transform.position = new Vector3(-1.2f + 0.3f * i, 1.05f, 2.5f);
+                holder.isInteractable = true;
+                holder.cupSize = (CupSize)i;
+                holder.cupPrefab = cup;
+                holder.gfxObjects = Enumerable.Range(0, 5).Select(n => SceneKit.New("Cups" + n, holder.transform)).ToArray();
+                holder.gameObject.SetActive(true);
+                holders.Add(holder);
+                placed.Add(holder);
+            }
+            Object.FindObjectOfType<SaveSystem>().manuelCupHolderInit = holders.ToArray();
+            // The stock room's shelf the cup holders' stock sits on (the warehouse's capacity).
+            WarehouseShelf stock = Prop<WarehouseShelf>(SceneKit.New("StockShelf", props, false), interactableType.WarehouseShelf, new Vector3(1f, 2f, 0.5f), null);
+            stock.transform.position = new Vector3(-8f, 1f, 8f);
+            stock.boxes = Enumerable.Range(0, 4).Select(n => SceneKit.New("Box" + n, stock.transform, false)).ToArray();
+            stock.gameObject.SetActive(true);
+            Object.FindObjectOfType<WarehouseController>().storageShelfs.Add(stock);
+            // The tablet's stock page lists what is in stock, a row each.
+            canvas.Find("CafeCanvasController/Tab4/StockUI").GetComponent<StockUIController>().stockUIPrefab = SceneKit.Prefab("StockUIItem", go =>
+            {
+                go.AddComponent<RectTransform>();
+                SceneKit.Wire(go.AddComponent<StockUIItem>());
+            });
+            placed.Add(stock);
+            // A tall cup already out on the counter.
+            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 1.05f, 2.5f), Quaternion.identity);
+            onCounter.name = "Cup";
+            placed.Add(onCounter.GetComponent<InteractableItem>());
+
+            // A milk carton on the counter, full.
+            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, true);
+            GameObject cartonPrefab = SceneKit.Prefab("MilkCarton", go => Carton(go, cartonItem, liquids));
+            cartonItem.itemPrefab = cartonPrefab;
+            prefabs.Add(cartonPrefab);
+            GameObject carton = SceneKit.New("MilkCarton", props, false);
+            carton.transform.position = new Vector3(0.6f, 1.05f, 2.5f);
+            Carton(carton, cartonItem, liquids).fillList.Add(new CupFill(milk, 1000f, 5f));
+            carton.SetActive(true);
+            placed.Add(carton.GetComponent<InteractableItem>());
+
+            // The faucet at the sink, an endless source of water.
+            Faucet faucet = Prop<Faucet>(SceneKit.New("Faucet", props, false), interactableType.container, new Vector3(0.1f, 0.3f, 0.1f), null);
+            faucet.transform.position = new Vector3(1.2f, 1.05f, 2.5f);
+            faucet._containerType = Container.ContainerType.Faucet;
+            faucet.isInfiniteFill = true;
+            faucet.isInteractable = true;
+            faucet.acceptedItems = new[] { water };
+            faucet.fillList.Add(new CupFill(water, 1000f, 20f));
+            faucet.gameObject.AddComponent<MouseoverInfo>().mouseoverName = "faucet_name";
+            faucet.gameObject.SetActive(true);
+
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
+            SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
+            spawner.spawnableObjects = (spawner.spawnableObjects ?? new GameObject[0]).Concat(prefabs).ToArray();
+            spawner.preSpawnedItems.AddRange(placed);
+
+            BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+        }
+
+        // The item overlay's art: a placeholder per container type and one fill row to copy.
+        static void BuildOverlay(UIOverlayController overlay)
+        {
+            overlay.sliderBGImages = Enumerable.Range(0, 21).Select(n => new Sprite()).ToArray();
+            overlay.sliderFillImages = Enumerable.Range(0, 21).Select(n => new Sprite()).ToArray();
+            overlay.fillSliderList = new List<GameObject> { FillRow("FillRow", overlay.transform) };
+            overlay.pickedCupFillList = new List<GameObject> { FillRow("PickedFillRow", overlay.transform) };
+            overlay.targetCupFillList = new List<GameObject> { FillRow("TargetFillRow", overlay.transform) };
+        }
+
+        static GameObject FillRow(string name, Transform parent)
+        {
+            Slider slider = SceneKit.Add<Slider>(name, parent, false);
+            FillSlider row = slider.gameObject.AddComponent<FillSlider>();
+            SceneKit.Wire(row);
+            return row.gameObject;
+        }
+
+        static Container Carton(GameObject go, InventoryItem item, InventoryItem[] liquids)
+        {
+            Container c = Prop<Container>(go, interactableType.container, new Vector3(0.1f, 0.25f, 0.1f), item);
+            c._containerType = Container.ContainerType.Milk;
+            c.cupCapacity = 1000f;
+            c.acceptedItems = liquids;
+            c.isTempSensitive = false;
+            return c;
+        }
+
+        // An interactable (its object still inactive, so it wakes with its fields set): its component, a box collider on the interactable layer, the highlight, its item.
+        static T Prop<T>(GameObject go, interactableType type, Vector3 size, InventoryItem item) where T : InteractableItem
+        {
+            go.tag = "Interactable";
+            go.layer = Interactable;
+            go.AddComponent<BoxCollider>().size = size;
+            go.AddComponent<HighlightEffect>();
+            T prop = go.AddComponent<T>();
+            prop._type = type;
+            prop.correspodingItem = item;
+            prop.canPickedUp = item != null;
+            prop.isInteractable = item != null;
+            prop.colliderObjects = new[] { go };
+            return prop;
+        }
+
+        static void Surface(string name, Transform parent, Vector3 position, Vector3 size, string tag)
+        {
+            GameObject go = SceneKit.New(name, parent);
+            go.tag = tag;
+            go.transform.position = position;
+            go.AddComponent<BoxCollider>().size = size;
+        }
+
+        static InventoryItem NewItem(string id, interactableType type, bool storable)
+        {
+            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
+            item.name = id;
+            item.identifierName = id;
+            item.itemtype = type;
+            item.isStorable = storable;
+            s_items[id] = item;
+            return item;
+        }
+
+        static string Capital(string s)
+        {
+            return char.ToUpper(s[0]) + s.Substring(1);
+        }
+    }
+}
