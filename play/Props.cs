@@ -36,7 +36,7 @@ namespace Play
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;
             ghost.AddComponent<Rigidbody>().isKinematic = true;
-            ghost.AddComponent<MeshRenderer>();
+            ghost.AddComponent<MeshRenderer>().materials = new[] { new Material(Shader.Find("Standard")) };
             hands.dummyPlaceObject = ghost.AddComponent<BuildingGhost>();
             hands.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
             hands.dummyPlaceObject.canPlaceMat = new Material(Shader.Find("Standard"));
@@ -58,6 +58,9 @@ namespace Play
 
             // The counter before the player and a shelf beside it; both take what is put on them.
             Surface("Counter", props, new Vector3(0f, 0.45f, 2.5f), new Vector3(3f, 0.9f, 0.8f), "Placeable");
+            SceneKit.New("CounterTop", props).transform.position = new Vector3(0f, 0.9f, 2.5f);
+            Surface("BackCounter", props, new Vector3(-2.4f, 0.45f, 2.5f), new Vector3(1f, 0.9f, 0.8f), "Placeable");
+            SceneKit.New("BackCounterTop", props).transform.position = new Vector3(-2.4f, 0.9f, 2.5f);
 
             // A cup holder per size, each handing out cups of its size from the warehouse's stock.
             List<CupHolder> holders = new List<CupHolder>();
@@ -76,7 +79,7 @@ namespace Play
                 cupItem.itemPrefab = cup;
                 prefabs.Add(cup);
                 CupHolder holder = Prop<CupHolder>(SceneKit.New("CupHolder" + Capital(size), props, false), interactableType.CupHolder, new Vector3(0.15f, 0.3f, 0.15f), null);
-                holder.transform.position = new Vector3(-1.2f + 0.3f * i, 1.05f, 2.5f);
+                holder.transform.position = new Vector3(-1.4f + 0.25f * i, 0.9f, 2.5f);
                 holder.isInteractable = true;
                 holder.cupSize = (CupSize)i;
                 holder.cupPrefab = cup;
@@ -100,7 +103,7 @@ namespace Play
             });
             placed.Add(stock);
             // A tall cup already out on the counter.
-            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 1.05f, 2.5f), Quaternion.identity);
+            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 0.9f, 2.5f), Quaternion.identity);
             onCounter.name = "Cup";
             placed.Add(onCounter.GetComponent<InteractableItem>());
 
@@ -110,14 +113,14 @@ namespace Play
             cartonItem.itemPrefab = cartonPrefab;
             prefabs.Add(cartonPrefab);
             GameObject carton = SceneKit.New("MilkCarton", props, false);
-            carton.transform.position = new Vector3(0.6f, 1.05f, 2.5f);
+            carton.transform.position = new Vector3(0.6f, 0.9f, 2.5f);
             Carton(carton, cartonItem, liquids).fillList.Add(new CupFill(milk, 1000f, 5f));
             carton.SetActive(true);
             placed.Add(carton.GetComponent<InteractableItem>());
 
             // The faucet at the sink, an endless source of water.
             Faucet faucet = Prop<Faucet>(SceneKit.New("Faucet", props, false), interactableType.container, new Vector3(0.1f, 0.3f, 0.1f), null);
-            faucet.transform.position = new Vector3(1.2f, 1.05f, 2.5f);
+            faucet.transform.position = new Vector3(1.2f, 0.9f, 2.5f);
             faucet._containerType = Container.ContainerType.Faucet;
             faucet.isInfiniteFill = true;
             faucet.isInteractable = true;
@@ -125,6 +128,36 @@ namespace Play
             faucet.fillList.Add(new CupFill(water, 1000f, 20f));
             faucet.gameObject.AddComponent<MouseoverInfo>().mouseoverName = "faucet_name";
             faucet.gameObject.SetActive(true);
+
+            // A shelf on the back counter with two places for cups and cartons; it can be moved.
+            InventoryItem shelfItem = NewItem("wall_shelf", interactableType.ItemShelf, true);
+            shelfItem.category = itemCategory.Shelves;
+            GameObject shelfPrefab = SceneKit.Prefab("WallShelf", go => Shelf(go, shelfItem));
+            shelfItem.itemPrefab = shelfPrefab;
+            prefabs.Add(shelfPrefab);
+            GameObject shelf = SceneKit.New("Shelf", props, false);
+            shelf.transform.position = new Vector3(-2.4f, 0.9f, 2.5f);
+            placed.Add(Shelf(shelf, shelfItem));
+            shelf.SetActive(true);
+
+            // A chair by the window: a building item, placed through its ghost.
+            InventoryItem chairItem = NewItem("chair", interactableType.chair, true);
+            chairItem.category = itemCategory.Decoration;
+            chairItem.buildigData = ScriptableObject.CreateInstance<BuildingGhostData>();
+            chairItem.buildigData.ghostPrefab = SceneKit.Prefab("ChairGhost", go =>
+            {
+                go.AddComponent<BoxCollider>().isTrigger = true;
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                go.AddComponent<BuildingGhost>()._buildType = BuildingGhost.buildType.ground;
+            });
+            GameObject chairPrefab = SceneKit.Prefab("Chair", go => Chair(go, chairItem));
+            chairItem.itemPrefab = chairPrefab;
+            chairItem.buildigData.spawnPrefab = chairPrefab;
+            prefabs.Add(chairPrefab);
+            GameObject chair = SceneKit.New("Chair", props, false);
+            chair.transform.position = new Vector3(2.5f, 0f, 0f);
+            placed.Add(Chair(chair, chairItem));
+            chair.SetActive(true);
 
             Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
             SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
@@ -152,6 +185,38 @@ namespace Play
             return row.gameObject;
         }
 
+        static ItemStorage Shelf(GameObject go, InventoryItem item)
+        {
+            ItemStorage shelf = Prop<ItemStorage>(go, interactableType.ItemShelf, new Vector3(0.8f, 0.1f, 0.4f), item);
+            shelf.isInteractable = true;
+            ItemStorageSlot[] slots = new ItemStorageSlot[2];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                slots[i] = SceneKit.Add<ItemStorageSlot>("Slot" + i, go.transform);
+                slots[i].transform.localPosition = new Vector3(-0.2f + 0.4f * i, 0.1f, 0f);
+            }
+            typeof(ItemStorage).GetField("storageSlots", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(shelf, slots);
+            return shelf;
+        }
+
+        static Chair Chair(GameObject go, InventoryItem item)
+        {
+            Chair chair = Prop<Chair>(go, interactableType.chair, new Vector3(0.5f, 0.9f, 0.5f), item);
+            chair.isInteractable = true;
+            chair.isBuildItem = true;
+            chair.ghostData = item.buildigData;
+            chair.colliderObjects = new GameObject[0];
+            chair.targetPositions = go.AddComponent<TargetPositions>();
+            chair.targetPositions.targetPositionType = TargetPositions.TargetPositionType.ChairTargetPos;
+            chair.playerInteractionPoint = SceneKit.New("PlayerInteractionPoint", go.transform);
+            chair.customerInteractionPoint = SceneKit.New("CustomerInteractionPoint", go.transform);
+            chair.customerInteractionPoint.transform.localPosition = new Vector3(0f, 0.1f, 0f);
+            SphereCollider seat = chair.customerInteractionPoint.AddComponent<SphereCollider>();
+            seat.isTrigger = true;
+            seat.radius = 0.3f;
+            return chair;
+        }
+
         static Container Carton(GameObject go, InventoryItem item, InventoryItem[] liquids)
         {
             Container c = Prop<Container>(go, interactableType.container, new Vector3(0.1f, 0.25f, 0.1f), item);
@@ -167,7 +232,10 @@ namespace Play
         {
             go.tag = "Interactable";
             go.layer = Interactable;
-            go.AddComponent<BoxCollider>().size = size;
+            // The object stands on its pivot.
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.size = size;
+            box.center = new Vector3(0f, size.y / 2f, 0f);
             go.AddComponent<HighlightEffect>();
             T prop = go.AddComponent<T>();
             prop._type = type;

@@ -31,5 +31,45 @@ namespace Tests
                 Assert.False(Overlay.overlayItem.activeInHierarchy);
             }
         }
+
+        [Fact]
+        public void HoldingRPicksAnItemUpAndEPlacesItWhereItsGhostStands()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                GameObject cup = GameObject.Find("Cup");
+                session.Run("look Cup", "hold r 0.5");
+                Assert.Equal(cup, Hands.GetPickedItem().gameObject);
+                BuildingGhost ghost = Hands.dummyPlaceObject;
+                Assert.True(ghost.gameObject.activeInHierarchy);
+
+                // Where the ghost collides it is tinted and placing is refused; Z turns it.
+                session.Run("look MilkCarton", "wait 0.1", "press e", "hold z 0.5");
+                Assert.Equal(ghost.cantPlaceMat, ghost.GetComponent<MeshRenderer>().materials[0]);
+                Assert.Equal(cup, Hands.GetPickedItem().gameObject);
+                Assert.NotEqual(0f, ghost.transform.eulerAngles.y);
+
+                session.Run("look CounterTop", "wait 0.1");
+                Vector3 spot = ghost.transform.position;
+                session.Run("press e", "wait 0.5");
+                Assert.Null(Hands.GetPickedItem());
+                Assert.False(ghost.gameObject.activeInHierarchy);
+                Assert.True(Vector3.Distance(spot, cup.transform.position) < 0.01f);
+                Assert.Equal(0.9f, cup.transform.position.y, 2);
+
+                // The shelf moves too (its Awake does the base work): picked up and put down again.
+                Transform shelf = GameObject.Find("Shelf").transform;
+                session.Run("look Shelf", "hold r 0.5", "look BackCounterTop", "wait 0.1", "press e", "wait 0.5");
+                Assert.Null(Hands.GetPickedItem());
+                Assert.True(Vector3.Distance(GameObject.Find("BackCounterTop").transform.position, shelf.position) < 0.01f);
+
+                // Put on the shelf, the cup leaves the hand and the ghost goes with it.
+                session.Run("look Cup", "hold r 0.5", "look Shelf", "wait 0.1", "press e", "wait 0.5");
+                Assert.Null(Hands.GetPickedItem());
+                Assert.False(ghost.gameObject.activeInHierarchy);
+                Assert.Same(shelf, cup.transform.parent.parent);
+            }
+        }
     }
 }
