@@ -207,7 +207,9 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
             });
         }
 

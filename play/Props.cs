@@ -132,6 +132,9 @@ namespace Play
             // A shelf on the back counter with two places for cups and cartons; it can be moved.
             InventoryItem shelfItem = NewItem("wall_shelf", interactableType.ItemShelf, true);
             shelfItem.category = itemCategory.Shelves;
+            shelfItem._shopItemData = ScriptableObject.CreateInstance<ShopItemData>();
+            shelfItem._shopItemData.price = 60f;
+            shelfItem._shopItemData.inventoryItem = shelfItem;
             GameObject shelfPrefab = SceneKit.Prefab("WallShelf", go => Shelf(go, shelfItem));
             shelfItem.itemPrefab = shelfPrefab;
             prefabs.Add(shelfPrefab);
@@ -143,6 +146,10 @@ namespace Play
             // A chair by the window: a building item, placed through its ghost.
             InventoryItem chairItem = NewItem("chair", interactableType.chair, true);
             chairItem.category = itemCategory.Decoration;
+            chairItem._shopItemData = ScriptableObject.CreateInstance<ShopItemData>();
+            chairItem._shopItemData.shopItemType = ShopItemType.Decoration;
+            chairItem._shopItemData.price = 40f;
+            chairItem._shopItemData.inventoryItem = chairItem;
             chairItem.buildigData = ScriptableObject.CreateInstance<BuildingGhostData>();
             chairItem.buildigData.ghostPrefab = SceneKit.Prefab("ChairGhost", go =>
             {
@@ -158,6 +165,15 @@ namespace Play
             chair.transform.position = new Vector3(2.5f, 0f, 0f);
             placed.Add(Chair(chair, chairItem));
             chair.SetActive(true);
+            SceneKit.New("ChairSpot", props).transform.position = chair.transform.position;
+
+            // What an entry taken from the inventory comes into the hand as: a box carrying the item and its build data.
+            Object.FindObjectOfType<InventoryManager>().pickPrefab = SceneKit.Prefab("InventoryPick", go =>
+            {
+                CargoObject box = Prop<CargoObject>(go, interactableType.CargoBox, new Vector3(0.4f, 0.4f, 0.4f), null);
+                box.isBuildItem = true;
+                box.canPickedUp = true;
+            });
 
             Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
             SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
@@ -167,9 +183,13 @@ namespace Play
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
         }
 
-        // The item overlay's art: a placeholder per container type and one fill row to copy.
+        // The item overlay's panels and art: a placeholder per container type and one fill row to copy.
         static void BuildOverlay(UIOverlayController overlay)
         {
+            // The pour panel, the held cup's panel and the build prompt start hidden.
+            overlay.transferOverlayObject = SceneKit.New("transferOverlayObject", overlay.transform, false);
+            overlay.cupItem = SceneKit.New("cupItem", overlay.transform, false);
+            overlay.buildOverlay = SceneKit.New("buildOverlay", overlay.transform, false);
             overlay.sliderBGImages = Enumerable.Range(0, 21).Select(n => new Sprite()).ToArray();
             overlay.sliderFillImages = Enumerable.Range(0, 21).Select(n => new Sprite()).ToArray();
             overlay.fillSliderList = new List<GameObject> { FillRow("FillRow", overlay.transform) };

@@ -71,5 +71,31 @@ namespace Tests
                 Assert.Same(shelf, cup.transform.parent.parent);
             }
         }
+
+        [Fact]
+        public void EscStoresTheHeldItemAndTheInventoryHandsItBackToPlace()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                InventoryItem chair = Props.Item("chair");
+                InventoryManager inventory = MainSystemController.MainController._inventoryManager;
+                session.Run("look Chair", "hold r 0.5", "press escape", "wait 0.5");
+                Assert.True(Hands.GetPickedItem() == null);
+                Assert.Equal(1, inventory.getItemCount(chair));
+                Assert.Null(GameObject.Find("Chair"));
+
+                session.Run("press tab", "wait 0.5", "click InventoryUIItem(Clone)", "wait 0.5");
+                Assert.Equal(chair, Hands.GetPickedItem().correspodingItem);
+                Assert.Equal(0, inventory.getItemCount(chair));
+                Assert.False(MainSystemController.MainController.utilityController.isInventoryOpen);
+
+                // Placed, the building item spawns its prefab where the ghost stands.
+                session.Run("look ChairSpot", "wait 0.1", "press e", "wait 0.5");
+                Assert.True(Hands.GetPickedItem() == null);
+                Chair placed = Object.FindObjectOfType<Chair>();
+                Assert.True(Vector3.Distance(GameObject.Find("ChairSpot").transform.position, placed.transform.position) < 0.01f);
+            }
+        }
     }
 }
