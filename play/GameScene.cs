@@ -149,6 +149,8 @@ namespace Play
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
 
+            Props.Build(canvas);
+
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
@@ -204,7 +206,9 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
             });
         }
 

@@ -104,7 +104,7 @@ namespace Play
             sleep.sleepFader.AddComponent<CanvasGroup>();
 
             GameObject bed = SceneKit.New("Bed");
-            bed.transform.position = new Vector3(-3f, 0.5f, 2f);
+            bed.transform.position = new Vector3(-3.5f, 0.5f, -2.5f);
             bed.tag = "Interactable";
             bed.layer = LayerMask.NameToLayer("Interactable");
             bed.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 2f);
