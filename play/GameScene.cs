@@ -128,7 +128,6 @@ namespace Play
             S<UIControllerDEMO>("UIControllerDEMO", canvas);
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
-            Recipes.Build(canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");
@@ -150,6 +149,7 @@ namespace Play
             Single(Game(cam.AddComponent<MouseLook>()));
 
             Props.Build(canvas);
+            Recipes.Build(canvas);
 
             foreach (Component c in s_built)
             {
