@@ -150,6 +150,7 @@ namespace Play
 
             Props.Build(canvas);
             Recipes.Build(canvas);
+            Machines2.Build();
 
             foreach (Component c in s_built)
             {
