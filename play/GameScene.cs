@@ -154,6 +154,7 @@ namespace Play
             {
                 SceneKit.Wire(c);
             }
+            Customers.Build(canvas);
         }
 
         // The cafe tablet: its tabs (6 staff, 15 hiring) and the shop, supply, decoration, stock and hiring pages.

@@ -273,6 +273,8 @@ public class BaristaQueue
 
             var customer = baristaQueue[i];
             RemoveCustomerFromQueue(baristaQueue[i]);
+            customer.StopDeliverTimeExpire();
+            customer.BaristaQueue = null;
 
             if (type == CustomerManager.QueueClearType.Immediately)
             {

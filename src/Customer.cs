@@ -210,7 +210,7 @@ public class Customer : InteractableItem
     {
         // Customers and passers-by walk at a random 1.5 to 4 units per second. Cars use 10 to 20,
         // and guards take their speed from the manager.
-        if (damageHandler._charType == CharType.customer || damageHandler._charType == CharType.nonCustomer)
+        if (damageHandler._charType == CharType.customer)
         {
             meshAgent.speed = UnityEngine.Random.Range(1.5f, 4f);
             StartCoroutine("isLookingAtRandomAngleNum");
@@ -498,7 +498,7 @@ public class Customer : InteractableItem
                                         if(UnityEngine.Random.Range(0,2) == 0) PlayGrumble();
                                         else grumbledAllower = 15f;
                                     }
-                                    else if(isGrumbling && customerWaitingTimeOnQue - lastGrumbledTime > 2f) StopGrumble();
+                                    else if(isGrumbling && Time.time - lastGrumbledTime > 2f) StopGrumble();
 
                                     // Inside 2 units of the player's controller, the customer
                                     // turns toward it ahead of the person in front, and a little

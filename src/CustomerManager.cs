@@ -686,14 +686,15 @@ public class CustomerManager : MonoBehaviour
     /// </summary>
     public void ClearCustomerData(Customer c, int targetPosId, int destroyTimer = -1, bool isAddingLeavingList = true)
     {
-        c.GetQueue().RemoveCustomerFromQueue(c);
+        BaristaQueue queue = c.GetQueue();
+        if (queue != null) queue.RemoveCustomerFromQueue(c);
         c.BaristaQueue = null;
 
         if (isAddingLeavingList) leavingCustomers.Add(c);
 
-        if (targetPosId != -1)
+        if (targetPosId != -1 && queue != null)
         {
-            c.GetQueue().spawnPositions[targetPosId].isFull = false;
+            queue.spawnPositions[targetPosId].isFull = false;
         }
 
         c.orderCanvas.gameObject.SetActive(false);

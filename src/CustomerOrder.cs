@@ -66,16 +66,16 @@ public class CustomerOrder
         {
             return (true, averageTasteScore/ containerCounter, recipeList);
         }
-        else if(isOkay && containerCounter != 0 && correctItems != 0)
+        else if(containerCounter != 0 && correctItems != 0)
         {
             // Partial match subtracts a penalty in integer math; e.g. 3 ordered, 2 correct: 100/3
-            // = 33, times 1 = 33.
+            // = 33, times 1 = 33. All ordered but other cup counts: no penalty.
             var penaltyValue = 100/recipeOrders.Count * Mathf.Abs(recipeOrders.Count - correctItems);
             return (true, averageTasteScore/ containerCounter - penaltyValue, recipeList);
         }
         else
         {
-            // Fails when any recipe is missing or no cup was delivered.
+            // Fails when no ordered recipe or no cup was delivered.
             return (false, 0, recipeList);
         }
     }

@@ -61,16 +61,16 @@ public class PopularityController
             amount = ((int)amount * ((int)_popularityGainIncreaseSkills[1].value + 100)) / 100;
         }
 
-        PopularityExperience += amount;
+        PopularityExperience = _popularityExperience + amount;
         // The notice shows the boosted amount, not the amount that was passed in.
         MainSystemController.MainController._gameUIController.popGainNotif.SendNotificationPop((int)amount, true);
     }
     public void DecreasePopularity(int amount)
     {
-        PopularityExperience -= amount;
+        PopularityExperience = _popularityExperience - amount;
         // Clamps to zero so the experience never stays negative. The setter runs twice when this
         // happens.
-        if (PopularityExperience <= 0)
+        if (_popularityExperience <= 0)
         {
             PopularityExperience = 0;
         }

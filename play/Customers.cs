@@ -1,0 +1,248 @@
+// The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
+// prefabs (index 11 the tutorial guest), a chair, the order list rows, the tray and its bell, the
+// review rows and stars, a tip box, the litter customers drop, and the one recipe they order until
+// the recipe data set lands (play/Recipes.cs).
+using System.Reflection;
+using HighlightPlus;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    public static class Customers
+    {
+        // Runs after the scene's wiring pass, so the scene's single instances are there to be found.
+        public static void Build(Transform canvas)
+        {
+            CustomerManager manager = Object.FindObjectOfType<CustomerManager>();
+            GameObject male = CustomerPrefab("Customer", true);
+            GameObject female = CustomerPrefab("CustomerFemale", false);
+            manager.customerPrefab = new GameObject[12];
+            for (int i = 0; i < 11; i++)
+            {
+                manager.customerPrefab[i] = i % 2 == 0 ? male : female;
+            }
+            manager.customerPrefab[11] = CustomerPrefab("TutorialCustomer", true);
+
+            BuildRecipe(Object.FindObjectOfType<CafeController>());
+            BuildTrayAndBell(Object.FindObjectOfType<OrderTray>(), Object.FindObjectOfType<TriggerButton>());
+            BuildChair(new Vector3(3f, 0f, 3f));
+            Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(-1.5f, 1f, 2.5f));
+
+            OrderListController orders = Object.FindObjectOfType<OrderListController>();
+            orders.orderUIPrefab = SceneKit.Prefab("OrderUIItem", go =>
+            {
+                go.AddComponent<RectTransform>();
+                SceneKit.Wire(go.AddComponent<OrderUIItem>());
+            });
+
+            ReviewSystem reviews = Object.FindObjectOfType<ReviewSystem>();
+            reviews.positiveReviewPrefab = ReviewPrefab("PositiveReview");
+            reviews.negativeReviewPrefab = ReviewPrefab("NegativeReview");
+            reviews.overallReviewRatingStars = Stars(reviews.transform);
+            SceneKit.Button("BuyFakeReviewButton", reviews.transform, reviews.BuyFakeReview);
+
+            PopGainNotif pops = Object.FindObjectOfType<PopGainNotif>();
+            pops.addObjPrefab = InfoPrefab("PopGainPlus");
+            pops.minusObjPrefab = InfoPrefab("PopGainMinus");
+            MoneyGainNotif cash = Object.FindObjectOfType<MoneyGainNotif>();
+            cash.addObjPrefab = InfoPrefab("MoneyGainPlus");
+            cash.minusObjPrefab = InfoPrefab("MoneyGainMinus");
+
+            // The guests' voices, a blank clip each.
+            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
+            foreach (string voice in new[] { "male", "female" })
+            {
+                foreach (string mood in new[] { "Positive", "Neutral", "Negative" })
+                {
+                    Set(sounds, voice + "Satisfaction" + mood + "Sounds", new[] { AudioClip.Create(voice + mood, 44100, 1, 44100, false) });
+                }
+            }
+
+            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
+            GameObject litter = DirtPrefab("Litter", DirtType.garbage);
+            Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
+            Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
+            Set(cleaning, "groundDirtObjects", new[] { litter });
+            Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("Cigarette", DirtType.cigar) });
+            Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBag", DirtType.garbageBag));
+        }
+
+        // A guest: body collider, agent, animator, the character scripts, a head canvas for the order
+        // bubble and grumbles, and a mood icon per Satisfaction value.
+        static GameObject CustomerPrefab(string name, bool isMale)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Customer";
+                CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+                body.height = 1.8f;
+                body.radius = 0.3f;
+                body.center = new Vector3(0f, 0.9f, 0f);
+                go.AddComponent<NavMeshAgent>();
+                go.AddComponent<Animator>();
+                go.AddComponent<IKControl>();
+                DamageHandler damage = go.AddComponent<DamageHandler>();
+                damage._charType = CharType.customer;
+                damage.isGenderMale = isMale;
+
+                SatisfactionSystem moods = go.AddComponent<SatisfactionSystem>();
+                moods.satisfactionCanvas = SceneKit.Add<Canvas>("SatisfactionCanvas", go.transform, false);
+                moods.satisfactions = new GameObject[System.Enum.GetValues(typeof(Satisfaction)).Length];
+                for (int i = 0; i < moods.satisfactions.Length; i++)
+                {
+                    moods.satisfactions[i] = SceneKit.New(((Satisfaction)i).ToString(), moods.satisfactionCanvas.transform, false);
+                }
+
+                CustomerAnimationController animation = go.AddComponent<CustomerAnimationController>();
+                animation.footPrintsTimer = new[] { 10f, 20f };
+                animation.trashThrowTimer = new[] { 10f, 20f };
+                animation.customerCigarette = SceneKit.New("Cigarette", go.transform, false);
+
+                Customer customer = go.AddComponent<Customer>();
+                customer._type = interactableType.Customer;
+                customer.orderCanvas = SceneKit.Add<Canvas>("HeadCanvas", go.transform, false);
+                customer.orderCanvas.transform.localPosition = new Vector3(0f, 2.2f, 0f);
+                CustomerHeadCanvas head = customer.orderCanvas.gameObject.AddComponent<CustomerHeadCanvas>();
+                head.randomGrumbleSprites = new[] { new Sprite() };
+                foreach (Component c in new Component[] { damage, moods, animation, customer, head })
+                {
+                    SceneKit.Wire(c);
+                }
+            });
+        }
+
+        // The recipe guests order and the tutorial guest's fixed order: one short espresso.
+        static void BuildRecipe(CafeController cafe)
+        {
+            InventoryItem espresso = ScriptableObject.CreateInstance<InventoryItem>();
+            espresso.name = "Espresso";
+            espresso.identifierName = "espresso";
+            espresso.itemName = "Espresso";
+            CoffeeRecipe recipe = ScriptableObject.CreateInstance<CoffeeRecipe>();
+            recipe.name = "coffee_espresso";
+            recipe.recipeKey = "coffee_espresso";
+            recipe.recipeTitle = "Espresso";
+            recipe.craftTime = 60f;
+            recipe.achievementsToUnlock = new AchievementSystem.Achievement[0];
+            recipe.sizeDetails = new[]
+            {
+                new SizeDetail { cupSize = CupSize.shortCup, price = 5, recipeItems = new[] { new RecipeItemSet { item = espresso, amount = 60f } } }
+            };
+            cafe.coffeeRecipeList.Add(recipe);
+            cafe.tutorialOrder = new CustomerOrder();
+            cafe.tutorialOrder.AddToCoffeeList(new CoffeeOrder(recipe, CupSize.shortCup));
+
+            // A cup for the drinks; the machines fill it (a test brings one in filled through SpawnManager).
+            SpawnManager spawns = Object.FindObjectOfType<SpawnManager>();
+            GameObject cup = SceneKit.Prefab("Cup", go =>
+            {
+                go.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
+                go.tag = "Interactable";
+                Container container = go.AddComponent<Container>();
+                container._type = interactableType.cup;
+                container.canPickedUp = true;
+                container.cupSize = CupSize.shortCup;
+                container.acceptedItems = new[] { espresso };
+                SceneKit.Wire(container);
+            });
+            spawns.spawnableObjects = spawns.spawnableObjects == null ? new[] { cup } : Append(spawns.spawnableObjects, cup);
+        }
+
+        // The tray holds three items; the bell serves what is on it.
+        static void BuildTrayAndBell(OrderTray tray, TriggerButton bell)
+        {
+            Wire(tray, interactableType.ServiceTray, new Vector3(-0.6f, 1f, 2f));
+            tray.itemSlots = new ItemStorageSlot[3];
+            for (int i = 0; i < tray.itemSlots.Length; i++)
+            {
+                tray.itemSlots[i] = SceneKit.Add<ItemStorageSlot>("TraySlot" + i, tray.transform);
+                tray.itemSlots[i].transform.localPosition = new Vector3(0.15f * (i - 1), 0.05f, 0f);
+            }
+            bell.gameObject.AddComponent<AudioSource>();
+            Wire(bell, interactableType.ServiceBell, new Vector3(0.6f, 1f, 2f));
+        }
+
+        static void BuildChair(Vector3 position)
+        {
+            Chair chair = SceneKit.Add<Chair>("Chair");
+            chair.targetPositions = chair.gameObject.AddComponent<TargetPositions>();
+            chair.targetPositions.targetPositionType = TargetPositions.TargetPositionType.ChairTargetPos;
+            chair.customerInteractionPoint = SceneKit.New("CustomerSitPoint", chair.transform);
+            chair.playerInteractionPoint = SceneKit.New("PlayerSitPoint", chair.transform);
+            Wire(chair, interactableType.chair, position);
+        }
+
+        // A placed interactable: collider, tag, type and place, and its references wired.
+        static void Wire(InteractableItem item, interactableType type, Vector3 position)
+        {
+            item.gameObject.tag = "Interactable";
+            if (item.GetComponent<Collider>() == null)
+            {
+                item.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.3f, 0.4f);
+            }
+            item._type = type;
+            item.transform.position = position;
+            SceneKit.Wire(item);
+        }
+
+        static GameObject ReviewPrefab(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                ReviewUIElement review = go.AddComponent<ReviewUIElement>();
+                review.ratingStars = Stars(go.transform);
+                SceneKit.Wire(review);
+            });
+        }
+
+        static Image[] Stars(Transform parent)
+        {
+            Image[] stars = new Image[5];
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i] = SceneKit.Add<Image>("Star" + i, parent);
+            }
+            return stars;
+        }
+
+        static GameObject InfoPrefab(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Info", go.transform);
+            });
+        }
+
+        static GameObject DirtPrefab(string name, DirtType type)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Garbage";
+                go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
+                DirtItem dirt = go.AddComponent<DirtItem>();
+                dirt.dirtType = type;
+                SceneKit.Wire(dirt);
+            });
+        }
+
+        static T[] Append<T>(T[] items, T item)
+        {
+            T[] all = new T[items.Length + 1];
+            items.CopyTo(all, 0);
+            all[items.Length] = item;
+            return all;
+        }
+
+        // Sets a private serialized field, as the inspector does.
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}
