@@ -1,7 +1,7 @@
 // The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
 // prefabs (index 11 the tutorial guest), a chair, the order list rows, the tray and its bell, the
-// review rows and stars, a tip box, the litter customers drop, and the one recipe they order until
-// the recipe data set lands (play/Recipes.cs).
+// review rows and stars, a tip box, the litter customers drop, and cups for the drinks.
+using System.Collections.Generic;
 using System.Reflection;
 using HighlightPlus;
 using UnityEngine;
@@ -25,8 +25,11 @@ namespace Play
                 manager.customerPrefab[i] = i % 2 == 0 ? male : female;
             }
             manager.customerPrefab[11] = CustomerPrefab("TutorialCustomer", true);
+            // Guests come in by the street door and leave by the other.
+            manager.spawnPos.position = new Vector3(-3f, 0f, 14f);
+            manager.exitPos.position = new Vector3(3f, 0f, 14f);
 
-            BuildRecipe(Object.FindObjectOfType<CafeController>());
+            BuildCups(Object.FindObjectOfType<CafeController>());
             BuildTrayAndBell(Object.FindObjectOfType<OrderTray>(), Object.FindObjectOfType<TriggerButton>());
             BuildChair(new Vector3(3f, 0f, 3f));
             Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(-1.5f, 1f, 2.5f));
@@ -114,41 +117,43 @@ namespace Play
             });
         }
 
-        // The recipe guests order and the tutorial guest's fixed order: one short espresso.
-        static void BuildRecipe(CafeController cafe)
+        // The tutorial guest's fixed order, a short espresso, and a cup of each size for the drinks,
+        // taking every recipe's items (until the coffee items and cups land, play/Items.cs).
+        static void BuildCups(CafeController cafe)
         {
-            InventoryItem espresso = ScriptableObject.CreateInstance<InventoryItem>();
-            espresso.name = "Espresso";
-            espresso.identifierName = "espresso";
-            espresso.itemName = "Espresso";
-            CoffeeRecipe recipe = ScriptableObject.CreateInstance<CoffeeRecipe>();
-            recipe.name = "coffee_espresso";
-            recipe.recipeKey = "coffee_espresso";
-            recipe.recipeTitle = "Espresso";
-            recipe.craftTime = 60f;
-            recipe.achievementsToUnlock = new AchievementSystem.Achievement[0];
-            recipe.sizeDetails = new[]
-            {
-                new SizeDetail { cupSize = CupSize.shortCup, price = 5, recipeItems = new[] { new RecipeItemSet { item = espresso, amount = 60f } } }
-            };
-            cafe.coffeeRecipeList.Add(recipe);
             cafe.tutorialOrder = new CustomerOrder();
-            cafe.tutorialOrder.AddToCoffeeList(new CoffeeOrder(recipe, CupSize.shortCup));
-
-            // A cup for the drinks; the machines fill it (a test brings one in filled through SpawnManager).
-            SpawnManager spawns = Object.FindObjectOfType<SpawnManager>();
-            GameObject cup = SceneKit.Prefab("Cup", go =>
+            cafe.tutorialOrder.AddToCoffeeList(new CoffeeOrder(cafe.GetRecipeByKey("coffee_espresso"), CupSize.shortCup));
+            List<InventoryItem> items = new List<InventoryItem>();
+            foreach (CoffeeRecipe recipe in cafe.coffeeRecipeList)
             {
-                go.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
-                go.tag = "Interactable";
-                Container container = go.AddComponent<Container>();
-                container._type = interactableType.cup;
-                container.canPickedUp = true;
-                container.cupSize = CupSize.shortCup;
-                container.acceptedItems = new[] { espresso };
-                SceneKit.Wire(container);
-            });
-            spawns.spawnableObjects = spawns.spawnableObjects == null ? new[] { cup } : Append(spawns.spawnableObjects, cup);
+                foreach (SizeDetail size in recipe.sizeDetails)
+                {
+                    foreach (RecipeItemSet set in size.recipeItems)
+                    {
+                        if (!items.Contains(set.item))
+                        {
+                            items.Add(set.item);
+                        }
+                    }
+                }
+            }
+            SpawnManager spawns = Object.FindObjectOfType<SpawnManager>();
+            foreach (CupSize cupSize in System.Enum.GetValues(typeof(CupSize)))
+            {
+                GameObject cup = SceneKit.Prefab(cupSize.ToString(), go =>
+                {
+                    go.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
+                    go.tag = "Interactable";
+                    Container container = go.AddComponent<Container>();
+                    container._type = interactableType.cup;
+                    container.canPickedUp = true;
+                    container.cupSize = cupSize;
+                    container.cupCapacity = 600f;
+                    container.acceptedItems = items.ToArray();
+                    SceneKit.Wire(container);
+                });
+                spawns.spawnableObjects = spawns.spawnableObjects == null ? new[] { cup } : Append(spawns.spawnableObjects, cup);
+            }
         }
 
         // The tray holds three items; the bell serves what is on it.

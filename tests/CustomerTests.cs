@@ -23,17 +23,22 @@ namespace Tests
             StringWriter screen = new StringWriter();
             Host.Output = screen;
             Main.cafeController.openCloseSign.Init(true);
-            session.Run("wait 8");
+            session.Run("wait 10");
             return screen;
         }
 
-        // A short espresso as a machine would pour it, brought in through SpawnManager.
-        static Container Espresso(float amount = 60f)
+        // The guest's drinks as the machines would pour them, brought in through SpawnManager.
+        static void PutOrderOnTray(CustomerOrder order, int drinks = 99)
         {
-            CoffeeRecipe recipe = Main.cafeController.GetRecipeByKey("coffee_espresso");
-            Container cup = Main.spawnManager.spawnObject("Cup", "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
-            cup.AddFill(new CupFill(recipe.sizeDetails[0].recipeItems[0].item, amount, 60f));
-            return cup;
+            foreach (CoffeeOrder drink in order.recipeOrders.GetRange(0, System.Math.Min(drinks, order.recipeOrders.Count)))
+            {
+                Container cup = Main.spawnManager.spawnObject(drink.cupSize.ToString(), "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
+                foreach (RecipeItemSet set in drink.coffeeRecipe.GetSizeDetails(drink.cupSize).recipeItems)
+                {
+                    cup.AddFill(new CupFill(set.item, set.amount, 60f));
+                }
+                Main.customerManager.orderTray.AddToTray(cup);
+            }
         }
 
         [Fact]
@@ -46,22 +51,22 @@ namespace Tests
                 Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
                 Assert.NotNull(guest);
                 Assert.Contains("[ordererName] " + guest.customerName, screen.ToString());
-                Assert.Contains("[orderName] Short - Espresso", screen.ToString());
+                Assert.Contains("[orderName] ", screen.ToString());
                 Assert.Contains("[orderTimeExpire] 00:5", screen.ToString());
 
                 // The bell refuses an empty tray.
                 session.Run("look TriggerButton", "press e", "wait 1");
                 Assert.Contains("The order tray is empty.", screen.ToString());
 
-                // The drink on the tray ticks its row; the bell serves it.
-                customers.orderTray.AddToTray(Espresso());
-                OrderUIItem row = Object.FindObjectOfType<OrderUIItem>();
-                Assert.True(row.GetCompletionStatus());
+                // The drinks on the tray tick their rows; the bell serves them.
+                PutOrderOnTray(guest.CustomerOrder);
+                Assert.All(Object.FindObjectsOfType<OrderUIItem>(), row => Assert.True(row.GetCompletionStatus()));
+                float price = guest.GetOrderPrice(guest.CustomerOrder);
                 float money = Economy.GetCurrency();
                 session.Run("look TriggerButton", "press e", "wait 1");
 
-                // Excellent: the full price of 5, 20-24 popularity, a review of 4 or 5 stars.
-                Assert.Equal(money + 5f, Economy.GetCurrency());
+                // Excellent: the full price, 20-24 popularity, a review of 4 or 5 stars.
+                Assert.Equal(money + price, Economy.GetCurrency());
                 Assert.InRange(Main.cafeController.popularityController.GetRawPopularityExperience(), 20, 24);
                 Assert.InRange(Main.reviewSystem.GetReviewList()[0], 4, 5);
                 Assert.Contains("A new review was added.", screen.ToString());
