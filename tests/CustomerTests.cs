@@ -11,17 +11,25 @@ namespace Tests
     {
         static MainSystemController Main => MainSystemController.MainController;
 
-        // A cafe past its tutorial (saved once, loaded back), open, its first guest waiting at the
-        // front. The sign is opened through its load-time call until the sign's job lands.
-        static StringWriter OpenCafeWithAGuest(Session session)
+        // A cafe past its tutorial (saved once, loaded back) with its clock at the scene's pace.
+        static StringWriter LoadedCafe(Session session)
         {
             session.Run(Session.NewCafe);
             Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
             session.Run("wait 4");
             session.Restart();
             session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+            Main.cafeController.TimeSystem.dayLenght = 30f;
             StringWriter screen = new StringWriter();
             Host.Output = screen;
+            return screen;
+        }
+
+        // The cafe open, its first guest waiting at the front. The sign is opened through its
+        // load-time call until the sign's job lands.
+        static StringWriter OpenCafeWithAGuest(Session session)
+        {
+            StringWriter screen = LoadedCafe(session);
             Main.cafeController.openCloseSign.Init(true);
             session.Run("wait 10");
             return screen;
@@ -74,10 +82,139 @@ namespace Tests
                 Assert.True(customers.orderTray.IsTrayEmpty());
 
                 // The guest takes the free chair, and the bell has no order to serve now.
-                session.Run("wait 3");
+                session.Run("wait 5");
                 Assert.True(guest.isCustomerSitting);
                 session.Run("press e", "wait 1");
                 Assert.Contains("There is no order.", screen.ToString());
+            }
+        }
+    
+        [Fact]
+        public void AGuestWaitsWithinCapacityThenTimesOutLittersAndLeavesByTheExit()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = OpenCafeWithAGuest(session);
+                CustomerManager customers = Main.customerManager;
+                Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
+                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait.
+                session.Run("wait 48");
+                Assert.Single(Object.FindObjectsOfType<Customer>());
+                Assert.False(guest.isOrderTimeExpired);
+
+                session.Run("wait " + (guest.currentOrderExpireTime + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Contains("A customer got tired of waiting and left.", screen.ToString());
+                Assert.True(guest.isCustomerLeaving);
+                Assert.False(customers.orderListController.orderListObject.activeSelf);
+                Assert.Contains(Main.cleaningController.GetDirtItems(), d => d.dirtType != DirtType.broom);
+                Assert.Empty(Main.reviewSystem.GetReviewList());
+
+                session.Run("wait 10");
+                Assert.True(guest == null);
+                Assert.NotNull(customers.GetQueue(0).GetCustomerByQueueIndex(0));
+            }
+        }
+
+        [Fact]
+        public void PopularityCountsRawExperienceLevelsUpOnTheHudAndStopsAtZero()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                StringWriter screen = new StringWriter();
+                Host.Output = screen;
+                PopularityController popularity = Main.cafeController.popularityController;
+                // A level-increase skill shows 10 more, but the bonus must not add up in the raw value.
+                Main.cafeSkillsController.GetCafeSkill("Popularity").Unlock();
+                popularity.AddPopularity(45);
+                popularity.AddPopularity(45);
+                Assert.Equal(90, popularity.GetRawPopularityExperience());
+                Assert.Equal(100, popularity.PopularityExperience);
+                Assert.Equal(1, popularity.PopularityLevel);
+
+                popularity.AddPopularity(10);
+                Assert.Equal(2, popularity.PopularityLevel);
+                Assert.Equal("2", Main._gameUIController.popularityLevelText.text);
+                session.Run("wait 1");
+                Assert.Contains("Popularity increased!", screen.ToString());
+
+                popularity.DecreasePopularity(150);
+                Assert.Equal(0, popularity.GetRawPopularityExperience());
+                Assert.Equal(1, popularity.PopularityLevel);
+            }
+        }
+
+        [Fact]
+        public void AnOrderWithSomeDrinksRightGetsAPartialScoreAndOneWithNoneFails()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                CoffeeRecipe espresso = Main.cafeController.GetRecipeByKey("coffee_espresso");
+                CoffeeRecipe filter = Main.cafeController.GetRecipeByKey("coffee_filtercoffee");
+                CustomerOrder order = new CustomerOrder();
+                order.AddToCoffeeList(new CoffeeOrder(espresso, CupSize.shortCup));
+                order.AddToCoffeeList(new CoffeeOrder(filter, CupSize.shortCup));
+                DeliveredOrder delivered = new DeliveredOrder();
+                Container cup = Main.spawnManager.spawnObject("shortCup", "", Vector3.one, Quaternion.identity).GetComponent<Container>();
+                cup.AddFill(new CupFill(espresso.sizeDetails[0].recipeItems[0].item, 30f, 60f));
+                delivered.AddToCoffeeList(cup);
+
+                // One of two right: 100 less a penalty of 100 / 2 * 1.
+                (bool okay, float score, _) = order.CompareOrders(delivered);
+                Assert.True(okay);
+                Assert.Equal(50f, score);
+
+                CustomerOrder other = new CustomerOrder();
+                other.AddToCoffeeList(new CoffeeOrder(filter, CupSize.shortCup));
+                Assert.False(other.CompareOrders(delivered).orderOkay);
+            }
+        }
+
+        [Fact]
+        public void AFakeReviewCosts50AndIsLockedForAMinute()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = LoadedCafe(session);
+                float money = Economy.GetCurrency();
+                session.Run("click BuyFakeReviewButton");
+                Assert.Equal(money - 50f, Economy.GetCurrency());
+                int score = Main.reviewSystem.GetReviewList()[0];
+                Assert.InRange(score, 3, 5);
+                Assert.Equal(score.ToString("0.0"), Main.reviewSystem.overallReviewScoreTopText.text);
+
+                session.Run("wait 30", "click BuyFakeReviewButton", "wait 1");
+                Assert.Equal(money - 50f, Economy.GetCurrency());
+                Assert.Contains("until new reviews can be bought.", screen.ToString());
+
+                session.Run("wait 33", "click BuyFakeReviewButton");
+                Assert.Equal(money - 100f, Economy.GetCurrency());
+                Assert.Equal(2, Main.reviewSystem.GetReviewList().Length);
+            }
+        }
+
+        [Fact]
+        public void ETheTipBoxToTakeItsTipsIntoTheWallet()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = LoadedCafe(session);
+                session.Run("look TipBox", "press e", "wait 1");
+                Assert.Contains("Not enough money.", screen.ToString());
+
+                // A served guest tips 35 % of the time (36 of 100 rolls).
+                TipBox box = Main.propsSystem.tipBoxes[0];
+                for (int i = 0; i < 100 && box.tipBoxMoneyAmount == 0; i++)
+                {
+                    box.AddTip(Satisfaction.happy);
+                }
+                int tips = box.tipBoxMoneyAmount;
+                Assert.InRange(tips, 5, 20);
+                float money = Economy.GetCurrency();
+                session.Run("press e");
+                Assert.Equal(money + tips, Economy.GetCurrency());
+                Assert.Equal(0, box.tipBoxMoneyAmount);
             }
         }
     }
