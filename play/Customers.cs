@@ -100,6 +100,7 @@ namespace Play
                 }
 
                 CustomerAnimationController animation = go.AddComponent<CustomerAnimationController>();
+                animation.MainCollider = body;
                 animation.footPrintsTimer = new[] { 10f, 20f };
                 animation.trashThrowTimer = new[] { 10f, 20f };
                 animation.customerCigarette = SceneKit.New("Cigarette", go.transform, false);

@@ -217,5 +217,32 @@ namespace Tests
                 Assert.Equal(0, box.tipBoxMoneyAmount);
             }
         }
+    
+        [Fact]
+        public void ETheSecondGuestSwapsThemToTheFrontAndFDismissesTheFrontGuest()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = OpenCafeWithAGuest(session);
+                CustomerManager customers = Main.customerManager;
+                // Level 2 holds floor(2 * 1.3) = 2 guests; the next comes after 45 - 2 * 2 seconds.
+                Main.cafeController.popularityController.AddPopularity(100);
+                session.Run("wait 45");
+                BaristaQueue line = customers.GetQueue(0);
+                Customer first = line.GetCustomerByQueueIndex(0), second = line.GetCustomerByQueueIndex(1);
+                Assert.NotNull(second);
+                // From beside the line, E on the second guest's spot swaps them to the front.
+                session.Run("look Queue1", "hold w 1.4", "look Spot1", "press e", "wait 3");
+                Assert.Same(second, line.GetCustomerByQueueIndex(0));
+                Assert.Same(first, line.GetCustomerByQueueIndex(1));
+                Assert.Contains("[ordererName] " + second.customerName, screen.ToString());
+
+                // F on the front guest sends them off as a failed order, with a review.
+                session.Run("look Spot0", "press f", "wait 3");
+                Assert.True(second.isCustomerLeaving);
+                Assert.Same(first, line.GetCustomerByQueueIndex(0));
+                Assert.Single(Main.reviewSystem.GetReviewList());
+            }
+        }
     }
 }
