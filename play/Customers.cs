@@ -25,6 +25,14 @@ namespace Play
                 manager.customerPrefab[i] = i % 2 == 0 ? male : female;
             }
             manager.customerPrefab[11] = CustomerPrefab("TutorialCustomer", true);
+            // Each line's checkout sign stands beside its front place, named by its line.
+            for (int q = 0; q < 3; q++)
+            {
+                CheckoutSign sign = manager.GetQueue(q).checkoutSign;
+                sign.name = "CheckoutSign" + q;
+                sign.transform.localPosition = new Vector3(1f, 1f, 0f);
+                Wire(sign, interactableType.default_, sign.transform.position);
+            }
             // Guests come in by the street door and leave by the other.
             manager.spawnPos.position = new Vector3(-3f, 0f, 14f);
             manager.exitPos.position = new Vector3(3f, 0f, 14f);
@@ -54,13 +62,13 @@ namespace Play
             cash.addObjPrefab = InfoPrefab("MoneyGainPlus");
             cash.minusObjPrefab = InfoPrefab("MoneyGainMinus");
 
-            // The guests' voices, a blank clip each.
+            // The sound lists (the guests' voices, the door bell...) with blank clips, three each.
             SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
-            foreach (string voice in new[] { "male", "female" })
+            foreach (FieldInfo f in typeof(SoundSystem).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                foreach (string mood in new[] { "Positive", "Neutral", "Negative" })
+                if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(sounds) == null || ((AudioClip[])f.GetValue(sounds)).Length == 0))
                 {
-                    Set(sounds, voice + "Satisfaction" + mood + "Sounds", new[] { AudioClip.Create(voice + mood, 44100, 1, 44100, false) });
+                    f.SetValue(sounds, new[] { Clip(f.Name), Clip(f.Name), Clip(f.Name) });
                 }
             }
 
@@ -235,6 +243,11 @@ namespace Play
                 dirt.dirtType = type;
                 SceneKit.Wire(dirt);
             });
+        }
+
+        static AudioClip Clip(string name)
+        {
+            return AudioClip.Create(name, 44100, 1, 44100, false);
         }
 
         static T[] Append<T>(T[] items, T item)

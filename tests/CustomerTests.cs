@@ -244,5 +244,52 @@ namespace Tests
                 Assert.Single(Main.reviewSystem.GetReviewList());
             }
         }
+    
+        [Fact]
+        public void TheCheckoutSignClosesThePlayersLineOnlyWithABaristaLineOpenAndMovesItsGuests()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = OpenCafeWithAGuest(session);
+                CustomerManager customers = Main.customerManager;
+                Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
+                // The sign stands from the first cafe upgrade on (the upgrade tab's purchase).
+                UpgradeSystem.UpgradeStage stage = Main.environmentUpgradeSystem.stages[0];
+                stage.upgradeLevels[0].UnlockLevel();
+                Main.environmentUpgradeSystem.UnlockStage(stage, false, stage.upgradeLevels[0]);
+                session.Run("look Queue1", "hold w 1.4", "look CheckoutSign0", "press e", "wait 1");
+                Assert.Contains("Hire a barista to serve this queue.", screen.ToString());
+                Assert.True(customers.GetQueue(0).GetQueueStatus());
+
+                // With a barista's line open (as hiring one opens it), the player's line closes.
+                customers.GetQueue(1).SetQueueStatus(true);
+                session.Run("press e", "wait 1");
+                Assert.False(customers.GetQueue(0).GetQueueStatus());
+                Assert.Contains("Checkout closed.", screen.ToString());
+                Assert.Same(guest, customers.GetQueue(1).GetCustomerByQueueIndex(0));
+                Assert.Null(customers.GetActiveOrder());
+            }
+        }
+
+        [Fact]
+        public void ClosingTimeSendsTheGuestsOffAndTheirTimeNoLongerRuns()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = OpenCafeWithAGuest(session);
+                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                // Closing half a second before the guest's time runs out; the closing hour's call
+                // (the hours themselves are the day's job).
+                session.Run("wait " + (guest.currentOrderExpireTime - 0.5f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Main.cafeController.openCloseSign.ForceCloseCafe();
+                session.Run("wait 1");
+                Assert.True(guest.isCustomerLeaving);
+                Assert.False(Main.cafeController.openCloseSign.systemStatus);
+
+                session.Run("wait 2");
+                Assert.False(guest.isOrderTimeExpired);
+                Assert.DoesNotContain("A customer got tired of waiting and left.", screen.ToString());
+            }
+        }
     }
 }
