@@ -291,5 +291,33 @@ namespace Tests
                 Assert.DoesNotContain("A customer got tired of waiting and left.", screen.ToString());
             }
         }
+    
+        [Fact]
+        public void TheWaitingGuestReviewsAndPopularityComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                OpenCafeWithAGuest(session);
+                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                string drink = guest.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey;
+                session.Run("click BuyFakeReviewButton");
+                int[] reviews = Main.reviewSystem.GetReviewList();
+                Main.cafeController.popularityController.AddPopularity(120);
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 4");
+
+                session.Restart();
+                StringWriter screen = new StringWriter();
+                Host.Output = screen;
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Customer back = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                Assert.Equal(drink, back.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey);
+                Assert.Contains("[ordererName] " + back.customerName, screen.ToString());
+                Assert.Equal(reviews, Main.reviewSystem.GetReviewList());
+                Assert.Single(Object.FindObjectsOfType<ReviewUIElement>());
+                Assert.Equal(120, Main.cafeController.popularityController.GetRawPopularityExperience());
+                Assert.Equal("2", Main._gameUIController.popularityLevelText.text);
+            }
+        }
     }
 }
