@@ -1,6 +1,7 @@
 // The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
-// prefabs (index 11 the tutorial guest), a chair, the order list rows, the tray and its bell, the
-// review rows and stars, a tip box, the litter customers drop, and cups for the drinks.
+// prefabs (index 11 the tutorial guest), the order list rows, the tray and its bell behind the counter,
+// the review rows and stars, a tip box, the checkout signs, the litter customers drop, and cups for
+// the drinks. Guests sit on the chairs the props place.
 using System.Collections.Generic;
 using System.Reflection;
 using HighlightPlus;
@@ -39,8 +40,7 @@ namespace Play
 
             BuildCups(Object.FindObjectOfType<CafeController>());
             BuildTrayAndBell(Object.FindObjectOfType<OrderTray>(), Object.FindObjectOfType<TriggerButton>());
-            BuildChair(new Vector3(3f, 0f, 3f));
-            Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(-1.5f, 1f, 2.5f));
+            Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(0.3f, 0.95f, 3.1f));
 
             OrderListController orders = Object.FindObjectOfType<OrderListController>();
             orders.orderUIPrefab = SceneKit.Prefab("OrderUIItem", go =>
@@ -54,13 +54,6 @@ namespace Play
             reviews.negativeReviewPrefab = ReviewPrefab("NegativeReview");
             reviews.overallReviewRatingStars = Stars(reviews.transform);
             SceneKit.Button("BuyFakeReviewButton", reviews.transform, reviews.BuyFakeReview);
-
-            PopGainNotif pops = Object.FindObjectOfType<PopGainNotif>();
-            pops.addObjPrefab = InfoPrefab("PopGainPlus");
-            pops.minusObjPrefab = InfoPrefab("PopGainMinus");
-            MoneyGainNotif cash = Object.FindObjectOfType<MoneyGainNotif>();
-            cash.addObjPrefab = InfoPrefab("MoneyGainPlus");
-            cash.minusObjPrefab = InfoPrefab("MoneyGainMinus");
 
             // The sound lists (the guests' voices, the door bell...) with blank clips, three each.
             SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
@@ -168,7 +161,7 @@ namespace Play
         // The tray holds three items; the bell serves what is on it.
         static void BuildTrayAndBell(OrderTray tray, TriggerButton bell)
         {
-            Wire(tray, interactableType.ServiceTray, new Vector3(-0.6f, 1f, 2f));
+            Wire(tray, interactableType.ServiceTray, new Vector3(0.9f, 0.95f, 3.1f));
             tray.itemSlots = new ItemStorageSlot[3];
             for (int i = 0; i < tray.itemSlots.Length; i++)
             {
@@ -176,17 +169,7 @@ namespace Play
                 tray.itemSlots[i].transform.localPosition = new Vector3(0.15f * (i - 1), 0.05f, 0f);
             }
             bell.gameObject.AddComponent<AudioSource>();
-            Wire(bell, interactableType.ServiceBell, new Vector3(0.6f, 1f, 2f));
-        }
-
-        static void BuildChair(Vector3 position)
-        {
-            Chair chair = SceneKit.Add<Chair>("Chair");
-            chair.targetPositions = chair.gameObject.AddComponent<TargetPositions>();
-            chair.targetPositions.targetPositionType = TargetPositions.TargetPositionType.ChairTargetPos;
-            chair.customerInteractionPoint = SceneKit.New("CustomerSitPoint", chair.transform);
-            chair.playerInteractionPoint = SceneKit.New("PlayerSitPoint", chair.transform);
-            Wire(chair, interactableType.chair, position);
+            Wire(bell, interactableType.ServiceBell, new Vector3(-0.3f, 0.95f, 3.1f));
         }
 
         // A placed interactable: collider, tag, type and place, and its references wired.
@@ -221,16 +204,6 @@ namespace Play
                 stars[i] = SceneKit.Add<Image>("Star" + i, parent);
             }
             return stars;
-        }
-
-        static GameObject InfoPrefab(string name)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Info", go.transform);
-            });
         }
 
         static GameObject DirtPrefab(string name, DirtType type)

@@ -109,14 +109,14 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
             BuildTablet(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
-            S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
@@ -148,6 +148,8 @@ namespace Play
             cam.AddComponent<CameraMovement>();
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
+
+            Props.Build(canvas);
 
             foreach (Component c in s_built)
             {
@@ -205,7 +207,9 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
             });
         }
 

@@ -321,3 +321,4 @@ namespace Tests
         }
     }
 }
+
