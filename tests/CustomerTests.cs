@@ -35,22 +35,23 @@ namespace Tests
             return screen;
         }
 
-        // The guest's drinks as the machines would pour them, brought in through SpawnManager.
-        static void PutOrderOnTray(CustomerOrder order, int drinks = 99)
+        // The guest's drinks as the machines would pour them, brought in through SpawnManager in front
+        // of the player, who picks each up (R) and puts it on the tray (E).
+        static void PutOrderOnTray(Session session, CustomerOrder order)
         {
-            foreach (CoffeeOrder drink in order.recipeOrders.GetRange(0, System.Math.Min(drinks, order.recipeOrders.Count)))
+            foreach (CoffeeOrder drink in order.recipeOrders)
             {
                 Container cup = Main.spawnManager.spawnObject(drink.cupSize.ToString(), "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
                 foreach (RecipeItemSet set in drink.coffeeRecipe.GetSizeDetails(drink.cupSize).recipeItems)
                 {
                     cup.AddFill(new CupFill(set.item, set.amount, 60f));
                 }
-                Main.customerManager.orderTray.AddToTray(cup);
+                session.Run("look " + cup.name, "wait 0.1", "hold r 0.5", "look OrderTray", "wait 0.1", "press e", "wait 0.5");
             }
         }
 
         [Fact]
-        public void AGuestOrdersAndTheBellServesTheTrayForPayPopularityAndAReview()
+        public void AGuestOrdersAndTheBellServesTheTrayForPayPopularityAReviewAndASeat()
         {
             using (Session session = new Session())
             {
@@ -67,7 +68,7 @@ namespace Tests
                 Assert.Contains("The order tray is empty.", screen.ToString());
 
                 // The drinks on the tray tick their rows; the bell serves them.
-                PutOrderOnTray(guest.CustomerOrder);
+                PutOrderOnTray(session, guest.CustomerOrder);
                 Assert.All(Object.FindObjectsOfType<OrderUIItem>(), row => Assert.True(row.GetCompletionStatus()));
                 float price = guest.GetOrderPrice(guest.CustomerOrder);
                 float money = Economy.GetCurrency();
@@ -86,6 +87,11 @@ namespace Tests
                 Assert.True(guest.isCustomerSitting);
                 session.Run("press e", "wait 1");
                 Assert.Contains("There is no order.", screen.ToString());
+
+                // After 45-120 seconds at the table the guest leaves by the exit and is gone.
+                session.Run("wait 125");
+                Assert.True(guest == null);
+                Assert.All(customers.chairs, chair => Assert.False(chair.isFull));
             }
         }
     
