@@ -77,6 +77,8 @@ namespace Play
             recipe.recipeTitle = name;
             recipe.recipeKey = key;
             recipe.baseQuality = 50;
+            // A guest waits the drinks' craft times for them.
+            recipe.craftTime = 60f;
             recipe.isIcedCoffee = iced;
             recipe.sizeDetails = sizes;
             recipe.achievementsToUnlock = unlock == null ? new AchievementSystem.Achievement[0] : new[] { unlock };

@@ -90,6 +90,13 @@ public class Chair : InteractableItem
         }
     }
 
+    // A loaded game destroys the scene's chairs for their saved copies; guests must not sit on them.
+    public override void destroyRoomObject()
+    {
+        MainSystemController.MainController.customerManager.UpdatePossibleInteractions(this, false);
+        base.destroyRoomObject();
+    }
+
     public override void interactObject()
     {
         if (MainSystemController.MainController._animationController.canPlayerInteractSitChair)
