@@ -215,6 +215,7 @@ namespace Play
             ToastUI toasts = S<ToastUI>("Toasts", canvas);
             toasts.toastObject = SceneKit.New("ToastObject", toasts.transform, false);
             toasts.toastTest = SceneKit.Label("Toast", toasts.toastObject.transform);
+            toasts.toastTest.gameObject.AddComponent<Menus.Reshown>();
 
             InfoUI info = S<InfoUI>("InfoUI", canvas);
             info.infoBar = SceneKit.New("InfoBar", info.transform);

@@ -1,5 +1,6 @@
 // The menu screens as the scene files hold them: options and settings (main menu and pause menu),
 // character choice, the online lobby, and the in-game pause menu with its questions.
+using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
@@ -102,6 +103,10 @@ namespace Play
             MenuScene.Button(panel, "CloseButton", "Close", popup.CloseSleepSave);
             sleep.sleepFader = SceneKit.New("SleepFader", canvas, false);
             sleep.sleepFader.AddComponent<CanvasGroup>();
+            // The sleeper snores and yawns (male, female); placeholder sounds.
+            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
+            sounds.snoreSounds = new[] { AudioClip.Create("snore", 44100, 1, 44100, false) };
+            sounds.yawnSounds = new[] { AudioClip.Create("yawnMale", 44100, 1, 44100, false), AudioClip.Create("yawnFemale", 44100, 1, 44100, false) };
 
             GameObject bed = SceneKit.New("Bed");
             bed.transform.position = new Vector3(-3f, 0.5f, 2f);
@@ -175,14 +180,23 @@ namespace Play
         }
 
         // A label filled while its screen is hidden: it shows its text again when the screen appears.
-        sealed class Reshown : MonoBehaviour
+        internal sealed class Reshown : MonoBehaviour
         {
             void OnEnable()
             {
+                TMP_Text tmp = GetComponent<TMP_Text>();
                 Text label = GetComponent<Text>();
-                string text = label.text;
-                label.text = "";
-                label.text = text;
+                string text = tmp != null ? tmp.text : label.text;
+                if (tmp != null)
+                {
+                    tmp.text = "";
+                    tmp.text = text;
+                }
+                else
+                {
+                    label.text = "";
+                    label.text = text;
+                }
             }
         }
     }

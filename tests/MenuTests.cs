@@ -115,5 +115,33 @@ namespace Tests
                 Assert.Equal(1f, Time.timeScale);
             }
         }
+
+        [Fact]
+        public void SleepingMovesTheClockOnKeepsCustomersAwayAndIsRefusedAgainWithinAMinute()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                // The tutorial's chain allows saving; saving ends the tutorial, and sleep needs it ended.
+                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
+                GameUIController hud = MainSystemController.MainController._gameUIController;
+                session.Run("press e", "wait 1", "click IncreaseHourButton", "click IncreaseHourButton", "click IncreaseHourButton",
+                    "click DecreaseHourButton");
+                System.TimeSpan before = System.TimeSpan.Parse(hud.timeText.text);
+                session.Run("click SleepButton", "wait 0.5");
+                Assert.False(CustomerManager.instance.spawnActive);
+                session.Run("wait 2");
+                // Two hours on, plus the half hour the clock runs in the 2.5 s the sleep took.
+                Assert.InRange((System.TimeSpan.Parse(hud.timeText.text) - before).TotalMinutes, 120, 170);
+                Assert.Equal("You slept 2 hours", Object.FindObjectOfType<ToastUI>().toastTest.text);
+                Assert.False(MainSystemController.MainController.utilityController.isSleepSavePopupOpen);
+
+                session.Run("press e", "wait 1", "click IncreaseHourButton", "click SleepButton");
+                Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "This action is not available right now.");
+                session.Run("wait 10");
+                Assert.True(CustomerManager.instance.spawnActive);
+            }
+        }
     }
 }
