@@ -139,6 +139,7 @@ namespace Play
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
 
             SceneKit.New("dummyMain_RotateObject");
+            Menus.BuildDeveloperKeys(canvas);
 
             // The camera the player's scripts find as Camera.main.
             GameObject cam = SceneKit.New("Main Camera");

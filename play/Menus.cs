@@ -138,6 +138,14 @@ namespace Play
             });
         }
 
+        // The developer keys, with the UI camera and the test canvas they switch.
+        public static void BuildDeveloperKeys(Transform canvas)
+        {
+            TestSystem test = SceneKit.Add<TestSystem>("TestSystem");
+            test.uiCamera = SceneKit.Add<Camera>("UICamera");
+            test.testCanvas = SceneKit.New("TestCanvas", canvas);
+        }
+
         // The options screen and its settings screen: resolution, quality, vsync, frame cap, field of
         // view and volumes.
         static void Options(MainMenuController_H menu, Transform ui, UnityEngine.Events.UnityAction back)

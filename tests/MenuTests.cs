@@ -143,5 +143,39 @@ namespace Tests
                 Assert.True(CustomerManager.instance.spawnActive);
             }
         }
+
+        [Fact]
+        public void DeveloperKeysAddMoneyAndPopularityStopTheClockUnlockAchievementsAndToggleTheUI()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                CafeController cafe = MainSystemController.MainController.cafeController;
+                int popularity = cafe.popularityController.PopularityExperience;
+                session.Run("wait 1", "press 1", "press 2", "wait 0.5");
+                Assert.Equal("$ 10250.0", MainSystemController.MainController._gameUIController.money.text);
+                Assert.Equal("$ 10000", GameObject.Find("MoneyAddNotice(Clone)").GetComponent<InfoUIObject>().infoText.text);
+                Assert.Equal(popularity + 1000, cafe.popularityController.PopularityExperience);
+                Assert.Equal("+1000", GameObject.Find("PopAddNotice(Clone)").GetComponent<InfoUIObject>().infoText.text);
+
+                // The clock runs on the day's length once the tutorial is over; 4 sets it to "stopped" and back.
+                session.Run("press 4");
+                Assert.Equal(99999f, cafe.TimeSystem.dayLenght);
+                session.Run("press 4");
+                Assert.Equal(30f, cafe.TimeSystem.dayLenght);
+
+                session.Run("press 5", "wait 1");
+                Assert.True(MainSystemController.MainController.achievementController.achievementList[0].GetAchievementStatus());
+                Assert.Contains(Object.FindObjectsOfType<AchNotifUIObject>(), n => n.infoText.text == "Open for Business");
+
+                Camera ui = GameObject.Find("UICamera").GetComponent<Camera>();
+                session.Run("press z", "press x");
+                Assert.False(ui.gameObject.activeSelf);
+                Assert.False(GameObject.Find("Canvas").transform.Find("TestCanvas").gameObject.activeSelf);
+                session.Run("press z", "press x");
+                Assert.True(ui.gameObject.activeSelf);
+                Assert.True(GameObject.Find("TestCanvas").activeSelf);
+            }
+        }
     }
 }

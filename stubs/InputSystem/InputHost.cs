@@ -115,6 +115,8 @@ namespace UnityEngine.InputSystem
                 key = key.Substring(slash + 1);
             if (aliases.TryGetValue(key, out string alias))
                 return alias;
+            if (key.Length == 1 && char.IsDigit(key[0]))
+                return "digit" + key;
             if (key.StartsWith("alpha"))
                 return "digit" + key.Substring(5);
             if (key.StartsWith("keypad"))
