@@ -92,7 +92,7 @@ namespace Play
             S<InventoryUIController>("InventoryUIController", canvas);
             BuildQuestUI(S<QuestUIController>("QuestUIController", canvas));
             S<RadialMenuController>("RadialMenuController", canvas);
-            S<TutorialController>("TutorialController", canvas);
+            Menus.BuildTutorials(S<TutorialController>("TutorialController", canvas));
             S<CraftingMenuController>("CraftingMenuController", canvas);
             S<LootTable>("LootTable", canvas);
             MainMenuController_H menu = S<MainMenuController_H>("MenuController", canvas);

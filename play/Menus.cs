@@ -66,6 +66,7 @@ namespace Play
             MenuScene.Button(pause, "ContinueButton", "Continue", menu.ContiuneGames);
             MenuScene.Button(pause, "OptionsButton", "Options", menu.Options);
             MenuScene.Button(pause, "MainMenuButton", "Main Menu", menu.ReturnToMenu);
+            MenuScene.Button(pause, "TutorialsButton", "Tutorials", menu.Tutorials);
             MenuScene.Button(pause, "QuitButton", "Quit", menu.Quit);
             Transform back = MenuScene.Page(menu, "AreYouSureReturnMenuMenu", ui);
             MenuScene.Button(back, "ReturnYesButton", "Yes", menu.ReturnYes);
@@ -78,6 +79,16 @@ namespace Play
             menu.FOVSliderText = SceneKit.Add<Text>("FOVSliderText", graphics);
             menu.ResolutionValue = SceneKit.Add<Text>("ResolutionValue", graphics);
             Options(menu, ui, menu.BackMenu_FromOptions);
+
+            // The tutorials screen: a button per tutorial, named after its caption without spaces.
+            Transform tutorials = MenuScene.Page(menu, "TutorialsCanvas", ui);
+            foreach (string caption in new[] { "Basics", "Grinder", "Espresso Machine", "Filter Coffee Machine", "Milk Frother", "Kettle",
+                "Ice Makers", "Syrups", "Shakers", "Blenders", "KnockBox", "Fill", "Utility", "NameWrite" })
+            {
+                string name = caption.Replace(" ", "") + "Button";
+                UnityEventTools.AddStringPersistentListener(SceneKit.Add<Button>(name, tutorials).onClick, menu.OpenTutorial, caption + " Button");
+            }
+            MenuScene.Button(tutorials, "BackButton", "Back", menu.BackMenu_FromTutorials);
 
             // The save screen the bed's panel opens, and its popups.
             Transform save = MenuScene.Page(menu, "LoadSingleSlotCanvas", ui);
@@ -136,6 +147,28 @@ namespace Play
                 go.AddComponent<CanvasGroup>();
                 go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
             });
+        }
+
+        // The tutorial panels, one per tutorial the game opens, each with its text from the "Tutorials" table.
+        public static void BuildTutorials(TutorialController controller)
+        {
+            string[] ids =
+            {
+                "how_to_play", "inventory_tutorial", "grinder_tutorial", "espressomachines_tutorial", "filtercoffeemachines_tutorial",
+                "milkfrother_tutorial", "kettle_tutorial", "icemaker_tutorial", "syrups_tutorial", "shaker_tutorial", "blender_tutorial",
+                "knockbox_tutorial", "fill_tutorial", "utility_tutorial", "namewrite_tutorial", "tutorials_completed", "savethegame_tutorial"
+            };
+            controller.tutorials = new Tutorial[ids.Length];
+            for (int i = 0; i < ids.Length; i++)
+            {
+                GameObject panel = SceneKit.New(ids[i], controller.transform, false);
+                panel.AddComponent<CanvasGroup>().alpha = 0f;
+                controller.tutorials[i] = panel.AddComponent<Tutorial>();
+                controller.tutorials[i].tutorialIDN = ids[i];
+                TMP_Text text = SceneKit.Label("TutorialText", panel.transform,
+                    UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("Tutorials", ids[i]));
+                text.gameObject.AddComponent<Reshown>();
+            }
         }
 
         // The developer keys, with the UI camera and the test canvas they switch.

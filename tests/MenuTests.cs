@@ -177,5 +177,29 @@ namespace Tests
                 Assert.True(GameObject.Find("TestCanvas").activeSelf);
             }
         }
+
+        [Fact]
+        public void ATutorialOpensFromThePauseMenuWithItsTextAndEnterOrSpaceClosesIt()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                TutorialController tutorials = MainSystemController.MainController._gameUIController._TutorialController;
+                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click BasicsButton", "wait 1");
+                Assert.Equal("how_to_play", tutorials.currentTutorial.tutorialIDN);
+                Assert.StartsWith("Walk with W, A, S and D", tutorials.currentTutorial.GetComponentInChildren<TMPro.TMP_Text>().text);
+                Assert.Equal(1f, Time.timeScale);
+                GameObject panel = tutorials.currentTutorial.gameObject;
+                session.Run("press enter", "wait 1");
+                Assert.False(panel.activeSelf);
+                Assert.Null(tutorials.currentTutorial);
+
+                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click FillButton", "wait 1");
+                panel = tutorials.currentTutorial.gameObject;
+                Assert.Equal("fill_tutorial", panel.name);
+                session.Run("press space", "wait 1");
+                Assert.False(panel.activeSelf);
+            }
+        }
     }
 }

@@ -19,6 +19,13 @@ namespace UnityEditor.Events
             unityEvent.AddPersistentCall(persistent);
         }
 
+        public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument)
+        {
+            PersistentCall persistent = Make(call, 3);
+            persistent.stringArgument = argument;
+            unityEvent.AddPersistentCall(persistent);
+        }
+
         static PersistentCall Make(Delegate call, int argumentKind = 0)
         {
             UnityEngine.Object target = call.Target as UnityEngine.Object;
