@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SleepingMovesTheClockOnKeepsCustomersAwayAndIsRefusedAgainWithinAMinute()
+        public void SleepMovesTheClockOnKeepsCustomersAwayIsRefusedAgainWithinAMinuteAndItsToastsQueue()
         {
             using (Session session = new Session())
             {
@@ -139,8 +139,16 @@ namespace Tests
 
                 session.Run("press e", "wait 1", "click IncreaseHourButton", "click SleepButton");
                 Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "This action is not available right now.");
-                session.Run("wait 10");
+                session.Run("click CloseButton", "wait 10");
                 Assert.True(CustomerManager.instance.spawnActive);
+
+                // Out of working hours sleep has no pause between naps; a toast sent while one shows waits its turn.
+                session.Run("wait 50", "press e", "click IncreaseHourButton", "click SleepButton", "wait 1.6",
+                    "press e", "click IncreaseHourButton", "click IncreaseHourButton", "click SleepButton", "wait 1.4");
+                ToastUI toast = Object.FindObjectOfType<ToastUI>();
+                Assert.Equal("You slept 1 hours", toast.toastTest.text);
+                session.Run("wait 1");
+                Assert.Equal("You slept 2 hours", toast.toastTest.text);
             }
         }
 
