@@ -173,8 +173,7 @@ namespace Tests
                 Assert.Equal(30f, cafe.TimeSystem.dayLenght);
 
                 session.Run("press 5", "wait 1");
-                Assert.True(MainSystemController.MainController.achievementController.achievementList[0].GetAchievementStatus());
-                Assert.Contains(Object.FindObjectsOfType<AchNotifUIObject>(), n => n.infoText.text == "Open for Business");
+                Assert.All(MainSystemController.MainController.achievementController.achievementList, a => Assert.True(a.GetAchievementStatus()));
 
                 Camera ui = GameObject.Find("UICamera").GetComponent<Camera>();
                 session.Run("press z", "press x");
