@@ -17,6 +17,11 @@ namespace Tests
                     "click ApplyResolutionButton", "click QualityLeftButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
                 Assert.Equal("(144)", Menu.FPSCapText.text);
                 Assert.Equal(144, Application.targetFrameRate);
+                session.Run("set SoundsSlider 0.5", "set VSyncSwitch 1");
+                Assert.Equal(0.5f, AudioListener.volume);
+                Assert.Equal("(VSYNC)", Menu.FPSCapText.text);
+                Assert.Equal(1, QualitySettings.vSyncCount);
+                session.Run("set VSyncSwitch 0");
                 Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
 
                 session.Restart();
