@@ -7,7 +7,7 @@ namespace Play
     {
         public static void Main()
         {
-            Console.WriteLine("Type: press KEY | hold KEY SECONDS | click NAME | type NAME TEXT | set NAME VALUE | look NAME | wait SECONDS | quit");
+            Console.WriteLine("Type: press KEY | hold KEY SECONDS | click NAME | type NAME TEXT | set NAME VALUE | drag NAME SECONDS | look NAME | wait SECONDS | quit");
             Host.Output = Console.Out;
             Host.Boot();
             string line;
