@@ -96,9 +96,11 @@ namespace Play
             S<CraftingMenuController>("CraftingMenuController", canvas);
             S<LootTable>("LootTable", canvas);
             MainMenuController_H menu = S<MainMenuController_H>("MenuController", canvas);
-            menu.qualityContainers = new GameObject[4];
-            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[4];
-            for (int i = 0; i < 4; i++)
+            // One preview and pipeline per quality level, as in the main menu.
+            int levels = QualitySettings.names.Length;
+            menu.qualityContainers = new GameObject[levels];
+            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[levels];
+            for (int i = 0; i < levels; i++)
             {
                 menu.qualityContainers[i] = SceneKit.New("Quality" + i, menu.transform, false);
                 menu.QualityPipelines[i] = ScriptableObject.CreateInstance<UnityEngine.Rendering.RenderPipelineAsset>();

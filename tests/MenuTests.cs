@@ -14,7 +14,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run("wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "click ResolutionButton",
-                    "click ApplyResolutionButton", "click QualityLeftButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
+                    "click ApplyResolutionButton", "click QualityRightButton", "click QualityRightButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
                 Assert.Equal("(144)", Menu.FPSCapText.text);
                 Assert.Equal(144, Application.targetFrameRate);
                 session.Run("set SoundsSlider 0.5", "set VSyncSwitch 1");
@@ -22,13 +22,13 @@ namespace Tests
                 Assert.Equal("(VSYNC)", Menu.FPSCapText.text);
                 Assert.Equal(1, QualitySettings.vSyncCount);
                 session.Run("set VSyncSwitch 0");
-                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+                Assert.Equal(5, PlayerPrefs.GetInt("currentQualityIndex"));
 
                 session.Restart();
                 session.Run("wait 1");
                 Assert.Equal("1280 X 720", Menu.ResolutionValue.text);
                 Assert.Equal(1280, Screen.width);
-                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+                Assert.Equal(5, PlayerPrefs.GetInt("currentQualityIndex"));
                 Assert.Equal("(95)", Menu.FOVSliderText.text);
 
                 session.Run(Session.NewCafe);
