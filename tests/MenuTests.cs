@@ -32,6 +32,7 @@ namespace Tests
                 Assert.Equal("(95)", Menu.FOVSliderText.text);
 
                 session.Run(Session.NewCafe);
+                Assert.Same(Menu.QualityPipelines[5], QualitySettings.renderPipeline);
                 Assert.Equal(95f, Camera.main.fieldOfView, 1);
                 session.Run("press escape", "wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "set FOVSlider 70", "wait 1");
                 Assert.Equal(0f, Time.timeScale);
