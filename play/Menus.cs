@@ -187,6 +187,10 @@ namespace Play
             MenuScene.Button(options, "GraphicsButton", "Settings", menu.GraphicsOptions);
             MenuScene.Button(options, "BackButton", "Back", back);
             Transform graphics = menu.GraphicsCanvas.transform;
+            foreach (Text value in new[] { menu.FPSCapText, menu.FOVSliderText, menu.ResolutionValue })
+            {
+                value.gameObject.AddComponent<Reshown>();
+            }
             MenuScene.Button(graphics, "ResolutionButton", "Resolution", menu.ChangeResolution);
             MenuScene.Button(graphics, "ApplyResolutionButton", "Apply", menu.SetResolution);
             UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("QualityLeftButton", graphics).onClick, menu.ChangeQuality, 0);
