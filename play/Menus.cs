@@ -62,6 +62,7 @@ namespace Play
         public static void BuildPause(MainMenuController_H menu)
         {
             Transform ui = menu.RootCanvas.transform;
+            menu.RootCanvas.AddComponent<ShownWhenFadedIn>();
             Transform pause = MenuScene.Page(menu, "MainMenuCanvas", ui, true);
             MenuScene.Button(pause, "ContinueButton", "Continue", menu.ContiuneGames);
             MenuScene.Button(pause, "OptionsButton", "Options", menu.Options);
@@ -242,6 +243,28 @@ namespace Play
                     label.text = "";
                     label.text = text;
                 }
+            }
+        }
+
+        // A canvas shown by fading its group in (the pause menu): its labels show again each time it
+        // fades in.
+        sealed class ShownWhenFadedIn : MonoBehaviour
+        {
+            bool m_shown;
+
+            void LateUpdate()
+            {
+                bool shown = GetComponent<CanvasGroup>().alpha > 0.5f;
+                if (shown && !m_shown)
+                {
+                    foreach (TMP_Text label in GetComponentsInChildren<TMP_Text>())
+                    {
+                        string text = label.text;
+                        label.text = "";
+                        label.text = text;
+                    }
+                }
+                m_shown = shown;
             }
         }
     }
