@@ -150,6 +150,9 @@ namespace Play
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
 
+            // The cafe's front and street.
+            Street.Build();
+
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);

@@ -31,7 +31,7 @@ public class CafeTimeSystem : MonoBehaviour
         _hourCount = _cafeTime.Hour;
         
         // The light system takes minutes since midnight, for example 08:00 gives 480.
-        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute);
+        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute, true);
     }
 
     public void Initialize(bool isTimeActive, LightManager lightManager)
@@ -42,13 +42,13 @@ public class CafeTimeSystem : MonoBehaviour
         _dayCount = GetDayCount();
         _hourCount = _cafeTime.Hour;
         
-        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute);
+        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute, true);
     }
 
     public void AddHours(int hours)
     {
         _cafeTime = _cafeTime.AddHours(hours);
-        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute);
+        lightManager.InitializeDay((_cafeTime.Hour * 60) + _cafeTime.Minute, true);
     }
 
     private DateTime _cafeTime;
