@@ -43,5 +43,32 @@ namespace Tests
                 Host.Output = TextWriter.Null;
             }
         }
+
+        [Fact]
+        public void ANewDayComesWithItsNoticesAndBills()
+        {
+            using (Session session = new Session())
+            {
+                StringWriter screen = ReadyCafe(session);
+                GameUIController hud = MainSystemController.MainController._gameUIController;
+                // Two real minutes a day, counted from the first day's 08:00.
+                for (int i = 0; i < 150 && !hud.dayText.text.EndsWith("2"); i++)
+                {
+                    session.Run("wait 1");
+                }
+                Assert.Equal("Day: 2", hud.dayText.text);
+                Assert.StartsWith("08:", hud.timeText.text);
+                string shown = screen.ToString();
+                shown = shown.Substring(shown.IndexOf("[dayText] Day: 2"));
+                Assert.Contains("[Info] *** Don't forget to save your game.", shown);
+                Assert.Contains("[billName] Rent", shown);
+                Assert.Contains("[amount] Due in 3<color=green> - $10</color>", shown);
+                Assert.Contains("[billName] Electricity", shown);
+                Bill electricity = MainSystemController.MainController.billController.bills.Find(b => b.type == BillType.Electricity);
+                Assert.InRange(electricity.cost, 10f, 19f);
+                Assert.Equal(3, electricity.daysLeft);
+                Host.Output = TextWriter.Null;
+            }
+        }
     }
 }
