@@ -1,6 +1,10 @@
 // The cafe's front and its street, built in code as the scene file would hold them: the open/close
-// sign by the door, the doors, the pavement where passers-by come and go, the car park with its gate.
+// sign and the doors, the floor's detectors, the pavement where passers-by come, linger and go, the
+// body guard's post, the car park with its gate, and the prefabs of the people and cars out there.
+using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -16,7 +20,73 @@ namespace Play
             OpenCloseSign sign = Object.FindObjectOfType<OpenCloseSign>();
             sign.transform.SetParent(street, false);
             sign.transform.position = new Vector3(1.5f, 1.6f, -3f);
-            Interactable(sign.gameObject, new Vector3(0.8f, 0.5f, 0.1f));
+            Solid(sign.gameObject, new Vector3(0.8f, 0.5f, 0.1f));
+
+            // The front door opens for whoever comes near; a cabinet's mini door by the counter opens with e.
+            Doors door = Part<Doors>("FrontDoor", street, new Vector3(0f, 1f, -3f));
+            door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 3f);
+            door.GetComponent<BoxCollider>().isTrigger = true;
+            door.doorCenter = door.gameObject;
+            door.doorGFX = SceneKit.New("DoorLeaf", door.transform);
+            door.moveAmount = new Vector3(1f, 0f, 0f);
+            door.rotateAmount = new Vector3(0f, 90f, 0f);
+            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(-2f, 1f, 3f));
+            Solid(cabinet.gameObject, new Vector3(0.5f, 0.5f, 0.1f));
+            cabinet.rotateAmount = new Vector3(0f, 100f, 0f);
+
+            // The ground floor's volumes: which floor the player is on, how many guests are inside.
+            PlayerDetector floor = Part<PlayerDetector>("GroundFloor", street, new Vector3(0f, 1f, 3f));
+            BoxCollider volume = floor.gameObject.AddComponent<BoxCollider>();
+            volume.size = new Vector3(12f, 3f, 12f);
+            volume.isTrigger = true;
+            CustomerDetector crowd = floor.gameObject.AddComponent<CustomerDetector>();
+            crowd._audioSource = floor.gameObject.AddComponent<AudioSource>();
+
+            // Passers-by come along the pavement, linger at a spot in front of the cafe (the third
+            // only once the cafe is upgraded) and walk on.
+            NonCustomerManager passers = Object.FindObjectOfType<NonCustomerManager>();
+            passers.nonCustomerPrefab = new[] { Person("PasserBy", CharType.nonCustomer) };
+            passers.spawnPos = Point("PasserBySpawn", street, new Vector3(-30f, 0f, -8f));
+            passers.exitPos = Point("PasserByExit", street, new Vector3(30f, 0f, -8f));
+            passers.targetPositions = new[]
+            {
+                Spot("RoamSpot0", street, new Vector3(-3f, 0f, -6f), TargetPositions.TargetPositionType.NonCustomerTargetPos, 0),
+                Spot("RoamSpot1", street, new Vector3(3f, 0f, -6f), TargetPositions.TargetPositionType.NonCustomerTargetPos, 0),
+                Spot("RoamSpot2", street, new Vector3(0f, 0f, -7f), TargetPositions.TargetPositionType.NonCustomerTargetPos, 1)
+            };
+
+            // The body guard waits at his post by the door; the first body guard upgrade brings him in.
+            BodyGuardManager guards = Object.FindObjectOfType<BodyGuardManager>();
+            guards.exitPos = Point("BodyGuardPost", street, new Vector3(-1.5f, 0f, -4f));
+            GameObject guard = Object.Instantiate(Person("BodyGuard", CharType.bodyGuard), guards.exitPos.position, Quaternion.identity, street);
+            guard.name = "BodyGuard";
+            guard.SetActive(false);
+            EnvironmentUpgradeSystem upgrades = Object.FindObjectOfType<EnvironmentUpgradeSystem>();
+            upgrades.bodyGuardUpgradeEnablings = new[] { guard };
+            upgrades.bodyGuardUpgradeDisablings = new GameObject[1];
+
+            // Cars come up the road, through the car park's gate to a free spot, and drive off west.
+            CarParkingManager cars = Object.FindObjectOfType<CarParkingManager>();
+            cars.carParkingPrefab = new[] { Car() };
+            cars.spawnPos = Point("CarSpawn", street, new Vector3(40f, 0f, -12f));
+            cars.exitPos = Point("CarExit", street, new Vector3(-40f, 0f, -12f));
+            cars.targetPositions = new[]
+            {
+                Spot("ParkingSpot0", street, new Vector3(10f, 0f, -12f), TargetPositions.TargetPositionType.CarParkingTargetPos, 0),
+                Spot("ParkingSpot1", street, new Vector3(6f, 0f, -12f), TargetPositions.TargetPositionType.CarParkingTargetPos, 1)
+            };
+            GateDoor gate = Part<GateDoor>("CarParkGate", street, new Vector3(14f, 0f, -12f));
+            gate.doorCenter = gate.gameObject;
+            gate.moveAmount = new Vector3(0f, 0f, 3f);
+
+            // The guests: who walks in from the street (the least the drivers need until the guests land).
+            CustomerManager customers = Object.FindObjectOfType<CustomerManager>();
+            if (customers.customerPrefab == null || customers.customerPrefab.Length == 0)
+            {
+                customers.customerPrefab = new[] { Person("Customer", CharType.customer) };
+            }
+            customers.spawnPos.position = passers.spawnPos.position;
+            customers.exitPos.position = passers.exitPos.position;
 
             // The day's bills: a row per bill with its name, due days, amount and pay button.
             // (The least the day change needs until the tablet's bill page lands.)
@@ -28,10 +98,133 @@ namespace Play
                 SceneKit.Button("PayBillButton", go.transform, row.PayBill);
                 SceneKit.Wire(row);
             });
+
+            // What the street's people and the day's chores need of the sounds and the dirt: a blank
+            // clip for every sound list, and litter that can be swept (the least until they land).
+            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
+            foreach (FieldInfo f in typeof(SoundSystem).GetFields())
+            {
+                if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(sounds) == null || ((AudioClip[])f.GetValue(sounds)).Length == 0))
+                {
+                    f.SetValue(sounds, new[] { Clip(), Clip(), Clip() });
+                }
+            }
+            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
+            GameObject[] litter = { Dirt("Litter", DirtType.garbage) };
+            foreach (string field in new[] { "footprintDirtObjects", "groundDirtObjects", "cigarDirtObjects" })
+            {
+                typeof(CleaningController).GetField(field, Private).SetValue(cleaning, litter);
+            }
+            typeof(CleaningController).GetField("garbageStack", Private).SetValue(cleaning, Dirt("GarbageStack", DirtType.broom));
+            typeof(CleaningController).GetField("garbageBagObject", Private).SetValue(cleaning, Dirt("GarbageBag", DirtType.garbageBag));
+
+            // The developer keys (1 money, 2 popularity, 3 a guest, 4 stop/run the clock, 5 achievements).
+            SceneKit.Wire(SceneKit.Add<TestSystem>("TestSystem", street));
+        }
+
+        // A person: body, walking agent, head canvas, moods; its role set as the scene or spawner sets it.
+        static GameObject Person(string name, CharType role)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Customer";
+                go.AddComponent<CapsuleCollider>().height = 1.8f;
+                go.AddComponent<Animator>();
+                go.AddComponent<IKControl>();
+                go.AddComponent<NavMeshAgent>();
+                go.AddComponent<DamageHandler>()._charType = role;
+                go.AddComponent<SatisfactionSystem>().satisfactions = Children(go, "Mood", Enum.GetValues(typeof(Satisfaction)).Length);
+                CustomerAnimationController body = go.AddComponent<CustomerAnimationController>();
+                body.footPrintsTimer = new[] { 5f, 10f };
+                body.trashThrowTimer = new[] { 10f, 20f };
+                body.footPrints = new[] { SceneKit.New("FootPrint", go.transform, false) };
+                body.trashPrefabs = new[] { SceneKit.New("Trash", go.transform, false) };
+                Customer person = go.AddComponent<Customer>();
+                person.orderCanvas = HeadCanvas(go);
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    SceneKit.Wire(c);
+                }
+            });
+        }
+
+        // A parking car: a driving agent with its driver's door, where the driver gets out and back in.
+        static GameObject Car()
+        {
+            return SceneKit.Prefab("ParkingCar", go =>
+            {
+                go.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+                go.AddComponent<NavMeshAgent>();
+                go.AddComponent<DamageHandler>()._charType = CharType.parkingCar;
+                Customer car = go.AddComponent<Customer>();
+                car.orderCanvas = HeadCanvas(go);
+                car.parkedCarCustomerSpawnPoint = SceneKit.New("DriverDoor", go.transform);
+                car.parkedCarCustomerSpawnPoint.transform.localPosition = new Vector3(0f, 0f, 2f);
+                SceneKit.Wire(car);
+            });
+        }
+
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static AudioClip Clip()
+        {
+            return AudioClip.Create("Blank", 44100, 1, 44100, false);
+        }
+
+        static GameObject Dirt(string name, DirtType type)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Garbage";
+                go.AddComponent<MeshRenderer>();
+                go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.05f, 0.3f);
+                go.AddComponent<DirtItem>().dirtType = type;
+            });
+        }
+
+        static Canvas HeadCanvas(GameObject go)
+        {
+            Canvas canvas = SceneKit.Add<Canvas>("HeadCanvas", go.transform, false);
+            SceneKit.Wire(canvas.gameObject.AddComponent<CustomerHeadCanvas>());
+            return canvas;
+        }
+
+        static GameObject[] Children(GameObject go, string name, int count)
+        {
+            GameObject[] children = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                children[i] = SceneKit.New(name + i, go.transform, false);
+            }
+            return children;
+        }
+
+        static T Part<T>(string name, Transform parent, Vector3 position) where T : Component
+        {
+            T part = SceneKit.Add<T>(name, parent);
+            part.transform.position = position;
+            SceneKit.Wire(part);
+            return part;
+        }
+
+        static Transform Point(string name, Transform parent, Vector3 position)
+        {
+            Transform point = SceneKit.New(name, parent).transform;
+            point.position = position;
+            return point;
+        }
+
+        static TargetPositions Spot(string name, Transform parent, Vector3 position, TargetPositions.TargetPositionType type, int level)
+        {
+            TargetPositions spot = SceneKit.Add<TargetPositions>(name, parent);
+            spot.transform.position = position;
+            spot.targetPositionType = type;
+            spot.allowedAvailabilityLevel = level;
+            return spot;
         }
 
         // What the player's view can point at: a solid collider on the interactable layer.
-        static void Interactable(GameObject go, Vector3 size)
+        static void Solid(GameObject go, Vector3 size)
         {
             go.tag = "Interactable";
             go.layer = LayerMask.NameToLayer("Interactable");

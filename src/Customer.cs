@@ -958,6 +958,7 @@ public class Customer : InteractableItem
 
     public void MoveParkingCarTrigger()
     {
+        ParkingCarTriggerCustomerSpawn();
     }
 
     public void ParkingCarTriggerCustomerSpawn()

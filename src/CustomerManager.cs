@@ -665,8 +665,8 @@ public class CustomerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Parked-car customers are added straight to the line list with no order assigned here. They
-    /// are linked back to their car through parkedCar.
+    /// Parked-car customers get an order and a place in line as other guests do. They are linked
+    /// back to their car through parkedCar.
     /// </summary>
     public void SpawnParkedCarCustomer(Customer parkedCar)
     {
@@ -674,8 +674,10 @@ public class CustomerManager : MonoBehaviour
         GameObject newCustomer = Instantiate(customerPrefab[prefabIndex],
             parkedCar.parkedCarCustomerSpawnPoint.transform.position, Quaternion.identity);
         newCustomer.GetComponent<Customer>().InitializeCustomer();
+        (CustomerOrder, float) orderTuple = GenerateCustomerOrder();
         BaristaQueue customerQueue = FindAvailableQueue();
-        customerQueue.baristaQueue.Add(newCustomer.GetComponent<Customer>());
+        newCustomer.GetComponent<Customer>().SetData(orderTuple.Item1, orderTuple.Item2, customerQueue);
+        customerQueue.AddCustomerToQueue(newCustomer.GetComponent<Customer>());
         newCustomer.GetComponent<Customer>().parkedCar = parkedCar;
         MoveCustomers();
     }
@@ -686,7 +688,8 @@ public class CustomerManager : MonoBehaviour
     /// </summary>
     public void ClearCustomerData(Customer c, int targetPosId, int destroyTimer = -1, bool isAddingLeavingList = true)
     {
-        c.GetQueue().RemoveCustomerFromQueue(c);
+        // A driver back at its parked car has already left its line.
+        c.GetQueue()?.RemoveCustomerFromQueue(c);
         c.BaristaQueue = null;
 
         if (isAddingLeavingList) leavingCustomers.Add(c);

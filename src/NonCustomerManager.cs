@@ -241,6 +241,7 @@ public class NonCustomerManager : MonoBehaviour
 
     public void DestroyNonCustomer(Customer c, float time)
     {
+        nonCustomers.Remove(c);
         Destroy(c.gameObject, time);
     }
 }

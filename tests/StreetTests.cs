@@ -70,5 +70,31 @@ namespace Tests
                 Host.Output = TextWriter.Null;
             }
         }
+
+        [Fact]
+        public void TheSunAndSkyFollowTheClockIntoTheNight()
+        {
+            using (Session session = new Session())
+            {
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
+                WaitUntil(session, "12:");
+                Assert.Equal(1.5f, sun.intensity);
+                Assert.True(RenderSettings.ambientLight.r > 0.9f);
+                WaitUntil(session, "22:");
+                Assert.Equal(0.1f, sun.intensity);
+                Assert.True(RenderSettings.fogColor.r < 0.3f);
+            }
+        }
+
+        // Lets the game run until the clock shows the hour.
+        static void WaitUntil(Session session, string hour)
+        {
+            for (int i = 0; i < 150 && !MainSystemController.MainController._gameUIController.timeText.text.StartsWith(hour); i++)
+            {
+                session.Run("wait 0.5");
+            }
+        }
     }
 }
