@@ -1,12 +1,16 @@
+using System;
 using System.IO;
 using Play;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests
 {
     public class StreetTests
     {
+        static MainSystemController Game => MainSystemController.MainController;
+
         // A cafe past its tutorial, as a saved cafe loads from the menu; the screen's lines are kept.
         static StringWriter ReadyCafe(Session session)
         {
@@ -20,26 +24,38 @@ namespace Tests
             return screen;
         }
 
+        // Lets the game run, a second at a time, until the condition holds or the time is up.
+        static void Until(Session session, Func<bool> condition, int seconds)
+        {
+            for (int i = 0; i < seconds && !condition(); i++)
+            {
+                session.Run("wait 1");
+            }
+        }
+
+        static string Since(StringWriter screen, string line)
+        {
+            string shown = screen.ToString();
+            return shown.Substring(shown.LastIndexOf(line));
+        }
+
         [Fact]
         public void TheSignOpensTheCafeAndItClosesByItselfAt20()
         {
             using (Session session = new Session())
             {
                 StringWriter screen = ReadyCafe(session);
-                CafeController cafe = MainSystemController.MainController.cafeController;
+                CafeController cafe = Game.cafeController;
                 session.Run("look OpenCloseSign", "press e", "wait 1");
                 Assert.Contains("[Info] The cafe is open.", screen.ToString());
                 Assert.True(cafe.cafeAvailability);
 
-                // It stays open through the day and closes by itself as the clock reaches 20:00.
-                for (int i = 0; i < 80 && cafe.cafeAvailability; i++)
-                {
-                    session.Run("wait 1");
-                }
-                Assert.StartsWith("20:", MainSystemController.MainController._gameUIController.timeText.text);
-                Assert.False(cafe.cafeAvailability);
-                string shown = screen.ToString();
-                Assert.Contains("[Info] The cafe is closed.", shown.Substring(shown.IndexOf("The cafe is open.")));
+                // It stays open through the day and closes by itself as the clock reaches 20:00; the line empties.
+                Until(session, () => !cafe.cafeAvailability, 80);
+                Assert.StartsWith("20:", Game._gameUIController.timeText.text);
+                Assert.Contains("[Info] The cafe is closed.", Since(screen, "The cafe is open."));
+                session.Run("wait 1");
+                Assert.Empty(Game.customerManager.GetQueue(0).baristaQueue);
                 Host.Output = TextWriter.Null;
             }
         }
@@ -50,21 +66,17 @@ namespace Tests
             using (Session session = new Session())
             {
                 StringWriter screen = ReadyCafe(session);
-                GameUIController hud = MainSystemController.MainController._gameUIController;
+                GameUIController hud = Game._gameUIController;
                 // Two real minutes a day, counted from the first day's 08:00.
-                for (int i = 0; i < 150 && !hud.dayText.text.EndsWith("2"); i++)
-                {
-                    session.Run("wait 1");
-                }
+                Until(session, () => hud.dayText.text.EndsWith("2"), 150);
                 Assert.Equal("Day: 2", hud.dayText.text);
                 Assert.StartsWith("08:", hud.timeText.text);
-                string shown = screen.ToString();
-                shown = shown.Substring(shown.IndexOf("[dayText] Day: 2"));
+                string shown = Since(screen, "[dayText] Day: 2");
                 Assert.Contains("[Info] *** Don't forget to save your game.", shown);
                 Assert.Contains("[billName] Rent", shown);
                 Assert.Contains("[amount] Due in 3<color=green> - $10</color>", shown);
                 Assert.Contains("[billName] Electricity", shown);
-                Bill electricity = MainSystemController.MainController.billController.bills.Find(b => b.type == BillType.Electricity);
+                Bill electricity = Game.billController.bills.Find(b => b.type == BillType.Electricity);
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
                 Host.Output = TextWriter.Null;
@@ -79,21 +91,104 @@ namespace Tests
                 ReadyCafe(session);
                 Host.Output = TextWriter.Null;
                 Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
-                WaitUntil(session, "12:");
+                Until(session, () => Game._gameUIController.timeText.text.StartsWith("12:"), 60);
                 Assert.Equal(1.5f, sun.intensity);
                 Assert.True(RenderSettings.ambientLight.r > 0.9f);
-                WaitUntil(session, "22:");
+                Until(session, () => Game._gameUIController.timeText.text.StartsWith("22:"), 60);
                 Assert.Equal(0.1f, sun.intensity);
                 Assert.True(RenderSettings.fogColor.r < 0.3f);
             }
         }
 
-        // Lets the game run until the clock shows the hour.
-        static void WaitUntil(Session session, string hour)
+        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from
+        // popularity level 2 (developer key 2): one lingers at a spot on the pavement, then walks on and is gone.
+        [Fact]
+        public void PassersByComeFromLevelTwoLingerAndWalkOn()
         {
-            for (int i = 0; i < 150 && !MainSystemController.MainController._gameUIController.timeText.text.StartsWith(hour); i++)
+            using (Session session = new Session())
             {
-                session.Run("wait 0.5");
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                NonCustomerManager passers = Game.nonCustomerManager;
+                session.Run("press digit4", "look OpenCloseSign", "press e", "wait 600");
+                Assert.Empty(passers.nonCustomers);
+
+                session.Run("press digit2");
+                Until(session, () => passers.nonCustomers.Count > 0, 6000);
+                Customer passer = passers.nonCustomers[0];
+                Until(session, () => passer.isNonCustomerActivated, 60);
+                Assert.True(Vector3.Distance(passer.transform.position, GameObject.Find("RoamSpot0").transform.position) < 0.5f);
+                Until(session, () => passer == null, 120);
+                Assert.True(passer == null);
+                Assert.Empty(passers.nonCustomers);
+            }
+        }
+
+        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers near his post.
+        [Fact]
+        public void TheBodyGuardChasesAPasserByNearHisPost()
+        {
+            using (Session session = new Session())
+            {
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                Game.environmentUpgradeSystem.UpgradeBodyGuardLevel(0);
+                NonCustomerManager passers = Game.nonCustomerManager;
+                session.Run("press digit4", "press digit2", "look OpenCloseSign", "press e");
+                Until(session, () => passers.nonCustomers.Count > 0, 6000);
+                Customer passer = passers.nonCustomers[0];
+                Until(session, () => passer.damageHandler.isDead, 60);
+                Assert.True(passer.damageHandler.isDead);
+                Assert.Empty(passers.nonCustomers);
+            }
+        }
+
+        // One guest in five comes by car: it parks through the gate, its driver joins the line with an
+        // order, and when the driver is back the car drives off and frees its spot.
+        [Fact]
+        public void ACarParksItsDriverQueuesAndTheSpotIsFreedWhenTheyDriveOff()
+        {
+            using (Session session = new Session())
+            {
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                CarParkingManager cars = Game.carParkingManager;
+                session.Run("press digit4", "look OpenCloseSign", "press e");
+                Until(session, () => cars.carParkings.Count > 0, 3000);
+                Customer car = cars.carParkings[0];
+                BaristaQueue line = Game.customerManager.GetQueue(0);
+                Until(session, () => line.baristaQueue.Exists(c => c.parkedCar == car), 30);
+                Customer driver = line.baristaQueue.Find(c => c.parkedCar == car);
+                Assert.NotNull(driver.CustomerOrder);
+                Assert.NotNull(driver.TargetPosition);
+                Assert.True(Object.FindObjectOfType<GateDoor>().lastDoorOpenedTime > 0f);
+                Assert.True(cars.targetPositions[0].isFull);
+
+                Until(session, () => car == null, 300);
+                Assert.True(car == null && driver == null);
+                Assert.False(cars.targetPositions[0].isFull);
+            }
+        }
+
+        // The front door opens as the player walks up and closes after; the cabinet's mini door opens
+        // with e; the player's floor is known; cars run along the road's lanes.
+        [Fact]
+        public void DoorsOpenForThePlayerAndCarsRunAlongTheLanes()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Doors door = GameObject.Find("FrontDoor").GetComponent<Doors>();
+                Assert.Equal(0, Game.utilityController.playerFloorId);
+                session.Run("look FrontDoor", "hold w 0.5", "wait 1");
+                Assert.True(door.isDoorOpen);
+                Assert.NotEqual(Vector3.zero, door.doorGFX.transform.localPosition);
+                session.Run("look CafePC", "hold w 1", "wait 1");
+                Assert.False(door.isDoorOpen);
+
+                session.Run("look CabinetDoor", "press e", "wait 1");
+                Assert.True(GameObject.Find("CabinetDoor").GetComponent<MiniDoors>().isDoorOpen);
+                Assert.Contains(Object.FindObjectOfType<TrafficController>().trafficObjects, car => car.transform.localPosition != Vector3.zero);
             }
         }
     }
