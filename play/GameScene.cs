@@ -154,6 +154,8 @@ namespace Play
             Props.Build(canvas);
             Recipes.Build(canvas);
             Machines2.Build();
+            // The cafe's front and street.
+            Street.Build();
 
             foreach (Component c in s_built)
             {
