@@ -111,7 +111,7 @@ namespace Play
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
-            BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));
+            Tablet.Build(S<CafeCanvasController>("CafeCanvasController", canvas), canvas);
             S<SleepController>("SleepController", canvas);
             S<PopGainNotif>("PopGainNotif", canvas);
             S<MoneyGainNotif>("MoneyGainNotif", canvas);
@@ -121,8 +121,6 @@ namespace Play
                 SceneKit.Wire(go.AddComponent<CafeCanvas.AchUIItem>());
             });
             S<Ricimi.Gradient>("TempValGradient", canvas);
-            S<BillUIController>("BillUIController", canvas);
-            S<LoanTabUI>("LoanTabUI", canvas);
             S<HoverItem>("HoverItem", canvas);
             BuildToasts(canvas);
             BuildInventoryTabs(S<TabMenuController>("TabMenuController", canvas));
@@ -130,6 +128,7 @@ namespace Play
             S<UIControllerDEMO>("UIControllerDEMO", canvas);
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
+            Shop.Build(systems, canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");
@@ -154,22 +153,6 @@ namespace Play
             {
                 SceneKit.Wire(c);
             }
-        }
-
-        // The cafe tablet: its tabs (6 staff, 15 hiring) and the shop, supply, decoration, stock and hiring pages.
-        static void BuildTablet(CafeCanvasController tablet)
-        {
-            tablet.tabs = new GameObject[16];
-            for (int i = 0; i < tablet.tabs.Length; i++)
-            {
-                tablet.tabs[i] = SceneKit.New("Tab" + i, tablet.transform, false);
-            }
-            S<ShopList>("ShopList", tablet.transform);
-            S<SupplyTabController>("SupplyTab", tablet.tabs[1].transform);
-            S<ShopTabController>("ShopTab", tablet.tabs[2].transform);
-            S<DecorationTabController>("DecorationTab", tablet.tabs[3].transform);
-            S<StockUIController>("StockUI", tablet.tabs[4].transform);
-            S<StaffHiringTabController>("StaffHiringTab", tablet.tabs[15].transform);
         }
 
         // The quest bar: its title, three task rows and a background per task count.
@@ -263,7 +246,7 @@ namespace Play
         }
 
         // Sets a private serialized field, as the inspector does.
-        static void Set(object target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
@@ -292,7 +275,7 @@ namespace Play
         }
 
         // A manager or UI controller: the scene's single instance of its type, on its own object.
-        static T S<T>(string name, Transform parent) where T : Component
+        public static T S<T>(string name, Transform parent) where T : Component
         {
             return Single(Game(SceneKit.Add<T>(name, parent)));
         }
@@ -303,7 +286,7 @@ namespace Play
         }
 
         // Marks a component for wiring.
-        static T Game<T>(T c) where T : Component
+        public static T Game<T>(T c) where T : Component
         {
             s_built.Add(c);
             return c;

@@ -68,9 +68,13 @@ namespace Play
             animation._FillSoundController = go.AddComponent<FillSoundController>();
             animation._FillSoundController.s = go.GetComponent<AudioSource>();
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
-            go.AddComponent<PickupManager>();
+            // Aim and interaction rays see everything but the held item's layer (29); the dummy ghost places plain items.
+            PickupManager pickup = go.AddComponent<PickupManager>();
+            pickup.hitMask = ~(1 << 29);
+            pickup.dummyPlaceObject = SceneKit.Add<BuildingGhost>("DummyPlaceObject", go.transform, false);
+            pickup.dummyPlaceObject.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<UtilityController>();
-            go.AddComponent<InteractionController>();
+            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             // The device handler's cursor comes from the scene, set by its wiring pass.

@@ -1,0 +1,213 @@
+// The shop's data and the world it delivers into: the items the tablet sells (equipment, decoration, supplies) with
+// their shop entries, the cargo truck, the boxes and packages it drops, the warehouse shelves, a storage shelf,
+// a fridge, and the loans on offer. The machine and supply prefabs here are placeholders until the machine kit's.
+using System.Collections.Generic;
+using System.Linq;
+using AchievementSystem;
+using HighlightPlus;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    public static class Shop
+    {
+        public static void Build(Transform world, Transform canvas)
+        {
+            // The placed things a box or a shelf brings in, each spawned by name.
+            GameObject machine = Thing<InteractableItem>("PlaceholderMachine", interactableType.CoffeeMachine, i => i.gameObject.AddComponent<MachineAttributes>());
+            GameObject chair = Thing<InteractableItem>("PlaceholderChair", interactableType.chair, null);
+            GameObject beansBag = Thing<InteractableItem>("CoffeeBeansBag", interactableType.container, i => i.canPickedUp = true);
+            GameObject cookie = Thing<InteractableItem>("Cookie", interactableType.Snack, i => i.canPickedUp = true);
+
+            Achievement tutorial = GameData.Achievements()[0];
+            InventoryItem espresso = Item("espresso_machine_lvl1", itemCategory.CoffeeMachines, 150f, 1, Placing(machine));
+            InventoryItem grinder = Item("grinder_lvl1", itemCategory.CoffeeMachines, 120f, 1, Placing(machine));
+            grinder.achievementsToUnlock = new[] { tutorial };
+            grinder._shopItemData.shopTabType = ShopTabType.Grinders;
+            InventoryItem seat = Item("wooden_chair", itemCategory.Decoration, 30f, 1, Placing(chair));
+            seat._shopItemData.shopItemType = ShopItemType.Decoration;
+            InventoryItem beans = Item("coffee_beans", itemCategory.CoffeeMachines, 20f, 10, null);
+            beans._shopItemData.shopItemType = ShopItemType.supply;
+            beans.isStorable = false;
+            beans.warehouseVolume = 0.5f;
+            beans.itemPrefab = beansBag;
+            InventoryItem cookies = Item("cookie", itemCategory.CoffeeMachines, 10f, 5, null);
+            cookies._shopItemData.shopItemType = ShopItemType.supply;
+            cookies._shopItemData.supplyTabType = SupplyTabType.food;
+            cookies.isStorable = false;
+            cookies.warehouseVolume = 0.2f;
+            cookies.itemPrefab = cookie;
+            foreach (GameObject placed in new[] { beansBag, cookie })
+            {
+                Engine.BuildDeferred(() => placed.GetComponent<InteractableItem>().correspodingItem = placed == cookie ? cookies : beans);
+            }
+
+            ShopTabController shop = canvas.gameObject.GetComponentInChildren<ShopTabController>(true);
+            SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
+            DecorationTabController decoration = canvas.gameObject.GetComponentInChildren<DecorationTabController>(true);
+            shop.shopItemDatas = new[] { espresso._shopItemData, grinder._shopItemData };
+            supply.supplyItemDatas = new[] { beans._shopItemData, cookies._shopItemData };
+            decoration.shopItemDatas = new[] { seat._shopItemData };
+            Tablet.ShopTabs(shop, supply, decoration);
+
+            // The cargo: the truck that drives off and back, the drop point, a box for equipment, a package for supplies.
+            CargoManager cargo = Object.FindObjectOfType<CargoManager>();
+            cargo.orderDeliverPosition = SceneKit.New("CargoDropPoint", world).transform;
+            cargo.orderDeliverPosition.position = new Vector3(0f, 0f, 4f);
+            cargo.cargoTruckInitialPoint = SceneKit.New("CargoTruckStart", world);
+            cargo.cargoTruckInitialPoint.transform.position = new Vector3(20f, 0f, 12f);
+            cargo.cargoTruckPrefab = SceneKit.Prefab("CargoTruck", go =>
+            {
+                go.AddComponent<AudioSource>();
+                CargoTruck truck = go.AddComponent<CargoTruck>();
+                truck.startPosition = SceneKit.New("TruckStart", go.transform);
+                truck.truckHorn = AudioClip.Create("TruckHorn", 44100, 1, 44100, false);
+            });
+            GameObject box = Thing<CargoObject>("CargoBox", interactableType.CargoBox, i => { i.canPickedUp = true; i.isBuildItem = true; });
+            cargo.cargoBox = new[] { box };
+            cargo.warehouseBox = Thing<WarehouseCargoItem>("WarehousePackage", interactableType.warehousePackage, i => i.canPickedUp = true);
+            cargo.warehouseBox.GetComponent<BoxCollider>().size = Vector3.one * 0.6f;
+            CargoNotifyUI notify = Object.FindObjectOfType<CargoNotifyUI>();
+            notify.queueTexts = new TMPro.TMP_Text[3];
+            for (int i = 0; i < notify.queueTexts.Length; i++)
+            {
+                notify.queueTexts[i] = SceneKit.Label("CargoQueue" + i, notify.transform);
+            }
+            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
+            spawn.spawnableObjects = (spawn.spawnableObjects ?? new GameObject[0])
+                .Concat(new[] { machine, chair, beansBag, cookie, box, cargo.warehouseBox }).ToArray();
+
+            // The warehouse: two shelves of 25 each, with boxes that show how full it is.
+            WarehouseController warehouse = Object.FindObjectOfType<WarehouseController>();
+            warehouse.storageShelfs = new List<WarehouseShelf>();
+            for (int i = 0; i < 2; i++)
+            {
+                WarehouseShelf shelf = Placed<WarehouseShelf>("WarehouseShelf" + (i + 1), world, new Vector3(3f, 1f, 1.5f * i), interactableType.WarehouseShelf);
+                shelf.boxes = new GameObject[4];
+                for (int b = 0; b < shelf.boxes.Length; b++)
+                {
+                    shelf.boxes[b] = SceneKit.New("ShelfBox" + b, shelf.transform, false);
+                }
+                warehouse.storageShelfs.Add(shelf);
+            }
+
+            // A storage shelf for coffee beans and a sale fridge for snacks, four slots each.
+            Storage(Placed<ItemStorage>("StorageShelf", world, new Vector3(-3f, 1f, 0f), interactableType.ItemShelf), beans);
+            Refrigerator fridge = Placed<Refrigerator>("Fridge", world, new Vector3(-3f, 1f, 2f), interactableType.SaleFridge);
+            fridge.audioSource = fridge.gameObject.AddComponent<AudioSource>();
+            fridge.itemStorage = Storage(GameScene.Game(SceneKit.Add<ItemStorage>("FridgeShelves", fridge.transform)), cookies);
+
+            // The row the storage menu fills, with its "take one" button.
+            ItemStorageUIController storageUI = Object.FindObjectOfType<ItemStorageUIController>();
+            ItemStorageUIItem row = GameScene.Game(SceneKit.Add<ItemStorageUIItem>("StorageRow", storageUI.transform, false));
+            row.itemText = SceneKit.Label("StorageItemName", row.transform);
+            row.amountText = SceneKit.Label("StorageItemAmount", row.transform);
+            SceneKit.Add<UnityEngine.UI.Button>("TakeOneButton", row.transform).onClick.AddListener(() => row.ButtonAction(1));
+            storageUI.UIItems = new List<ItemStorageUIItem> { row };
+
+            // The loans on offer: amount, days to pay it back.
+            Object.FindObjectOfType<LoanManager>().loans = new List<Loan>
+            {
+                new Loan(1000, 5, true, false, 0), new Loan(2500, 10, true, false, 0), new Loan(5000, 20, true, false, 0)
+            };
+
+            // The money notices: a rising "$ amount" for each gain and spend.
+            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
+            money.parent = money.transform;
+            money.addObjPrefab = Notice("MoneyGain");
+            money.minusObjPrefab = Notice("MoneySpent");
+        }
+
+        // An item the shop sells, with its shop entry; a build item also carries what its box places.
+        static InventoryItem Item(string id, itemCategory category, float price, int amount, BuildingGhostData build)
+        {
+            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
+            item.name = id;
+            item.identifierName = id;
+            item.itemName = id;
+            item.itemDisc = "";
+            item.category = category;
+            item.isStorable = true;
+            item.itemPrice = price;
+            item.achievementsToUnlock = new Achievement[0];
+            item.buildigData = build;
+            ShopItemData data = ScriptableObject.CreateInstance<ShopItemData>();
+            data.name = id;
+            data.shopItemType = ShopItemType.shop;
+            data.price = price;
+            data.amount = amount;
+            data.inventoryItem = item;
+            data.TriggeredEvents = new List<AchievementEvent>();
+            item._shopItemData = data;
+            return item;
+        }
+
+        // What placing a box shows while aiming (a ground ghost) and what it spawns.
+        static BuildingGhostData Placing(GameObject spawn)
+        {
+            BuildingGhostData data = ScriptableObject.CreateInstance<BuildingGhostData>();
+            data.spawnPrefab = spawn;
+            data.ghostPrefab = SceneKit.Prefab(spawn.name + "Ghost", go =>
+            {
+                go.AddComponent<BoxCollider>().isTrigger = true;
+                go.AddComponent<BuildingGhost>()._buildType = BuildingGhost.buildType.ground;
+            });
+            return data;
+        }
+
+        // A prefab of something the player can look at and use: collider, body, highlight.
+        static GameObject Thing<T>(string name, interactableType type, System.Action<T> build) where T : InteractableItem
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                Setup(go, type, build).colliderObjects = new[] { go };
+                go.AddComponent<Rigidbody>();
+            });
+        }
+
+        static T Placed<T>(string name, Transform world, Vector3 position, interactableType type) where T : InteractableItem
+        {
+            GameObject go = SceneKit.New(name, world);
+            go.transform.position = position;
+            return GameScene.Game(Setup<T>(go, type, null));
+        }
+
+        static T Setup<T>(GameObject go, interactableType type, System.Action<T> build) where T : InteractableItem
+        {
+            go.tag = "Interactable";
+            go.layer = LayerMask.NameToLayer("Interactable");
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<HighlightEffect>();
+            T item = go.AddComponent<T>();
+            item._type = type;
+            item.colliderObjects = new GameObject[0];
+            build?.Invoke(item);
+            return item;
+        }
+
+        // Four slots in a row and the one item the storage takes.
+        static ItemStorage Storage(ItemStorage storage, InventoryItem storable)
+        {
+            ItemStorageSlot[] slots = new ItemStorageSlot[4];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                slots[i] = SceneKit.Add<ItemStorageSlot>("Slot" + i, storage.transform);
+                slots[i].transform.localPosition = new Vector3(0.3f * i - 0.45f, 0.2f, 0f);
+            }
+            GameScene.Set(storage, "storageSlots", slots);
+            GameScene.Set(storage, "storableItems", new List<InventoryItem> { storable });
+            return storage;
+        }
+
+        static GameObject Notice(string label)
+        {
+            return SceneKit.Prefab(label + "Notice", go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(label, go.transform);
+            });
+        }
+    }
+}
