@@ -103,7 +103,7 @@ namespace Play
             ItemStorageUIItem row = GameScene.Game(SceneKit.Add<ItemStorageUIItem>("StorageRow", storageUI.transform, false));
             row.itemText = SceneKit.Label("StorageItemName", row.transform);
             row.amountText = SceneKit.Label("StorageItemAmount", row.transform);
-            SceneKit.Add<UnityEngine.UI.Button>("TakeOneButton", row.transform).onClick.AddListener(() => row.ButtonAction(1));
+            UnityEditor.Events.UnityEventTools.AddIntPersistentListener(SceneKit.Add<UnityEngine.UI.Button>("TakeOneButton", row.transform).onClick, row.ButtonAction, 1);
             storageUI.UIItems = new List<ItemStorageUIItem> { row };
 
             // The loans on offer: amount, days to pay it back.
@@ -117,6 +117,9 @@ namespace Play
             money.parent = money.transform;
             money.addObjPrefab = Notice("MoneyGain");
             money.minusObjPrefab = Notice("MoneySpent");
+
+            // The tablet starts closed; the screen on the counter opens it.
+            canvas.gameObject.GetComponentInChildren<CafeCanvasController>(true).gameObject.SetActive(false);
         }
 
         // An item the shop sells, with its shop entry; a build item also carries what its box places.

@@ -12,7 +12,6 @@ namespace Play
 
         public static void Build(CafeCanvasController tablet, Transform canvas)
         {
-            tablet.gameObject.SetActive(false);
             tablet.tabs = new GameObject[16];
             for (int i = 0; i < tablet.tabs.Length; i++)
             {
