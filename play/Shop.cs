@@ -118,8 +118,34 @@ namespace Play
             money.addObjPrefab = Notice("MoneyGain");
             money.minusObjPrefab = Notice("MoneySpent");
 
+            Police(Object.FindObjectOfType<PoliceManager>(), world);
+
             // The tablet starts closed; the screen on the counter opens it.
             canvas.gameObject.GetComponentInChildren<CafeCanvasController>(true).gameObject.SetActive(false);
+        }
+
+        // The officer an unpaid bill brings: from the street to a spot inside, then out again.
+        static void Police(PoliceManager police, Transform world)
+        {
+            police.spawnPos = SceneKit.New("PoliceSpawn", world).transform;
+            police.spawnPos.position = new Vector3(8f, 0f, 10f);
+            police.exitPos = SceneKit.New("PoliceExit", world).transform;
+            police.exitPos.position = new Vector3(8f, 0f, 14f);
+            police.targetPositions = new[] { SceneKit.Add<TargetPositions>("PoliceSpot", world) };
+            police.targetPositions[0].transform.position = new Vector3(1f, 0f, 3f);
+            police.policePrefab = new[]
+            {
+                SceneKit.Prefab("Police", go =>
+                {
+                    go.tag = "Police";
+                    go.AddComponent<Animator>();
+                    go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                    go.AddComponent<CapsuleCollider>();
+                    SceneKit.Wire(go.AddComponent<SatisfactionSystem>());
+                    SceneKit.Wire(go.AddComponent<PoliceAnimationController>());
+                    SceneKit.Wire(go.AddComponent<Police>());
+                })
+            };
         }
 
         // An item the shop sells, with its shop entry; a build item also carries what its box places.

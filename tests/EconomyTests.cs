@@ -43,7 +43,10 @@ namespace Tests
                     "click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "click CloseTabletButton");
                 Assert.Contains("[Info] Your order is on its way.", screen);
                 Assert.Contains("[money] $ 80.0", screen);
-                Assert.Equal(10f, Main.warehouseController.reservedCapacity * 2f);
+                // The stock tab shows the volume the beans will take (10 × 0.5) as reserved.
+                session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
+                Assert.Equal("0(5)/50", Label("StockVolume"));
+                session.Run("click CloseTabletButton");
 
                 // Before the tutorial ends a delivery takes 20 s; the truck hoots and the box and the package are there.
                 screen = Screen(session, "wait 21");
@@ -61,6 +64,134 @@ namespace Tests
                 session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
                 Assert.Equal("5(0)/50", Label("StockVolume"));
                 Assert.Equal("Coffee Beans", Label("StockItemName"));
+            }
+        }
+
+        // Saving ends the tutorial (and pays its 500), as in the start tests; a day then lasts two minutes, from 08:00 to 08:00.
+        static void EndTutorial(Session session)
+        {
+            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+            session.Run("wait 3");
+        }
+
+        [Fact]
+        public void AnOrderBeyondTheWalletIsRefusedAndDiscountSkillsLowerThePrices()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                string screen = Screen(session, OpenTablet.Concat(new[] { "click ShopTabButton", "click BuyButton", "click BasketButton", "click IncreaseButton", "click OrderButton" }).ToArray());
+                Assert.Contains("[BasketItemPrice] $ 300", screen);
+                Assert.Contains("[Info] Not enough money.", screen);
+                Assert.Equal(250f, Economy.GetCurrency());
+                Assert.Equal("2", Label("BasketCount"));
+
+                // Both discount skills take 10 % each off the price shown on reopening the tab, and off the basket.
+                Main.cafeSkillsController.cafeSkills[20].Unlock();
+                Main.cafeSkillsController.cafeSkills[21].Unlock();
+                session.Run("click SupplyTabButton", "click ShopTabButton");
+                Assert.Equal("121.5 $", Label("ItemPrice"));
+                screen = Screen(session, "click BasketButton", "click DecreaseButton", "click OrderButton");
+                Assert.Contains("[money] $ 128.5", screen);
+                Assert.Contains("[MoneySpent] $ 121.5", screen);
+            }
+        }
+
+        [Fact]
+        public void SuppliesBeyondTheWarehouseSpaceAreRefused()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton" }).Concat(Enumerable.Repeat("click BuyButton", 10)).ToArray());
+                Assert.Equal("10", Label("BasketCount"));
+                string screen = Screen(session, "click BuyButton");
+                Assert.Contains("[Info] The stock is full.", screen);
+                Assert.Equal("10", Label("BasketCount"));
+            }
+        }
+
+        [Fact]
+        public void ANewDayBringsRentAndElectricityBillsAndTheBillTabPaysThem()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                EndTutorial(session);
+                string screen = Screen(session, "wait 121");
+                Assert.Contains("[Info] You have a new bill.", screen);
+                Assert.Equal(new[] { BillType.Rent, BillType.Electricity }, Main.billController.bills.Select(b => b.type));
+
+                session.Run(OpenTablet.Concat(new[] { "click BillTabButton" }).ToArray());
+                Assert.Equal("Rent", Label("BillName"));
+                Assert.Equal("Due in 3<color=green> - $10</color>", Label("BillDue"));
+                screen = Screen(session, "click PayBillButton", "wait 0.5");
+                Assert.Contains("[Info] Bill paid.", screen);
+                Assert.Contains("[money] $ 740.0", screen);
+                Assert.Equal(BillType.Electricity, Main.billController.bills.Single().type);
+            }
+        }
+
+        [Fact]
+        public void OverdueBillsCutThePowerOrBringThePoliceAndPayingTheLightBillBringsThePowerBack()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                EndTutorial(session);
+                // Bills due tomorrow, as the staff wages come: electricity, rent, wages (no staff to dismiss).
+                Main.billController.AddBill(new Bill(BillType.Electricity, 12f, 1));
+                Main.billController.AddBill(new Bill(BillType.Rent, 10f, 1));
+                Main.billController.AddBill(new Bill(BillType.StaffWage, 50f, 1));
+                string screen = Screen(session, "wait 121");
+                Assert.False(Main.FuseBox.GetElectricityCutStatus());
+                Assert.Contains("[Info] Police raid!", screen);
+                Assert.True(Main.customerManager.policeAmbushed);
+                Assert.NotNull(GameObject.Find("Police(Clone)"));
+                // The rent is dropped for the raid; the others stay until paid.
+                Assert.Equal(new[] { BillType.Electricity, BillType.StaffWage, BillType.Rent, BillType.Electricity },
+                    Main.billController.bills.Select(b => b.type));
+
+                // The officer leaves within 30 s, and guests may come again within a minute.
+                session.Run("wait 30");
+                Assert.Null(GameObject.Find("Police(Clone)"));
+                session.Run("wait 30");
+                Assert.False(Main.customerManager.policeAmbushed);
+
+                session.Run(OpenTablet.Concat(new[] { "click BillTabButton", "click PayBillButton", "wait 0.5" }).ToArray());
+                Assert.True(Main.FuseBox.GetElectricityCutStatus());
+            }
+        }
+
+        [Fact]
+        public void ALoanPaysAtOnceThenBillsDailyOnceAndItsDebtLoadsBack()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                string screen = Screen(session, OpenTablet.Concat(new[] { "click LoanTabButton", "click GetLoanButton0" }).ToArray());
+                Assert.Contains("[Info] Complete the tutorial first.", screen);
+                session.Run("click CloseTabletButton");
+                EndTutorial(session);
+
+                screen = Screen(session, OpenTablet.Concat(new[] { "click LoanTabButton", "click GetLoanButton1", "click GetLoanButton0", "click CloseTabletButton" }).ToArray());
+                Assert.Contains("[Info] This action is not available right now.", screen);
+                Assert.Contains("[money] $ 1750.0", screen);
+                Assert.Contains("[TotalDebt] 1000 $", screen);
+                Assert.Contains("[LoanDays0] 5 days left", screen);
+
+                // A day later: one bill of 1000 / 5, and 800 still owed.
+                session.Run("wait 121");
+                Assert.Single(Main.billController.bills, b => b.type == BillType.Loan && b.cost == 200f);
+                Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
+
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 3");
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
+                Assert.Equal(4, Main.loanManager.loans[0].loanCooldown);
+                Assert.Single(Main.billController.bills, b => b.type == BillType.Loan);
             }
         }
     }
