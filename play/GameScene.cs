@@ -173,7 +173,7 @@ namespace Play
             }
         }
 
-        // The inventory's category tabs (coffee machines, decoration, shelves) and its entry prefab.
+        // The inventory's category tabs (coffee machines, decoration, shelves) with their buttons, and its entry prefab with use and sell.
         static void BuildInventoryTabs(TabMenuController menu)
         {
             menu.tabs = new TabFrame[3];
@@ -183,11 +183,15 @@ namespace Play
                 tab.tabCategory = (itemCategory)i;
                 tab.tabContentBox = SceneKit.New("Content", tab.transform).transform;
                 menu.tabs[i] = tab;
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("InventoryTabButton" + i, menu.transform).onClick, menu.openTab, i);
             }
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem item = go.AddComponent<InventoryUIItem>();
+                SceneKit.Button("UseButton", go.transform, item.UseItem);
+                SceneKit.Button("SellButton", go.transform, item.SellItem);
+                SceneKit.Wire(item);
             });
         }
 

@@ -43,6 +43,9 @@ namespace Play
                 Engine.BuildDeferred(() => placed.GetComponent<InteractableItem>().correspodingItem = placed == cookie ? cookies : beans);
             }
 
+            // The save finds items by identifier in this list.
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, seat, beans, cookies });
+
             ShopTabController shop = canvas.gameObject.GetComponentInChildren<ShopTabController>(true);
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
             DecorationTabController decoration = canvas.gameObject.GetComponentInChildren<DecorationTabController>(true);
@@ -66,6 +69,7 @@ namespace Play
             });
             GameObject box = Thing<CargoObject>("CargoBox", interactableType.CargoBox, i => { i.canPickedUp = true; i.isBuildItem = true; });
             cargo.cargoBox = new[] { box };
+            Object.FindObjectOfType<InventoryManager>().pickPrefab = box;
             cargo.warehouseBox = Thing<WarehouseCargoItem>("WarehousePackage", interactableType.warehousePackage, i => i.canPickedUp = true);
             cargo.warehouseBox.GetComponent<BoxCollider>().size = Vector3.one * 0.6f;
             CargoNotifyUI notify = Object.FindObjectOfType<CargoNotifyUI>();

@@ -194,5 +194,41 @@ namespace Tests
                 Assert.Single(Main.billController.bills, b => b.type == BillType.Loan);
             }
         }
+
+        [Fact]
+        public void ADeliveredChairIsStoredListedSoldOnlyAfterTheTutorialAndUsedToPlaceIt()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(OpenTablet.Concat(new[] { "click DecorationTabButton", "click BuyButton", "click BasketButton", "click BuyButton",
+                    "click OrderButton", "click CloseTabletButton", "wait 21" }).ToArray());
+                string screen = Screen(session, "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5",
+                    "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5", "press tab", "wait 0.5");
+                Assert.Contains("[Info] Item added to the inventory.", screen);
+                Assert.Equal("Wooden Chair", Label("itemTitle"));
+                Assert.Equal(" x 2", Label("itemAmount"));
+                Assert.Equal("($15)", Label("itemResalePrice"));
+                screen = Screen(session, "click SellButton");
+                Assert.Contains("[Info] Complete the tutorial first.", screen);
+
+                // Using one closes the inventory with the chair's box in hand; it is placed a step aside.
+                session.Run("click UseButton", "wait 0.5", "look CargoDropPoint", "hold d 1", "press e", "wait 1");
+                Assert.NotNull(GameObject.Find("PlaceholderChair(Clone)"));
+                Assert.Equal(1, Main._inventoryManager.getItemCount(Main._inventoryManager._inventoryList.GetCategoryList(itemCategory.Decoration)[0].Item));
+
+                // Once the tutorial ends (by saving, with one chair left) the chair sells for half its price.
+                EndTutorial(session);
+                screen = Screen(session, "press tab", "wait 0.5", "click SellButton");
+                Assert.Contains("[MoneyGain] $ 15", screen);
+                Assert.Empty(Main._inventoryManager._inventoryList.GetInventoryData());
+
+                // Loading the save brings the chair back, with no "added" notice.
+                session.Restart();
+                screen = Screen(session, "wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.DoesNotContain("Item added to the inventory.", screen);
+                Assert.Equal(1, Main._inventoryManager._inventoryList.GetInventoryData().Single().amount);
+            }
+        }
     }
 }
