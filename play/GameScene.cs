@@ -109,14 +109,14 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
             Tablet.Build(tablet, canvas);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
-            S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<HoverItem>("HoverItem", canvas);
@@ -127,7 +127,6 @@ namespace Play
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
             Recipes.Build(canvas);
-            Shop.Build(systems, canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");
@@ -147,6 +146,9 @@ namespace Play
             cam.AddComponent<CameraMovement>();
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
+
+            Props.Build(canvas);
+            Shop.Build(systems, canvas);
 
             foreach (Component c in s_built)
             {
@@ -173,7 +175,7 @@ namespace Play
             }
         }
 
-        // The inventory's category tabs (coffee machines, decoration, shelves) with their buttons, and its entry prefab with use and sell.
+        // The inventory's category tabs (coffee machines, decoration, shelves) with their buttons, and its entry prefab (a use button with a sell button).
         static void BuildInventoryTabs(TabMenuController menu)
         {
             menu.tabs = new TabFrame[3];
@@ -188,10 +190,10 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                InventoryUIItem item = go.AddComponent<InventoryUIItem>();
-                SceneKit.Button("UseButton", go.transform, item.UseItem);
-                SceneKit.Button("SellButton", go.transform, item.SellItem);
-                SceneKit.Wire(item);
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
+                SceneKit.Button("SellButton", go.transform, entry.SellItem);
             });
         }
 

@@ -78,19 +78,7 @@ namespace Play
             Caption("GameAboutToStartText", starting, "The game is about to start...");
 
             Transform load = Page(menu, "LoadSingleSlotCanvas", ui);
-            menu.LoadSlots = new GameObject[SlotCount];
-            for (int i = 0; i < SlotCount; i++)
-            {
-                string name = "LoadSlot" + (i + 1);
-                Button button = SceneKit.Add<Button>(name, load);
-                LoadSlotIdentifier slot = button.gameObject.AddComponent<LoadSlotIdentifier>();
-                slot.slotId = i + 1;
-                slot.menuController = menu;
-                slot.slotNameText = SceneKit.Label(name + "NameText", button.transform);
-                slot.slotDateText = SceneKit.Label(name + "DateText", button.transform);
-                UnityEventTools.AddPersistentListener(button.onClick, slot.SlotClicked);
-                menu.LoadSlots[i] = button.gameObject;
-            }
+            Slots(menu, load);
             Button(load, "BackButton", "Back", menu.BackMenu_FromLoadGame);
 
             // The online lobby's start buttons: each frame the menu sets their captions and shows or hides
@@ -126,6 +114,8 @@ namespace Play
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", canvas.transform).gameObject;
             menu.FaderCanvas.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
 
+            Menus.BuildMain(menu, main, ui);
+
             // The other screens and popups start hidden; the rest is plain UI and placeholder sound.
             foreach (FieldInfo f in typeof(MainMenuController_H).GetFields())
             {
@@ -138,7 +128,25 @@ namespace Play
             SceneKit.Wire(menu);
         }
 
-        static Transform Page(MainMenuController_H menu, string field, Transform parent, bool active = false)
+        // The save slots, each a button that loads (or, on the save screen, saves) its slot.
+        internal static void Slots(MainMenuController_H menu, Transform load)
+        {
+            menu.LoadSlots = new GameObject[SlotCount];
+            for (int i = 0; i < SlotCount; i++)
+            {
+                string name = "LoadSlot" + (i + 1);
+                Button button = SceneKit.Add<Button>(name, load);
+                LoadSlotIdentifier slot = button.gameObject.AddComponent<LoadSlotIdentifier>();
+                slot.slotId = i + 1;
+                slot.menuController = menu;
+                slot.slotNameText = SceneKit.Label(name + "NameText", button.transform);
+                slot.slotDateText = SceneKit.Label(name + "DateText", button.transform);
+                UnityEventTools.AddPersistentListener(button.onClick, slot.SlotClicked);
+                menu.LoadSlots[i] = button.gameObject;
+            }
+        }
+
+        internal static Transform Page(MainMenuController_H menu, string field, Transform parent, bool active = false)
         {
             GameObject screen = SceneKit.New(field, parent, active);
             typeof(MainMenuController_H).GetField(field).SetValue(menu, screen);
@@ -146,7 +154,7 @@ namespace Play
         }
 
         // A button with its caption, wired to the menu handler as the inspector wires it.
-        static GameObject Button(Transform parent, string name, string caption, UnityAction onClick)
+        internal static GameObject Button(Transform parent, string name, string caption, UnityAction onClick)
         {
             Button button = SceneKit.Button(name, parent, onClick);
             Caption(name + "Text", button.transform, caption);

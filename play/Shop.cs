@@ -16,7 +16,6 @@ namespace Play
         {
             // The placed things a box or a shelf brings in, each spawned by name.
             GameObject machine = Thing<InteractableItem>("PlaceholderMachine", interactableType.CoffeeMachine, i => i.gameObject.AddComponent<MachineAttributes>());
-            GameObject chair = Thing<InteractableItem>("PlaceholderChair", interactableType.chair, null);
             GameObject beansBag = Thing<InteractableItem>("CoffeeBeansBag", interactableType.container, i => i.canPickedUp = true);
             GameObject cookie = Thing<InteractableItem>("Cookie", interactableType.Snack, i => i.canPickedUp = true);
 
@@ -25,8 +24,12 @@ namespace Play
             InventoryItem grinder = Item("grinder_lvl1", itemCategory.CoffeeMachines, 120f, 1, Placing(machine));
             grinder.achievementsToUnlock = new[] { tutorial };
             grinder._shopItemData.shopTabType = ShopTabType.Grinders;
-            InventoryItem seat = Item("wooden_chair", itemCategory.Decoration, 30f, 1, Placing(chair));
-            seat._shopItemData.shopItemType = ShopItemType.Decoration;
+            // The props' chair, sold on the decoration tab.
+            InventoryItem seat = Props.Item("chair");
+            seat.achievementsToUnlock = new Achievement[0];
+            seat.itemDisc = "";
+            seat._shopItemData.amount = 1;
+            seat._shopItemData.TriggeredEvents = new List<AchievementEvent>();
             InventoryItem beans = Item("coffee_beans", itemCategory.CoffeeMachines, 20f, 10, null);
             beans._shopItemData.shopItemType = ShopItemType.supply;
             beans.isStorable = false;
@@ -44,7 +47,7 @@ namespace Play
             }
 
             // The save finds items by identifier in this list.
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, seat, beans, cookies });
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies });
 
             ShopTabController shop = canvas.gameObject.GetComponentInChildren<ShopTabController>(true);
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
@@ -57,7 +60,7 @@ namespace Play
             // The cargo: the truck that drives off and back, the drop point, a box for equipment, a package for supplies.
             CargoManager cargo = Object.FindObjectOfType<CargoManager>();
             cargo.orderDeliverPosition = SceneKit.New("CargoDropPoint", world).transform;
-            cargo.orderDeliverPosition.position = new Vector3(0f, 0f, 4f);
+            cargo.orderDeliverPosition.position = new Vector3(-1.5f, 0f, -3.5f);
             cargo.cargoTruckInitialPoint = SceneKit.New("CargoTruckStart", world);
             cargo.cargoTruckInitialPoint.transform.position = new Vector3(20f, 0f, 12f);
             cargo.cargoTruckPrefab = SceneKit.Prefab("CargoTruck", go =>
@@ -69,7 +72,6 @@ namespace Play
             });
             GameObject box = Thing<CargoObject>("CargoBox", interactableType.CargoBox, i => { i.canPickedUp = true; i.isBuildItem = true; });
             cargo.cargoBox = new[] { box };
-            Object.FindObjectOfType<InventoryManager>().pickPrefab = box;
             cargo.warehouseBox = Thing<WarehouseCargoItem>("WarehousePackage", interactableType.warehousePackage, i => i.canPickedUp = true);
             cargo.warehouseBox.GetComponent<BoxCollider>().size = Vector3.one * 0.6f;
             CargoNotifyUI notify = Object.FindObjectOfType<CargoNotifyUI>();
@@ -80,14 +82,13 @@ namespace Play
             }
             SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
             spawn.spawnableObjects = (spawn.spawnableObjects ?? new GameObject[0])
-                .Concat(new[] { machine, chair, beansBag, cookie, box, cargo.warehouseBox }).ToArray();
+                .Concat(new[] { machine, beansBag, cookie, box, cargo.warehouseBox }).ToArray();
 
-            // The warehouse: two shelves of 25 each, with boxes that show how full it is.
+            // The warehouse: two more shelves of 25 each, with boxes that show how full it is.
             WarehouseController warehouse = Object.FindObjectOfType<WarehouseController>();
-            warehouse.storageShelfs = new List<WarehouseShelf>();
             for (int i = 0; i < 2; i++)
             {
-                WarehouseShelf shelf = Placed<WarehouseShelf>("WarehouseShelf" + (i + 1), world, new Vector3(3f, 1f, 1.5f * i), interactableType.WarehouseShelf);
+                WarehouseShelf shelf = Placed<WarehouseShelf>("WarehouseShelf" + (i + 1), world, new Vector3(2.5f, 1f, -2f - 1.5f * i), interactableType.WarehouseShelf);
                 shelf.boxes = new GameObject[4];
                 for (int b = 0; b < shelf.boxes.Length; b++)
                 {
@@ -97,8 +98,8 @@ namespace Play
             }
 
             // A storage shelf for coffee beans and a sale fridge for snacks, four slots each.
-            Storage(Placed<ItemStorage>("StorageShelf", world, new Vector3(-3f, 1f, 0f), interactableType.ItemShelf), beans);
-            Refrigerator fridge = Placed<Refrigerator>("Fridge", world, new Vector3(-3f, 1f, 2f), interactableType.SaleFridge);
+            Storage(Placed<ItemStorage>("StorageShelf", world, new Vector3(-3f, 1f, -1f), interactableType.ItemShelf), beans);
+            Refrigerator fridge = Placed<Refrigerator>("Fridge", world, new Vector3(-3f, 1f, 0.5f), interactableType.SaleFridge);
             fridge.audioSource = fridge.gameObject.AddComponent<AudioSource>();
             fridge.itemStorage = Storage(GameScene.Game(SceneKit.Add<ItemStorage>("FridgeShelves", fridge.transform)), cookies);
 
@@ -115,12 +116,6 @@ namespace Play
             {
                 new Loan(1000, 5, true, false, 0), new Loan(2500, 10, true, false, 0), new Loan(5000, 20, true, false, 0)
             };
-
-            // The money notices: a rising "$ amount" for each gain and spend.
-            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
-            money.parent = money.transform;
-            money.addObjPrefab = Notice("MoneyGain");
-            money.minusObjPrefab = Notice("MoneySpent");
 
             Police(Object.FindObjectOfType<PoliceManager>(), world);
 
@@ -231,16 +226,6 @@ namespace Play
             GameScene.Set(storage, "storageSlots", slots);
             GameScene.Set(storage, "storableItems", new List<InventoryItem> { storable });
             return storage;
-        }
-
-        static GameObject Notice(string label)
-        {
-            return SceneKit.Prefab(label + "Notice", go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(label, go.transform);
-            });
         }
     }
 }

@@ -47,7 +47,8 @@ namespace Play
             screen.tag = "Interactable";
             screen.gameObject.layer = LayerMask.NameToLayer("Interactable");
             screen.gameObject.AddComponent<BoxCollider>();
-            screen.transform.position = new Vector3(-2f, 1.2f, 2f);
+            screen.transform.position = new Vector3(1.8f, 1.2f, 1.5f);
+            screen.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.3f, 0.1f);
         }
 
         // Fills the three shop tabs once their data is set (Shop.Build): category frames and buttons, the card
@@ -156,14 +157,6 @@ namespace Play
         {
             stock.stockListParent = SceneKit.New("StockList", stock.transform).transform;
             stock.volumeText = SceneKit.Label("StockVolume", stock.transform);
-            stock.stockUIPrefab = SceneKit.Prefab("StockUIItem", go =>
-            {
-                go.AddComponent<RectTransform>();
-                StockUIItem row = go.AddComponent<StockUIItem>();
-                row.nameText = SceneKit.Label("StockItemName", go.transform);
-                row.countText = SceneKit.Label("StockItemCount", go.transform);
-                SceneKit.Wire(row);
-            });
         }
 
         // A bill row: its name, due day and cost, the due-day slider, nine icons and the pay button.

@@ -45,7 +45,7 @@ namespace Tests
                 Assert.Contains("[money] $ 80.0", screen);
                 // The stock tab shows the volume the beans will take (10 × 0.5) as reserved.
                 session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
-                Assert.Equal("0(5)/50", Label("StockVolume"));
+                Assert.Equal("0(5)/75", Label("StockVolume"));
                 session.Run("click CloseTabletButton");
 
                 // Before the tutorial ends a delivery takes 20 s; the truck hoots and the box and the package are there.
@@ -62,8 +62,8 @@ namespace Tests
                 Assert.Contains("[Info] Stock updated.", screen);
                 Assert.Equal(10, Main.warehouseController.GetItemCount(Main.warehouseController.itemList[0].item));
                 session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
-                Assert.Equal("5(0)/50", Label("StockVolume"));
-                Assert.Equal("Coffee Beans", Label("StockItemName"));
+                Assert.Equal("5(0)/75", Label("StockVolume"));
+                Assert.Equal("Coffee Beans", Label("nameText"));
             }
         }
 
@@ -93,7 +93,7 @@ namespace Tests
                 Assert.Equal("121.5 $", Label("ItemPrice"));
                 screen = Screen(session, "click BasketButton", "click DecreaseButton", "click OrderButton");
                 Assert.Contains("[money] $ 128.5", screen);
-                Assert.Contains("[MoneySpent] $ 121.5", screen);
+                Assert.Contains("[MoneyMinusNoticeText] $ 121.5", screen);
             }
         }
 
@@ -103,11 +103,11 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton" }).Concat(Enumerable.Repeat("click BuyButton", 10)).ToArray());
-                Assert.Equal("10", Label("BasketCount"));
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton" }).Concat(Enumerable.Repeat("click BuyButton", 15)).ToArray());
+                Assert.Equal("15", Label("BasketCount"));
                 string screen = Screen(session, "click BuyButton");
                 Assert.Contains("[Info] The stock is full.", screen);
-                Assert.Equal("10", Label("BasketCount"));
+                Assert.Equal("15", Label("BasketCount"));
             }
         }
 
@@ -206,21 +206,21 @@ namespace Tests
                 string screen = Screen(session, "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5",
                     "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5", "press tab", "wait 0.5");
                 Assert.Contains("[Info] Item added to the inventory.", screen);
-                Assert.Equal("Wooden Chair", Label("itemTitle"));
+                Assert.Equal("Chair", Label("itemTitle"));
                 Assert.Equal(" x 2", Label("itemAmount"));
-                Assert.Equal("($15)", Label("itemResalePrice"));
+                Assert.Equal("($20)", Label("itemResalePrice"));
                 screen = Screen(session, "click SellButton");
                 Assert.Contains("[Info] Complete the tutorial first.", screen);
 
                 // Using one closes the inventory with the chair's box in hand; it is placed a step aside.
-                session.Run("click UseButton", "wait 0.5", "look CargoDropPoint", "hold d 1", "press e", "wait 1");
-                Assert.NotNull(GameObject.Find("PlaceholderChair(Clone)"));
+                session.Run("click InventoryUIItem(Clone)", "wait 0.5", "look CargoDropPoint", "hold d 1", "press e", "wait 1");
+                Assert.NotNull(GameObject.Find("Chair(Clone)"));
                 Assert.Equal(1, Main._inventoryManager.getItemCount(Main._inventoryManager._inventoryList.GetCategoryList(itemCategory.Decoration)[0].Item));
 
-                // Once the tutorial ends (by saving, with one chair left) the chair sells for half its price.
+                // Once the tutorial ends (by saving, with one chair left) the chair sells for half its price (40).
                 EndTutorial(session);
                 screen = Screen(session, "press tab", "wait 0.5", "click SellButton");
-                Assert.Contains("[MoneyGain] $ 15", screen);
+                Assert.Contains("[MoneyAddNoticeText] $ 20", screen);
                 Assert.Empty(Main._inventoryManager._inventoryList.GetInventoryData());
 
                 // Loading the save brings the chair back, with no "added" notice.
