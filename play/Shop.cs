@@ -46,9 +46,6 @@ namespace Play
                 Engine.BuildDeferred(() => placed.GetComponent<InteractableItem>().correspodingItem = placed == cookie ? cookies : beans);
             }
 
-            // The save finds items by identifier in this list.
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies });
-
             ShopTabController shop = canvas.gameObject.GetComponentInChildren<ShopTabController>(true);
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
             DecorationTabController decoration = canvas.gameObject.GetComponentInChildren<DecorationTabController>(true);
@@ -97,11 +94,32 @@ namespace Play
                 warehouse.storageShelfs.Add(shelf);
             }
 
-            // A storage shelf for coffee beans and a sale fridge for snacks, four slots each.
-            Storage(Placed<ItemStorage>("StorageShelf", world, new Vector3(-3f, 1f, -1f), interactableType.ItemShelf), beans);
-            Refrigerator fridge = Placed<Refrigerator>("Fridge", world, new Vector3(-3f, 1f, 0.5f), interactableType.SaleFridge);
-            fridge.audioSource = fridge.gameObject.AddComponent<AudioSource>();
-            fridge.itemStorage = Storage(GameScene.Game(SceneKit.Add<ItemStorage>("FridgeShelves", fridge.transform)), cookies);
+            // A storage shelf for coffee beans and a sale fridge for snacks, four slots each; placed in the cafe,
+            // they are spawned items with a prefab of their own, as a save brings them back.
+            InventoryItem shelfItem = Item("storage_shelf", itemCategory.Shelves, 80f, 1, null);
+            InventoryItem fridgeItem = Item("sale_fridge", itemCategory.Shelves, 200f, 1, null);
+            ElectricSwitch power = Object.FindObjectOfType<ElectricSwitch>();
+            // The fuse box on the wall, whose lever the player turns on; unpaid electricity turns it off.
+            FuseBox fuses = Object.FindObjectOfType<FuseBox>();
+            fuses.tag = "Interactable";
+            fuses.gameObject.layer = LayerMask.NameToLayer("Interactable");
+            fuses.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.6f, 0.2f);
+            fuses.transform.position = new Vector3(1f, 1.3f, -2.5f);
+            System.Action<GameObject> shelfBuild = go => Storage(Setup<ItemStorage>(go, interactableType.ItemShelf, i => i.correspodingItem = shelfItem), beans);
+            System.Action<GameObject> fridgeBuild = go =>
+            {
+                Refrigerator fridge = Setup<Refrigerator>(go, interactableType.SaleFridge, i => i.correspodingItem = fridgeItem);
+                fridge.electricSwitch = power;
+                fridge.audioSource = go.AddComponent<AudioSource>();
+                fridge.itemStorage = Storage(SceneKit.Add<ItemStorage>("FridgeShelves", go.transform), cookies);
+            };
+            shelfItem.itemPrefab = SceneKit.Prefab("StorageShelf", shelfBuild);
+            fridgeItem.itemPrefab = SceneKit.Prefab("SaleFridge", fridgeBuild);
+            spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3f, 1f, -1f), shelfBuild).GetComponent<ItemStorage>());
+            spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3f, 1f, 0.5f), fridgeBuild).GetComponent<Refrigerator>());
+            spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
+            // The save finds items by identifier in this list.
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, shelfItem, fridgeItem });
 
             // The row the storage menu fills, with its "take one" button.
             ItemStorageUIController storageUI = Object.FindObjectOfType<ItemStorageUIController>();
@@ -196,9 +214,17 @@ namespace Play
 
         static T Placed<T>(string name, Transform world, Vector3 position, interactableType type) where T : InteractableItem
         {
-            GameObject go = SceneKit.New(name, world);
+            return Placed(name, world, position, go => GameScene.Game(Setup<T>(go, type, null))).GetComponent<T>();
+        }
+
+        // Built inactive, so it wakes with all its parts, as a scene object does.
+        static GameObject Placed(string name, Transform world, Vector3 position, System.Action<GameObject> build)
+        {
+            GameObject go = SceneKit.New(name, world, false);
             go.transform.position = position;
-            return GameScene.Game(Setup<T>(go, type, null));
+            build(go);
+            go.SetActive(true);
+            return go;
         }
 
         static T Setup<T>(GameObject go, interactableType type, System.Action<T> build) where T : InteractableItem

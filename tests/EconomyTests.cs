@@ -230,5 +230,31 @@ namespace Tests
                 Assert.Equal(1, Main._inventoryManager._inventoryList.GetInventoryData().Single().amount);
             }
         }
+
+        [Fact]
+        public void StorageMenusTakeStockIntoTheirSlotsAndTheFridgeCoolsWhatItHoldsAndOffersItsSnacks()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click BuyButton", "click FoodButton", "click BuyButton", "click BasketButton",
+                    "click OrderButton", "click CloseTabletButton", "wait 21", "look WarehousePackage(Clone)", "press e", "look WarehouseShelf1", "press e" }).ToArray());
+                string screen = Screen(session, "look SaleFridge", "press e", "wait 0.5", "click TakeOneButton", "wait 0.5", "press escape",
+                    "look StorageShelf", "press e", "wait 0.5", "click TakeOneButton", "wait 0.5", "press escape");
+                Assert.Contains("[StorageItemName] Cookie", screen);
+                Assert.Contains("[StorageItemAmount] :4X", screen);
+                Assert.Contains("[StorageItemName] Coffee Beans", screen);
+                Assert.Contains("[StorageItemAmount] :9X", screen);
+                Refrigerator fridge = GameObject.Find("SaleFridge").GetComponent<Refrigerator>();
+                Assert.Equal("cookie", fridge.GetFridgeContent().Single().correspodingItem.identifierName);
+                Assert.Equal("cookie", Main.cafeController.GetRandomSnack().identifierName);
+                Assert.Equal("coffee_beans", GameObject.Find("StorageShelf").GetComponent<ItemStorage>().GetStoredItems().Single().correspodingItem.identifierName);
+
+                // A cup of tap water (20 °C) put in the fridge cools by a quarter degree a second once the fuse is on.
+                session.Run("look FuseBox", "press e", "look Cup", "hold r 0.5", "look Faucet", "hold r 1", "look SaleFridge", "press e", "wait 10");
+                CupFill water = fridge.GetFridgeContent().Select(i => i.GetComponent<Container>()).Single(c => c != null).fillList[0];
+                Assert.InRange(water.GetFillTemperature(), 17f, 18f);
+            }
+        }
     }
 }
