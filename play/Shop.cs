@@ -71,11 +71,14 @@ namespace Play
             cargo.cargoBox = new[] { box };
             cargo.warehouseBox = Thing<WarehouseCargoItem>("WarehousePackage", interactableType.warehousePackage, i => i.canPickedUp = true);
             cargo.warehouseBox.GetComponent<BoxCollider>().size = Vector3.one * 0.6f;
+            // The countdown bar that fades in while orders are on the way, three lines at most.
             CargoNotifyUI notify = Object.FindObjectOfType<CargoNotifyUI>();
+            cargo.cargoNotifyBar = SceneKit.New("CargoNotifyBar", notify.transform);
+            cargo.cargoNotifyBar.AddComponent<CanvasGroup>();
             notify.queueTexts = new TMPro.TMP_Text[3];
             for (int i = 0; i < notify.queueTexts.Length; i++)
             {
-                notify.queueTexts[i] = SceneKit.Label("CargoQueue" + i, notify.transform);
+                notify.queueTexts[i] = SceneKit.Label("CargoQueue" + i, cargo.cargoNotifyBar.transform);
             }
             SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
             spawn.spawnableObjects = (spawn.spawnableObjects ?? new GameObject[0])
