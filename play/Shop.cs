@@ -41,6 +41,14 @@ namespace Play
             cookies.isStorable = false;
             cookies.warehouseVolume = 0.2f;
             cookies.itemPrefab = cookie;
+            // A sauce offered once the tutorial is done, a delivery came and a day passed.
+            InventoryItem sauce = Item("chocolate_sauce", itemCategory.CoffeeMachines, 15f, 5, null);
+            sauce._shopItemData.shopItemType = ShopItemType.supply;
+            sauce._shopItemData.supplyTabType = SupplyTabType.syrup;
+            sauce.isStorable = false;
+            sauce.warehouseVolume = 0.2f;
+            Achievement[] achievements = GameData.Achievements();
+            sauce.achievementsToUnlock = new[] { "TutorialComplete", "Delivery", "DayOne" }.Select(n => achievements.First(a => a.name == n)).ToArray();
             foreach (GameObject placed in new[] { beansBag, cookie })
             {
                 Engine.BuildDeferred(() => placed.GetComponent<InteractableItem>().correspodingItem = placed == cookie ? cookies : beans);
@@ -50,7 +58,7 @@ namespace Play
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
             DecorationTabController decoration = canvas.gameObject.GetComponentInChildren<DecorationTabController>(true);
             shop.shopItemDatas = new[] { espresso._shopItemData, grinder._shopItemData };
-            supply.supplyItemDatas = new[] { beans._shopItemData, cookies._shopItemData };
+            supply.supplyItemDatas = new[] { beans._shopItemData, cookies._shopItemData, sauce._shopItemData };
             decoration.shopItemDatas = new[] { seat._shopItemData };
             Tablet.ShopTabs(shop, supply, decoration);
 
@@ -122,7 +130,7 @@ namespace Play
             spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3f, 1f, 0.5f), fridgeBuild).GetComponent<Refrigerator>());
             spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
             // The save finds items by identifier in this list.
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, shelfItem, fridgeItem });
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, sauce, shelfItem, fridgeItem });
 
             // The row the storage menu fills, with its "take one" button.
             ItemStorageUIController storageUI = Object.FindObjectOfType<ItemStorageUIController>();

@@ -71,7 +71,7 @@ namespace Tests
         static void EndTutorial(Session session)
         {
             Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-            session.Run("wait 3");
+            session.Run("wait 4");
         }
 
         [Fact]
@@ -185,8 +185,7 @@ namespace Tests
                 Assert.Single(Main.billController.bills, b => b.type == BillType.Loan && b.cost == 200f);
                 Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
 
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 3");
+                EndTutorial(session);
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
                 Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
@@ -254,6 +253,32 @@ namespace Tests
                 session.Run("look FuseBox", "press e", "look Cup", "hold r 0.5", "look Faucet", "hold r 1", "look SaleFridge", "press e", "wait 10");
                 CupFill water = fridge.GetFridgeContent().Select(i => i.GetComponent<Container>()).Single(c => c != null).fillList[0];
                 Assert.InRange(water.GetFillTemperature(), 17f, 18f);
+            }
+        }
+
+        [Fact]
+        public void ShopCardsShowTheAchievementsTheyStillNeedAndUnlockWhenTheyAreDone()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click SauceButton" }).ToArray());
+                Assert.Equal(3, Object.FindObjectsOfType<ShopUIItemRequirements>().Length);
+                Assert.Null(GameObject.Find("BuyButton"));
+                session.Run("click ShopTabButton", "click GrindersButton");
+                Assert.Equal("Open for Business", Label("RequirementName"));
+                Assert.Null(GameObject.Find("BuyButton"));
+
+                // A delivery and the end of the tutorial leave the sauce one requirement; the grinder is on sale.
+                session.Run("click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "click CloseTabletButton", "wait 21");
+                EndTutorial(session);
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click SauceButton" }).ToArray());
+                Assert.Equal("First Day", Object.FindObjectsOfType<ShopUIItemRequirements>().Single().title.text);
+                session.Run("click ShopTabButton", "click GrindersButton");
+                Assert.NotNull(GameObject.Find("BuyButton"));
+                Assert.Equal("120 $", Label("ItemPrice"));
             }
         }
     }
