@@ -64,6 +64,14 @@ namespace Tests
                 session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
                 Assert.Equal("5(0)/75", Label("StockVolume"));
                 Assert.Equal("Coffee Beans", Label("nameText"));
+
+                // The save keeps the stock and the placed machine.
+                session.Run("click CloseTabletButton");
+                EndTutorial(session);
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.Equal(10, Main.warehouseController.GetItemCount(Main.warehouseController.itemList[0].item));
+                Assert.NotNull(GameObject.Find("PlaceholderMachine(Clone)"));
             }
         }
 
@@ -279,6 +287,23 @@ namespace Tests
                 session.Run("click ShopTabButton", "click GrindersButton");
                 Assert.NotNull(GameObject.Find("BuyButton"));
                 Assert.Equal("120 $", Label("ItemPrice"));
+            }
+        }
+
+        [Fact]
+        public void AfterTheTutorialADeliveryTakesTwoMinutesLessTheDeliverySkill()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                EndTutorial(session);
+                session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "wait 1.1" }).ToArray());
+                // 120 s, a second of which has gone.
+                Assert.Equal("Cargo arrives in : 01:59", Label("CargoQueue0"));
+                // The first delivery skill takes 10 % off: 108 s.
+                Main.cafeSkillsController.cafeSkills[2].Unlock();
+                session.Run("click BuyButton", "click BasketButton", "click OrderButton", "wait 1");
+                Assert.Equal("Cargo arrives in : 01:47", Label("CargoQueue1"));
             }
         }
     }
