@@ -75,11 +75,12 @@ namespace Tests
             }
         }
 
-        // Saving ends the tutorial (and pays its 500), as in the start tests; a day then lasts two minutes, from 08:00 to 08:00.
+        // Saving at the bed in slot 1 ends the tutorial (and pays its 500), once its chain allows saving, as in the
+        // start tests; a day then lasts two minutes, from 08:00 to 08:00.
         static void EndTutorial(Session session)
         {
-            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-            session.Run("wait 4");
+            Main.questController.questTriggerMethods.EnableSave();
+            session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
         }
 
         [Fact]
