@@ -84,7 +84,7 @@ namespace Play
             S<AchievementController>("AchievementController", systems).achievementList = GameData.Achievements();
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
-            S<StaffAI.StaffManager>("StaffManager", systems);
+            Staff.Build(S<StaffAI.StaffManager>("StaffManager", systems));
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -169,7 +169,7 @@ namespace Play
             S<ShopTabController>("ShopTab", tablet.tabs[2].transform);
             S<DecorationTabController>("DecorationTab", tablet.tabs[3].transform);
             S<StockUIController>("StockUI", tablet.tabs[4].transform);
-            S<StaffHiringTabController>("StaffHiringTab", tablet.tabs[15].transform);
+            Staff.BuildTabs(tablet);
         }
 
         // The quest bar: its title, three task rows and a background per task count.

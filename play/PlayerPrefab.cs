@@ -70,7 +70,7 @@ namespace Play
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
             go.AddComponent<PickupManager>();
             go.AddComponent<UtilityController>();
-            go.AddComponent<InteractionController>();
+            go.AddComponent<InteractionController>().interactionLayers = 1 << LayerMask.NameToLayer("Interactable");
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             // The device handler's cursor comes from the scene, set by its wiring pass.

@@ -134,7 +134,7 @@ public class CafeController : MonoBehaviour
     /// <summary>
     /// New-game path: the time system starts without a timestamp and popularity starts at zero.
     /// Unlike the save overload, this never changes the tutorial flag, the save flag or customer
-    /// spawning outside test mode, and it does not start the staff manager.
+    /// spawning outside test mode.
     /// </summary>
     public void InitializeCafeController( bool isTestMode = false)
     {
@@ -181,6 +181,7 @@ public class CafeController : MonoBehaviour
         openCloseSign.Init(cafeAvailability);
         MainSystemController.MainController.achievementController.OnAchievementUnlock += CalculateRecipeStatus;
         TimeSystem.NewDayAction += OnDayChanged;
+        MainSystemController.MainController.StaffManager.Initialize();
     }
 
 

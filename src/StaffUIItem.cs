@@ -33,6 +33,7 @@ public class StaffUIItem : MonoBehaviour
     public void SetAssignedStaff(StaffAI.StaffData data, Action<StaffAI.StaffData> onStaffDismissed)
     {
         OnStaffDismissed = onStaffDismissed;
+        assignedStaff = data;
         if (data != null)
         {
             lockedObject.SetActive(false);
@@ -44,7 +45,6 @@ public class StaffUIItem : MonoBehaviour
 
     public void DismissStaff()
     {
-        // Passes assignedStaff, which is set only through SetStatus, not by SetAssignedStaff.
         OnStaffDismissed?.Invoke(assignedStaff);
     }
 

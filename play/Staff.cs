@@ -1,0 +1,214 @@
+// Staff as the scene and prefabs hold them: the hiring pool's profiles, the barista and cleaner prefabs,
+// the barista lines' order stands, the dirt prefabs, and the tablet's staff (6) and hiring (15) pages.
+using StaffAI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UpgradeSystem;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    public static class Staff
+    {
+        // One profile per experience, indexed as saves refer to them: salary per day and task time.
+        static readonly int[] Salaries = { 40, 70, 120 };
+
+        public static void Build(StaffManager staff)
+        {
+            staff.StaffPropertySets = new System.Collections.Generic.List<StaffPropertySet>();
+            for (int i = 0; i < Salaries.Length; i++)
+            {
+                StaffPropertySet set = ScriptableObject.CreateInstance<StaffPropertySet>();
+                set.name = "Staff_" + (StaffPropertySet.StaffExperience)i;
+                set.index = i;
+                set.Experience = (StaffPropertySet.StaffExperience)i;
+                set.salary = Salaries[i];
+                set.taskTime = 1f;
+                staff.StaffPropertySets.Add(set);
+            }
+            GameObject barista = Person("Barista");
+            GameObject cleaner = Person("Cleaner");
+            staff.MaleStaffPrefabs = new[] { barista };
+            staff.FemaleStaffPrefabs = new[] { barista };
+            staff.MaleCleanerPrefabs = new[] { cleaner };
+            staff.FemaleCleanerPrefabs = new[] { cleaner };
+            staff.SpawnPoints = new[] { SceneKit.New("StaffDoor", staff.transform).transform };
+            staff.SpawnPoints[0].position = new Vector3(-4f, 0f, 2f);
+            staff.cleanerSpawnPoint = SceneKit.New("CleanerRest", staff.transform).transform;
+            staff.cleanerSpawnPoint.position = new Vector3(-4f, 0f, 4f);
+
+            // The barista lines' order stands: a stand opens the tablet on the staff page.
+            CustomerManager customers = Object.FindObjectOfType<CustomerManager>();
+            for (int q = 1; q <= 2; q++)
+            {
+                GameObject pc = customers.GetQueue(q).cafePC;
+                pc.transform.localPosition = new Vector3(0f, 1f, -1.5f);
+                pc.tag = "Interactable";
+                pc.layer = LayerMask.NameToLayer("Interactable");
+                pc.AddComponent<BoxCollider>();
+                CafeScreen stand = pc.AddComponent<CafeScreen>();
+                stand.isExternalPosStand = true;
+                stand.screenClosedAnimation = SceneKit.New("ScreenClosed", pc.transform);
+                stand.itemFront = SceneKit.New("Front", pc.transform).transform;
+                stand.itemFront.localPosition = new Vector3(0f, -1f, -0.8f);
+                SceneKit.Wire(stand);
+            }
+            Dirt(Object.FindObjectOfType<CleaningController>());
+            CafeStages(Object.FindObjectOfType<EnvironmentUpgradeSystem>());
+        }
+
+        // A staff member: walks by agent, works at the line's stand, shows a status over the head.
+        static GameObject Person(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Barista";
+                go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                go.AddComponent<Animator>();
+                go.AddComponent<CapsuleCollider>();
+                go.AddComponent<IKControl>();
+                go.AddComponent<DamageHandler>()._charType = CharType.barista;
+                BaristaAnimationController animation = go.AddComponent<BaristaAnimationController>();
+                animation.trashThrowTimer = new float[2];
+                Barista person = go.AddComponent<Barista>();
+                person.isBarista = true;
+                BaristaHeadCanvas head = SceneKit.Add<BaristaHeadCanvas>("HeadCanvas", go.transform);
+                head.canvas = head.gameObject.AddComponent<Canvas>();
+                head.statusText = SceneKit.Label(name + "Status", head.transform);
+                person.baristaCanvas = head;
+                person.workSuits = new GameObject[3];
+                for (int i = 0; i < person.workSuits.Length; i++)
+                {
+                    person.workSuits[i] = SceneKit.New("WorkSuit" + i, go.transform, false);
+                }
+                StaffAIController ai = go.AddComponent<StaffAIController>();
+                typeof(StaffAIController).GetField("baristaController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ai, person);
+                SceneKit.Wire(head);
+                SceneKit.Wire(animation);
+                SceneKit.Wire(person);
+            });
+        }
+
+        // Litter as guests drop it: footprints and a stack for the broom, ground litter, cigarettes, a bag.
+        static void Dirt(CleaningController cleaning)
+        {
+            cleaning.dirtItemParent = SceneKit.New("Dirt", cleaning.transform);
+            Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
+            Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
+            Set(cleaning, "groundDirtObjects", new[] { DirtPrefab("Litter", DirtType.garbage) });
+            Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("CigaretteButt", DirtType.cigar) });
+            Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBagDirt", DirtType.garbageBag));
+        }
+
+        static GameObject DirtPrefab(string name, DirtType type)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.tag = "Garbage";
+                go.layer = LayerMask.NameToLayer("Interactable");
+                go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.05f, 0.3f);
+                go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+                DirtItem dirt = go.AddComponent<DirtItem>();
+                dirt.dirtType = type;
+                dirt._type = interactableType.garbage;
+            });
+        }
+
+        // The cafe's building stage with its four levels, the count the staff page unlocks slots by.
+        static void CafeStages(EnvironmentUpgradeSystem upgrades)
+        {
+            if (upgrades.stages.Length > 0)
+            {
+                return;
+            }
+            UpgradeStage cafe = ScriptableObject.CreateInstance<UpgradeStage>();
+            cafe.name = cafe.title = cafe.unlockID = "cafe";
+            cafe.upgradeLevels = new UpgradeStageLevel[upgrades.cafeUpgradeMaxLevel];
+            for (int i = 0; i < cafe.upgradeLevels.Length; i++)
+            {
+                cafe.upgradeLevels[i] = new UpgradeStageLevel { lvl = i + 1, price = 100f * (i + 1) };
+            }
+            upgrades.stages = new[] { cafe };
+        }
+
+        // The staff page (tab 6): two barista slots and the cleaner's; the hiring page (tab 15): three candidates.
+        public static void BuildTabs(CafeCanvasController tablet)
+        {
+            GameObject page = tablet.tabs[6];
+            StaffHiringTabController tab = SceneKit.Singleton(page.AddComponent<StaffHiringTabController>());
+            tab.baristaStaff1 = Slot(page.transform, "Barista1", 1, StaffType.Barista, out tab.barista1LockedObject, out tab.barista1UnlockedObject);
+            tab.baristaStaff2 = Slot(page.transform, "Barista2", 2, StaffType.Barista, out tab.barista2LockedObject, out tab.barista2UnlockedObject);
+            tab.cleanerStaff = Slot(page.transform, "Cleaner", 0, StaffType.Cleaner, out tab.cleanerLockedObject, out tab.cleanerUnlockedObject);
+            tab.baristaHire_1_LockedScreen = SceneKit.New("BaristaHire1LockedScreen", page.transform, false);
+            tab.baristaHire_2_LockedScreen = SceneKit.New("BaristaHire2LockedScreen", page.transform, false);
+            // The tablet's menu buttons for its home page and this one, in one selection group.
+            tab.nonSelectionButton = MenuButton(tablet, "HomeTabButton", 0);
+            tab.selectionButton = MenuButton(tablet, "StaffTabButton", 6);
+            if (tablet.GetComponent<ButtonSelectionGroup>() == null)
+            {
+                tablet.gameObject.AddComponent<ButtonSelectionGroup>().buttonGroup = new[] { tab.nonSelectionButton, tab.selectionButton };
+            }
+
+            EmployeeHiringTabController hiring = tablet.tabs[15].AddComponent<EmployeeHiringTabController>();
+            hiring.baristaStaffUIElements = new BaristaStaffUIElement[3];
+            for (int i = 0; i < hiring.baristaStaffUIElements.Length; i++)
+            {
+                BaristaStaffUIElement card = Card(tablet.tabs[15].transform, "Candidate" + i);
+                SceneKit.Button("HireCandidate" + i, card.transform, card.HireStaff);
+                hiring.baristaStaffUIElements[i] = card;
+            }
+        }
+
+        // A menu button that shows its page as the last opened one.
+        static SelectionButton MenuButton(CafeCanvasController tablet, string name, int page)
+        {
+            SelectionButton button = SceneKit.Add<SelectionButton>(name, tablet.transform);
+            button._button = button.gameObject.AddComponent<Ricimi.CleanButton>();
+            button._button.onClick.AddListener(() =>
+            {
+                tablet.CloseAllTabs();
+                tablet.tabs[page].SetActive(true);
+                tablet.SetButtonIndex(page);
+            });
+            button.indicator = SceneKit.New("Indicator", button.transform, false);
+            return button;
+        }
+
+        // A staff slot: locked, open (with the hire button) and the hired person's card (with dismiss).
+        static StaffUIItem Slot(Transform page, string name, int index, StaffType type, out GameObject locked, out GameObject open)
+        {
+            locked = SceneKit.New(name + "Locked", page);
+            open = SceneKit.New(name + "Open", page, false);
+            StaffUIItem slot = SceneKit.Add<StaffUIItem>(name + "Slot", page);
+            slot.staffIndex = index;
+            slot.staffType = type;
+            slot.lockedObject = SceneKit.New("SlotLocked", slot.transform, false);
+            slot.unlockedObject = SceneKit.New("SlotOpen", slot.transform, false);
+            SceneKit.Button("Hire" + name, open.transform, slot.HireStaff);
+            slot.staffUIElement = Card(slot.transform, name);
+            slot.staffUIElement.gameObject.SetActive(false);
+            SceneKit.Button("Dismiss" + name, slot.staffUIElement.transform, slot.DismissStaff);
+            return slot;
+        }
+
+        // A person's card: name, experience, daily wage, performance and the lock over it.
+        static BaristaStaffUIElement Card(Transform parent, string name)
+        {
+            BaristaStaffUIElement card = SceneKit.Add<BaristaStaffUIElement>(name + "Card", parent);
+            card.staffName = SceneKit.Label(name + "Name", card.transform);
+            card.staffExperience = SceneKit.Label(name + "Experience", card.transform);
+            card.dailySalary = SceneKit.Label(name + "Wage", card.transform);
+            card.performance = SceneKit.Label(name + "Performance", card.transform);
+            card.staffImageBarista = SceneKit.Add<Image>(name + "BaristaImage", card.transform);
+            card.staffImageCleaner = SceneKit.Add<Image>(name + "CleanerImage", card.transform);
+            card.lockObject = SceneKit.New(name + "Lock", card.transform, false);
+            return card;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}
