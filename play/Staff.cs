@@ -4,7 +4,6 @@ using StaffAI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UpgradeSystem;
 using Object = UnityEngine.Object;
 
 namespace Play
@@ -55,7 +54,6 @@ namespace Play
                 SceneKit.Wire(stand);
             }
             Dirt(Object.FindObjectOfType<CleaningController>());
-            CafeStages(Object.FindObjectOfType<EnvironmentUpgradeSystem>());
         }
 
         // A staff member: walks by agent, works at the line's stand, shows a status over the head.
@@ -115,23 +113,6 @@ namespace Play
             });
         }
 
-        // The cafe's building stage with its four levels, the count the staff page unlocks slots by.
-        static void CafeStages(EnvironmentUpgradeSystem upgrades)
-        {
-            if (upgrades.stages.Length > 0)
-            {
-                return;
-            }
-            UpgradeStage cafe = ScriptableObject.CreateInstance<UpgradeStage>();
-            cafe.name = cafe.title = cafe.unlockID = "cafe";
-            cafe.upgradeLevels = new UpgradeStageLevel[upgrades.cafeUpgradeMaxLevel];
-            for (int i = 0; i < cafe.upgradeLevels.Length; i++)
-            {
-                cafe.upgradeLevels[i] = new UpgradeStageLevel { lvl = i + 1, price = 100f * (i + 1) };
-            }
-            upgrades.stages = new[] { cafe };
-        }
-
         // The staff page (tab 6): two barista slots and the cleaner's; the hiring page (tab 15): three candidates.
         public static void BuildTabs(CafeCanvasController tablet)
         {
@@ -142,12 +123,13 @@ namespace Play
             tab.cleanerStaff = Slot(page.transform, "Cleaner", 0, StaffType.Cleaner, out tab.cleanerLockedObject, out tab.cleanerUnlockedObject);
             tab.baristaHire_1_LockedScreen = SceneKit.New("BaristaHire1LockedScreen", page.transform, false);
             tab.baristaHire_2_LockedScreen = SceneKit.New("BaristaHire2LockedScreen", page.transform, false);
-            // The tablet's menu buttons for its home page and this one, in one selection group.
+            // The tablet's menu buttons for its home page, this one and the upgrades that unlock its slots.
             tab.nonSelectionButton = MenuButton(tablet, "HomeTabButton", 0);
             tab.selectionButton = MenuButton(tablet, "StaffTabButton", 6);
+            SelectionButton upgrades = MenuButton(tablet, "UpgradesTabButton", Progress.UpgradesTab);
             if (tablet.GetComponent<ButtonSelectionGroup>() == null)
             {
-                tablet.gameObject.AddComponent<ButtonSelectionGroup>().buttonGroup = new[] { tab.nonSelectionButton, tab.selectionButton };
+                tablet.gameObject.AddComponent<ButtonSelectionGroup>().buttonGroup = new[] { tab.nonSelectionButton, tab.selectionButton, upgrades };
             }
 
             EmployeeHiringTabController hiring = tablet.tabs[15].AddComponent<EmployeeHiringTabController>();
@@ -158,6 +140,47 @@ namespace Play
                 SceneKit.Button("HireCandidate" + i, card.transform, card.HireStaff);
                 hiring.baristaStaffUIElements[i] = card;
             }
+        }
+
+        // The money pop-ups every payment shows (hiring pays the first wage) and the bill rows wages come as.
+        public static void Notices()
+        {
+            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
+            if (money.addObjPrefab == null)
+            {
+                money.parent = money.transform;
+                money.addObjPrefab = MoneyNotice("MoneyAdded");
+                money.minusObjPrefab = MoneyNotice("MoneySpent");
+            }
+            BillUIController bills = Object.FindObjectOfType<BillUIController>();
+            if (bills.billUI == null)
+            {
+                bills.billUI = SceneKit.Prefab("BillRow", go =>
+                {
+                    go.AddComponent<RectTransform>();
+                    BillUIElement row = go.AddComponent<BillUIElement>();
+                    row.billName = SceneKit.Label("BillName", go.transform);
+                    row.amount = SceneKit.Label("BillAmount", go.transform);
+                    row.billImage = SceneKit.Add<Image>("BillIcon", go.transform);
+                    row.dueDaySlider = SceneKit.Add<Slider>("BillDueDays", go.transform);
+                    row.billIconList = new Sprite[9];
+                    for (int i = 0; i < row.billIconList.Length; i++)
+                    {
+                        row.billIconList[i] = new Sprite();
+                    }
+                    SceneKit.Button("PayBill", go.transform, row.PayBill);
+                });
+            }
+        }
+
+        static GameObject MoneyNotice(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
+            });
         }
 
         // A menu button that shows its page as the last opened one.

@@ -78,6 +78,7 @@ public class SaveSystem : MonoBehaviour
             MainSystemController.MainController.questController,
             MainSystemController.MainController._gameUIController._TutorialController);
 
+        MainSystemController.MainController.billController.Initialize();
         MainSystemController.MainController.cafeController.InitializeCafeController(false);
         MainSystemController.MainController._gameUIController.cafeCanvasController.Initialize(false);
 
@@ -87,7 +88,6 @@ public class SaveSystem : MonoBehaviour
         }
 
         CargoManager.instance.Initialize();
-        MainSystemController.MainController.billController.Initialize();
         MainSystemController.MainController._inventoryManager.Initialize(MainSystemController.MainController,
             new List<itemSet>());
         MainSystemController.MainController.questController.Initialize(MainSystemController.MainController.spawnManager,

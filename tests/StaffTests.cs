@@ -1,0 +1,94 @@
+using System.Linq;
+using StaffAI;
+using TorviRa;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class StaffTests
+    {
+        static MainSystemController Main => MainSystemController.MainController;
+        static BaristaQueue Line1 => Main.customerManager.GetQueue(1);
+
+        // The first barista line's order stand opens the tablet on the staff page; escape closes it.
+        static readonly string[] WalkToStand = { "look Systems/CustomerManager/Queue1/CafePC", "hold w 0.6" };
+        static readonly string[] OpenStaffPage = { "look Systems/CustomerManager/Queue1/CafePC", "press e", "wait 1" };
+
+        // Buys the cafe's first stages on the upgrades page, which open the staff slots (1: a barista, 3: the cleaner).
+        static string[] BuyStages(int count) => new[] { "click UpgradesTabButton" }
+            .Concat(Enumerable.Range(1, count).SelectMany(i => new[] { "click BuyUpgrade_CafeUpgrade" + i, "wait 1" }))
+            .Append("click StaffTabButton").ToArray();
+
+        static bool Info(string text) => Object.FindObjectsOfType<InfoUIObject>().Any(i => i.infoText.text.Contains(text));
+
+        // Saving ends the tutorial, after which a day lasts two minutes.
+        static void SaveToSlot1(Session session)
+        {
+            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+            session.Run("wait 4");
+        }
+
+        [Fact]
+        public void TheStaffPageHiresABaristaFromTheDaysCandidatesWhoOpensTheirLine()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(1));
+                session.Run("click HireBarista1", "wait 1");
+                BaristaStaffUIElement novice = Object.FindObjectOfType<EmployeeHiringTabController>().baristaStaffUIElements[0];
+                Assert.Equal("Amateur", novice.staffExperience.text);
+                Assert.Equal("$40", novice.dailySalary.text);
+                string name = novice.staffName.text;
+
+                session.Run("click HireCandidate0", "wait 3");
+                Assert.Equal(name, Line1.assignedBarista.staffData.StaffName);
+                Assert.True(Line1.GetQueueStatus());
+                Assert.True(Info("Staff member hired."));
+                // 250 - 200 for the stage - 40, the first day's wage.
+                Assert.Equal(10f, Economy.GetCurrency());
+                // The staff page shows them; they walked to their stand and wait for guests.
+                Assert.Equal(name, Object.FindObjectsOfType<StaffUIItem>().First(s => s.staffIndex == 1).staffUIElement.staffName.text);
+                Assert.True(Vector3.Distance(Line1.assignedBarista.transform.position, Line1.cafePC.GetComponent<InteractableItem>().GetItemFrontPosition()) < 1f);
+                Assert.Equal("Waiting", Line1.assignedBarista.GetComponent<Barista>().baristaCanvas.statusText.text);
+            }
+        }
+
+        [Fact]
+        public void DismissingFromTheStaffPageClosesTheLineAndWagesAreBilledDailyUntilUnpaidWagesStopHiring()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(1));
+                session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 1");
+                StaffAIController barista = Line1.assignedBarista;
+                session.Run("click DismissBarista1", "wait 1");
+                Assert.False(barista);
+                Assert.Null(Line1.assignedBarista);
+                Assert.False(Line1.GetQueueStatus());
+
+                Economy.AddToCurrency(100f);
+                session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 1");
+                SaveToSlot1(session);
+                // The next day's bill: one day's wage, due in a day.
+                session.Run("wait 120");
+                Bill wage = Assert.Single(Main.billController.bills, b => b.type == BillType.StaffWage);
+                Assert.Equal(40f, wage.cost);
+                // Left unpaid a day, it sends the staff home and no one can be hired until it is paid.
+                session.Run("wait 120");
+                Assert.Null(Line1.assignedBarista);
+                session.Run("press escape", "wait 1");
+                session.Run(OpenStaffPage);
+                session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 1");
+                Assert.Null(Line1.assignedBarista);
+                Assert.True(Info("Pay your overdue bills first."));
+            }
+        }
+    }
+}
