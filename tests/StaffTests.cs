@@ -90,5 +90,34 @@ namespace Tests
                 Assert.True(Info("Pay your overdue bills first."));
             }
         }
+
+        [Fact]
+        public void AHiredCleanerFindsLitterWalksToItAndCleansItThenWaits()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                // Takings enough for three stages and a wage.
+                Economy.AddToCurrency(1000f);
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(3));
+                session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
+                StaffAIController cleaner = Main.StaffManager.cleanerAIController;
+                Assert.Equal(StaffType.Cleaner, cleaner.staffData.StaffType);
+                Assert.Equal(10f, Economy.GetCurrency());
+
+                // A guest drops litter; the cleaner looks every 10 s, walks there and cleans it in 20 s.
+                Vector3 spot = new Vector3(3f, 0f, -3f);
+                Main.cleaningController.CreateDirt(spot, Quaternion.identity, DirtType.pickup);
+                Assert.Equal(98f, Main.cleaningController.GetCleannessLevel());
+                session.Run("wait 15");
+                Assert.True(cleaner.GetComponent<Barista>().isCleanerWorking);
+                Assert.True(Vector3.Distance(new Vector3(spot.x, 0f, spot.z), new Vector3(cleaner.transform.position.x, 0f, cleaner.transform.position.z)) < 0.5f);
+                session.Run("wait 20");
+                Assert.Empty(Main.cleaningController.GetDirtItems());
+                Assert.Equal(100f, Main.cleaningController.GetCleannessLevel());
+            }
+        }
     }
 }

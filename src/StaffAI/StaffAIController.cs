@@ -330,7 +330,9 @@ namespace StaffAI
         /// </summary>
         private System.Collections.IEnumerator StartSequence()
         {
-            while (!_currentSequence.IsComplete())
+            // Ends with its own sequence: one started from a completion callback is driven only by its own run.
+            AISequence sequence = _currentSequence;
+            while (_currentSequence == sequence && !sequence.IsComplete())
             {
                 // If the active task has no subtasks this returns null, and the next line throws.
                 var activeTask = _currentSequence.GetActiveSubTask();
