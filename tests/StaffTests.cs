@@ -119,5 +119,31 @@ namespace Tests
                 Assert.Equal(100f, Main.cleaningController.GetCleannessLevel());
             }
         }
+
+        [Fact]
+        public void HiredStaffTheirLineAndTheCleanerComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Economy.AddToCurrency(1100f);
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(3));
+                session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 1");
+                session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
+                string barista = Line1.assignedBarista.staffData.StaffName;
+                string cleaner = Main.StaffManager.cleanerAIController.staffData.StaffName;
+                SaveToSlot1(session);
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.Equal(barista, Line1.assignedBarista.staffData.StaffName);
+                Assert.Equal(StaffPropertySet.StaffExperience.Novice, Line1.assignedBarista.staffData.StaffPropertySet.Experience);
+                Assert.True(Line1.GetQueueStatus());
+                Assert.Equal(cleaner, Main.StaffManager.cleanerAIController.staffData.StaffName);
+                Assert.Equal(StaffType.Cleaner, Main.StaffManager.cleanerAIController.staffData.StaffType);
+            }
+        }
     }
 }
