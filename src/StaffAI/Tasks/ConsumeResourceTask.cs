@@ -74,6 +74,8 @@ namespace StaffAI.Tasks
                 }
                 return (0, null, Vector3.zero, null, new Error(uiText + " - " + itemName, sprite));
             }
+            // The container is claimed while this step runs; ConsumeResource releases it.
+            TargetObject.IsOccupied = true;
             return (TaskDuration, TargetObject, TargetObject.itemFront != null ? TargetObject.itemFront.transform.position : TargetObject.transform.position, ConsumeResource, null);
         }
 

@@ -80,6 +80,7 @@ namespace StaffAI.Tasks
             {
                 var bean = FindCoffeeContainer();
                 ((ConsumeResourceTask)subTask).TargetObject = bean;
+                ((ConsumeResourceTask)subTask).Container = bean;
             }
             else if (subTask.SubTaskType == SubTaskType.Grinder)
             {

@@ -69,6 +69,7 @@ namespace StaffAI.Tasks {
             else if (subTask.SubTaskType == SubTaskType.ConsumeResource) {
                 var container = FindCoffeeContainer();
                 subTask.TargetObject = container;
+                ((ConsumeResourceTask)subTask).Container = container;
             }
             else if (subTask.SubTaskType == SubTaskType.FilterCoffeeMachine) {
                 var (filterCoffeeMachine, filterCoffeeFunction) = FindFilterCoffeeMachine();

@@ -84,6 +84,7 @@ namespace StaffAI.Tasks {
                 var (iceMaker, iceMakerFunction) = FindIceMaker();
                 if (iceMaker != null) {
                     subTask.TargetObject = iceMakerFunction.targetCup;
+                    ((ConsumeResourceTask)subTask).Container = iceMakerFunction.targetCup;
                 }
             }
         }

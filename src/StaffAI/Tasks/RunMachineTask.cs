@@ -72,8 +72,9 @@ namespace StaffAI.Tasks
 
                 return (TaskDuration, null, Vector3.zero, null, new Error(uiText + " - " + name, null));
             }
-            // StopMachine is always the completion action here, releasing the machine once the
-            // work time ends.
+            // The machine is claimed while this step runs; StopMachine is always the completion
+            // action here, releasing the machine once the work time ends.
+            TargetObject.IsOccupied = true;
             return (TaskDuration, TargetObject, TargetObject.itemFront != null ? TargetObject.itemFront.transform.position : TargetObject.transform.position, StopMachine, null);
         }
         /// <summary>
@@ -138,9 +139,8 @@ namespace StaffAI.Tasks
                 textName = op.Result;
             }
             Sprite sprite = null;
-            // Unlike the error path, this dereferences the target function and its machine, so it
-            // assumes a machine was found.
-            if (_targetFunction.baseMachine.correspodingItem.itemImage != null)
+            // A kettle's pot comes with no function, and then no icon.
+            if (_targetFunction != null && _targetFunction.baseMachine.correspodingItem.itemImage != null)
             {
                 sprite = _targetFunction.baseMachine.correspodingItem.itemImage;
             }

@@ -123,7 +123,9 @@ namespace StaffAI.Tasks
 
             if (subTask.SubTaskType == SubTaskType.ConsumeResource)
             {
-                var container = FindCreamContainers();
+                // Whipped cream is drawn from the whipper's container, cream from a cream container.
+                var container = ((ConsumeResourceTask)subTask).ConsumeItem.identifierName == "whippedcream"
+                    ? FindWhipCreamer().Item1?.GetComponent<BaseHandMachine>().machineContainer : FindCreamContainers();
                 subTask.TargetObject = container;
                 ((ConsumeResourceTask)subTask).Container = container;
             }
