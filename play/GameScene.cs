@@ -129,7 +129,7 @@ namespace Play
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
             Recipes.Build(canvas);
-            Staff.Notices();
+            Staff.Bills();
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");

@@ -142,16 +142,9 @@ namespace Play
             }
         }
 
-        // The money pop-ups every payment shows (hiring pays the first wage) and the bill rows wages come as.
-        public static void Notices()
+        // The bill rows wages come as, each with its pay button.
+        public static void Bills()
         {
-            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
-            if (money.addObjPrefab == null)
-            {
-                money.parent = money.transform;
-                money.addObjPrefab = MoneyNotice("MoneyAdded");
-                money.minusObjPrefab = MoneyNotice("MoneySpent");
-            }
             BillUIController bills = Object.FindObjectOfType<BillUIController>();
             if (bills.billUI == null)
             {
@@ -171,16 +164,6 @@ namespace Play
                     SceneKit.Button("PayBill", go.transform, row.PayBill);
                 });
             }
-        }
-
-        static GameObject MoneyNotice(string name)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label(name + "Text", go.transform);
-            });
         }
 
         // A menu button that shows its page as the last opened one.

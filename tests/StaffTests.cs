@@ -22,11 +22,12 @@ namespace Tests
 
         static bool Info(string text) => Object.FindObjectsOfType<InfoUIObject>().Any(i => i.infoText.text.Contains(text));
 
-        // Saving ends the tutorial, after which a day lasts two minutes.
-        static void SaveToSlot1(Session session)
+        // Saving at the bed ends the tutorial (once its chain allows saving), after which a day lasts two minutes.
+        static void SaveAtBed(Session session)
         {
-            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-            session.Run("wait 4");
+            session.Run("look Bed", "hold w 0.3", "look Bed", "press e", "wait 1");
+            Main.questController.questTriggerMethods.EnableSave();
+            session.Run("click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
         }
 
         [Fact]
@@ -63,6 +64,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
+                SaveAtBed(session);
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(1));
@@ -73,9 +75,7 @@ namespace Tests
                 Assert.Null(Line1.assignedBarista);
                 Assert.False(Line1.GetQueueStatus());
 
-                Economy.AddToCurrency(100f);
                 session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 1");
-                SaveToSlot1(session);
                 // The next day's bill: one day's wage, due in a day.
                 session.Run("wait 120");
                 Bill wage = Assert.Single(Main.billController.bills, b => b.type == BillType.StaffWage);
@@ -134,7 +134,8 @@ namespace Tests
                 session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
                 string barista = Line1.assignedBarista.staffData.StaffName;
                 string cleaner = Main.StaffManager.cleanerAIController.staffData.StaffName;
-                SaveToSlot1(session);
+                session.Run("wait 1");
+                SaveAtBed(session);
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
