@@ -150,6 +150,8 @@ namespace Play
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
 
+            Props.Build(canvas);
+
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
@@ -205,7 +207,9 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
             });
         }
 
