@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AHiredCleanerFindsLitterWalksToItAndCleansItThenWaits()
+        public void AHiredCleanerFindsLitterWalksToItAndCleansItUntilDismissed()
         {
             using (Session session = new Session())
             {
@@ -117,6 +117,12 @@ namespace Tests
                 session.Run("wait 20");
                 Assert.Empty(Main.cleaningController.GetDirtItems());
                 Assert.Equal(100f, Main.cleaningController.GetCleannessLevel());
+
+                // Dismissed from the staff page, the cleaner leaves and is no longer paid.
+                session.Run(OpenStaffPage);
+                session.Run("click DismissCleaner", "wait 1");
+                Assert.False(cleaner);
+                Assert.Null(Main.StaffManager.cleanerAIController);
             }
         }
 
