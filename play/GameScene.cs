@@ -84,7 +84,7 @@ namespace Play
             S<AchievementController>("AchievementController", systems).achievementList = GameData.Achievements();
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
-            S<StaffAI.StaffManager>("StaffManager", systems);
+            Staff.Build(S<StaffAI.StaffManager>("StaffManager", systems));
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -116,6 +116,7 @@ namespace Play
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
             Tablet.Build(tablet, canvas);
+            Staff.BuildTabs(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
             Menus.BuildSleep(ui, canvas);
             Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));

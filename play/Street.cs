@@ -88,17 +88,6 @@ namespace Play
             customers.spawnPos.position = passers.spawnPos.position;
             customers.exitPos.position = passers.exitPos.position;
 
-            // The day's bills: a row per bill with its name, due days, amount and pay button.
-            // (The least the day change needs until the tablet's bill page lands.)
-            Object.FindObjectOfType<BillUIController>().billUI = SceneKit.Prefab("BillUIElement", go =>
-            {
-                go.AddComponent<RectTransform>();
-                BillUIElement row = go.AddComponent<BillUIElement>();
-                row.billIconList = new Sprite[9];
-                SceneKit.Button("PayBillButton", go.transform, row.PayBill);
-                SceneKit.Wire(row);
-            });
-
             // What the street's people and the day's chores need of the sounds and the dirt: a blank
             // clip for every sound list, and litter that can be swept (the least until they land).
             SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();

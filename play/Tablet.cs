@@ -19,25 +19,29 @@ namespace Play
             }
             // The top buttons: each shows its tab, as their inspector calls do; the close button steps back.
             ButtonSelectionGroup top = tablet.gameObject.AddComponent<ButtonSelectionGroup>();
-            string[] names = { "HomeTabButton", "SupplyTabButton", "ShopTabButton", "DecorationTabButton", "StockTabButton", "BillTabButton", "StaffTabButton", "LoanTabButton" };
-            top.buttonGroup = new SelectionButton[names.Length];
+            string[] names = { "HomeTabButton", "SupplyTabButton", "ShopTabButton", "DecorationTabButton", "StockTabButton", "BillTabButton", "StaffTabButton",
+                "LoanTabButton", null, null, null, null, "CafeSkillsTabButton", "BaristaSkillsTabButton", "UpgradesTabButton" };
+            System.Collections.Generic.List<SelectionButton> buttons = new System.Collections.Generic.List<SelectionButton>();
             for (int i = 0; i < names.Length; i++)
             {
                 int tab = i;
-                top.buttonGroup[i] = Choice(names[i], tablet.transform, () =>
+                if (names[i] != null)
                 {
-                    tablet.CloseAllTabs();
-                    tablet.tabs[tab].SetActive(true);
-                    tablet.SetButtonIndex(tab);
-                });
+                    buttons.Add(Choice(names[i], tablet.transform, () =>
+                    {
+                        tablet.CloseAllTabs();
+                        tablet.tabs[tab].SetActive(true);
+                        tablet.SetButtonIndex(tab);
+                    }));
+                }
             }
+            top.buttonGroup = buttons.ToArray();
             SceneKit.Button("CloseTabletButton", tablet.transform, tablet.CloseCanvas);
 
             GameScene.S<SupplyTabController>("SupplyTab", tablet.tabs[SupplyTab].transform);
             GameScene.S<ShopTabController>("ShopTab", tablet.tabs[ShopTab].transform);
             GameScene.S<DecorationTabController>("DecorationTab", tablet.tabs[DecorationTab].transform);
             StockUI(GameScene.S<StockUIController>("StockUI", tablet.tabs[StockTab].transform));
-            GameScene.S<StaffHiringTabController>("StaffHiringTab", tablet.tabs[15].transform);
             Bills(GameScene.S<BillUIController>("BillUIController", tablet.tabs[BillTab].transform));
             Loans(GameScene.S<LoanTabUI>("LoanTabUI", tablet.tabs[LoanTab].transform));
             ShopPrefabs();
