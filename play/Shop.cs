@@ -65,7 +65,9 @@ namespace Play
             // The cargo: the truck that drives off and back, the drop point, a box for equipment, a package for supplies.
             CargoManager cargo = Object.FindObjectOfType<CargoManager>();
             cargo.orderDeliverPosition = SceneKit.New("CargoDropPoint", world).transform;
-            cargo.orderDeliverPosition.position = new Vector3(-1.5f, 0f, -3.5f);
+            cargo.orderDeliverPosition.position = new Vector3(-1.5f, 0f, -1.2f);
+            // A free spot of floor to set down what a box holds.
+            SceneKit.New("MachineSpot", world).transform.position = new Vector3(1.8f, 0f, -1f);
             cargo.cargoTruckInitialPoint = SceneKit.New("CargoTruckStart", world);
             cargo.cargoTruckInitialPoint.transform.position = new Vector3(20f, 0f, 12f);
             cargo.cargoTruckPrefab = SceneKit.Prefab("CargoTruck", go =>
@@ -96,7 +98,7 @@ namespace Play
             WarehouseController warehouse = Object.FindObjectOfType<WarehouseController>();
             for (int i = 0; i < 2; i++)
             {
-                WarehouseShelf shelf = Placed<WarehouseShelf>("WarehouseShelf" + (i + 1), world, new Vector3(2.5f, 1f, -2f - 1.5f * i), interactableType.WarehouseShelf);
+                WarehouseShelf shelf = Placed<WarehouseShelf>("WarehouseShelf" + (i + 1), world, new Vector3(3.5f + 1.5f * i, 1f, -1f), interactableType.WarehouseShelf);
                 shelf.boxes = new GameObject[4];
                 for (int b = 0; b < shelf.boxes.Length; b++)
                 {
@@ -115,7 +117,7 @@ namespace Play
             fuses.tag = "Interactable";
             fuses.gameObject.layer = LayerMask.NameToLayer("Interactable");
             fuses.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.6f, 0.2f);
-            fuses.transform.position = new Vector3(1f, 1.3f, -2.5f);
+            fuses.transform.position = new Vector3(3.5f, 1.3f, 1.5f);
             System.Action<GameObject> shelfBuild = go => Storage(Setup<ItemStorage>(go, interactableType.ItemShelf, i => i.correspodingItem = shelfItem), beans);
             System.Action<GameObject> fridgeBuild = go =>
             {
@@ -126,8 +128,8 @@ namespace Play
             };
             shelfItem.itemPrefab = SceneKit.Prefab("StorageShelf", shelfBuild);
             fridgeItem.itemPrefab = SceneKit.Prefab("SaleFridge", fridgeBuild);
-            spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3f, 1f, -1f), shelfBuild).GetComponent<ItemStorage>());
-            spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3f, 1f, 0.5f), fridgeBuild).GetComponent<Refrigerator>());
+            spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3f, 1f, -0.5f), shelfBuild).GetComponent<ItemStorage>());
+            spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3f, 1f, 1f), fridgeBuild).GetComponent<Refrigerator>());
             spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
             // The save finds items by identifier in this list.
             Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, sauce, shelfItem, fridgeItem });
@@ -160,7 +162,7 @@ namespace Play
             police.exitPos = SceneKit.New("PoliceExit", world).transform;
             police.exitPos.position = new Vector3(8f, 0f, 14f);
             police.targetPositions = new[] { SceneKit.Add<TargetPositions>("PoliceSpot", world) };
-            police.targetPositions[0].transform.position = new Vector3(1f, 0f, 3f);
+            police.targetPositions[0].transform.position = new Vector3(2f, 0f, 4.5f);
             police.policePrefab = new[]
             {
                 SceneKit.Prefab("Police", go =>

@@ -53,8 +53,8 @@ namespace Tests
                 Assert.Contains("[Info] Your cargo has arrived.", screen);
                 Assert.Equal(0f, Main.warehouseController.reservedCapacity);
 
-                // The box is picked up and its machine placed on the floor a step aside, then the package goes on a shelf.
-                session.Run("look CargoBox(Clone)", "press e", "hold d 1", "press e", "wait 1", "hold a 1");
+                // The box is picked up and its machine placed on a free spot of floor, then the package goes on a shelf.
+                session.Run("look CargoBox(Clone)", "press e", "look MachineSpot", "wait 0.1", "press e", "wait 1");
                 Assert.NotNull(GameObject.Find("PlaceholderMachine(Clone)"));
                 Assert.Null(GameObject.Find("CargoBox(Clone)"));
 
@@ -220,8 +220,8 @@ namespace Tests
                 screen = Screen(session, "click SellButton");
                 Assert.Contains("[Info] Complete the tutorial first.", screen);
 
-                // Using one closes the inventory with the chair's box in hand; it is placed a step aside.
-                session.Run("click InventoryUIItem(Clone)", "wait 0.5", "look CargoDropPoint", "hold d 1", "press e", "wait 1");
+                // Using one closes the inventory with the chair's box in hand; it is placed on a free spot.
+                session.Run("click InventoryUIItem(Clone)", "wait 0.5", "look MachineSpot", "wait 0.1", "press e", "wait 1");
                 Assert.NotNull(GameObject.Find("Chair(Clone)"));
                 Assert.Equal(1, Main._inventoryManager.getItemCount(Main._inventoryManager._inventoryList.GetCategoryList(itemCategory.Decoration)[0].Item));
 
