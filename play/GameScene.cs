@@ -85,6 +85,7 @@ namespace Play
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
             S<StaffAI.StaffManager>("StaffManager", systems);
+            Items.Build(systems.GetComponentInChildren<SaveSystem>());
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -154,6 +155,7 @@ namespace Play
             {
                 SceneKit.Wire(c);
             }
+            Machines.Build();
         }
 
         // The cafe tablet: its tabs (6 staff, 15 hiring) and the shop, supply, decoration, stock and hiring pages.

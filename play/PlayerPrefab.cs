@@ -54,7 +54,7 @@ namespace Play
             AnimationController animation = go.AddComponent<AnimationController>();
             animation.Weapons_UI = new GameObject[2];
             animation._C_Axe = SceneKit.New("C_Axe", go.transform);
-            animation._C_Axe.AddComponent<BoxCollider>();
+            animation._C_Axe.AddComponent<BoxCollider>().isTrigger = true; // the axe hits by trigger (C_Axe.OnTriggerEnter)
             SceneKit.New("TriggerLayer", go.transform).AddComponent<BoxCollider>().isTrigger = true;
             SceneKit.New("DisplacementLayer", go.transform).AddComponent<BoxCollider>().isTrigger = true;
 
@@ -68,9 +68,14 @@ namespace Play
             animation._FillSoundController = go.AddComponent<FillSoundController>();
             animation._FillSoundController.s = go.GetComponent<AudioSource>();
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
-            go.AddComponent<PickupManager>();
+            // The placement ghost a held item shows (hidden until something is held) and what it rests on.
+            PickupManager pickup = go.AddComponent<PickupManager>();
+            pickup.dummyPlaceObject = SceneKit.Add<BuildingGhost>("DummyPlaceObject", go.transform, false);
+            pickup.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
+            pickup.dummyPlaceObject.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            pickup.hitMask = 1 | (1 << 8) | (1 << 17); // floors and counters, and what stands on them
             go.AddComponent<UtilityController>();
-            go.AddComponent<InteractionController>();
+            go.AddComponent<InteractionController>().interactionLayers = (1 << 8) | (1 << 17); // interactables; machine slots and buttons
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             // The device handler's cursor comes from the scene, set by its wiring pass.

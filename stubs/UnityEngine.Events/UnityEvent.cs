@@ -42,7 +42,7 @@ namespace UnityEngine.Events
                     default: args = new object[] { objectArgument }; break;
                 }
             }
-            MethodInfo method = FindMethod(target.GetType(), methodName, args.Length);
+            MethodInfo method = FindMethod(target.GetType(), methodName, args);
             if (method == null)
             {
                 Debug.LogError("Missing method " + methodName + " on " + target.GetType().Name);
@@ -51,13 +51,15 @@ namespace UnityEngine.Events
             method.Invoke(target, args);
         }
 
-        static MethodInfo FindMethod(Type type, string name, int argCount)
+        // The method of that name whose parameters take the arguments (overloads differ by type).
+        static MethodInfo FindMethod(Type type, string name, object[] args)
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name == name && m.GetParameters().Length == argCount)
+                    if (m.Name == name && m.GetParameters().Length == args.Length
+                        && Array.TrueForAll(m.GetParameters(), p => args[p.Position] == null || p.ParameterType.IsInstanceOfType(args[p.Position])))
                     {
                         return m;
                     }

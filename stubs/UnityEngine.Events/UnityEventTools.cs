@@ -12,6 +12,13 @@ namespace UnityEditor.Events
             unityEvent.AddPersistentCall(Make(call));
         }
 
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+        {
+            PersistentCall persistent = Make(call, 1);
+            persistent.intArgument = argument;
+            unityEvent.AddPersistentCall(persistent);
+        }
+
         static PersistentCall Make(Delegate call, int argumentKind = 0)
         {
             UnityEngine.Object target = call.Target as UnityEngine.Object;

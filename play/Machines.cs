@@ -1,0 +1,320 @@
+// Machine prefabs as their prefab files hold them, the kit to build more, and the machines a new cafe starts with.
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    // The kit: Prefab(name, build) makes a prefab template and registers it under that name for
+    // SpawnManager.spawnObject (the shop, cargo and save spawn by prefab_name), PhotonNetwork.Instantiate and
+    // Resources.Load. Inside build: Root(go, type, item) makes the BaseMachine root (MachineAttributes, its own
+    // ElectricSwitch, sound, a body collider) and points item.itemPrefab at it; HandRoot the same for a
+    // BaseHandMachine around a machineContainer; Function<T> adds a MachineFunction; Slot, Button, Lcd and
+    // NewContainer add its parts. Call Wire(go) last. Place(prefab, position) puts a copy in the cafe as a new
+    // cafe holds it (SpawnManager.preSpawnedItems). Positions are the prefab's local ones; sizes in metres.
+    public static class Machines
+    {
+        public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
+            BeanBag = "CoffeeBag", KnockBox = "KnockBox";
+
+        const int InteractableLayer = 8, SlotLayer = 17;
+
+        public static void Build()
+        {
+            Container cup = Prefab(ShortCup, go => NewContainer(go, interactableType.cup, Container.ContainerType.Cup, CupData.ShortCupData.capacity, Items.All(), Items.Get(Items.Cups[0]))).GetComponent<Container>();
+            cup.cupSize = CupSize.shortCup;
+            cup.isTempSensitive = true;
+            Prefab(Portafilter, go => NewContainer(go, interactableType.container, Container.ContainerType.Spout, 20f,
+                new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, Item("portafilter", go)));
+            Prefab(BeanBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 1000f, new[] { Items.Get(Items.Beans) }, Item("coffee_beans_brasil_standard", go)));
+            Prefab(KnockBox, go =>
+            {
+                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.3f, 0.2f, 0.3f));
+                box.correspodingItem = Item("knockbox", go);
+                box.container = NewContainer(SceneKit.New("Bin", go.transform), interactableType.container, Container.ContainerType.Knockbox, 500f,
+                    new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, null);
+                box.container.canPickedUp = false;
+                box.container.GetComponent<BoxCollider>().enabled = false;
+                Wire(go);
+            });
+            Prefab(Grinder, BuildGrinder);
+            Prefab(Espresso, BuildEspresso);
+
+            BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+
+            // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
+            // a portafilter, a cup and the knock box.
+            FuseBox fuse = Object.FindObjectOfType<FuseBox>();
+            fuse.transform.position = new Vector3(-3f, 1.5f, 0f);
+            Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
+            GameObject counter = SceneKit.New("Counter");
+            counter.tag = "Placeable";
+            counter.AddComponent<BoxCollider>().size = new Vector3(6f, 0.9f, 0.8f);
+            counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
+            Place(Grinder, new Vector3(-1f, 0.9f, 2.5f));
+            Place(Espresso, new Vector3(0.6f, 0.9f, 2.5f));
+            Place(BeanBag, new Vector3(-2f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
+            Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
+            Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
+            Place(KnockBox, new Vector3(2.3f, 1f, 2.3f));
+        }
+
+        // The grinder: beans are poured into its hopper (the fixed input container); a portafilter goes on the
+        // output slot; buttons run it and step the grind size, shown on its label.
+        static void BuildGrinder(GameObject go)
+        {
+            BaseMachine machine = Root(go, MachineType.Grinder, interactableType.Grinder, Item("grinder_1", go));
+            CoffeeGrinder grinder = Function<CoffeeGrinder>(machine, MachineType.Grinder, 10f);
+            grinder.hasFixInputContainer = true;
+            grinder.inputCup = NewContainer(SceneKit.New("GrinderHopper", go.transform), interactableType.container, Container.ContainerType.Grinder,
+                500f, new[] { Items.Get(Items.Beans) }, null);
+            grinder.inputCup.canPickedUp = false;
+            grinder.inputCup.transform.localPosition = new Vector3(0f, 0.55f, -0.1f);
+            grinder.grindCoffees = new List<InventoryItem> { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]) };
+            grinder.depletedCoffee = Items.Get(Items.Depleted);
+            grinder.slots = new[] { Slot(grinder, "GrinderOutputSlot", SlotType.output, new Vector3(0f, 0.1f, -0.35f), Container.ContainerType.Spout) };
+            grinder.grindSizeText = SceneKit.Label("GrindSize", go.transform, "1");
+            grinder.machineLCD = new[] { Lcd(go, "GrinderLcd") };
+            Button(go, "GrinderButton", new Vector3(0.25f, 0.3f, -0.3f), grinder.RunMachine, 0);
+            Button(go, "GrindSizeUp", new Vector3(0.25f, 0.45f, -0.3f), grinder.IncreaseGrindSize);
+            Button(go, "GrindSizeDown", new Vector3(0.25f, 0.15f, -0.3f), grinder.DecreaseGrindSize);
+            Wire(go);
+        }
+
+        // The espresso machine: portafilter on the input slot, cup on the output slot, a run button and a
+        // double-dose button; its pour stream and dosage lever animate.
+        static void BuildEspresso(GameObject go)
+        {
+            BaseMachine machine = Root(go, MachineType.EspressoMachine, interactableType.CoffeeMachine, Item("espressomachine_1", go));
+            EspressoMachine espresso = Function<EspressoMachine>(machine, MachineType.EspressoMachine, 5f);
+            espresso.recipeList = new List<MachineRecipe> { Recipe(Items.Espresso) };
+            espresso.depletedCoffee = Items.Get(Items.Depleted);
+            espresso.badQualityEspresso = Items.Get(Items.BadEspresso);
+            espresso.water = Items.Get(Items.Water);
+            espresso.slots = new[]
+            {
+                Slot(espresso, "EspressoInputSlot", SlotType.input, new Vector3(0f, 0.35f, -0.35f), Container.ContainerType.Spout, Container.ContainerType.Spout1Shot, Container.ContainerType.Spout2Shot),
+                Slot(espresso, "EspressoOutputSlot", SlotType.output, new Vector3(0f, 0.05f, -0.35f), Container.ContainerType.Cup, Container.ContainerType.EspressoShot)
+            };
+            espresso.pourAnim = SceneKit.Add<EspressoGFXPourAnimation>("Pour", go.transform);
+            espresso.pourAnim.pourEffects = SceneKit.Add<ParticleSystem>("PourEffects", espresso.pourAnim.transform).gameObject;
+            espresso.dosageButtonAnim = SceneKit.Add<MachineButtonAnimation>("DoseLever", go.transform);
+            espresso.machineAnimations = new MachineButtonAnimation[] { espresso.pourAnim };
+            espresso.machineLCD = new[] { Lcd(go, "EspressoLcd") };
+            Button(go, "EspressoButton", new Vector3(0.3f, 0.35f, -0.3f), espresso.RunMachine, 0);
+            Button(go, "DoseButton", new Vector3(0.3f, 0.15f, -0.3f), espresso.SetDosage);
+            Wire(go);
+        }
+
+        // The overlay's container views: one fill bar each to copy per fill, and a blank sprite per container type.
+        static void BuildOverlay(UIOverlayController ui)
+        {
+            ui.sliderBGImages = new Sprite[24];
+            ui.sliderFillImages = new Sprite[24];
+            for (int i = 0; i < ui.sliderBGImages.Length; i++)
+            {
+                ui.sliderBGImages[i] = new Sprite();
+                ui.sliderFillImages[i] = new Sprite();
+            }
+            ui.fillSliderList = new List<GameObject> { FillBar("CupFill", ui.cupOverviewFillParent) };
+            ui.pickedCupFillList = new List<GameObject> { FillBar("PickedFill", ui.pickedCupFillParent) };
+            ui.targetCupFillList = new List<GameObject> { FillBar("TargetFill", ui.targetCupFillParent) };
+        }
+
+        static GameObject FillBar(string name, Transform parent)
+        {
+            UnityEngine.UI.Slider bar = SceneKit.Add<UnityEngine.UI.Slider>(name, parent, false);
+            SceneKit.Wire(bar.gameObject.AddComponent<FillSlider>());
+            return bar.gameObject;
+        }
+
+        // ---- The kit ----
+
+        public static GameObject Prefab(string name, Action<GameObject> build)
+        {
+            GameObject prefab = SceneKit.Prefab(name, build);
+            Engine.RegisterPrefab(name, prefab);
+            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
+            List<GameObject> spawnable = new List<GameObject>(spawn.spawnableObjects ?? new GameObject[0]) { prefab };
+            spawn.spawnableObjects = spawnable.ToArray();
+            return prefab;
+        }
+
+        // A copy of a registered prefab standing in the cafe from the start; a new game gives it an id, a loaded
+        // one replaces it with the saved copy.
+        public static GameObject Place(string prefab, Vector3 position)
+        {
+            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
+            GameObject copy = Object.Instantiate(Array.Find(spawn.spawnableObjects, p => p.name == prefab), position, Quaternion.identity);
+            copy.name = prefab;
+            spawn.preSpawnedItems.Add(copy.GetComponent<InteractableItem>());
+            return copy;
+        }
+
+        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab.
+        public static InventoryItem Item(string identifier, GameObject prefab)
+        {
+            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
+            item.name = identifier;
+            item.identifierName = identifier;
+            item.itemName = identifier;
+            item.itemDisc = "";
+            item.category = itemCategory.CoffeeMachines;
+            item.itemImage = new Sprite();
+            item.itemPrefab = prefab;
+            return item;
+        }
+
+        public static BaseMachine Root(GameObject go, MachineType machineType, interactableType type, InventoryItem item)
+        {
+            BaseMachine machine = Interactable<BaseMachine>(go, type, new Vector3(0.5f, 0.6f, 0.3f));
+            machine.GetComponent<BoxCollider>().center = new Vector3(0f, 0.3f, 0.1f);
+            machine.machineType = machineType;
+            machine.correspodingItem = item;
+            machine.itemPickTime = 0.5f;
+            machine.electricSwitch = go.AddComponent<ElectricSwitch>();
+            return machine;
+        }
+
+        // A carried machine around its container; manual machines are worked by presses in interaction mode.
+        public static BaseHandMachine HandRoot(GameObject go, MachineType machineType, InventoryItem item, bool manual, Container.ContainerType containerType, params InventoryItem[] accepted)
+        {
+            BaseHandMachine machine = Interactable<BaseHandMachine>(go, interactableType.HandMachine, new Vector3(0.15f, 0.25f, 0.15f));
+            machine.machineType = machineType;
+            machine.correspodingItem = item;
+            machine.canPickedUp = true;
+            machine.isManuel = manual;
+            machine.electricSwitch = manual ? null : go.AddComponent<ElectricSwitch>();
+            machine.machineContainer = NewContainer(SceneKit.New("MachineContainer", go.transform), interactableType.container, containerType, 250f, accepted, null);
+            machine.machineContainer.canPickedUp = false;
+            machine.machineContainer.GetComponent<BoxCollider>().enabled = false;
+            return machine;
+        }
+
+        public static T Function<T>(InteractableItem root, MachineType type, float power) where T : MachineFunction
+        {
+            T function = SceneKit.Add<T>(typeof(T).Name, root.transform);
+            function.functionType = type;
+            function.machinePower = power;
+            if (root is BaseMachine machine)
+            {
+                machine.machineFunctions = new List<MachineFunction>(machine.machineFunctions ?? new MachineFunction[0]) { function }.ToArray();
+            }
+            else if (root is BaseHandMachine hand)
+            {
+                hand.machineFunctions = new List<MachineFunction>(hand.machineFunctions ?? new MachineFunction[0]) { function }.ToArray();
+            }
+            return function;
+        }
+
+        public static MachineSlot Slot(MachineFunction function, string name, SlotType type, Vector3 position, params Container.ContainerType[] accepts)
+        {
+            MachineSlot slot = SceneKit.Add<MachineSlot>(name, function.transform.parent);
+            slot.transform.localPosition = position;
+            slot.GetComponent<BoxCollider>().size = new Vector3(0.15f, 0.15f, 0.15f);
+            slot.tag = "Interactable";
+            slot.gameObject.layer = SlotLayer;
+            slot._type = interactableType.machineSlot;
+            slot.maxStackCount = 1;
+            slot.type = type;
+            slot.slotTypes = new List<Container.ContainerType>(accepts);
+            slot.objectPlacePosition = SceneKit.New("PlacePosition", slot.transform).transform;
+            return slot;
+        }
+
+        // A button whose event calls the action, wired as the inspector wires it (copies call their own machine).
+        public static MachineButton Button(GameObject root, string name, Vector3 position, UnityAction action)
+        {
+            MachineButton button = NewButton(root, name, position);
+            UnityEventTools.AddPersistentListener(button.buttonEvent, action);
+            return button;
+        }
+
+        public static MachineButton Button(GameObject root, string name, Vector3 position, UnityAction<int> action, int argument)
+        {
+            MachineButton button = NewButton(root, name, position);
+            UnityEventTools.AddIntPersistentListener(button.buttonEvent, action, argument);
+            return button;
+        }
+
+        static MachineButton NewButton(GameObject root, string name, Vector3 position)
+        {
+            MachineButton button = SceneKit.Add<MachineButton>(name, root.transform);
+            button.transform.localPosition = position;
+            button.GetComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.08f);
+            button.tag = "Interactable";
+            button.gameObject.layer = SlotLayer;
+            button._type = interactableType.machineButton;
+            button.buttonEvent = new UnityEvent();
+            return button;
+        }
+
+        public static TMP_Text Lcd(GameObject root, string name)
+        {
+            return SceneKit.Label(name, root.transform);
+        }
+
+        // A container: a cup, jug, bag or a machine's own; pickable unless a machine holds it.
+        public static Container NewContainer(GameObject go, interactableType type, Container.ContainerType containerType, float capacity, InventoryItem[] accepted, InventoryItem item)
+        {
+            Container container = Interactable<Container>(go, type, new Vector3(0.1f, 0.15f, 0.1f));
+            container._containerType = containerType;
+            container.cupCapacity = capacity;
+            container.acceptedItems = accepted;
+            container.canPickedUp = true;
+            container.correspodingItem = item;
+            if (item != null)
+            {
+                item.itemPrefab = go;
+            }
+            return container;
+        }
+
+        // A recipe asset making one item.
+        public static MachineRecipe Recipe(string output)
+        {
+            MachineRecipe recipe = ScriptableObject.CreateInstance<MachineRecipe>();
+            recipe.name = output;
+            recipe.outputItem = Items.Get(output);
+            recipe.baseQuality = 50;
+            recipe.craftingTime = 1f;
+            recipe.inputItem = new RecipeItemSet[0];
+            return recipe;
+        }
+
+        // Sets what the inspector would for the prefab's game components (placeholders, sound, the scene's managers).
+        public static void Wire(GameObject go)
+        {
+            foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                if (!(c is HighlightPlus.HighlightEffect))
+                {
+                    SceneKit.Wire(c);
+                }
+            }
+        }
+
+        static T Interactable<T>(GameObject go, interactableType type, Vector3 size) where T : InteractableItem
+        {
+            T item = go.GetComponent<T>() ?? go.AddComponent<T>();
+            BoxCollider body = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+            body.size = size;
+            go.tag = "Interactable";
+            go.layer = InteractableLayer;
+            if (go.GetComponent<AudioSource>() == null)
+            {
+                go.AddComponent<AudioSource>();
+            }
+            if (go.GetComponent<Photon.Pun.PhotonView>() == null)
+            {
+                go.AddComponent<Photon.Pun.PhotonView>();
+            }
+            item._type = type;
+            return item;
+        }
+    }
+}
