@@ -19,7 +19,9 @@ namespace Play
     public static class Machines
     {
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
-            BeanBag = "CoffeeBag", KnockBox = "KnockBox";
+            BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
+            HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
+            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = "IceScoop";
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
@@ -43,8 +45,18 @@ namespace Play
             });
             Prefab(Grinder, BuildGrinder);
             Prefab(Espresso, BuildEspresso);
+            Prefab(MilkCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Milk, 1000f, new[] { Items.Get(Items.Milk) }, Item("milk_carton", go)));
+            Prefab(CreamCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Cream, 500f, new[] { Items.Get(Items.Cream) }, Item("cream_carton", go)));
+            Prefab(IceBox, go => NewContainer(go.AddComponent<AnimatedContainer>().gameObject, interactableType.container, Container.ContainerType.EndlessContainer, 2000f, new[] { Items.Get(Items.Ice) }, Item("icebox", go)).canPickedUp = false);
+            Prefab(Scoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 100f, new[] { Items.Get(Items.Ice) }, Item("icescoop", go)));
+            BuildHandMachines();
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+            // The presses and shakes of hand machines play one of these.
+            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
+            sounds.manualShakeSounds = new[] { AudioClip.Create("Shake", 44100, 1, 44100, false) };
+            sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
+            sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
             // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
             // a portafilter, a cup and the knock box.
@@ -53,7 +65,7 @@ namespace Play
             Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
             GameObject counter = SceneKit.New("Counter");
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(6f, 0.9f, 0.8f);
+            counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
             counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
             Place(Grinder, new Vector3(-1f, 0.9f, 2.5f));
             Place(Espresso, new Vector3(0.6f, 0.9f, 2.5f));
@@ -61,6 +73,115 @@ namespace Play
             Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
             Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
             Place(KnockBox, new Vector3(2.3f, 1f, 2.3f));
+            Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
+            Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
+            // The back counter: milk and cream, the hand machines and the electric frother.
+            GameObject back = Object.Instantiate(counter, new Vector3(0f, 0.45f, -2.5f), Quaternion.identity);
+            back.name = "BackCounter";
+            Place(MilkCarton, new Vector3(-2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Milk), 1000f, 5f));
+            Place(HandGrinder, new Vector3(-1.5f, 1.05f, -2.3f));
+            Place(HandFrother, new Vector3(-0.5f, 1.05f, -2.3f));
+            Place(WhipCreamer, new Vector3(0.5f, 1.05f, -2.3f));
+            Place(Shaker, new Vector3(1.5f, 1.05f, -2.3f));
+            Place(CreamCarton, new Vector3(2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(ElectricFrother, new Vector3(3.5f, 1.05f, -2.3f));
+        }
+
+        // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or
+        // by their button (electric, 10 s).
+        static void BuildHandMachines()
+        {
+            InventoryItem[] beans = { Items.Get(Items.Beans), Items.Get(Items.Grounds[1]) };
+            foreach (bool manual in new[] { true, false })
+            {
+                Prefab(manual ? HandGrinder : ElectricHandGrinder, go =>
+                {
+                    BaseHandMachine root = HandRoot(go, MachineType.Grinder, Item(manual ? "handgrinder_1" : "handgrinder_electric1", go), manual, Container.ContainerType.HandGrinder, beans);
+                    HandGrinder grinder = Function<HandGrinder>(root, MachineType.Grinder, 1f);
+                    grinder.machine = root;
+                    grinder.grindingItem = Items.Get(Items.Beans);
+                    grinder.grindedItem = Items.Get(Items.Grounds[1]);
+                    if (!manual)
+                    {
+                        Button(go, "HandGrinderButton", new Vector3(0.1f, 0.2f, -0.1f), grinder.RunMachine, 1);
+                    }
+                    Wire(go);
+                });
+            }
+            InventoryItem[] milks = { Items.Get(Items.Milk), Items.Get(Items.SteamedMilk), Items.Get(Items.Froth) };
+            foreach (bool manual in new[] { true, false })
+            {
+                Prefab(manual ? HandFrother : ElectricFrother, go =>
+                {
+                    BaseHandMachine root = HandRoot(go, MachineType.MilkFrother, Item(manual ? "handfrother_1" : "milkfrother_1", go), manual, Container.ContainerType.HandFrother, milks);
+                    HandFrother frother = Function<HandFrother>(root, MachineType.MilkFrother, 5f);
+                    frother.handMachine = root;
+                    frother.frothingItem = Items.Get(Items.Milk);
+                    frother.frotherItem = Items.Get(Items.Froth);
+                    HandFrotherPress press = SceneKit.Add<HandFrotherPress>("Plunger", go.transform);
+                    press.switchObject = SceneKit.New("Body", go.transform);
+                    press.afterTog = new Vector3(0f, -0.05f, 0f);
+                    frother.machineAnimations = new MachineButtonAnimation[] { press };
+                    frother.frothButtonAnim = SceneKit.Add<MachineButtonAnimation>("FrothLight", go.transform);
+                    frother.heatButtonAnim = SceneKit.Add<MachineButtonAnimation>("HeatLight", go.transform);
+                    if (!manual)
+                    {
+                        Button(go, "FrotherButton", new Vector3(0.1f, 0.2f, -0.1f), frother.RunMachine, 1);
+                        Button(go, "FrotherHeatButton", new Vector3(-0.1f, 0.2f, -0.1f), frother.RunHeatMachine);
+                    }
+                    Wire(go);
+                });
+            }
+            Prefab(WhipCreamer, go =>
+            {
+                BaseHandMachine root = HandRoot(go, MachineType.WhipCreamer, Item("whipcreamer_1", go), true, Container.ContainerType.WhipCream,
+                    Items.Get(Items.Cream), Items.Get(Items.WhippedCream));
+                WhipCreamer whip = Function<WhipCreamer>(root, MachineType.WhipCreamer, 1f);
+                whip.machine = root;
+                whip.whippingItem = Items.Get(Items.Cream);
+                whip.recipeList = new List<MachineRecipe> { Recipe(Items.WhippedCream) };
+                whip.shakerObject = ShakeAnimation(whip).gameObject;
+                Wire(go);
+            });
+            Prefab(Shaker, go =>
+            {
+                BaseHandMachine root = HandRoot(go, MachineType.Shaker, Item("shaker_1", go), true, Container.ContainerType.CoctailShaker,
+                    Items.Get(Items.Espresso), Items.Get(Items.Ice), Items.Get(Items.Milk), Items.Get(Items.Shakerato));
+                ShakerFunction shaker = Function<ShakerFunction>(root, MachineType.Shaker, 1f);
+                shaker.shakerRecipes = new List<CoffeeRecipe> { Shakerato() };
+                shaker.shakerObject = ShakeAnimation(shaker).gameObject;
+                Wire(go);
+            });
+        }
+
+        // The punch a shake press gives the machine's body, which then returns to its rest position.
+        static HandMachine_Shaker ShakeAnimation(MachineFunction function)
+        {
+            HandMachine_Shaker shake = SceneKit.Add<HandMachine_Shaker>("ShakeAnimation", function.transform);
+            shake.switchObject = SceneKit.New("Body", function.transform);
+            shake.switchObject.transform.localPosition = new Vector3(0f, 0.12f, 0f);
+            function.machineAnimations = new MachineButtonAnimation[] { shake };
+            return shake;
+        }
+
+        // The shaken recipe the shaker knows: espresso shaken with ice (a tall cup's measure).
+        static CoffeeRecipe Shakerato()
+        {
+            CoffeeRecipe recipe = ScriptableObject.CreateInstance<CoffeeRecipe>();
+            recipe.name = Items.Shakerato;
+            recipe.recipeKey = Items.Shakerato;
+            recipe.isShakeNeeded = true;
+            recipe.shakeItem = Items.Get(Items.Shakerato);
+            recipe.isIcedCoffee = true;
+            recipe.sizeDetails = new[]
+            {
+                new SizeDetail
+                {
+                    cupSize = CupSize.tallCup, price = 5,
+                    recipeItems = new[] { new RecipeItemSet { item = Items.Get(Items.Espresso), amount = 60 }, new RecipeItemSet { item = Items.Get(Items.Ice), amount = 100 } }
+                }
+            };
+            return recipe;
         }
 
         // The grinder: beans are poured into its hopper (the fixed input container); a portafilter goes on the
@@ -120,6 +241,9 @@ namespace Play
                 ui.sliderBGImages[i] = new Sprite();
                 ui.sliderFillImages[i] = new Sprite();
             }
+            // The hand-machine prompt: what a press does and the press key, beside its completion slider.
+            ui.pressE_InteractInfoText.AddComponent<TextMeshProUGUI>();
+            ui.pressE_Text.AddComponent<TextMeshProUGUI>().text = "E";
             ui.fillSliderList = new List<GameObject> { FillBar("CupFill", ui.cupOverviewFillParent) };
             ui.pickedCupFillList = new List<GameObject> { FillBar("PickedFill", ui.pickedCupFillParent) };
             ui.targetCupFillList = new List<GameObject> { FillBar("TargetFill", ui.targetCupFillParent) };
@@ -197,7 +321,8 @@ namespace Play
 
         public static T Function<T>(InteractableItem root, MachineType type, float power) where T : MachineFunction
         {
-            T function = SceneKit.Add<T>(typeof(T).Name, root.transform);
+            // A hand machine carries its functions on its root, where the code looks for them on the held item.
+            T function = root is BaseHandMachine ? root.gameObject.AddComponent<T>() : SceneKit.Add<T>(typeof(T).Name, root.transform);
             function.functionType = type;
             function.machinePower = power;
             if (root is BaseMachine machine)

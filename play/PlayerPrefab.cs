@@ -74,7 +74,7 @@ namespace Play
             pickup.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
             pickup.dummyPlaceObject.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             pickup.hitMask = 1 | (1 << 8) | (1 << 17); // floors and counters, and what stands on them
-            go.AddComponent<UtilityController>();
+            go.AddComponent<UtilityController>().interactionHoldObjects = new[] { SceneKit.New("InteractionHold", go.transform) }; // where a hand machine is worked
             go.AddComponent<InteractionController>().interactionLayers = (1 << 8) | (1 << 17); // interactables; machine slots and buttons
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();

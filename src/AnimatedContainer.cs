@@ -33,7 +33,7 @@ public class AnimatedContainer : Container
                         if (totalAmount > cupTotalAmount && pickedItemContainer.AddFill(new CupFill(fillList[0].GetFillInventoryItem(), cupTotalAmount,
                                 -20)))
                         {
-                            fillList[0].DecreaseFillAmount(cupTotalAmount);
+                            DecreaseFill(fillList[0], cupTotalAmount);
                             MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("IceShovelFillSound", .8f);
                             return;
                         }
@@ -43,7 +43,7 @@ public class AnimatedContainer : Container
                         if (pickedItemContainer.AddFill(new CupFill(fillList[0].GetFillInventoryItem(), totalAmount,
                                 -20)))
                         {
-                            fillList[0].DecreaseFillAmount(totalAmount);
+                            DecreaseFill(fillList[0], totalAmount);
                             MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("IceShovelFillSound", 1F);
                             return;
                         }

@@ -121,6 +121,7 @@ public class Container : InteractableItem
         {
             fillList.Remove(_fill);
         }
+        UpdateFillGfx();
     }
 
     public void SetTempChangeRestriction(bool status)

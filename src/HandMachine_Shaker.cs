@@ -13,8 +13,8 @@ public class HandMachine_Shaker : MachineButtonAnimation
     // Start is called before the first frame update
     void Start()
     {
-        // Stores this object's local position, yet switchObject is what gets reset to it.
-        initialPos = transform.localPosition;
+        // The rest position of switchObject, which ResetShaker and UseButton put back.
+        initialPos = switchObject.transform.localPosition;
     }
 
     // Update is called once per frame

@@ -40,7 +40,7 @@ public class Syrup : Container
             if (!pickedCup.IsCupFull(transferAmount) && pickedCup.AddFill(new CupFill(sourceFill.GetFillInventoryItem(),
                     transferAmount,25)))
             {
-                fillList[0].DecreaseFillAmount(transferAmount);
+                DecreaseFill(fillList[0], transferAmount);
                 UpdateFillGfx();
 
                 // Tests placeSound but plays singleSyrupPressSound.
