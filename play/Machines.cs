@@ -244,6 +244,7 @@ namespace Play
             // The hand-machine prompt: what a press does and the press key, beside its completion slider.
             ui.pressE_InteractInfoText.AddComponent<TextMeshProUGUI>();
             ui.pressE_Text.AddComponent<TextMeshProUGUI>().text = "E";
+            ui.e_InteractSlider.maxValue = 100f;
             ui.fillSliderList = new List<GameObject> { FillBar("CupFill", ui.cupOverviewFillParent) };
             ui.pickedCupFillList = new List<GameObject> { FillBar("PickedFill", ui.pickedCupFillParent) };
             ui.targetCupFillList = new List<GameObject> { FillBar("TargetFill", ui.targetCupFillParent) };

@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using Play;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -7,18 +9,70 @@ namespace Tests
 {
     public class MachineTests
     {
-        // Typed lines: turn to an object and press E on it, or pick it up (hold R).
+        // Typed lines: turn to an object and press E on it (a held item goes into it or down on it), pick
+        // one up (hold R), pour what is held into it (hold R for some seconds), work a held hand machine while
+        // looking away down the street (F, then E presses).
         static string[] Use(string name) => new[] { "look " + name, "wait 0.1", "press e", "wait 0.5" };
         static string[] Pick(string name) => new[] { "look " + name, "hold r 0.5" };
+        static string[] Pour(string into, float seconds) => new[] { "look " + into, "wait 0.1", "hold r " + seconds };
+        static string[] Work(string handMachine) => Pick(handMachine).Concat(new[] { "look Line1", "wait 0.2", "press f", "wait 0.5" })
+            .Concat(Enumerable.Repeat(new[] { "press e", "wait 0.35" }, 20).SelectMany(l => l)).ToArray();
 
-        // Power on, beans into the grinder's hopper, the bag back on the counter, the portafilter on the grinder.
-        static readonly string[] GrindIntoPortafilter = new[] { "look FuseBox", "press e" }.Concat(Pick("CoffeeBag"))
-            .Concat(new[] { "look GrinderHopper", "hold r 3" }).Concat(Use("Counter")).Concat(Pick("Portafilter"))
-            .Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton")).Concat(new[] { "wait 3" }).ToArray();
+        static readonly string[] PowerOn = { "look FuseBox", "press e" };
+
+        // Beans (one second's pour is 10) into the grinder's hopper, the bag back, the portafilter on the grinder, run it.
+        static string[] GrindIntoPortafilter(float pourSeconds) => Pick(Machines.BeanBag).Concat(Pour("GrinderHopper", pourSeconds))
+            .Concat(Use("Counter")).Concat(Pick(Machines.Portafilter)).Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton"))
+            .Concat(new[] { "wait 3" }).ToArray();
+
+        static readonly string[] PortafilterAndCupOnTheEspressoMachine = Pick(Machines.Portafilter).Concat(Use("EspressoInputSlot"))
+            .Concat(Pick(Machines.ShortCup)).Concat(Use("EspressoOutputSlot")).ToArray();
 
         static Container Find(string name) => GameObject.Find(name).GetComponent<Container>();
 
+        static string Label(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text;
+
         static string Contents(Container c) => string.Join(", ", c.fillList.Select(f => f.GetFillInventoryItem().identifierName + " " + f.GetFillAmount().ToString("F0")));
+
+        // What the screen printed while the lines ran.
+        static string Screen(Session session, params string[][] lines)
+        {
+            StringWriter screen = new StringWriter();
+            Host.Output = screen;
+            session.Run(lines.SelectMany(l => l).ToArray());
+            Host.Output = TextWriter.Null;
+            return screen.ToString();
+        }
+
+        [Fact]
+        public void SlotsTakeTheirContainerTypeAndButtonsRunOrStopTheMachineOnlyWithPower()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Assert.Contains("[Info] There is no electricity.", Screen(session, Use("GrinderButton")));
+
+                session.Run(PowerOn);
+                string refused = Screen(session, Pick(Machines.ShortCup), Use("GrinderOutputSlot"));
+                Assert.Contains("[Info] This item is not suitable.", refused);
+                Assert.Equal(Machines.ShortCup, MainSystemController.MainController.pickupManager.pickedItem.name);
+
+                session.Run(Use("Counter"));
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("GrinderOutputSlot"));
+                Assert.Null(MainSystemController.MainController.pickupManager.pickedItem);
+                Assert.Contains("[Info] Fresh coffee beans are needed.", Screen(session, Use("GrinderButton")));
+
+                session.Run(Pick(Machines.BeanBag));
+                session.Run(Pour("GrinderHopper", 3));
+                session.Run(Use("Counter"));
+                session.Run("look GrinderButton", "wait 0.1", "press e", "wait 0.5");
+                Assert.Equal("Working", Label("GrinderLcd"));
+                session.Run("press e", "wait 1");
+                Assert.Equal("Idle", Label("GrinderLcd"));
+                Assert.InRange(Find(Machines.Portafilter).GetCupTotalAmount(), 3f, 10f);
+            }
+        }
 
         [Fact]
         public void AnEspressoIsMadeFromBeansThroughTheGrinderAndThePortafilter()
@@ -26,22 +80,114 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run(GrindIntoPortafilter);
+                session.Run(PowerOn);
+                session.Run(GrindIntoPortafilter(3));
                 Assert.Equal("groundcoffee_medium 20", Contents(Find(Machines.Portafilter)));
 
-                session.Run(Pick("Portafilter"));
-                session.Run(Use("EspressoInputSlot"));
-                session.Run(Pick("ShortCup"));
-                session.Run(Use("EspressoOutputSlot"));
+                session.Run(PortafilterAndCupOnTheEspressoMachine);
                 session.Run(Use("EspressoButton"));
-                Assert.Equal("Working", GameObject.Find("EspressoLcd").GetComponent<TMPro.TMP_Text>().text);
+                Assert.Equal("Working", Label("EspressoLcd"));
                 session.Run("wait 3");
 
                 Container cup = Find(Machines.ShortCup);
                 Assert.Equal("espresso 31", Contents(cup));
                 Assert.InRange(cup.GetCupTemperature(), 94f, 95f);
                 Assert.Equal("depleted_coffee 20", Contents(Find(Machines.Portafilter)));
-                Assert.Equal("Idle", GameObject.Find("EspressoLcd").GetComponent<TMPro.TMP_Text>().text);
+                Assert.Equal("Idle", Label("EspressoLcd"));
+            }
+        }
+
+        [Fact]
+        public void TheEspressoMachineRefusesWithoutCupsPoursWaterFromAnEmptyPortafilterAndBadEspressoFromTooFewGrounds()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                Assert.Contains("[Info] There is no input cup.", Screen(session, Use("EspressoButton")));
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("EspressoInputSlot"));
+                Assert.Contains("[Info] There is no output cup.", Screen(session, Use("EspressoButton")));
+
+                session.Run(Pick(Machines.ShortCup));
+                session.Run(Use("EspressoOutputSlot"));
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 3");
+                Assert.Equal("water 31", Contents(Find(Machines.ShortCup)));
+
+                // 10 units of beans give 9 of grounds (the grinder drops the last sliver); a double dose: 60 units of bad espresso; the spent grounds are refused after.
+                session.Run(GrindIntoPortafilter(1));
+                Assert.Equal("groundcoffee_medium 9", Contents(Find(Machines.Portafilter)));
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("EspressoInputSlot"));
+                session.Run(Use("DoseButton"));
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 4");
+                Assert.Equal("water 31, bad_quality_espresso 60", Contents(Find(Machines.ShortCup)));
+                Assert.Contains("[Info] Fresh coffee beans are needed.", Screen(session, Use("EspressoButton")));
+            }
+        }
+
+        [Fact]
+        public void TheGrinderGrindsAtTheChosenSizeRefusesSpentGroundsAndTheKnockBoxEmptiesThem()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run(Use("GrindSizeUp"));
+                session.Run(Use("GrindSizeUp"));
+                Assert.Equal("2", Label("GrindSize"));
+                session.Run(GrindIntoPortafilter(3));
+                Assert.Equal("groundcoffee_coarse 20", Contents(Find(Machines.Portafilter)));
+                session.Run(Use("GrindSizeDown"));
+                session.Run(Use("GrindSizeDown"));
+                Assert.Equal("1", Label("GrindSize"));
+
+                session.Run(PortafilterAndCupOnTheEspressoMachine);
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 3");
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("GrinderOutputSlot"));
+                Assert.Contains("[Info] Fresh coffee beans are needed.", Screen(session, Use("GrinderButton")));
+
+                session.Run(Pick(Machines.Portafilter));
+                Assert.Contains("[Info] It is emptied.", Screen(session, Use(Machines.KnockBox)));
+                Assert.True(Find(Machines.Portafilter).IsCupEmpty());
+                Assert.Equal("depleted_coffee 20", Contents(GameObject.Find(Machines.KnockBox).GetComponent<EspressoKnockBox>().container));
+            }
+        }
+
+        [Fact]
+        public void HandMachinesTurnTheirContentsIntoTheirProductPressByPress()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(Pick(Machines.CreamCarton));
+                session.Run(Pour(Machines.WhipCreamer, 5));
+                session.Run(Use("BackCounter"));
+                Transform body = GameObject.Find(Machines.WhipCreamer).transform.Find("Body");
+                Vector3 rest = body.localPosition;
+                string screen = Screen(session, Work(Machines.WhipCreamer));
+                Assert.Contains("[pressE_InteractInfoText] Froth", screen);
+                Assert.Contains("[Info]  + Whipped Cream", screen);
+                Assert.Equal("whippedcream 50", Contents(GameObject.Find(Machines.WhipCreamer).GetComponent<BaseHandMachine>().machineContainer));
+                // The shake's punch has ended with the body back where it rests.
+                Assert.Equal(rest, body.localPosition);
+                Assert.False(MainSystemController.MainController.utilityController._isInteractionModeActive);
+
+                session.Run(Use("BackCounter"));
+                session.Run(Pick(Machines.MilkCarton));
+                session.Run(Pour(Machines.HandFrother, 5));
+                session.Run(Use("Counter"));
+                session.Run(Pick(Machines.HandFrother));
+                session.Run("look Line1", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
+                float completion = GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().completionPercentage;
+                Assert.InRange(completion, 10f, 20f);
+                Assert.True(MainSystemController.MainController._gameUIController._OverlayController.e_InteractSlider.value > completion - 1f);
+                session.Run(Enumerable.Repeat(new[] { "press e", "wait 0.35" }, 20).SelectMany(l => l).ToArray());
+                Assert.Equal("milkfoam 50", Contents(GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().machineContainer));
             }
         }
     }
