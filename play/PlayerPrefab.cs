@@ -54,7 +54,8 @@ namespace Play
             AnimationController animation = go.AddComponent<AnimationController>();
             animation.Weapons_UI = new GameObject[2];
             animation._C_Axe = SceneKit.New("C_Axe", go.transform);
-            animation._C_Axe.AddComponent<BoxCollider>();
+            animation._C_Axe.AddComponent<BoxCollider>().isTrigger = true; // the axe hits by trigger (C_Axe.OnTriggerEnter)
+            animation._C_Axe.layer = 2; // rays look past it
             SceneKit.New("TriggerLayer", go.transform).AddComponent<BoxCollider>().isTrigger = true;
             SceneKit.New("DisplacementLayer", go.transform).AddComponent<BoxCollider>().isTrigger = true;
 
@@ -69,9 +70,8 @@ namespace Play
             animation._FillSoundController.s = go.GetComponent<AudioSource>();
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
             go.AddComponent<PickupManager>();
-            go.AddComponent<UtilityController>();
-            // The ray finds every layer but the held item's (29).
-            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
+            go.AddComponent<UtilityController>().interactionHoldObjects = new[] { SceneKit.New("InteractionHold", go.transform) }; // where a hand machine is worked
+            go.AddComponent<InteractionController>();
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             Props.BuildHands(go);
