@@ -68,7 +68,7 @@ namespace Play
             Place(BeanBag, new Vector3(-2f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
             Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
             Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
-            Place(KnockBox, new Vector3(2.3f, 1f, 2.3f));
+            Place(KnockBox, new Vector3(2.6f, 1f, 2.3f));
             Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
             Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
             // The back counter: milk and cream, the hand machines and the electric frother.

@@ -161,7 +161,7 @@ namespace Play
             chairItem.buildigData.spawnPrefab = chairPrefab;
             prefabs.Add(chairPrefab);
             GameObject chair = SceneKit.New("Chair", props, false);
-            chair.transform.position = new Vector3(-1.2f, 0f, 1.2f);
+            chair.transform.position = new Vector3(-1.5f, 0f, 1.5f);
             placed.Add(Chair(chair, chairItem));
             chair.SetActive(true);
             SceneKit.New("ChairSpot", props).transform.position = chair.transform.position;

@@ -544,6 +544,8 @@ public class PickupManager : MonoBehaviour
 
         MainSystemController.MainController._gameUIController._OverlayController.DisableCupFillOverlay();
         dummyPlaceObject.gameObject.SetActive(false);
+        // Hidden while it touches what the item went into, it gets no OnTriggerExit from it.
+        dummyPlaceObject.collidingObjects.Clear();
         pickedItem = null;
     }
 
