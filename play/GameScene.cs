@@ -85,6 +85,7 @@ namespace Play
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
             Staff.Build(S<StaffAI.StaffManager>("StaffManager", systems));
+            Items.Build(systems.GetComponentInChildren<SaveSystem>());
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -161,6 +162,7 @@ namespace Play
             {
                 SceneKit.Wire(c);
             }
+            Machines.Build();
             Customers.Build(canvas);
         }
 

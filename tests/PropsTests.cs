@@ -21,10 +21,10 @@ namespace Tests
                 Assert.Equal("- Milk 1000.0 ml", Overlay.contentText.text);
 
                 // A cup holder hands out a cup of its size from the stock bought for the cafe.
-                MainSystemController.MainController.warehouseController.AddItem(new WarehouseItem(Props.Item("cup_grande"), 3));
+                MainSystemController.MainController.warehouseController.AddItem(new WarehouseItem(Items.Get(Items.Cups[2]), 3));
                 session.Run("look CupHolderGrande", "press e", "wait 0.5");
-                Assert.Equal(Props.Item("cup_grande"), Hands.GetPickedItem().correspodingItem);
-                Assert.Equal(2, MainSystemController.MainController.warehouseController.GetItemCount(Props.Item("cup_grande")));
+                Assert.Equal(Items.Get(Items.Cups[2]), Hands.GetPickedItem().correspodingItem);
+                Assert.Equal(2, MainSystemController.MainController.warehouseController.GetItemCount(Items.Get(Items.Cups[2])));
 
                 // Out of reach nothing shows.
                 session.Run("hold s 3", "look MilkCarton", "wait 0.1");
