@@ -73,22 +73,22 @@ namespace Play
             // middle, the stove and kettle on the right. Machines stand on it, facing the room.
             GameObject counter = SceneKit.New("MachineCounter");
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
-            counter.transform.position = new Vector3(0f, 0.45f, -2.5f);
-            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(0f, 0.9f, -2.3f);
+            counter.AddComponent<BoxCollider>().size = new Vector3(5.6f, 0.9f, 0.8f);
+            counter.transform.position = new Vector3(1.2f, 0.45f, -2.5f);
+            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(1.2f, 0.9f, -2.3f);
             const float machine = 1.2f, item = 1.03f;
-            Place(MilkWand, new Vector3(-3f, machine, -2.6f));
-            Place(MilkJug, new Vector3(-2.4f, item, -2.3f));
-            Place(IceMaker, new Vector3(-1.6f, machine, -2.6f));
-            Place(IceScoop, new Vector3(-1f, item, -2.3f));
-            Place(SyrupBottle, new Vector3(-0.5f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(syrup, 500f, 25f));
-            Place(DripMachine, new Vector3(0.3f, machine, -2.6f));
-            Place(Dripper, new Vector3(1f, item, -2.3f));
-            Place(CoffeeFilter, new Vector3(1.4f, item, -2.3f));
-            Place(Blender, new Vector3(2.1f, machine, -2.6f));
-            Place(BlenderJug, new Vector3(2.7f, item, -2.3f));
-            Place(Stove, new Vector3(3.3f, machine, -2.6f));
-            Place(Kettle, new Vector3(3.9f, item, -2.3f));
+            Place(MilkWand, new Vector3(-1.2f, machine, -2.6f));
+            Place(MilkJug, new Vector3(-0.75f, item, -2.3f));
+            Place(IceMaker, new Vector3(-0.3f, machine, -2.6f));
+            Place(IceScoop, new Vector3(0.15f, item, -2.3f));
+            Place(SyrupBottle, new Vector3(0.5f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(syrup, 500f, 25f));
+            Place(DripMachine, new Vector3(1f, machine, -2.6f));
+            Place(Dripper, new Vector3(1.5f, item, -2.3f));
+            Place(CoffeeFilter, new Vector3(1.85f, item, -2.3f));
+            Place(Blender, new Vector3(2.3f, machine, -2.6f));
+            Place(BlenderJug, new Vector3(2.75f, item, -2.3f));
+            Place(Stove, new Vector3(3.2f, machine, -2.6f));
+            Place(Kettle, new Vector3(3.6f, item, -2.3f));
         }
 
         // The steam wand: the jug goes on its slot (E steams, F froths), its button runs it; the handle and steam animate.
