@@ -20,5 +20,34 @@ namespace Tests
                 Assert.Null(Hands.GetPickedItem());
             }
         }
+
+        [Fact]
+        public void ASyrupBottleAddsADoseOfTenAPress()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("look Cup", "hold r 0.5", "look SyrupBottle", "wait 0.2", "press e", "wait 0.2", "press e", "wait 0.2");
+                Container cup = Hands.GetPickedItem().GetComponent<Container>();
+                Assert.Equal(20f, cup.GetCupTotalAmount(), 3);
+                Assert.Equal(480f, GameObject.Find("SyrupBottle").GetComponent<Container>().GetCupTotalAmount(), 3);
+            }
+        }
+
+        [Fact]
+        public void WithoutPowerTheMachinesRefuseToRun()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                foreach (string button in new[] { "MilkWandButton", "DripButton", "BlenderButton" })
+                {
+                    session.Run("look " + button, "wait 0.2", "press e", "wait 0.2");
+                    Assert.True(Shown("There is no electricity."), button);
+                    Assert.DoesNotContain(Object.FindObjectsOfType<MachineFunction>(), f => f.isRunning);
+                    session.Run("wait 6");
+                }
+            }
+        }
     }
 }
