@@ -84,7 +84,7 @@ namespace Play
             S<AchievementController>("AchievementController", systems).achievementList = GameData.Achievements();
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
-            S<StaffAI.StaffManager>("StaffManager", systems);
+            Staff.Build(S<StaffAI.StaffManager>("StaffManager", systems));
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -115,14 +115,13 @@ namespace Play
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
-            BuildTablet(tablet);
+            Tablet.Build(tablet, canvas);
+            Staff.BuildTabs(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
             Menus.BuildSleep(ui, canvas);
             Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
-            S<BillUIController>("BillUIController", canvas);
-            S<LoanTabUI>("LoanTabUI", canvas);
             S<HoverItem>("HoverItem", canvas);
             BuildToasts(canvas);
             BuildInventoryTabs(S<TabMenuController>("TabMenuController", canvas));
@@ -156,28 +155,13 @@ namespace Play
             Machines2.Build();
             // The cafe's front and street.
             Street.Build();
+            Shop.Build(systems, canvas);
 
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
             }
             Customers.Build(canvas);
-        }
-
-        // The cafe tablet: its tabs (6 staff, 15 hiring) and the shop, supply, decoration, stock and hiring pages.
-        static void BuildTablet(CafeCanvasController tablet)
-        {
-            tablet.tabs = new GameObject[16];
-            for (int i = 0; i < tablet.tabs.Length; i++)
-            {
-                tablet.tabs[i] = SceneKit.New("Tab" + i, tablet.transform, false);
-            }
-            S<ShopList>("ShopList", tablet.transform);
-            S<SupplyTabController>("SupplyTab", tablet.tabs[1].transform);
-            S<ShopTabController>("ShopTab", tablet.tabs[2].transform);
-            S<DecorationTabController>("DecorationTab", tablet.tabs[3].transform);
-            S<StockUIController>("StockUI", tablet.tabs[4].transform);
-            S<StaffHiringTabController>("StaffHiringTab", tablet.tabs[15].transform);
         }
 
         // The quest bar: its title, three task rows and a background per task count.
@@ -199,7 +183,7 @@ namespace Play
             }
         }
 
-        // The inventory's category tabs (coffee machines, decoration, shelves) and its entry prefab.
+        // The inventory's category tabs (coffee machines, decoration, shelves) with their buttons, and its entry prefab (a use button with a sell button).
         static void BuildInventoryTabs(TabMenuController menu)
         {
             menu.tabs = new TabFrame[3];
@@ -209,6 +193,7 @@ namespace Play
                 tab.tabCategory = (itemCategory)i;
                 tab.tabContentBox = SceneKit.New("Content", tab.transform).transform;
                 menu.tabs[i] = tab;
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("InventoryTabButton" + i, menu.transform).onClick, menu.openTab, i);
             }
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
@@ -216,6 +201,7 @@ namespace Play
                 InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
                 SceneKit.Wire(entry);
                 UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
+                SceneKit.Button("SellButton", go.transform, entry.SellItem);
             });
         }
 
@@ -274,7 +260,7 @@ namespace Play
         }
 
         // Sets a private serialized field, as the inspector does.
-        static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
