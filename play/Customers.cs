@@ -4,7 +4,6 @@
 // the drinks. Guests sit on the chairs the props place.
 using System.Collections.Generic;
 using System.Reflection;
-using HighlightPlus;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -65,13 +64,17 @@ namespace Play
                 }
             }
 
+            // The litter guests drop, where the scene holds none yet.
             CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            GameObject litter = DirtPrefab("Litter", DirtType.garbage);
-            Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
-            Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
-            Set(cleaning, "groundDirtObjects", new[] { litter });
-            Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("Cigarette", DirtType.cigar) });
-            Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBag", DirtType.garbageBag));
+            foreach ((string field, string name, DirtType type) in new[] { ("footprintDirtObjects", "Footprint", DirtType.broom),
+                ("groundDirtObjects", "Litter", DirtType.garbage), ("cigarDirtObjects", "CigaretteButt", DirtType.cigar) })
+            {
+                FieldInfo f = typeof(CleaningController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (f.GetValue(cleaning) == null || ((GameObject[])f.GetValue(cleaning)).Length == 0)
+                {
+                    f.SetValue(cleaning, new[] { DirtPrefab(name, type) });
+                }
+            }
         }
 
         // A guest: body collider, agent, animator, the character scripts, a head canvas for the order
@@ -229,12 +232,6 @@ namespace Play
             items.CopyTo(all, 0);
             all[items.Length] = item;
             return all;
-        }
-
-        // Sets a private serialized field, as the inspector does.
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }
