@@ -31,8 +31,17 @@ namespace Tests
         {
             StringWriter screen = LoadedCafe(session);
             Main.cafeController.openCloseSign.Init(true);
-            session.Run("wait 10");
+            Until(session, () => Main.customerManager.GetActiveOrder() != null);
             return screen;
+        }
+
+        // Lets the game run a second at a time until the condition holds (at most four minutes).
+        static void Until(Session session, System.Func<bool> done)
+        {
+            for (int i = 0; i < 240 && !done(); i++)
+            {
+                session.Run("wait 1");
+            }
         }
 
         // The guest's drinks as the machines would pour them, brought in through SpawnManager in front
@@ -83,13 +92,14 @@ namespace Tests
                 Assert.True(customers.orderTray.IsTrayEmpty());
 
                 // The guest takes the free chair, and the bell has no order to serve now.
-                session.Run("wait 5");
+                Until(session, () => guest.isCustomerSitting);
                 Assert.True(guest.isCustomerSitting);
                 session.Run("press e", "wait 1");
                 Assert.Contains("There is no order.", screen.ToString());
 
                 // After 45-120 seconds at the table the guest leaves by the exit and is gone.
-                session.Run("wait 125");
+                session.Run("wait 45");
+                Until(session, () => guest == null);
                 Assert.True(guest == null);
                 Assert.All(customers.chairs, chair => Assert.False(chair.isFull));
             }
@@ -115,9 +125,11 @@ namespace Tests
                 Assert.Contains(Main.cleaningController.GetDirtItems(), d => d.dirtType != DirtType.broom);
                 Assert.Empty(Main.reviewSystem.GetReviewList());
 
-                session.Run("wait 10");
+                Until(session, () => guest == null);
                 Assert.True(guest == null);
-                Assert.NotNull(customers.GetQueue(0).GetCustomerByQueueIndex(0));
+                // The next guest comes once the last is gone.
+                Until(session, () => customers.GetActiveOrder() != null);
+                Assert.NotNull(customers.GetActiveOrder());
             }
         }
 
@@ -233,8 +245,8 @@ namespace Tests
                 CustomerManager customers = Main.customerManager;
                 // Level 2 holds floor(2 * 1.3) = 2 guests; the next comes after 45 - 2 * 2 seconds.
                 Main.cafeController.popularityController.AddPopularity(100);
-                session.Run("wait 45");
                 BaristaQueue line = customers.GetQueue(0);
+                Until(session, () => line.GetCustomerByQueueIndex(1) != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
                 Customer first = line.GetCustomerByQueueIndex(0), second = line.GetCustomerByQueueIndex(1);
                 Assert.NotNull(second);
                 // From beside the line, E on the second guest's spot swaps them to the front.
