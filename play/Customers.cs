@@ -1,7 +1,7 @@
 // The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
-// prefabs (index 11 the tutorial guest), the order list rows, the tray and its bell behind the counter,
-// the review rows and stars, a tip box, the checkout signs, the litter customers drop, and cups for
-// the drinks. Guests sit on the chairs the props place.
+// prefabs (index 11 the tutorial guest), the order list rows, the tray, its bell and a tip box at the
+// left end of the coffee bar, the review rows and stars, the checkout signs. Guests sit on the chairs the
+// props place, drink from the props' cups and drop the litter the staff's part holds (play/Staff.cs).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -39,7 +39,7 @@ namespace Play
 
             BuildCups(Object.FindObjectOfType<CafeController>());
             BuildTrayAndBell(Object.FindObjectOfType<OrderTray>(), Object.FindObjectOfType<TriggerButton>());
-            Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(0.3f, 0.95f, 3.1f));
+            Wire(SceneKit.Add<TipBox>("TipBox"), interactableType.tipbox, new Vector3(-2.3f, 0.95f, 2.5f));
 
             OrderListController orders = Object.FindObjectOfType<OrderListController>();
             orders.orderUIPrefab = SceneKit.Prefab("OrderUIItem", go =>
@@ -61,18 +61,6 @@ namespace Play
                 if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(sounds) == null || ((AudioClip[])f.GetValue(sounds)).Length == 0))
                 {
                     f.SetValue(sounds, new[] { Clip(f.Name), Clip(f.Name), Clip(f.Name) });
-                }
-            }
-
-            // The litter guests drop, where the scene holds none yet.
-            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            foreach ((string field, string name, DirtType type) in new[] { ("footprintDirtObjects", "Footprint", DirtType.broom),
-                ("groundDirtObjects", "Litter", DirtType.garbage), ("cigarDirtObjects", "CigaretteButt", DirtType.cigar) })
-            {
-                FieldInfo f = typeof(CleaningController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-                if (f.GetValue(cleaning) == null || ((GameObject[])f.GetValue(cleaning)).Length == 0)
-                {
-                    f.SetValue(cleaning, new[] { DirtPrefab(name, type) });
                 }
             }
         }
@@ -122,49 +110,17 @@ namespace Play
             });
         }
 
-        // The tutorial guest's fixed order, a short espresso, and a cup of each size for the drinks,
-        // taking every recipe's items (until the coffee items and cups land, play/Items.cs).
+        // The tutorial guest's fixed order, a short espresso (the cups are the props', play/Props.cs).
         static void BuildCups(CafeController cafe)
         {
             cafe.tutorialOrder = new CustomerOrder();
             cafe.tutorialOrder.AddToCoffeeList(new CoffeeOrder(cafe.GetRecipeByKey("coffee_espresso"), CupSize.shortCup));
-            List<InventoryItem> items = new List<InventoryItem>();
-            foreach (CoffeeRecipe recipe in cafe.coffeeRecipeList)
-            {
-                foreach (SizeDetail size in recipe.sizeDetails)
-                {
-                    foreach (RecipeItemSet set in size.recipeItems)
-                    {
-                        if (!items.Contains(set.item))
-                        {
-                            items.Add(set.item);
-                        }
-                    }
-                }
-            }
-            SpawnManager spawns = Object.FindObjectOfType<SpawnManager>();
-            foreach (CupSize cupSize in System.Enum.GetValues(typeof(CupSize)))
-            {
-                GameObject cup = SceneKit.Prefab(cupSize.ToString(), go =>
-                {
-                    go.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
-                    go.tag = "Interactable";
-                    Container container = go.AddComponent<Container>();
-                    container._type = interactableType.cup;
-                    container.canPickedUp = true;
-                    container.cupSize = cupSize;
-                    container.cupCapacity = 600f;
-                    container.acceptedItems = items.ToArray();
-                    SceneKit.Wire(container);
-                });
-                spawns.spawnableObjects = spawns.spawnableObjects == null ? new[] { cup } : Append(spawns.spawnableObjects, cup);
-            }
         }
 
         // The tray holds three items; the bell serves what is on it.
         static void BuildTrayAndBell(OrderTray tray, TriggerButton bell)
         {
-            Wire(tray, interactableType.ServiceTray, new Vector3(0.9f, 0.95f, 3.1f));
+            Wire(tray, interactableType.ServiceTray, new Vector3(-2.8f, 0.95f, 2.5f));
             tray.itemSlots = new ItemStorageSlot[3];
             for (int i = 0; i < tray.itemSlots.Length; i++)
             {
@@ -172,7 +128,7 @@ namespace Play
                 tray.itemSlots[i].transform.localPosition = new Vector3(0.15f * (i - 1), 0.05f, 0f);
             }
             bell.gameObject.AddComponent<AudioSource>();
-            Wire(bell, interactableType.ServiceBell, new Vector3(-0.3f, 0.95f, 3.1f));
+            Wire(bell, interactableType.ServiceBell, new Vector3(-3.35f, 0.95f, 2.5f));
         }
 
         // A placed interactable: collider, tag, type and place, and its references wired.
@@ -209,29 +165,9 @@ namespace Play
             return stars;
         }
 
-        static GameObject DirtPrefab(string name, DirtType type)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.tag = "Garbage";
-                go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
-                DirtItem dirt = go.AddComponent<DirtItem>();
-                dirt.dirtType = type;
-                SceneKit.Wire(dirt);
-            });
-        }
-
         static AudioClip Clip(string name)
         {
             return AudioClip.Create(name, 44100, 1, 44100, false);
-        }
-
-        static T[] Append<T>(T[] items, T item)
-        {
-            T[] all = new T[items.Length + 1];
-            items.CopyTo(all, 0);
-            all[items.Length] = item;
-            return all;
         }
     }
 }

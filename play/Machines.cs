@@ -21,7 +21,7 @@ namespace Play
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
-            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = "IceScoop";
+            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox";
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
@@ -44,7 +44,6 @@ namespace Play
             Prefab(Espresso, BuildEspresso);
             Prefab(CreamCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Cream, 500f, new[] { Items.Get(Items.Cream) }, Item("cream_carton", go)));
             Prefab(IceBox, go => NewContainer(go.AddComponent<AnimatedContainer>().gameObject, interactableType.container, Container.ContainerType.EndlessContainer, 2000f, new[] { Items.Get(Items.Ice) }, Item("icebox", go)).canPickedUp = false);
-            Prefab(Scoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 100f, new[] { Items.Get(Items.Ice) }, Item("icescoop", go)));
             BuildHandMachines();
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
@@ -54,12 +53,9 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
-            // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
-            // a portafilter, a cup and the knock box.
-            FuseBox fuse = Object.FindObjectOfType<FuseBox>();
-            fuse.transform.position = new Vector3(-3f, 1.5f, 0f);
-            Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
-            GameObject counter = SceneKit.New("MachineCounter");
+            // What a new cafe holds (the fuse box on the wall is the shop's, play/Shop.cs): the machines on the
+            // counter before the player with a bag of beans, a portafilter, a cup and the knock box.
+            GameObject counter = SceneKit.New("EspressoCounter");
             counter.tag = "Placeable";
             counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
             counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
@@ -70,16 +66,17 @@ namespace Play
             Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
             Place(KnockBox, new Vector3(2.6f, 1f, 2.3f));
             Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
-            Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
-            // The back counter: milk and cream, the hand machines and the electric frother.
-            GameObject back = Object.Instantiate(counter, new Vector3(0f, 0.45f, -2.5f), Quaternion.identity);
+            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): milk and cream, the hand
+            // machines and the electric frother.
+            GameObject back = Object.Instantiate(counter, new Vector3(-2.85f, 0.45f, -2.5f), Quaternion.identity);
             back.name = "HandMachineCounter";
-            Place(HandGrinder, new Vector3(-1.5f, 1.05f, -2.3f));
-            Place(HandFrother, new Vector3(-0.5f, 1.05f, -2.3f));
-            Place(WhipCreamer, new Vector3(0.5f, 1.05f, -2.3f));
-            Place(Shaker, new Vector3(1.5f, 1.05f, -2.3f));
-            Place(CreamCarton, new Vector3(2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(ElectricFrother, new Vector3(3.5f, 1.05f, -2.3f));
+            back.GetComponent<BoxCollider>().size = new Vector3(2.3f, 0.9f, 0.8f);
+            Place(HandGrinder, new Vector3(-3.6f, 1.05f, -2.3f));
+            Place(HandFrother, new Vector3(-3.2f, 1.05f, -2.3f));
+            Place(WhipCreamer, new Vector3(-2.8f, 1.05f, -2.3f));
+            Place(Shaker, new Vector3(-2.4f, 1.05f, -2.3f));
+            Place(CreamCarton, new Vector3(-2.05f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(ElectricFrother, new Vector3(-1.8f, 1.05f, -2.3f));
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or

@@ -2,7 +2,6 @@
 // sign and the doors, the floor's detectors, the pavement where passers-by come, linger and go, the
 // body guard's post, the car park with its gate, and the prefabs of the people and cars out there.
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -78,37 +77,6 @@ namespace Play
             GateDoor gate = Part<GateDoor>("CarParkGate", street, new Vector3(14f, 0f, -12f));
             gate.doorCenter = gate.gameObject;
             gate.moveAmount = new Vector3(0f, 0f, 3f);
-
-            // The guests: who walks in from the street (the least the drivers need until the guests land).
-            CustomerManager customers = Object.FindObjectOfType<CustomerManager>();
-            if (customers.customerPrefab == null || customers.customerPrefab.Length == 0)
-            {
-                customers.customerPrefab = new[] { Person("Customer", CharType.customer) };
-            }
-            customers.spawnPos.position = passers.spawnPos.position;
-            customers.exitPos.position = passers.exitPos.position;
-
-            // What the street's people and the day's chores need of the sounds and the dirt: a blank
-            // clip for every sound list, and litter that can be swept (the least until they land).
-            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
-            foreach (FieldInfo f in typeof(SoundSystem).GetFields())
-            {
-                if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(sounds) == null || ((AudioClip[])f.GetValue(sounds)).Length == 0))
-                {
-                    f.SetValue(sounds, new[] { Clip(), Clip(), Clip() });
-                }
-            }
-            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            GameObject[] litter = { Dirt("Litter", DirtType.garbage) };
-            foreach (string field in new[] { "footprintDirtObjects", "groundDirtObjects", "cigarDirtObjects" })
-            {
-                typeof(CleaningController).GetField(field, Private).SetValue(cleaning, litter);
-            }
-            typeof(CleaningController).GetField("garbageStack", Private).SetValue(cleaning, Dirt("GarbageStack", DirtType.broom));
-            typeof(CleaningController).GetField("garbageBagObject", Private).SetValue(cleaning, Dirt("GarbageBag", DirtType.garbageBag));
-
-            // The developer keys (1 money, 2 popularity, 3 a guest, 4 stop/run the clock, 5 achievements).
-            SceneKit.Wire(SceneKit.Add<TestSystem>("TestSystem", street));
         }
 
         // A person: body, walking agent, head canvas, moods; its role set as the scene or spawner sets it.
@@ -150,24 +118,6 @@ namespace Play
                 car.parkedCarCustomerSpawnPoint = SceneKit.New("DriverDoor", go.transform);
                 car.parkedCarCustomerSpawnPoint.transform.localPosition = new Vector3(0f, 0f, 2f);
                 SceneKit.Wire(car);
-            });
-        }
-
-        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        static AudioClip Clip()
-        {
-            return AudioClip.Create("Blank", 44100, 1, 44100, false);
-        }
-
-        static GameObject Dirt(string name, DirtType type)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.tag = "Garbage";
-                go.AddComponent<MeshRenderer>();
-                go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.05f, 0.3f);
-                go.AddComponent<DirtItem>().dirtType = type;
             });
         }
 

@@ -51,7 +51,7 @@ namespace Play
             screen.tag = "Interactable";
             screen.gameObject.layer = LayerMask.NameToLayer("Interactable");
             screen.gameObject.AddComponent<BoxCollider>();
-            screen.transform.position = new Vector3(1.8f, 1.2f, 1.5f);
+            screen.transform.position = new Vector3(2.5f, 1.2f, -0.15f);
             screen.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.3f, 0.1f);
         }
 

@@ -44,13 +44,16 @@ namespace Tests
             }
         }
 
+        // The cups' prefabs are named after their size: ShortCup, TallCup...
+        static string CupPrefab(CupSize size) => char.ToUpper(size.ToString()[0]) + size.ToString().Substring(1);
+
         // The guest's drinks as the machines would pour them, brought in through SpawnManager in front
         // of the player, who picks each up (R) and puts it on the tray (E).
         static void PutOrderOnTray(Session session, CustomerOrder order)
         {
             foreach (CoffeeOrder drink in order.recipeOrders)
             {
-                Container cup = Main.spawnManager.spawnObject(drink.cupSize.ToString(), "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
+                Container cup = Main.spawnManager.spawnObject(CupPrefab(drink.cupSize), "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
                 foreach (RecipeItemSet set in drink.coffeeRecipe.GetSizeDetails(drink.cupSize).recipeItems)
                 {
                     cup.AddFill(new CupFill(set.item, set.amount, 60f));
@@ -174,7 +177,7 @@ namespace Tests
                 order.AddToCoffeeList(new CoffeeOrder(espresso, CupSize.shortCup));
                 order.AddToCoffeeList(new CoffeeOrder(filter, CupSize.shortCup));
                 DeliveredOrder delivered = new DeliveredOrder();
-                Container cup = Main.spawnManager.spawnObject("shortCup", "", Vector3.one, Quaternion.identity).GetComponent<Container>();
+                Container cup = Main.spawnManager.spawnObject(CupPrefab(CupSize.shortCup), "", Vector3.one, Quaternion.identity).GetComponent<Container>();
                 cup.AddFill(new CupFill(espresso.sizeDetails[0].recipeItems[0].item, 30f, 60f));
                 delivered.AddToCoffeeList(cup);
 

@@ -22,7 +22,7 @@ namespace Tests
 
         // Beans (one second's pour is 10) into the grinder's hopper, the bag back, the portafilter on the grinder, run it.
         static string[] GrindIntoPortafilter(float pourSeconds) => Pick(Machines.BeanBag).Concat(Pour("GrinderHopper", pourSeconds))
-            .Concat(Use("MachineCounter")).Concat(Pick(Machines.Portafilter)).Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton"))
+            .Concat(Use("EspressoCounter")).Concat(Pick(Machines.Portafilter)).Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton"))
             .Concat(new[] { "wait 3" }).ToArray();
 
         static readonly string[] PortafilterAndCupOnTheEspressoMachine = Pick(Machines.Portafilter).Concat(Use("EspressoInputSlot"))
@@ -57,7 +57,7 @@ namespace Tests
                 Assert.Contains("[Info] This item is not suitable.", refused);
                 Assert.Equal(Machines.ShortCup, MainSystemController.MainController.pickupManager.pickedItem.name);
 
-                session.Run(Use("MachineCounter"));
+                session.Run(Use("EspressoCounter"));
                 session.Run(Pick(Machines.Portafilter));
                 session.Run(Use("GrinderOutputSlot"));
                 Assert.Null(MainSystemController.MainController.pickupManager.pickedItem);
@@ -65,7 +65,7 @@ namespace Tests
 
                 session.Run(Pick(Machines.BeanBag));
                 session.Run(Pour("GrinderHopper", 3));
-                session.Run(Use("MachineCounter"));
+                session.Run(Use("EspressoCounter"));
                 session.Run("look GrinderButton", "wait 0.1", "press e", "wait 0.5");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("press e", "wait 1");
@@ -180,7 +180,7 @@ namespace Tests
                 session.Run(Use("BackCounter"));
                 session.Run(Pick(Machines.MilkCarton));
                 session.Run(Pour(Machines.HandFrother, 5));
-                session.Run(Use("MachineCounter"));
+                session.Run(Use("EspressoCounter"));
                 session.Run(Pick(Machines.HandFrother));
                 session.Run("look Line1", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
                 float completion = GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().completionPercentage;
