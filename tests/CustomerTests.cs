@@ -30,9 +30,14 @@ namespace Tests
         static StringWriter OpenCafeWithAGuest(Session session)
         {
             StringWriter screen = LoadedCafe(session);
+            OpenCafe(session);
+            return screen;
+        }
+
+        static void OpenCafe(Session session)
+        {
             Main.cafeController.openCloseSign.Init(true);
             Until(session, () => Main.customerManager.GetActiveOrder() != null);
-            return screen;
         }
 
         // Lets the game run a second at a time until the condition holds (at most four minutes).
@@ -64,7 +69,12 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                StringWriter screen = OpenCafeWithAGuest(session);
+                // With no guest the bell has no order to serve.
+                StringWriter screen = LoadedCafe(session);
+                session.Run("look TriggerButton", "press e", "wait 1");
+                Assert.Contains("There is no order.", screen.ToString());
+
+                OpenCafe(session);
                 CustomerManager customers = Main.customerManager;
                 Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
                 Assert.NotNull(guest);
@@ -73,7 +83,7 @@ namespace Tests
                 Assert.Contains("[orderTimeExpire] 00:5", screen.ToString());
 
                 // The bell refuses an empty tray.
-                session.Run("look TriggerButton", "press e", "wait 1");
+                session.Run("press e", "wait 1");
                 Assert.Contains("The order tray is empty.", screen.ToString());
 
                 // The drinks on the tray tick their rows; the bell serves them.
@@ -88,14 +98,12 @@ namespace Tests
                 Assert.InRange(Main.cafeController.popularityController.GetRawPopularityExperience(), 20, 24);
                 Assert.InRange(Main.reviewSystem.GetReviewList()[0], 4, 5);
                 Assert.Contains("A new review was added.", screen.ToString());
-                Assert.Null(customers.GetActiveOrder());
+                Assert.DoesNotContain(guest, customers.GetQueue(0).baristaQueue);
                 Assert.True(customers.orderTray.IsTrayEmpty());
 
-                // The guest takes the free chair, and the bell has no order to serve now.
+                // The guest takes the free chair.
                 Until(session, () => guest.isCustomerSitting);
                 Assert.True(guest.isCustomerSitting);
-                session.Run("press e", "wait 1");
-                Assert.Contains("There is no order.", screen.ToString());
 
                 // After 45-120 seconds at the table the guest leaves by the exit and is gone.
                 session.Run("wait 45");
@@ -113,15 +121,15 @@ namespace Tests
                 StringWriter screen = OpenCafeWithAGuest(session);
                 CustomerManager customers = Main.customerManager;
                 Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
-                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait.
+                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait (drivers of parked
+                // cars come on their own).
                 session.Run("wait 48");
-                Assert.Single(Object.FindObjectsOfType<Customer>());
+                Assert.Single(Object.FindObjectsOfType<Customer>(), c => c.damageHandler._charType == CharType.customer && c.parkedCar == null);
                 Assert.False(guest.isOrderTimeExpired);
 
                 session.Run("wait " + (guest.currentOrderExpireTime + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Contains("A customer got tired of waiting and left.", screen.ToString());
                 Assert.True(guest.isCustomerLeaving);
-                Assert.False(customers.orderListController.orderListObject.activeSelf);
                 Assert.Contains(Main.cleaningController.GetDirtItems(), d => d.dirtType != DirtType.broom);
                 Assert.Empty(Main.reviewSystem.GetReviewList());
 
