@@ -83,7 +83,7 @@ namespace Tests
                 Assert.Contains("[orderTimeExpire] 00:5", screen.ToString());
 
                 // The bell refuses an empty tray.
-                session.Run("press e", "wait 1");
+                session.Run("look TriggerButton", "press e", "wait 1");
                 Assert.Contains("The order tray is empty.", screen.ToString());
 
                 // The drinks on the tray tick their rows; the bell serves them.
