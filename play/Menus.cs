@@ -121,7 +121,7 @@ namespace Play
             sounds.yawnSounds = new[] { AudioClip.Create("yawnMale", 44100, 1, 44100, false), AudioClip.Create("yawnFemale", 44100, 1, 44100, false) };
 
             GameObject bed = SceneKit.New("Bed");
-            bed.transform.position = new Vector3(-3f, 0.5f, -1.5f);
+            bed.transform.position = new Vector3(-3f, 0.5f, -1.55f);
             bed.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             bed.tag = "Interactable";
             bed.layer = LayerMask.NameToLayer("Interactable");

@@ -128,8 +128,8 @@ namespace Play
             };
             shelfItem.itemPrefab = SceneKit.Prefab("StorageShelf", shelfBuild);
             fridgeItem.itemPrefab = SceneKit.Prefab("SaleFridge", fridgeBuild);
-            spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3f, 1f, -0.5f), shelfBuild).GetComponent<ItemStorage>());
-            spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3f, 1f, 1f), fridgeBuild).GetComponent<Refrigerator>());
+            spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3.45f, 1f, -0.5f), shelfBuild).GetComponent<ItemStorage>());
+            spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3.45f, 1f, 1f), fridgeBuild).GetComponent<Refrigerator>());
             spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
             // The save finds items by identifier in this list.
             Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, sauce, shelfItem, fridgeItem });

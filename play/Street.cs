@@ -38,6 +38,8 @@ namespace Play
             BoxCollider volume = floor.gameObject.AddComponent<BoxCollider>();
             volume.size = new Vector3(12f, 3f, 12f);
             volume.isTrigger = true;
+            // The placing ghost ignores the volume it always stands in.
+            floor.tag = "UnPlaceable";
             CustomerDetector crowd = floor.gameObject.AddComponent<CustomerDetector>();
             crowd._audioSource = floor.gameObject.AddComponent<AudioSource>();
 
