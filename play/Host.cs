@@ -3,6 +3,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -21,6 +23,7 @@ namespace Play
 
         public static void Boot()
         {
+            Photon.Pun.PhotonNetwork.Disconnect();
             Engine.Reset();
             Application.quitRequested = false;
             DG.Tweening.DOTween.Clear();
@@ -97,12 +100,19 @@ namespace Play
                     InputHost.Release(words[1]);
                     return true;
                 case "click":
-                    Click(words[1]);
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 1);
                     Frames(FrameTime);
                     return !Application.quitRequested;
                 case "type":
                     Type(words[1], words.Length > 2 ? words[2] : "");
                     Frames(FrameTime);
+                    return true;
+                case "set":
+                    Set(words[1], Seconds(words, 2));
+                    Frames(FrameTime);
+                    return true;
+                case "drag":
+                    Drag(words[1], Seconds(words, 2));
                     return true;
                 case "look":
                     Look(words[1]);
@@ -117,10 +127,10 @@ namespace Play
             return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 1f;
         }
 
-        public static void Click(string name)
+        // The n-th (from 1) button of that name on screen, in the order the objects were made.
+        public static void Click(string name, int n = 1)
         {
-            GameObject go = GameObject.Find(name);
-            Button button = go != null ? go.GetComponent<Button>() : null;
+            Button button = Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == name).ElementAtOrDefault(n - 1);
             if (button == null)
             {
                 Output.WriteLine("No button named " + name + " on screen.");
@@ -141,6 +151,45 @@ namespace Play
             field.ActivateInputField();
             field.text = text;
             field.DeactivateInputField();
+        }
+
+        // Drags the slider of that name to a value.
+        public static void Set(string name, float value)
+        {
+            GameObject go = GameObject.Find(name);
+            Slider slider = go != null ? go.GetComponent<Slider>() : null;
+            if (slider == null)
+            {
+                Output.WriteLine("No slider named " + name + " on screen.");
+                return;
+            }
+            slider.value = value;
+        }
+
+        // Drags rightward over the named object with the left mouse button for some seconds; as Unity
+        // does for an object with a collider, its scripts get OnMouseDrag each frame.
+        public static void Drag(string name, float seconds)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null || target.GetComponent<Collider>() == null)
+            {
+                Output.WriteLine("Nothing to drag named " + name + ".");
+                return;
+            }
+            InputHost.SetAxis("position", new Vector2(Screen.width * 0.75f, Screen.height * 0.5f));
+            InputHost.Press("mouse0");
+            InputHost.SetAxis("delta", new Vector2(10f, 0f));
+            for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
+            {
+                Engine.Step(FrameTime);
+                foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+                {
+                    script.GetType().GetMethod("OnMouseDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, null);
+                }
+            }
+            InputHost.SetAxis("delta", Vector2.zero);
+            InputHost.Release("mouse0");
+            Frames(FrameTime);
         }
 
         // Turns the player's view toward a named object, as a mouse move of one frame would.

@@ -70,9 +70,11 @@ namespace Play
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
             go.AddComponent<PickupManager>();
             go.AddComponent<UtilityController>();
-            go.AddComponent<InteractionController>().interactionLayers = 1 | 1 << LayerMask.NameToLayer("Interactable");
+            // The ray finds every layer but the held item's (29).
+            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
+            Props.BuildHands(go);
             // The device handler's cursor comes from the scene, set by its wiring pass.
             foreach (Component c in go.GetComponents<Component>())
             {

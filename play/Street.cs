@@ -26,11 +26,13 @@ namespace Play
             Doors door = Part<Doors>("FrontDoor", street, new Vector3(0f, 1f, -3f));
             door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 3f);
             door.GetComponent<BoxCollider>().isTrigger = true;
+            door.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            door.tag = "UnPlaceable";
             door.doorCenter = door.gameObject;
             door.doorGFX = SceneKit.New("DoorLeaf", door.transform);
             door.moveAmount = new Vector3(1f, 0f, 0f);
             door.rotateAmount = new Vector3(0f, 90f, 0f);
-            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(-2f, 1f, 3f));
+            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(2.5f, 1f, 3.5f));
             Solid(cabinet.gameObject, new Vector3(0.5f, 0.5f, 0.1f));
             cabinet.rotateAmount = new Vector3(0f, 100f, 0f);
 
@@ -39,6 +41,8 @@ namespace Play
             BoxCollider volume = floor.gameObject.AddComponent<BoxCollider>();
             volume.size = new Vector3(12f, 3f, 12f);
             volume.isTrigger = true;
+            floor.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            floor.tag = "UnPlaceable";
             CustomerDetector crowd = floor.gameObject.AddComponent<CustomerDetector>();
             crowd._audioSource = floor.gameObject.AddComponent<AudioSource>();
 
@@ -119,7 +123,9 @@ namespace Play
             typeof(CleaningController).GetField("garbageBagObject", Private).SetValue(cleaning, Dirt("GarbageBag", DirtType.garbageBag));
 
             // The developer keys (1 money, 2 popularity, 3 a guest, 4 stop/run the clock, 5 achievements).
-            SceneKit.Wire(SceneKit.Add<TestSystem>("TestSystem", street));
+            TestSystem developer = SceneKit.Add<TestSystem>("TestSystem", street);
+            developer.uiCamera = SceneKit.Add<Camera>("UICamera", street);
+            developer.testCanvas = SceneKit.New("TestCanvas", street, false);
         }
 
         // A person: body, walking agent, head canvas, moods; its role set as the scene or spawner sets it.

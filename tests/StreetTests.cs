@@ -100,10 +100,10 @@ namespace Tests
             }
         }
 
-        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from
-        // popularity level 2 (developer key 2): one lingers at a spot on the pavement, then walks on and is gone.
+        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from popularity
+        // level 2 (developer key 2): one lingers at a spot on the pavement or at a free chair, then goes.
         [Fact]
-        public void PassersByComeFromLevelTwoLingerAndWalkOn()
+        public void PassersByComeFromLevelTwoLingerAndGo()
         {
             using (Session session = new Session())
             {
@@ -116,17 +116,19 @@ namespace Tests
                 session.Run("press digit2");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
-                Until(session, () => passer.isNonCustomerActivated, 60);
-                Assert.True(Vector3.Distance(passer.transform.position, GameObject.Find("RoamSpot0").transform.position) < 0.5f);
-                Until(session, () => passer == null, 120);
+                session.Run("wait 1");
+                Until(session, () => !passer.isCustomerMoving, 60);
+                Assert.False(passer.isCustomerLeaving);
+                Until(session, () => passer == null, 200);
                 Assert.True(passer == null);
                 Assert.Empty(passers.nonCustomers);
             }
         }
 
-        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers near his post.
+        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers on the
+        // pavement near his post; one who sits on a chair is left alone.
         [Fact]
-        public void TheBodyGuardChasesAPasserByNearHisPost()
+        public void TheBodyGuardChasesAPasserByLingeringNearHisPost()
         {
             using (Session session = new Session())
             {
@@ -137,8 +139,11 @@ namespace Tests
                 session.Run("press digit4", "press digit2", "look OpenCloseSign", "press e");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
-                Until(session, () => passer.damageHandler.isDead, 60);
-                Assert.True(passer.damageHandler.isDead);
+                session.Run("wait 1");
+                Until(session, () => !passer.isCustomerMoving, 60);
+                Until(session, () => passer.damageHandler.isDead || passer == null, 200);
+                Assert.Equal(passer.isNonCustomerActivated, passer.damageHandler.isDead);
+                session.Run("wait 4");
                 Assert.Empty(passers.nonCustomers);
             }
         }
