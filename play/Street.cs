@@ -25,11 +25,13 @@ namespace Play
             Doors door = Part<Doors>("FrontDoor", street, new Vector3(0f, 1f, -3f));
             door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 3f);
             door.GetComponent<BoxCollider>().isTrigger = true;
+            door.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            door.tag = "UnPlaceable";
             door.doorCenter = door.gameObject;
             door.doorGFX = SceneKit.New("DoorLeaf", door.transform);
             door.moveAmount = new Vector3(1f, 0f, 0f);
             door.rotateAmount = new Vector3(0f, 90f, 0f);
-            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(-2f, 1f, 3f));
+            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(2.5f, 1f, 3.5f));
             Solid(cabinet.gameObject, new Vector3(0.5f, 0.5f, 0.1f));
             cabinet.rotateAmount = new Vector3(0f, 100f, 0f);
 
@@ -38,7 +40,8 @@ namespace Play
             BoxCollider volume = floor.gameObject.AddComponent<BoxCollider>();
             volume.size = new Vector3(12f, 3f, 12f);
             volume.isTrigger = true;
-            // The placing ghost ignores the volume it always stands in.
+            // The placing ghost ignores the volume it always stands in, and rays pass it.
+            floor.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
             floor.tag = "UnPlaceable";
             CustomerDetector crowd = floor.gameObject.AddComponent<CustomerDetector>();
             crowd._audioSource = floor.gameObject.AddComponent<AudioSource>();

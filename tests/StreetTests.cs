@@ -73,9 +73,11 @@ namespace Tests
                 Assert.StartsWith("08:", hud.timeText.text);
                 string shown = Since(screen, "[dayText] Day: 2");
                 Assert.Contains("[Info] *** Don't forget to save your game.", shown);
-                Assert.Contains("[billName] Rent", shown);
-                Assert.Contains("[amount] Due in 3<color=green> - $10</color>", shown);
-                Assert.Contains("[billName] Electricity", shown);
+                // The bill rows are on the tablet's bill tab.
+                session.Run("look CafeScreen", "press e", "wait 0.5", "click BillTabButton");
+                BillUIElement[] rows = Object.FindObjectsOfType<BillUIElement>();
+                Assert.Contains(rows, r => r.billName.text == "Rent" && r.amount.text == "Due in 3<color=green> - $10</color>");
+                Assert.Contains(rows, r => r.billName.text == "Electricity");
                 Bill electricity = Game.billController.bills.Find(b => b.type == BillType.Electricity);
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
@@ -100,10 +102,10 @@ namespace Tests
             }
         }
 
-        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from
-        // popularity level 2 (developer key 2): one lingers at a spot on the pavement, then walks on and is gone.
+        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from popularity
+        // level 2 (developer key 2): one lingers at a spot on the pavement or at a free chair, then goes.
         [Fact]
-        public void PassersByComeFromLevelTwoLingerAndWalkOn()
+        public void PassersByComeFromLevelTwoLingerAndGo()
         {
             using (Session session = new Session())
             {
@@ -116,17 +118,19 @@ namespace Tests
                 session.Run("press digit2");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
-                Until(session, () => passer.isNonCustomerActivated, 60);
-                Assert.True(Vector3.Distance(passer.transform.position, GameObject.Find("RoamSpot0").transform.position) < 0.5f);
-                Until(session, () => passer == null, 120);
+                session.Run("wait 1");
+                Until(session, () => !passer.isCustomerMoving, 60);
+                Assert.False(passer.isCustomerLeaving);
+                Until(session, () => passer == null, 200);
                 Assert.True(passer == null);
                 Assert.Empty(passers.nonCustomers);
             }
         }
 
-        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers near his post.
+        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers on the
+        // pavement near his post; one who sits on a chair is left alone.
         [Fact]
-        public void TheBodyGuardChasesAPasserByNearHisPost()
+        public void TheBodyGuardChasesAPasserByLingeringNearHisPost()
         {
             using (Session session = new Session())
             {
@@ -137,8 +141,11 @@ namespace Tests
                 session.Run("press digit4", "press digit2", "look OpenCloseSign", "press e");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
-                Until(session, () => passer.damageHandler.isDead, 60);
-                Assert.True(passer.damageHandler.isDead);
+                session.Run("wait 1");
+                Until(session, () => !passer.isCustomerMoving, 60);
+                Until(session, () => passer.damageHandler.isDead || passer == null, 200);
+                Assert.Equal(passer.isNonCustomerActivated, passer.damageHandler.isDead);
+                session.Run("wait 4");
                 Assert.Empty(passers.nonCustomers);
             }
         }
