@@ -21,7 +21,7 @@ namespace Play
             sign.transform.position = new Vector3(1.5f, 1.6f, -3f);
             Solid(sign.gameObject, new Vector3(0.8f, 0.5f, 0.1f));
 
-            // The front door opens for whoever comes near; a cabinet's mini door by the counter opens with e.
+            // The front door opens for whoever comes near; a cabinet's mini door in the coffee bar's front, under its top, opens with e.
             Doors door = Part<Doors>("FrontDoor", street, new Vector3(0f, 1f, -3f));
             door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 3f);
             door.GetComponent<BoxCollider>().isTrigger = true;
@@ -31,7 +31,7 @@ namespace Play
             door.doorGFX = SceneKit.New("DoorLeaf", door.transform);
             door.moveAmount = new Vector3(1f, 0f, 0f);
             door.rotateAmount = new Vector3(0f, 90f, 0f);
-            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(2.5f, 1f, 3.5f));
+            MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(1.3f, 0.45f, 2.05f));
             Solid(cabinet.gameObject, new Vector3(0.5f, 0.5f, 0.1f));
             cabinet.rotateAmount = new Vector3(0f, 100f, 0f);
 

@@ -63,6 +63,8 @@ namespace Tests
                 {
                     cup.AddFill(new CupFill(set.item, set.amount, 60f));
                 }
+                // Named apart from the coffee bar's own cup, which shares its prefab's name.
+                cup.name = "OrderedDrink" + order.recipeOrders.IndexOf(drink);
                 session.Run("look " + cup.name, "wait 0.1", "hold r 0.5", "look OrderTray", "wait 0.1", "press e", "wait 0.5");
             }
         }
