@@ -67,7 +67,7 @@ namespace Play
             cargo.orderDeliverPosition = SceneKit.New("CargoDropPoint", world).transform;
             cargo.orderDeliverPosition.position = new Vector3(-1.5f, 0f, -1.2f);
             // A free spot of floor to set down what a box holds.
-            SceneKit.New("MachineSpot", world).transform.position = new Vector3(1.8f, 0f, -1f);
+            SceneKit.New("MachineSpot", world).transform.position = new Vector3(1f, 0f, -1.3f);
             cargo.cargoTruckInitialPoint = SceneKit.New("CargoTruckStart", world);
             cargo.cargoTruckInitialPoint.transform.position = new Vector3(20f, 0f, 12f);
             cargo.cargoTruckPrefab = SceneKit.Prefab("CargoTruck", go =>
