@@ -75,9 +75,16 @@ namespace Play
             Place(KnockBox, new Vector3(2.3f, 1f, 2.3f));
             Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
             Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
-            // The back counter: milk and cream, the hand machines and the electric frother.
+            // The back counter: milk and cream, the hand machines and the electric frother; an empty side counter and the wall behind it.
             GameObject back = Object.Instantiate(counter, new Vector3(0f, 0.45f, -2.5f), Quaternion.identity);
             back.name = "BackCounter";
+            GameObject side = Object.Instantiate(counter, new Vector3(3.5f, 0.45f, 0f), Quaternion.identity);
+            side.name = "SideCounter";
+            side.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, 3f);
+            GameObject wall = SceneKit.New("Wall");
+            wall.tag = "Walls";
+            wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 12f);
+            wall.transform.position = new Vector3(5f, 1.5f, 0f);
             Place(MilkCarton, new Vector3(-2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Milk), 1000f, 5f));
             Place(HandGrinder, new Vector3(-1.5f, 1.05f, -2.3f));
             Place(HandFrother, new Vector3(-0.5f, 1.05f, -2.3f));

@@ -11,11 +11,11 @@ namespace Tests
     {
         // Typed lines: turn to an object and press E on it (a held item goes into it or down on it), pick
         // one up (hold R), pour what is held into it (hold R for some seconds), work a held hand machine while
-        // looking away down the street (F, then E presses).
+        // looking at the wall (F, then E presses).
         static string[] Use(string name) => new[] { "look " + name, "wait 0.1", "press e", "wait 0.5" };
         static string[] Pick(string name) => new[] { "look " + name, "hold r 0.5" };
         static string[] Pour(string into, float seconds) => new[] { "look " + into, "wait 0.1", "hold r " + seconds };
-        static string[] Work(string handMachine) => Pick(handMachine).Concat(new[] { "look Line1", "wait 0.2", "press f", "wait 0.5" })
+        static string[] Work(string handMachine) => Pick(handMachine).Concat(new[] { "look Wall", "wait 0.2", "press f", "wait 0.5" })
             .Concat(Enumerable.Repeat(new[] { "press e", "wait 0.35" }, 20).SelectMany(l => l)).ToArray();
 
         static readonly string[] PowerOn = { "look FuseBox", "press e" };
@@ -65,7 +65,7 @@ namespace Tests
 
                 session.Run(Pick(Machines.BeanBag));
                 session.Run(Pour("GrinderHopper", 3));
-                session.Run(Use("Counter"));
+                session.Run(Use("SideCounter"));
                 session.Run("look GrinderButton", "wait 0.1", "press e", "wait 0.5");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("press e", "wait 1");
@@ -166,7 +166,7 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(Pick(Machines.CreamCarton));
                 session.Run(Pour(Machines.WhipCreamer, 5));
-                session.Run(Use("BackCounter"));
+                session.Run(Use("SideCounter"));
                 Transform body = GameObject.Find(Machines.WhipCreamer).transform.Find("Body");
                 Vector3 rest = body.localPosition;
                 string screen = Screen(session, Work(Machines.WhipCreamer));
@@ -182,12 +182,67 @@ namespace Tests
                 session.Run(Pour(Machines.HandFrother, 5));
                 session.Run(Use("Counter"));
                 session.Run(Pick(Machines.HandFrother));
-                session.Run("look Line1", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
+                session.Run("look Wall", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
                 float completion = GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().completionPercentage;
                 Assert.InRange(completion, 10f, 20f);
                 Assert.True(MainSystemController.MainController._gameUIController._OverlayController.e_InteractSlider.value > completion - 1f);
                 session.Run(Enumerable.Repeat(new[] { "press e", "wait 0.35" }, 20).SelectMany(l => l).ToArray());
                 Assert.Equal("milkfoam 50", Contents(GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().machineContainer));
+            }
+        }
+    
+        [Fact]
+        public void TheShakerShakesAMatchingMixIntoItsRecipesShakeAndRefusesOtherMixesWhileTheIceBoxEmpties()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(Pick(Machines.Scoop));
+                session.Run(Use(Machines.IceBox));
+                Assert.Equal("ice 100", Contents(Find(Machines.Scoop)));
+                session.Run(Pour(Machines.Shaker, 11));
+                session.Run(Use(Machines.IceBox));
+                Assert.Equal("ice 50", Contents(Find(Machines.Scoop)));
+                Assert.True(Find(Machines.IceBox).IsCupEmpty());
+                session.Run(Use("Counter"));
+
+                Container shaker = GameObject.Find(Machines.Shaker).GetComponent<BaseHandMachine>().machineContainer;
+                Assert.Contains("[Info]  + Shakerato", Screen(session, Work(Machines.Shaker)));
+                Assert.Equal("shakerato 100", Contents(shaker));
+
+                session.Run(Use("BackCounter"));
+                session.Run(Pick(Machines.MilkCarton));
+                session.Run(Pour(Machines.Shaker, 1));
+                session.Run(Use("SideCounter"));
+                Assert.Contains("[Info] Not enough ingredients in the shaker.", Screen(session, Work(Machines.Shaker)));
+                Assert.Equal("shakerato 100, milk 10", Contents(shaker));
+            }
+        }
+
+        [Fact]
+        public void TheHandGrinderGrindsByPressesAndTheElectricFrotherFrothsByItselfInTenSeconds()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(Pick(Machines.BeanBag));
+                session.Run(Pour(Machines.HandGrinder, 3));
+                session.Run(Use("BackCounter"));
+                Assert.Contains("[Info]  + Medium Ground Coffee", Screen(session, Work(Machines.HandGrinder)));
+                Assert.Equal("groundcoffee_medium 30", Contents(GameObject.Find(Machines.HandGrinder).GetComponent<BaseHandMachine>().machineContainer));
+
+                session.Run(Use("Counter"));
+                session.Run(PowerOn);
+                session.Run(Pick(Machines.MilkCarton));
+                session.Run(Pour(Machines.ElectricFrother, 3));
+                session.Run(Use("SideCounter"));
+                Container frother = GameObject.Find(Machines.ElectricFrother).GetComponent<BaseHandMachine>().machineContainer;
+                session.Run(Use("FrotherButton"));
+                session.Run("wait 8");
+                Assert.Equal("milk 30", Contents(frother));
+                Assert.False(GameObject.Find(Machines.ElectricFrother).GetComponent<BaseHandMachine>().canPickedUp);
+                session.Run("wait 3");
+                Assert.Equal("milkfoam 30", Contents(frother));
             }
         }
     }
