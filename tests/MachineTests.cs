@@ -245,5 +245,39 @@ namespace Tests
                 Assert.Equal("milkfoam 30", Contents(frother));
             }
         }
+    
+        [Fact]
+        public void ACupMixesTemperaturesByAmountDriftsTowardRoomTemperatureAndShowsItsContentsAsTheyChange()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run(PortafilterAndCupOnTheEspressoMachine);
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 3");
+                // A cup in a machine takes no pour: it goes on the side counter first.
+                session.Run(Pick(Machines.ShortCup));
+                session.Run(Use("SideCounter"));
+                session.Run(Pick(Machines.MilkCarton));
+                session.Run(Pour(Machines.ShortCup, 1));
+                Container cup = Find(Machines.ShortCup);
+                Assert.Equal("water 31, milk 10", Contents(cup));
+                // 31 units near 95 degrees and 10 at 5: (31 * 95 + 10 * 5) / 41 is about 73.
+                float mixed = cup.GetCupTemperature();
+                Assert.InRange(mixed, 71f, 74f);
+                session.Run("wait 20");
+                Assert.InRange(mixed - cup.GetCupTemperature(), 1.5f, 2.5f);
+
+                session.Run(Use("Counter"));
+                session.Run(Pick(Machines.ShortCup));
+                UIOverlayController overlay = MainSystemController.MainController._gameUIController._OverlayController;
+                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / 236 ml", overlay.amountText.text);
+                Assert.EndsWith("°C", overlay.temperatureText.text);
+                session.Run(Pour(Machines.MilkCarton, 2));
+                Assert.Equal("water 31", Contents(cup));
+                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / 236 ml", overlay.amountText.text);
+            }
+        }
     }
 }
