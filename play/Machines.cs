@@ -58,6 +58,14 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
+            // The money pop-ups (saving pays the tutorial's reward), if the economy's part has not set them.
+            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
+            if (money.addObjPrefab.GetComponent<InfoUIObject>() == null)
+            {
+                money.addObjPrefab = MoneyPopup("MoneyAddNotif");
+                money.minusObjPrefab = MoneyPopup("MoneySpentNotif");
+            }
+
             // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
             // a portafilter, a cup and the knock box.
             FuseBox fuse = Object.FindObjectOfType<FuseBox>();
@@ -255,6 +263,16 @@ namespace Play
             ui.fillSliderList = new List<GameObject> { FillBar("CupFill", ui.cupOverviewFillParent) };
             ui.pickedCupFillList = new List<GameObject> { FillBar("PickedFill", ui.pickedCupFillParent) };
             ui.targetCupFillList = new List<GameObject> { FillBar("TargetFill", ui.targetCupFillParent) };
+        }
+
+        static GameObject MoneyPopup(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Amount", go.transform);
+            });
         }
 
         static GameObject FillBar(string name, Transform parent)

@@ -279,5 +279,33 @@ namespace Tests
                 Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / 236 ml", overlay.amountText.text);
             }
         }
+    
+        [Fact]
+        public void MachinesWithTheirCupsAndContentsComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run(GrindIntoPortafilter(3));
+                session.Run(PortafilterAndCupOnTheEspressoMachine);
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 3");
+                session.Run(Pick(Machines.CreamCarton));
+                session.Run(Pour(Machines.WhipCreamer, 3));
+                // The game scene has no save screen yet: save as its slot button does.
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 4");
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                EspressoMachine espresso = Object.FindObjectOfType<EspressoMachine>();
+                Assert.Equal("espresso 31", Contents(espresso.targetCup));
+                Assert.Equal("depleted_coffee 20", Contents(espresso.inputCup));
+                Assert.Equal(espresso.slots[1].objectPlacePosition, espresso.targetCup.transform.parent);
+                Assert.Equal("coffeebean 10", Contents(Object.FindObjectOfType<CoffeeGrinder>().inputCup));
+                Assert.Equal("cream 30", Contents(Object.FindObjectOfType<WhipCreamer>().machine.machineContainer));
+            }
+        }
     }
 }
