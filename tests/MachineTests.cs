@@ -281,7 +281,7 @@ namespace Tests
         }
     
         [Fact]
-        public void MachinesWithTheirCupsAndContentsComeBackAfterSaveAndLoad()
+        public void MachinesWithTheirCupsAndContentsComeBackAfterSaveAndLoadAndStopWhenThePowerGoes()
         {
             using (Session session = new Session())
             {
@@ -305,6 +305,17 @@ namespace Tests
                 Assert.Equal(espresso.slots[1].objectPlacePosition, espresso.targetCup.transform.parent);
                 Assert.Equal("coffeebean 10", Contents(Object.FindObjectOfType<CoffeeGrinder>().inputCup));
                 Assert.Equal("cream 30", Contents(Object.FindObjectOfType<WhipCreamer>().machine.machineContainer));
+
+                // Saving ended the tutorial, so the fuse can be switched off: a running grinder stops and is refused.
+                session.Run(Pick("Portafilter(Clone)"));
+                session.Run(Use(Machines.KnockBox + "(Clone)"));
+                session.Run(Use("GrinderOutputSlot"));
+                session.Run("look GrinderButton", "wait 0.1", "press e");
+                Assert.Equal("Working", Label("GrinderLcd"));
+                session.Run("look FuseBox", "press e", "wait 1");
+                Assert.Equal("Idle", Label("GrinderLcd"));
+                Assert.False(Object.FindObjectOfType<CoffeeGrinder>().inputCup.IsCupEmpty());
+                Assert.Contains("[Info] There is no electricity.", Screen(session, Use("GrinderButton")));
             }
         }
     }
