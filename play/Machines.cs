@@ -58,6 +58,13 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
+            // The dosage tutorial a slot shows once, after the main tutorial (closed with Enter).
+            TutorialController tutorials = Object.FindObjectOfType<TutorialController>();
+            Tutorial dosage = SceneKit.Add<Tutorial>("DosageTutorial", tutorials.transform, false);
+            dosage.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
+            dosage.tutorialIDN = "espressomachinesdosage_tutorial";
+            tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { dosage }.ToArray();
+
             // The money pop-ups (saving pays the tutorial's reward), if the economy's part has not set them.
             MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
             if (money.addObjPrefab.GetComponent<InfoUIObject>() == null)

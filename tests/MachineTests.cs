@@ -306,10 +306,16 @@ namespace Tests
                 Assert.Equal("coffeebean 10", Contents(Object.FindObjectOfType<CoffeeGrinder>().inputCup));
                 Assert.Equal("cream 30", Contents(Object.FindObjectOfType<WhipCreamer>().machine.machineContainer));
 
-                // Saving ended the tutorial, so the fuse can be switched off: a running grinder stops and is refused.
+                // Saving ended the tutorial: past 25 s of play a slot shows the dosage tutorial, once; and the fuse
+                // can be switched off, which stops a running grinder, then refused.
+                session.Run("wait 20");
                 session.Run(Pick("Portafilter(Clone)"));
                 session.Run(Use(Machines.KnockBox + "(Clone)"));
                 session.Run(Use("GrinderOutputSlot"));
+                Assert.True(GameObject.Find("DosageTutorial").activeInHierarchy);
+                session.Run("press enter", "wait 1", "look Portafilter(Clone)", "hold r 0.5");
+                session.Run(Use("GrinderOutputSlot"));
+                Assert.Null(GameObject.Find("DosageTutorial"));
                 session.Run("look GrinderButton", "wait 0.1", "press e");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("look FuseBox", "press e", "wait 1");
