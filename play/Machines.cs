@@ -18,6 +18,7 @@ namespace Play
     // cafe holds it (SpawnManager.preSpawnedItems). Positions are the prefab's local ones; sizes in metres.
     public static class Machines
     {
+        public static readonly string[] Cups = { "ShortCup", "TallCup", "GrandeCup", "VentiCup" };
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
@@ -27,9 +28,18 @@ namespace Play
 
         public static void Build()
         {
-            Container cup = Prefab(ShortCup, go => NewContainer(go, interactableType.cup, Container.ContainerType.Cup, CupData.ShortCupData.capacity, Items.All(), Items.Get(Items.Cups[0]))).GetComponent<Container>();
-            cup.cupSize = CupSize.shortCup;
-            cup.isTempSensitive = true;
+            // Cups by size (CupSize order), the short one as ShortCup.
+            int[] capacities = { CupData.ShortCupData.capacity, CupData.TallCupData.capacity, CupData.GrandeCupData.capacity, CupData.VentiCupData.capacity };
+            for (int i = 0; i < Cups.Length; i++)
+            {
+                int size = i;
+                Prefab(Cups[i], go =>
+                {
+                    Container cup = NewContainer(go, interactableType.cup, Container.ContainerType.Cup, capacities[size], Items.All(), Items.Get(Items.Cups[size]));
+                    cup.cupSize = (CupSize)size;
+                    cup.isTempSensitive = true;
+                });
+            }
             Prefab(Portafilter, go => NewContainer(go, interactableType.container, Container.ContainerType.Spout, 20f,
                 new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, Item("portafilter", go)));
             Prefab(BeanBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 1000f, new[] { Items.Get(Items.Beans) }, Item("coffee_beans_brasil_standard", go)));
@@ -312,7 +322,8 @@ namespace Play
             return copy;
         }
 
-        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab.
+        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab, found by identifier
+        // through SaveSystem.GetInventoryItemByIdn.
         public static InventoryItem Item(string identifier, GameObject prefab)
         {
             InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
@@ -323,6 +334,7 @@ namespace Play
             item.category = itemCategory.CoffeeMachines;
             item.itemImage = new Sprite();
             item.itemPrefab = prefab;
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.Add(item);
             return item;
         }
 
