@@ -58,7 +58,6 @@ namespace Play
             S<OrderTray>("OrderTray", systems);
             S<TriggerButton>("TriggerButton", systems);
             S<OpenCloseSign>("OpenCloseSign", systems);
-            S<RecipeBook>("RecipeBook", systems);
             S<ManualDirtinessCreator>("TutorialGarbage", systems);
             S<CleaningController>("CleaningController", systems);
             S<CargoNotifyUI>("CargoNotifyUI", canvas);
@@ -73,7 +72,8 @@ namespace Play
             S<CafeTimeSystem>("CafeTimeSystem", systems);
             S<ReviewSystem>("ReviewSystem", systems);
             S<BillController>("BillController", systems);
-            S<EnvironmentUpgradeSystem>("EnvironmentUpgradeSystem", systems).cafeLevelObj = SceneKit.Label("cafeLevel", canvas).gameObject;
+            EnvironmentUpgradeSystem upgrades = S<EnvironmentUpgradeSystem>("EnvironmentUpgradeSystem", systems);
+            upgrades.cafeLevelObj = SceneKit.Label("cafeLevel", canvas).gameObject;
             CafeSkillsController cafeSkills = S<CafeSkillsController>("CafeSkillsController", systems);
             cafeSkills.cafeSkills = GameData.CafeSkills();
             cafeSkills.cafeSkillTotalUpgradableLevel = cafeSkills.cafeSkills.Length;
@@ -89,7 +89,7 @@ namespace Play
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
-            Single(Game(ui.gameObject.AddComponent<PopupCanvasUIController>()));
+            PopupCanvasUIController popups = Single(Game(ui.gameObject.AddComponent<PopupCanvasUIController>()));
             S<InventoryUIController>("InventoryUIController", canvas);
             BuildQuestUI(S<QuestUIController>("QuestUIController", canvas));
             S<RadialMenuController>("RadialMenuController", canvas);
@@ -110,17 +110,15 @@ namespace Play
             menu.StaticCanvas = SceneKit.New("StaticCanvas", menu.transform);
             menu.StaticCanvas.AddComponent<CanvasGroup>();
             menu.FaderCanvas = SceneKit.Add<Image>("FaderCanvas", menu.transform).gameObject;
+            Menus.BuildPause(menu);
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
-            BuildTablet(S<CafeCanvasController>("CafeCanvasController", canvas));
-            S<SleepController>("SleepController", canvas);
-            S<PopGainNotif>("PopGainNotif", canvas);
-            S<MoneyGainNotif>("MoneyGainNotif", canvas);
-            S<CafeCanvas.AchTabController>("AchTabController", canvas).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
-            {
-                go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<CafeCanvas.AchUIItem>());
-            });
+            CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
+            BuildTablet(tablet);
+            Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
+            Menus.BuildSleep(ui, canvas);
+            Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
+            Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<BillUIController>("BillUIController", canvas);
             S<LoanTabUI>("LoanTabUI", canvas);
@@ -151,10 +149,15 @@ namespace Play
             Single(Game(cam.AddComponent<camFollower>()));
             Single(Game(cam.AddComponent<MouseLook>()));
 
+            Props.Build(canvas);
+            Recipes.Build(canvas);
+            Machines2.Build();
+
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
             }
+            Customers.Build(canvas);
             Machines.Build();
         }
 
@@ -207,7 +210,9 @@ namespace Play
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
-                SceneKit.Wire(go.AddComponent<InventoryUIItem>());
+                InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
+                SceneKit.Wire(entry);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
             });
         }
 
@@ -294,7 +299,7 @@ namespace Play
         }
 
         // A manager or UI controller: the scene's single instance of its type, on its own object.
-        static T S<T>(string name, Transform parent) where T : Component
+        internal static T S<T>(string name, Transform parent) where T : Component
         {
             return Single(Game(SceneKit.Add<T>(name, parent)));
         }
@@ -305,7 +310,7 @@ namespace Play
         }
 
         // Marks a component for wiring.
-        static T Game<T>(T c) where T : Component
+        internal static T Game<T>(T c) where T : Component
         {
             s_built.Add(c);
             return c;

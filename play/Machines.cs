@@ -1,6 +1,7 @@
 // Machine prefabs as their prefab files hold them, the kit to build more, and the machines a new cafe starts with.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
@@ -18,27 +19,23 @@ namespace Play
     // cafe holds it (SpawnManager.preSpawnedItems). Positions are the prefab's local ones; sizes in metres.
     public static class Machines
     {
-        public static readonly string[] Cups = { "ShortCup", "TallCup", "GrandeCup", "VentiCup" };
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
             MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = "IceScoop";
+        // Facing the player from the left and the right counter (the machines' fronts are their -z).
+        static readonly Quaternion FromLeft = Quaternion.Euler(0f, -90f, 0f), FromRight = Quaternion.Euler(0f, 90f, 0f);
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
         public static void Build()
         {
-            // Cups by size (CupSize order), the short one as ShortCup.
-            int[] capacities = { CupData.ShortCupData.capacity, CupData.TallCupData.capacity, CupData.GrandeCupData.capacity, CupData.VentiCupData.capacity };
-            for (int i = 0; i < Cups.Length; i++)
+            // The cups (the props' prefabs) take every coffee item and cool or warm toward the room.
+            foreach (Container cup in Object.FindObjectOfType<SpawnManager>().spawnableObjects.Select(p => p.GetComponent<Container>())
+                .Concat(Object.FindObjectsOfType<Container>()).Where(c => c != null && c._containerType == Container.ContainerType.Cup))
             {
-                int size = i;
-                Prefab(Cups[i], go =>
-                {
-                    Container cup = NewContainer(go, interactableType.cup, Container.ContainerType.Cup, capacities[size], Items.All(), Items.Get(Items.Cups[size]));
-                    cup.cupSize = (CupSize)size;
-                    cup.isTempSensitive = true;
-                });
+                cup.acceptedItems = cup.acceptedItems.Union(Items.All()).ToArray();
+                cup.isTempSensitive = true;
             }
             Prefab(Portafilter, go => NewContainer(go, interactableType.container, Container.ContainerType.Spout, 20f,
                 new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, Item("portafilter", go)));
@@ -55,10 +52,8 @@ namespace Play
             });
             Prefab(Grinder, BuildGrinder);
             Prefab(Espresso, BuildEspresso);
-            Prefab(MilkCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Milk, 1000f, new[] { Items.Get(Items.Milk) }, Item("milk_carton", go)));
             Prefab(CreamCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Cream, 500f, new[] { Items.Get(Items.Cream) }, Item("cream_carton", go)));
             Prefab(IceBox, go => NewContainer(go.AddComponent<AnimatedContainer>().gameObject, interactableType.container, Container.ContainerType.EndlessContainer, 2000f, new[] { Items.Get(Items.Ice) }, Item("icebox", go)).canPickedUp = false);
-            Prefab(Scoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 100f, new[] { Items.Get(Items.Ice) }, Item("icescoop", go)));
             BuildHandMachines();
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
@@ -83,40 +78,41 @@ namespace Play
                 money.minusObjPrefab = MoneyPopup("MoneySpentNotif");
             }
 
-            // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
-            // a portafilter, a cup and the knock box.
+            // What a new cafe holds besides the props and part 2's machines: the fuse box; on a counter at the left
+            // the grinder and espresso machine with a bag of beans, a portafilter, a short cup, the knock box and an
+            // ice box; on one at the right cream, the hand machines and the electric frother, a wall behind it. The
+            // middle of each counter is left free to put things down.
             FuseBox fuse = Object.FindObjectOfType<FuseBox>();
-            fuse.transform.position = new Vector3(-3f, 1.5f, 0f);
+            fuse.transform.position = new Vector3(-2.5f, 1.6f, -1.9f);
             Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
-            GameObject counter = SceneKit.New("Counter");
-            counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
-            counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
-            Place(Grinder, new Vector3(-1f, 0.9f, 2.5f));
-            Place(Espresso, new Vector3(0.6f, 0.9f, 2.5f));
-            Place(BeanBag, new Vector3(-2f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
-            Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
-            Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
-            Place(KnockBox, new Vector3(2.3f, 1f, 2.3f));
-            Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
-            Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
-            // The back counter: milk and cream, the hand machines and the electric frother; an empty side counter and the wall behind it.
-            GameObject back = Object.Instantiate(counter, new Vector3(0f, 0.45f, -2.5f), Quaternion.identity);
-            back.name = "BackCounter";
-            GameObject side = Object.Instantiate(counter, new Vector3(3.5f, 0.45f, 0f), Quaternion.identity);
-            side.name = "SideCounter";
-            side.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, 3f);
+            Counter("CoffeeCounter", -3.2f);
+            Place(Grinder, new Vector3(-3.1f, 0.9f, -1.3f), FromLeft);
+            Place(Espresso, new Vector3(-3.1f, 0.9f, -0.55f), FromLeft);
+            Place(Portafilter, new Vector3(-3f, 0.95f, 0.4f));
+            Place(ShortCup, new Vector3(-3f, 0.95f, 0.65f));
+            Place(BeanBag, new Vector3(-3.1f, 1.05f, 0.95f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
+            Place(KnockBox, new Vector3(-3.1f, 1f, 1.3f));
+            Place(IceBox, new Vector3(-3.1f, 1.05f, 1.65f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
+            Counter("HandCounter", 3.4f);
             GameObject wall = SceneKit.New("Wall");
             wall.tag = "Walls";
             wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 12f);
             wall.transform.position = new Vector3(5f, 1.5f, 0f);
-            Place(MilkCarton, new Vector3(-2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Milk), 1000f, 5f));
-            Place(HandGrinder, new Vector3(-1.5f, 1.05f, -2.3f));
-            Place(HandFrother, new Vector3(-0.5f, 1.05f, -2.3f));
-            Place(WhipCreamer, new Vector3(0.5f, 1.05f, -2.3f));
-            Place(Shaker, new Vector3(1.5f, 1.05f, -2.3f));
-            Place(CreamCarton, new Vector3(2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(ElectricFrother, new Vector3(3.5f, 1.05f, -2.3f));
+            Place(CreamCarton, new Vector3(3.3f, 1.05f, -1.5f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(HandGrinder, new Vector3(3.3f, 1.05f, -1f));
+            Place(HandFrother, new Vector3(3.3f, 1.05f, -0.5f));
+            Place(WhipCreamer, new Vector3(3.3f, 1.05f, 0.5f));
+            Place(Shaker, new Vector3(3.3f, 1.05f, 1f));
+            Place(ElectricFrother, new Vector3(3.3f, 1.05f, 1.5f), FromRight);
+        }
+
+        // A counter along the side of the room at x, that takes what is put on it.
+        static void Counter(string name, float x)
+        {
+            GameObject counter = SceneKit.New(name);
+            counter.tag = "Placeable";
+            counter.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, 3.6f);
+            counter.transform.position = new Vector3(x, 0.45f, 0f);
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or
@@ -313,10 +309,11 @@ namespace Play
 
         // A copy of a registered prefab standing in the cafe from the start; a new game gives it an id, a loaded
         // one replaces it with the saved copy.
-        public static GameObject Place(string prefab, Vector3 position)
+        public static GameObject Place(string prefab, Vector3 position, Quaternion rotation = default)
         {
             SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            GameObject copy = Object.Instantiate(Array.Find(spawn.spawnableObjects, p => p.name == prefab), position, Quaternion.identity);
+            GameObject copy = Object.Instantiate(Array.FindLast(spawn.spawnableObjects, p => p.name == prefab), position,
+                rotation == default ? Quaternion.identity : rotation);
             copy.name = prefab;
             spawn.preSpawnedItems.Add(copy.GetComponent<InteractableItem>());
             return copy;

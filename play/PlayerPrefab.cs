@@ -68,16 +68,13 @@ namespace Play
             animation._FillSoundController = go.AddComponent<FillSoundController>();
             animation._FillSoundController.s = go.GetComponent<AudioSource>();
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
-            // The placement ghost a held item shows (hidden until something is held) and what it rests on.
-            PickupManager pickup = go.AddComponent<PickupManager>();
-            pickup.dummyPlaceObject = SceneKit.Add<BuildingGhost>("DummyPlaceObject", go.transform, false);
-            pickup.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
-            pickup.dummyPlaceObject.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            pickup.hitMask = 1 | (1 << 8) | (1 << 17); // floors and counters, and what stands on them
+            go.AddComponent<PickupManager>();
             go.AddComponent<UtilityController>().interactionHoldObjects = new[] { SceneKit.New("InteractionHold", go.transform) }; // where a hand machine is worked
-            go.AddComponent<InteractionController>().interactionLayers = (1 << 8) | (1 << 17); // interactables; machine slots and buttons
+            // The ray finds every layer but the held item's (29).
+            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
+            Props.BuildHands(go);
             // The device handler's cursor comes from the scene, set by its wiring pass.
             foreach (Component c in go.GetComponents<Component>())
             {

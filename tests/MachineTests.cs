@@ -22,7 +22,7 @@ namespace Tests
 
         // Beans (one second's pour is 10) into the grinder's hopper, the bag back, the portafilter on the grinder, run it.
         static string[] GrindIntoPortafilter(float pourSeconds) => Pick(Machines.BeanBag).Concat(Pour("GrinderHopper", pourSeconds))
-            .Concat(Use("Counter")).Concat(Pick(Machines.Portafilter)).Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton"))
+            .Concat(Use("CoffeeCounter")).Concat(Pick(Machines.Portafilter)).Concat(Use("GrinderOutputSlot")).Concat(Use("GrinderButton"))
             .Concat(new[] { "wait 3" }).ToArray();
 
         static readonly string[] PortafilterAndCupOnTheEspressoMachine = Pick(Machines.Portafilter).Concat(Use("EspressoInputSlot"))
@@ -57,7 +57,7 @@ namespace Tests
                 Assert.Contains("[Info] This item is not suitable.", refused);
                 Assert.Equal(Machines.ShortCup, MainSystemController.MainController.pickupManager.pickedItem.name);
 
-                session.Run(Use("Counter"));
+                session.Run(Use("CoffeeCounter"));
                 session.Run(Pick(Machines.Portafilter));
                 session.Run(Use("GrinderOutputSlot"));
                 Assert.Null(MainSystemController.MainController.pickupManager.pickedItem);
@@ -65,7 +65,7 @@ namespace Tests
 
                 session.Run(Pick(Machines.BeanBag));
                 session.Run(Pour("GrinderHopper", 3));
-                session.Run(Use("SideCounter"));
+                session.Run(Use("HandCounter"));
                 session.Run("look GrinderButton", "wait 0.1", "press e", "wait 0.5");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("press e", "wait 1");
@@ -166,7 +166,7 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(Pick(Machines.CreamCarton));
                 session.Run(Pour(Machines.WhipCreamer, 5));
-                session.Run(Use("SideCounter"));
+                session.Run(Use("CoffeeCounter"));
                 Transform body = GameObject.Find(Machines.WhipCreamer).transform.Find("Body");
                 Vector3 rest = body.localPosition;
                 string screen = Screen(session, Work(Machines.WhipCreamer));
@@ -177,7 +177,7 @@ namespace Tests
                 Assert.Equal(rest, body.localPosition);
                 Assert.False(MainSystemController.MainController.utilityController._isInteractionModeActive);
 
-                session.Run(Use("BackCounter"));
+                session.Run(Use("HandCounter"));
                 session.Run(Pick(Machines.MilkCarton));
                 session.Run(Pour(Machines.HandFrother, 5));
                 session.Run(Use("Counter"));
@@ -199,23 +199,23 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(Pick(Machines.Scoop));
                 session.Run(Use(Machines.IceBox));
-                Assert.Equal("ice 100", Contents(Find(Machines.Scoop)));
-                session.Run(Pour(Machines.Shaker, 11));
+                Assert.Equal("ice 50", Contents(Find(Machines.Scoop)));
+                session.Run(Pour(Machines.Shaker, 6));
                 session.Run(Use(Machines.IceBox));
                 Assert.Equal("ice 50", Contents(Find(Machines.Scoop)));
                 Assert.True(Find(Machines.IceBox).IsCupEmpty());
-                session.Run(Use("Counter"));
+                session.Run(Use("CoffeeCounter"));
 
                 Container shaker = GameObject.Find(Machines.Shaker).GetComponent<BaseHandMachine>().machineContainer;
                 Assert.Contains("[Info]  + Shakerato", Screen(session, Work(Machines.Shaker)));
-                Assert.Equal("shakerato 100", Contents(shaker));
+                Assert.Equal("shakerato 50", Contents(shaker));
 
-                session.Run(Use("BackCounter"));
+                session.Run(Use("HandCounter"));
                 session.Run(Pick(Machines.MilkCarton));
                 session.Run(Pour(Machines.Shaker, 1));
-                session.Run(Use("SideCounter"));
+                session.Run(Use("Counter"));
                 Assert.Contains("[Info] Not enough ingredients in the shaker.", Screen(session, Work(Machines.Shaker)));
-                Assert.Equal("shakerato 100, milk 10", Contents(shaker));
+                Assert.Equal("shakerato 50, milk 10", Contents(shaker));
             }
         }
 
@@ -227,7 +227,7 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(Pick(Machines.BeanBag));
                 session.Run(Pour(Machines.HandGrinder, 3));
-                session.Run(Use("BackCounter"));
+                session.Run(Use("HandCounter"));
                 Assert.Contains("[Info]  + Medium Ground Coffee", Screen(session, Work(Machines.HandGrinder)));
                 Assert.Equal("groundcoffee_medium 30", Contents(GameObject.Find(Machines.HandGrinder).GetComponent<BaseHandMachine>().machineContainer));
 
@@ -235,7 +235,7 @@ namespace Tests
                 session.Run(PowerOn);
                 session.Run(Pick(Machines.MilkCarton));
                 session.Run(Pour(Machines.ElectricFrother, 3));
-                session.Run(Use("SideCounter"));
+                session.Run(Use("CoffeeCounter"));
                 Container frother = GameObject.Find(Machines.ElectricFrother).GetComponent<BaseHandMachine>().machineContainer;
                 session.Run(Use("FrotherButton"));
                 session.Run("wait 8");
@@ -258,7 +258,7 @@ namespace Tests
                 session.Run("wait 3");
                 // A cup in a machine takes no pour: it goes on the side counter first.
                 session.Run(Pick(Machines.ShortCup));
-                session.Run(Use("SideCounter"));
+                session.Run(Use("CoffeeCounter"));
                 session.Run(Pick(Machines.MilkCarton));
                 session.Run(Pour(Machines.ShortCup, 1));
                 Container cup = Find(Machines.ShortCup);
@@ -272,11 +272,11 @@ namespace Tests
                 session.Run(Use("Counter"));
                 session.Run(Pick(Machines.ShortCup));
                 UIOverlayController overlay = MainSystemController.MainController._gameUIController._OverlayController;
-                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / 236 ml", overlay.amountText.text);
+                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / " + cup.cupCapacity + " ml", overlay.amountText.text);
                 Assert.EndsWith("°C", overlay.temperatureText.text);
                 session.Run(Pour(Machines.MilkCarton, 2));
                 Assert.Equal("water 31", Contents(cup));
-                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / 236 ml", overlay.amountText.text);
+                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / " + cup.cupCapacity + " ml", overlay.amountText.text);
             }
         }
     
