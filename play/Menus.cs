@@ -1,5 +1,6 @@
 // The menu screens as the scene files hold them: options and settings (main menu and pause menu),
 // character choice, the online lobby, and the in-game pause menu with its questions.
+using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,10 +62,12 @@ namespace Play
         public static void BuildPause(MainMenuController_H menu)
         {
             Transform ui = menu.RootCanvas.transform;
+            menu.RootCanvas.AddComponent<ShownWhenFadedIn>();
             Transform pause = MenuScene.Page(menu, "MainMenuCanvas", ui, true);
             MenuScene.Button(pause, "ContinueButton", "Continue", menu.ContiuneGames);
             MenuScene.Button(pause, "OptionsButton", "Options", menu.Options);
             MenuScene.Button(pause, "MainMenuButton", "Main Menu", menu.ReturnToMenu);
+            MenuScene.Button(pause, "TutorialsButton", "Tutorials", menu.Tutorials);
             MenuScene.Button(pause, "QuitButton", "Quit", menu.Quit);
             Transform back = MenuScene.Page(menu, "AreYouSureReturnMenuMenu", ui);
             MenuScene.Button(back, "ReturnYesButton", "Yes", menu.ReturnYes);
@@ -77,6 +80,16 @@ namespace Play
             menu.FOVSliderText = SceneKit.Add<Text>("FOVSliderText", graphics);
             menu.ResolutionValue = SceneKit.Add<Text>("ResolutionValue", graphics);
             Options(menu, ui, menu.BackMenu_FromOptions);
+
+            // The tutorials screen: a button per tutorial, named after its caption without spaces.
+            Transform tutorials = MenuScene.Page(menu, "TutorialsCanvas", ui);
+            foreach (string caption in new[] { "Basics", "Grinder", "Espresso Machine", "Filter Coffee Machine", "Milk Frother", "Kettle",
+                "Ice Makers", "Syrups", "Shakers", "Blenders", "KnockBox", "Fill", "Utility", "NameWrite" })
+            {
+                string name = caption.Replace(" ", "") + "Button";
+                UnityEventTools.AddStringPersistentListener(SceneKit.Add<Button>(name, tutorials).onClick, menu.OpenTutorial, caption + " Button");
+            }
+            MenuScene.Button(tutorials, "BackButton", "Back", menu.BackMenu_FromTutorials);
 
             // The save screen the bed's panel opens, and its popups.
             Transform save = MenuScene.Page(menu, "LoadSingleSlotCanvas", ui);
@@ -102,9 +115,13 @@ namespace Play
             MenuScene.Button(panel, "CloseButton", "Close", popup.CloseSleepSave);
             sleep.sleepFader = SceneKit.New("SleepFader", canvas, false);
             sleep.sleepFader.AddComponent<CanvasGroup>();
+            // The sleeper snores and yawns (male, female); placeholder sounds.
+            SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
+            sounds.snoreSounds = new[] { AudioClip.Create("snore", 44100, 1, 44100, false) };
+            sounds.yawnSounds = new[] { AudioClip.Create("yawnMale", 44100, 1, 44100, false), AudioClip.Create("yawnFemale", 44100, 1, 44100, false) };
 
             GameObject bed = SceneKit.New("Bed");
-            bed.transform.position = new Vector3(-3.5f, 0.5f, -2.5f);
+            bed.transform.position = new Vector3(-3.2f, 0.5f, -1.1f);
             bed.tag = "Interactable";
             bed.layer = LayerMask.NameToLayer("Interactable");
             bed.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 2f);
@@ -133,6 +150,36 @@ namespace Play
             });
         }
 
+        // The tutorial panels, one per tutorial the game opens, each with its text from the "Tutorials" table.
+        public static void BuildTutorials(TutorialController controller)
+        {
+            string[] ids =
+            {
+                "how_to_play", "inventory_tutorial", "grinder_tutorial", "espressomachines_tutorial", "filtercoffeemachines_tutorial",
+                "milkfrother_tutorial", "kettle_tutorial", "icemaker_tutorial", "syrups_tutorial", "shaker_tutorial", "blender_tutorial",
+                "knockbox_tutorial", "fill_tutorial", "utility_tutorial", "namewrite_tutorial", "tutorials_completed", "savethegame_tutorial"
+            };
+            controller.tutorials = new Tutorial[ids.Length];
+            for (int i = 0; i < ids.Length; i++)
+            {
+                GameObject panel = SceneKit.New(ids[i], controller.transform, false);
+                panel.AddComponent<CanvasGroup>().alpha = 0f;
+                controller.tutorials[i] = panel.AddComponent<Tutorial>();
+                controller.tutorials[i].tutorialIDN = ids[i];
+                TMP_Text text = SceneKit.Label("TutorialText", panel.transform,
+                    UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("Tutorials", ids[i]));
+                text.gameObject.AddComponent<Reshown>();
+            }
+        }
+
+        // The developer keys, with the UI camera and the test canvas they switch.
+        public static void BuildDeveloperKeys(Transform canvas)
+        {
+            TestSystem test = SceneKit.Add<TestSystem>("TestSystem");
+            test.uiCamera = SceneKit.Add<Camera>("UICamera");
+            test.testCanvas = SceneKit.New("TestCanvas", canvas);
+        }
+
         // The options screen and its settings screen: resolution, quality, vsync, frame cap, field of
         // view and volumes.
         static void Options(MainMenuController_H menu, Transform ui, UnityEngine.Events.UnityAction back)
@@ -141,6 +188,10 @@ namespace Play
             MenuScene.Button(options, "GraphicsButton", "Settings", menu.GraphicsOptions);
             MenuScene.Button(options, "BackButton", "Back", back);
             Transform graphics = menu.GraphicsCanvas.transform;
+            foreach (Text value in new[] { menu.FPSCapText, menu.FOVSliderText, menu.ResolutionValue })
+            {
+                value.gameObject.AddComponent<Reshown>();
+            }
             MenuScene.Button(graphics, "ResolutionButton", "Resolution", menu.ChangeResolution);
             MenuScene.Button(graphics, "ApplyResolutionButton", "Apply", menu.SetResolution);
             UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("QualityLeftButton", graphics).onClick, menu.ChangeQuality, 0);
@@ -175,14 +226,45 @@ namespace Play
         }
 
         // A label filled while its screen is hidden: it shows its text again when the screen appears.
-        sealed class Reshown : MonoBehaviour
+        internal sealed class Reshown : MonoBehaviour
         {
             void OnEnable()
             {
+                TMP_Text tmp = GetComponent<TMP_Text>();
                 Text label = GetComponent<Text>();
-                string text = label.text;
-                label.text = "";
-                label.text = text;
+                string text = tmp != null ? tmp.text : label.text;
+                if (tmp != null)
+                {
+                    tmp.text = "";
+                    tmp.text = text;
+                }
+                else
+                {
+                    label.text = "";
+                    label.text = text;
+                }
+            }
+        }
+
+        // A canvas shown by fading its group in (the pause menu): its labels show again each time it
+        // fades in.
+        sealed class ShownWhenFadedIn : MonoBehaviour
+        {
+            bool m_shown;
+
+            void LateUpdate()
+            {
+                bool shown = GetComponent<CanvasGroup>().alpha > 0.5f;
+                if (shown && !m_shown)
+                {
+                    foreach (TMP_Text label in GetComponentsInChildren<TMP_Text>())
+                    {
+                        string text = label.text;
+                        label.text = "";
+                        label.text = text;
+                    }
+                }
+                m_shown = shown;
             }
         }
     }
