@@ -42,7 +42,7 @@ namespace Play
             Prefab(BeanBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 1000f, new[] { Items.Get(Items.Beans) }, Item("coffee_beans_brasil_standard", go)));
             Prefab(KnockBox, go =>
             {
-                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.3f, 0.2f, 0.3f));
+                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.2f, 0.2f, 0.2f));
                 box.correspodingItem = Item("knockbox", go);
                 box.container = NewContainer(SceneKit.New("Bin", go.transform), interactableType.container, Container.ContainerType.Knockbox, 500f,
                     new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, null);
@@ -79,40 +79,40 @@ namespace Play
             }
 
             // What a new cafe holds besides the props and part 2's machines: the fuse box; on a counter at the left
-            // the grinder and espresso machine with a bag of beans, a portafilter, a short cup, the knock box and an
-            // ice box; on one at the right cream, the hand machines and the electric frother, a wall behind it. The
+            // the grinder and espresso machine with a portafilter, a short cup, a bag of beans and the knock box; on
+            // one at the right cream, the hand machines, the electric frother and an ice box, a wall behind it. The
             // middle of each counter is left free to put things down.
             FuseBox fuse = Object.FindObjectOfType<FuseBox>();
             fuse.transform.position = new Vector3(-2.5f, 1.6f, -1.9f);
             Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
-            Counter("CoffeeCounter", -3.2f);
-            Place(Grinder, new Vector3(-3.1f, 0.9f, -1.3f), FromLeft);
-            Place(Espresso, new Vector3(-3.1f, 0.9f, -0.55f), FromLeft);
-            Place(Portafilter, new Vector3(-3f, 0.95f, 0.4f));
-            Place(ShortCup, new Vector3(-3f, 0.95f, 0.65f));
-            Place(BeanBag, new Vector3(-3.1f, 1.05f, 0.95f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
-            Place(KnockBox, new Vector3(-3.1f, 1f, 1.3f));
-            Place(IceBox, new Vector3(-3.1f, 1.05f, 1.65f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
-            Counter("HandCounter", 3.4f);
+            Counter("CoffeeCounter", -3.2f, 1f, 2f);
+            Place(Grinder, new Vector3(-3.1f, 0.9f, 0.25f), FromLeft);
+            Place(Espresso, new Vector3(-3.1f, 0.9f, 0.75f), FromLeft);
+            Place(Portafilter, new Vector3(-3f, 0.9f, 1.35f));
+            Place(ShortCup, new Vector3(-3f, 0.9f, 1.52f));
+            Place(BeanBag, new Vector3(-3.1f, 0.9f, 1.7f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
+            Place(KnockBox, new Vector3(-3.1f, 0.9f, 1.9f));
+            Counter("HandCounter", 3.4f, -0.55f, 3f);
             GameObject wall = SceneKit.New("Wall");
             wall.tag = "Walls";
             wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 12f);
             wall.transform.position = new Vector3(5f, 1.5f, 0f);
-            Place(CreamCarton, new Vector3(3.3f, 1.05f, -1.5f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(HandGrinder, new Vector3(3.3f, 1.05f, -1f));
-            Place(HandFrother, new Vector3(3.3f, 1.05f, -0.5f));
-            Place(WhipCreamer, new Vector3(3.3f, 1.05f, 0.5f));
-            Place(Shaker, new Vector3(3.3f, 1.05f, 1f));
-            Place(ElectricFrother, new Vector3(3.3f, 1.05f, 1.5f), FromRight);
+            Place(CreamCarton, new Vector3(3.3f, 0.9f, -1.9f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(HandGrinder, new Vector3(3.3f, 0.9f, -1.5f));
+            Place(HandFrother, new Vector3(3.3f, 0.9f, -1.1f));
+            Place(WhipCreamer, new Vector3(3.3f, 0.9f, -0.1f));
+            Place(Shaker, new Vector3(3.3f, 0.9f, 0.25f));
+            Place(ElectricFrother, new Vector3(3.3f, 0.9f, 0.55f), FromRight);
+            Place(IceBox, new Vector3(3.3f, 0.9f, 0.85f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
         }
 
-        // A counter along the side of the room at x, that takes what is put on it.
-        static void Counter(string name, float x)
+        // A counter along the side of the room, that takes what is put on it.
+        static void Counter(string name, float x, float z, float length)
         {
             GameObject counter = SceneKit.New(name);
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, 3.6f);
-            counter.transform.position = new Vector3(x, 0.45f, 0f);
+            counter.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, length);
+            counter.transform.position = new Vector3(x, 0.45f, z);
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or
@@ -468,8 +468,10 @@ namespace Play
         static T Interactable<T>(GameObject go, interactableType type, Vector3 size) where T : InteractableItem
         {
             T item = go.GetComponent<T>() ?? go.AddComponent<T>();
+            // It stands on its pivot, which is just inside it (1 cm up), so a look at the pivot meets it.
             BoxCollider body = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
             body.size = size;
+            body.center = new Vector3(0f, size.y / 2f - 0.01f, 0f);
             go.tag = "Interactable";
             go.layer = InteractableLayer;
             if (go.GetComponent<AudioSource>() == null)

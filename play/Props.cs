@@ -29,9 +29,13 @@ namespace Play
         public static void BuildHands(GameObject player)
         {
             int rays = ~(1 << HeldLayer | 1 << 2);
-            player.GetComponent<InteractionController>().interactionLayers = rays;
+            // The aiming ray also finds what stays on the held layer once put into a machine slot (which does not
+            // restore its layer); the held item itself it skips by name (InteractionController).
+            player.GetComponent<InteractionController>().interactionLayers = ~(1 << 2);
             PickupManager hands = player.GetComponent<PickupManager>();
-            hands.hitMask = rays;
+            // The placing ray finds the surfaces (floor, counters, walls), passing what stands on them and the
+            // machines' slots and buttons (17), so the ghost is not left touching them.
+            hands.hitMask = rays & ~(1 << Interactable | 1 << 17);
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;

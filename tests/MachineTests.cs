@@ -98,33 +98,36 @@ namespace Tests
         }
 
         [Fact]
-        public void TheEspressoMachineRefusesWithoutCupsPoursWaterFromAnEmptyPortafilterAndBadEspressoFromTooFewGrounds()
+        public void TheEspressoMachineRefusesWithoutCupsGivesBadEspressoFromTooFewGroundsAndHotWaterFromNone()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
                 Assert.Contains("[Info] There is no input cup.", Screen(session, Use("EspressoButton")));
-                session.Run(Pick(Machines.Portafilter));
-                session.Run(Use("EspressoInputSlot"));
-                Assert.Contains("[Info] There is no output cup.", Screen(session, Use("EspressoButton")));
-
-                session.Run(Pick(Machines.ShortCup));
-                session.Run(Use("EspressoOutputSlot"));
-                session.Run(Use("EspressoButton"));
-                session.Run("wait 3");
-                Assert.Equal("water 31", Contents(Find(Machines.ShortCup)));
-
-                // 10 units of beans give 9 of grounds (the grinder drops the last sliver); a double dose: 60 units of bad espresso; the spent grounds are refused after.
+                // 10 units of beans give 9 of grounds (the grinder drops the last sliver).
                 session.Run(GrindIntoPortafilter(1));
                 Assert.Equal("groundcoffee_medium 9", Contents(Find(Machines.Portafilter)));
                 session.Run(Pick(Machines.Portafilter));
                 session.Run(Use("EspressoInputSlot"));
+                Assert.Contains("[Info] There is no output cup.", Screen(session, Use("EspressoButton")));
+
+                // A double dose: 60 units, bad espresso under 15 units of grounds; spent grounds are refused after.
+                session.Run(Pick(Machines.ShortCup));
+                session.Run(Use("EspressoOutputSlot"));
                 session.Run(Use("DoseButton"));
                 session.Run(Use("EspressoButton"));
                 session.Run("wait 4");
-                Assert.Equal("water 31, bad_quality_espresso 60", Contents(Find(Machines.ShortCup)));
+                Assert.Equal("bad_quality_espresso 60", Contents(Find(Machines.ShortCup)));
                 Assert.Contains("[Info] Fresh coffee beans are needed.", Screen(session, Use("EspressoButton")));
+
+                // Knocked empty, the portafilter gives hot water.
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use(Machines.KnockBox));
+                session.Run(Use("EspressoInputSlot"));
+                session.Run(Use("EspressoButton"));
+                session.Run("wait 4");
+                Assert.Equal("bad_quality_espresso 60, water 60", Contents(Find(Machines.ShortCup)));
             }
         }
 
@@ -256,30 +259,29 @@ namespace Tests
                 session.Run(PortafilterAndCupOnTheEspressoMachine);
                 session.Run(Use("EspressoButton"));
                 session.Run("wait 3");
-                // A cup in a machine takes no pour: it goes on the side counter first.
+                // Hot water from the machine, then water from the tap into the held cup.
                 session.Run(Pick(Machines.ShortCup));
-                session.Run(Use("CoffeeCounter"));
-                session.Run(Pick(Machines.MilkCarton));
-                session.Run(Pour(Machines.ShortCup, 1));
                 Container cup = Find(Machines.ShortCup);
-                Assert.Equal("water 31, milk 10", Contents(cup));
-                // 31 units near 95 degrees and 10 at 5: (31 * 95 + 10 * 5) / 41 is about 73.
+                float hot = cup.GetCupTemperature();
+                session.Run(Pour("Faucet", 1));
+                Assert.Equal("water 40", Contents(cup));
+                // 30.7 units near 95 degrees and 9.7 at 20 mix by amount, to about 77.
                 float mixed = cup.GetCupTemperature();
-                Assert.InRange(mixed, 71f, 74f);
+                float expected = (30.67f * hot + 9.67f * 20f) / 40.33f;
+                Assert.InRange(mixed, expected - 0.5f, expected + 0.5f);
                 session.Run("wait 20");
-                Assert.InRange(mixed - cup.GetCupTemperature(), 1.5f, 2.5f);
+                Assert.InRange(mixed - cup.GetCupTemperature(), 3.5f, 4.5f);
 
-                session.Run(Use("Counter"));
-                session.Run(Pick(Machines.ShortCup));
+                // The held cup's overlay follows its contents as it pours into the cup on the counter.
                 UIOverlayController overlay = MainSystemController.MainController._gameUIController._OverlayController;
                 Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / " + cup.cupCapacity + " ml", overlay.amountText.text);
                 Assert.EndsWith("°C", overlay.temperatureText.text);
-                session.Run(Pour(Machines.MilkCarton, 2));
+                session.Run(Pour("Cup", 1));
                 Assert.Equal("water 31", Contents(cup));
                 Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + "  / " + cup.cupCapacity + " ml", overlay.amountText.text);
             }
         }
-    
+
         [Fact]
         public void MachinesWithTheirCupsAndContentsComeBackAfterSaveAndLoadAndStopWhenThePowerGoes()
         {
