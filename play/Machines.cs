@@ -63,20 +63,14 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
-            // The dosage tutorial a slot shows once, after the main tutorial (closed with Enter).
+            // The dosage tutorial a slot shows once, after the main tutorial (closed with Enter), beside the others.
+            const string dosage = "espressomachinesdosage_tutorial";
             TutorialController tutorials = Object.FindObjectOfType<TutorialController>();
-            Tutorial dosage = SceneKit.Add<Tutorial>("DosageTutorial", tutorials.transform, false);
-            dosage.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
-            dosage.tutorialIDN = "espressomachinesdosage_tutorial";
-            tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { dosage }.ToArray();
-
-            // The money pop-ups (saving pays the tutorial's reward), if the economy's part has not set them.
-            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
-            if (money.addObjPrefab.GetComponent<InfoUIObject>() == null)
-            {
-                money.addObjPrefab = MoneyPopup("MoneyAddNotif");
-                money.minusObjPrefab = MoneyPopup("MoneySpentNotif");
-            }
+            GameObject panel = SceneKit.New(dosage, tutorials.transform, false);
+            panel.AddComponent<CanvasGroup>().alpha = 0f;
+            panel.AddComponent<Tutorial>().tutorialIDN = dosage;
+            SceneKit.Label("TutorialText", panel.transform, UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("Tutorials", dosage));
+            tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { panel.GetComponent<Tutorial>() }.ToArray();
 
             // What a new cafe holds besides the props and part 2's machines: the fuse box; on a counter at the left
             // the grinder and espresso machine with a portafilter, a short cup, a bag of beans and the knock box; on
@@ -276,16 +270,6 @@ namespace Play
             ui.fillSliderList = new List<GameObject> { FillBar("CupFill", ui.cupOverviewFillParent) };
             ui.pickedCupFillList = new List<GameObject> { FillBar("PickedFill", ui.pickedCupFillParent) };
             ui.targetCupFillList = new List<GameObject> { FillBar("TargetFill", ui.targetCupFillParent) };
-        }
-
-        static GameObject MoneyPopup(string name)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Amount", go.transform);
-            });
         }
 
         static GameObject FillBar(string name, Transform parent)

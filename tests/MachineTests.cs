@@ -289,15 +289,16 @@ namespace Tests
             {
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
+                session.Run(Pick(Machines.CreamCarton));
+                session.Run(Pour(Machines.WhipCreamer, 3));
+                session.Run(Use("HandCounter"));
                 session.Run(GrindIntoPortafilter(3));
                 session.Run(PortafilterAndCupOnTheEspressoMachine);
                 session.Run(Use("EspressoButton"));
                 session.Run("wait 3");
-                session.Run(Pick(Machines.CreamCarton));
-                session.Run(Pour(Machines.WhipCreamer, 3));
-                // The game scene has no save screen yet: save as its slot button does.
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 4");
+                // Saving from the bed into slot 1, once the tutorial's chain allows it (as the recipe tests do).
+                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
@@ -314,10 +315,10 @@ namespace Tests
                 session.Run(Pick("Portafilter(Clone)"));
                 session.Run(Use(Machines.KnockBox + "(Clone)"));
                 session.Run(Use("GrinderOutputSlot"));
-                Assert.True(GameObject.Find("DosageTutorial").activeInHierarchy);
+                Assert.True(GameObject.Find("espressomachinesdosage_tutorial").activeInHierarchy);
                 session.Run("press enter", "wait 1", "look Portafilter(Clone)", "hold r 0.5");
                 session.Run(Use("GrinderOutputSlot"));
-                Assert.Null(GameObject.Find("DosageTutorial"));
+                Assert.Null(GameObject.Find("espressomachinesdosage_tutorial"));
                 session.Run("look GrinderButton", "wait 0.1", "press e");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("look FuseBox", "press e", "wait 1");
