@@ -33,9 +33,7 @@ namespace Play
             // restore its layer); the held item itself it skips by name (InteractionController).
             player.GetComponent<InteractionController>().interactionLayers = ~(1 << 2);
             PickupManager hands = player.GetComponent<PickupManager>();
-            // The placing ray finds the surfaces (floor, counters, walls), passing what stands on them and the
-            // machines' slots and buttons (17), so the ghost is not left touching them.
-            hands.hitMask = rays & ~(1 << Interactable | 1 << 17);
+            hands.hitMask = rays;
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;

@@ -98,6 +98,11 @@ public class BuildingGhost : MonoBehaviour
     return collidingObjects.Count > 0;  
   }
 
+  // Nor does a hidden ghost get OnTriggerExit for what it touched, so it forgets it.
+  private void OnDisable() {
+    collidingObjects.Clear();
+  }
+
   private void OnTriggerEnter(Collider other) 
   {
     // Objects tagged "UnPlaceable" are ignored on enter only; exit has no such check, and Remove

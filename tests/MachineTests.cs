@@ -289,13 +289,14 @@ namespace Tests
             {
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
-                session.Run(Pick(Machines.CreamCarton));
-                session.Run(Pour(Machines.WhipCreamer, 3));
-                session.Run(Use("HandCounter"));
                 session.Run(GrindIntoPortafilter(3));
                 session.Run(PortafilterAndCupOnTheEspressoMachine);
                 session.Run(Use("EspressoButton"));
                 session.Run("wait 3");
+                // The placing ghost, hidden as the cup went into the machine, has forgotten what it touched there.
+                session.Run(Pick(Machines.CreamCarton));
+                session.Run(Pour(Machines.WhipCreamer, 3));
+                session.Run(Use("HandCounter"));
                 // Saving from the bed into slot 1, once the tutorial's chain allows it (as the recipe tests do).
                 MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
                 session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
