@@ -93,13 +93,15 @@ namespace Play
             S<InventoryUIController>("InventoryUIController", canvas);
             BuildQuestUI(S<QuestUIController>("QuestUIController", canvas));
             S<RadialMenuController>("RadialMenuController", canvas);
-            S<TutorialController>("TutorialController", canvas);
+            Menus.BuildTutorials(S<TutorialController>("TutorialController", canvas));
             S<CraftingMenuController>("CraftingMenuController", canvas);
             S<LootTable>("LootTable", canvas);
             MainMenuController_H menu = S<MainMenuController_H>("MenuController", canvas);
-            menu.qualityContainers = new GameObject[4];
-            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[4];
-            for (int i = 0; i < 4; i++)
+            // One preview and pipeline per quality level, as in the main menu.
+            int levels = QualitySettings.names.Length;
+            menu.qualityContainers = new GameObject[levels];
+            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[levels];
+            for (int i = 0; i < levels; i++)
             {
                 menu.qualityContainers[i] = SceneKit.New("Quality" + i, menu.transform, false);
                 menu.QualityPipelines[i] = ScriptableObject.CreateInstance<UnityEngine.Rendering.RenderPipelineAsset>();
@@ -129,7 +131,6 @@ namespace Play
             S<UIControllerDEMO>("UIControllerDEMO", canvas);
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
-            Recipes.Build(canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");
@@ -139,6 +140,7 @@ namespace Play
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
 
             SceneKit.New("dummyMain_RotateObject");
+            Menus.BuildDeveloperKeys(canvas);
 
             // The camera the player's scripts find as Camera.main.
             GameObject cam = SceneKit.New("Main Camera");
@@ -151,11 +153,14 @@ namespace Play
             Single(Game(cam.AddComponent<MouseLook>()));
 
             Props.Build(canvas);
+            Recipes.Build(canvas);
+            Machines2.Build();
 
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
             }
+            Customers.Build(canvas);
             Machines.Build();
         }
 
@@ -220,6 +225,7 @@ namespace Play
             ToastUI toasts = S<ToastUI>("Toasts", canvas);
             toasts.toastObject = SceneKit.New("ToastObject", toasts.transform, false);
             toasts.toastTest = SceneKit.Label("Toast", toasts.toastObject.transform);
+            toasts.toastTest.gameObject.AddComponent<Menus.Reshown>();
 
             InfoUI info = S<InfoUI>("InfoUI", canvas);
             info.infoBar = SceneKit.New("InfoBar", info.transform);

@@ -1,6 +1,7 @@
 // Machine prefabs as their prefab files hold them, the kit to build more, and the machines a new cafe starts with.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
@@ -22,17 +23,26 @@ namespace Play
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
             MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = "IceScoop";
+        // Facing the player from the left and the right counter (the machines' fronts are their -z).
+        static readonly Quaternion FromLeft = Quaternion.Euler(0f, -90f, 0f), FromRight = Quaternion.Euler(0f, 90f, 0f);
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
         public static void Build()
         {
+            // The cups (the props' prefabs) take every coffee item and cool or warm toward the room.
+            foreach (Container cup in Object.FindObjectOfType<SpawnManager>().spawnableObjects.Select(p => p.GetComponent<Container>())
+                .Concat(Object.FindObjectsOfType<Container>()).Where(c => c != null && c._containerType == Container.ContainerType.Cup))
+            {
+                cup.acceptedItems = cup.acceptedItems.Union(Items.All()).ToArray();
+                cup.isTempSensitive = true;
+            }
             Prefab(Portafilter, go => NewContainer(go, interactableType.container, Container.ContainerType.Spout, 20f,
                 new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, Item("portafilter", go)));
             Prefab(BeanBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 1000f, new[] { Items.Get(Items.Beans) }, Item("coffee_beans_brasil_standard", go)));
             Prefab(KnockBox, go =>
             {
-                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.3f, 0.2f, 0.3f));
+                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.2f, 0.2f, 0.2f));
                 box.correspodingItem = Item("knockbox", go);
                 box.container = NewContainer(SceneKit.New("Bin", go.transform), interactableType.container, Container.ContainerType.Knockbox, 500f,
                     new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, null);
@@ -44,7 +54,6 @@ namespace Play
             Prefab(Espresso, BuildEspresso);
             Prefab(CreamCarton, go => NewContainer(go, interactableType.container, Container.ContainerType.Cream, 500f, new[] { Items.Get(Items.Cream) }, Item("cream_carton", go)));
             Prefab(IceBox, go => NewContainer(go.AddComponent<AnimatedContainer>().gameObject, interactableType.container, Container.ContainerType.EndlessContainer, 2000f, new[] { Items.Get(Items.Ice) }, Item("icebox", go)).canPickedUp = false);
-            Prefab(Scoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 100f, new[] { Items.Get(Items.Ice) }, Item("icescoop", go)));
             BuildHandMachines();
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
@@ -54,32 +63,50 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
-            // What a new cafe holds: the fuse box on the wall, the machines on the counter with a bag of beans,
-            // a portafilter, a cup and the knock box.
+            // The dosage tutorial a slot shows once, after the main tutorial (closed with Enter), beside the others.
+            const string dosage = "espressomachinesdosage_tutorial";
+            TutorialController tutorials = Object.FindObjectOfType<TutorialController>();
+            GameObject panel = SceneKit.New(dosage, tutorials.transform, false);
+            panel.AddComponent<CanvasGroup>().alpha = 0f;
+            panel.AddComponent<Tutorial>().tutorialIDN = dosage;
+            SceneKit.Label("TutorialText", panel.transform, UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("Tutorials", dosage));
+            tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { panel.GetComponent<Tutorial>() }.ToArray();
+
+            // What a new cafe holds besides the props and part 2's machines: the fuse box; on a counter at the left
+            // the grinder and espresso machine with a portafilter, a short cup, a bag of beans and the knock box; on
+            // one at the right cream, the hand machines, the electric frother and an ice box, a wall behind it. The
+            // middle of each counter is left free to put things down.
             FuseBox fuse = Object.FindObjectOfType<FuseBox>();
-            fuse.transform.position = new Vector3(-3f, 1.5f, 0f);
+            fuse.transform.position = new Vector3(-2.5f, 1.6f, -1.9f);
             Interactable<FuseBox>(fuse.gameObject, interactableType.FuseBox, new Vector3(0.3f, 0.4f, 0.2f));
-            GameObject counter = SceneKit.New("MachineCounter");
+            Counter("CoffeeCounter", -3.2f, 1f, 2f);
+            Place(Grinder, new Vector3(-3.1f, 0.9f, 0.25f), FromLeft);
+            Place(Espresso, new Vector3(-3.1f, 0.9f, 0.75f), FromLeft);
+            Place(Portafilter, new Vector3(-3f, 0.9f, 1.35f));
+            Place(ShortCup, new Vector3(-3f, 0.9f, 1.52f));
+            Place(BeanBag, new Vector3(-3.1f, 0.9f, 1.7f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
+            Place(KnockBox, new Vector3(-3.1f, 0.9f, 1.9f));
+            Counter("HandCounter", 3.4f, -0.55f, 3f);
+            GameObject wall = SceneKit.New("Wall");
+            wall.tag = "Walls";
+            wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 12f);
+            wall.transform.position = new Vector3(5f, 1.5f, 0f);
+            Place(CreamCarton, new Vector3(3.3f, 0.9f, -1.9f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(HandGrinder, new Vector3(3.3f, 0.9f, -1.5f));
+            Place(HandFrother, new Vector3(3.3f, 0.9f, -1.1f));
+            Place(WhipCreamer, new Vector3(3.3f, 0.9f, -0.1f));
+            Place(Shaker, new Vector3(3.3f, 0.9f, 0.25f));
+            Place(ElectricFrother, new Vector3(3.3f, 0.9f, 0.55f), FromRight);
+            Place(IceBox, new Vector3(3.3f, 0.9f, 0.85f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
+        }
+
+        // A counter along the side of the room, that takes what is put on it.
+        static void Counter(string name, float x, float z, float length)
+        {
+            GameObject counter = SceneKit.New(name);
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
-            counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
-            Place(Grinder, new Vector3(-1f, 0.9f, 2.5f));
-            Place(Espresso, new Vector3(0.6f, 0.9f, 2.5f));
-            Place(BeanBag, new Vector3(-2f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
-            Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
-            Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
-            Place(KnockBox, new Vector3(2.6f, 1f, 2.3f));
-            Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
-            Place(Scoop, new Vector3(3.6f, 0.95f, 2.2f));
-            // The back counter: milk and cream, the hand machines and the electric frother.
-            GameObject back = Object.Instantiate(counter, new Vector3(0f, 0.45f, -2.5f), Quaternion.identity);
-            back.name = "HandMachineCounter";
-            Place(HandGrinder, new Vector3(-1.5f, 1.05f, -2.3f));
-            Place(HandFrother, new Vector3(-0.5f, 1.05f, -2.3f));
-            Place(WhipCreamer, new Vector3(0.5f, 1.05f, -2.3f));
-            Place(Shaker, new Vector3(1.5f, 1.05f, -2.3f));
-            Place(CreamCarton, new Vector3(2.5f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(ElectricFrother, new Vector3(3.5f, 1.05f, -2.3f));
+            counter.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.9f, length);
+            counter.transform.position = new Vector3(x, 0.45f, z);
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or
@@ -266,16 +293,18 @@ namespace Play
 
         // A copy of a registered prefab standing in the cafe from the start; a new game gives it an id, a loaded
         // one replaces it with the saved copy.
-        public static GameObject Place(string prefab, Vector3 position)
+        public static GameObject Place(string prefab, Vector3 position, Quaternion rotation = default)
         {
             SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            GameObject copy = Object.Instantiate(Array.Find(spawn.spawnableObjects, p => p.name == prefab), position, Quaternion.identity);
+            GameObject copy = Object.Instantiate(Array.FindLast(spawn.spawnableObjects, p => p.name == prefab), position,
+                rotation == default ? Quaternion.identity : rotation);
             copy.name = prefab;
             spawn.preSpawnedItems.Add(copy.GetComponent<InteractableItem>());
             return copy;
         }
 
-        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab.
+        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab, found by identifier
+        // through SaveSystem.GetInventoryItemByIdn.
         public static InventoryItem Item(string identifier, GameObject prefab)
         {
             InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
@@ -286,6 +315,7 @@ namespace Play
             item.category = itemCategory.CoffeeMachines;
             item.itemImage = new Sprite();
             item.itemPrefab = prefab;
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.Add(item);
             return item;
         }
 
@@ -422,8 +452,10 @@ namespace Play
         static T Interactable<T>(GameObject go, interactableType type, Vector3 size) where T : InteractableItem
         {
             T item = go.GetComponent<T>() ?? go.AddComponent<T>();
+            // It stands on its pivot, which is just inside it (1 cm up), so a look at the pivot meets it.
             BoxCollider body = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
             body.size = size;
+            body.center = new Vector3(0f, size.y / 2f - 0.01f, 0f);
             go.tag = "Interactable";
             go.layer = InteractableLayer;
             if (go.GetComponent<AudioSource>() == null)

@@ -29,7 +29,9 @@ namespace Play
         public static void BuildHands(GameObject player)
         {
             int rays = ~(1 << HeldLayer | 1 << 2);
-            player.GetComponent<InteractionController>().interactionLayers = rays;
+            // The aiming ray also finds what stays on the held layer once put into a machine slot (which does not
+            // restore its layer); the held item itself it skips by name (InteractionController).
+            player.GetComponent<InteractionController>().interactionLayers = ~(1 << 2);
             PickupManager hands = player.GetComponent<PickupManager>();
             hands.hitMask = rays;
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
@@ -46,8 +48,10 @@ namespace Play
         public static void Build(Transform canvas)
         {
             s_items.Clear();
-            InventoryItem milk = Items.Get(Items.Milk);
-            InventoryItem water = Items.Get(Items.Water);
+            InventoryItem milk = NewItem("milk", interactableType.default_, false);
+            milk.fillColor = new Color32(250, 250, 245, 255);
+            InventoryItem water = NewItem("water", interactableType.default_, false);
+            water.fillColor = new Color32(180, 220, 255, 255);
             InventoryItem[] liquids = { milk, water };
 
             List<GameObject> prefabs = new List<GameObject>();
@@ -55,30 +59,29 @@ namespace Play
             Transform props = SceneKit.New("Props").transform;
 
             // The counter before the player and a shelf beside it; both take what is put on them.
-            Surface("Counter", props, new Vector3(2.5f, 0.45f, 0f), new Vector3(0.8f, 0.9f, 3f), "Placeable");
-            SceneKit.New("CounterTop", props).transform.position = new Vector3(2.5f, 0.9f, 0f);
-            Surface("BackCounter", props, new Vector3(-2.5f, 0.45f, 0f), new Vector3(0.8f, 0.9f, 1f), "Placeable");
-            SceneKit.New("BackCounterTop", props).transform.position = new Vector3(-2.5f, 0.9f, 0f);
+            Surface("Counter", props, new Vector3(0f, 0.45f, 2.5f), new Vector3(3f, 0.9f, 0.8f), "Placeable");
+            SceneKit.New("CounterTop", props).transform.position = new Vector3(0f, 0.9f, 2.5f);
+            Surface("BackCounter", props, new Vector3(-2.4f, 0.45f, 2.5f), new Vector3(1f, 0.9f, 0.8f), "Placeable");
+            SceneKit.New("BackCounterTop", props).transform.position = new Vector3(-2.4f, 0.9f, 2.5f);
 
             // A cup holder per size, each handing out cups of its size from the warehouse's stock.
             List<CupHolder> holders = new List<CupHolder>();
             for (int i = 0; i < CupSizes.Length; i++)
             {
                 string size = CupSizes[i];
-                InventoryItem cupItem = Items.Get(Items.Cups[i]);
+                InventoryItem cupItem = NewItem("cup_" + size, interactableType.cup, false);
                 GameObject cup = SceneKit.Prefab(Capital(size) + "Cup", go =>
                 {
                     Container c = Prop<Container>(go, interactableType.cup, new Vector3(0.1f, 0.15f, 0.1f), cupItem);
                     c._containerType = Container.ContainerType.Cup;
                     c.cupSize = (CupSize)i;
-                    c.cupCapacity = new[] { CupData.ShortCupData.capacity, CupData.TallCupData.capacity, CupData.GrandeCupData.capacity, CupData.VentiCupData.capacity }[i];
-                    c.acceptedItems = Items.All();
-                    c.isTempSensitive = true;
+                    c.cupCapacity = 150f + 100f * i;
+                    c.acceptedItems = liquids;
                 });
                 cupItem.itemPrefab = cup;
                 prefabs.Add(cup);
                 CupHolder holder = Prop<CupHolder>(SceneKit.New("CupHolder" + Capital(size), props, false), interactableType.CupHolder, new Vector3(0.15f, 0.3f, 0.15f), null);
-                holder.transform.position = new Vector3(2.5f, 0.9f, 1.4f - 0.25f * i);
+                holder.transform.position = new Vector3(-1.4f + 0.25f * i, 0.9f, 2.5f);
                 holder.isInteractable = true;
                 holder.cupSize = (CupSize)i;
                 holder.cupPrefab = cup;
@@ -102,7 +105,7 @@ namespace Play
             });
             placed.Add(stock);
             // A tall cup already out on the counter.
-            GameObject onCounter = Object.Instantiate(Items.Get(Items.Cups[1]).itemPrefab, new Vector3(2.5f, 0.9f, 0.3f), Quaternion.identity);
+            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 0.9f, 2.5f), Quaternion.identity);
             onCounter.name = "Cup";
             placed.Add(onCounter.GetComponent<InteractableItem>());
 
@@ -112,14 +115,14 @@ namespace Play
             cartonItem.itemPrefab = cartonPrefab;
             prefabs.Add(cartonPrefab);
             GameObject carton = SceneKit.New("MilkCarton", props, false);
-            carton.transform.position = new Vector3(2.5f, 0.9f, -0.6f);
+            carton.transform.position = new Vector3(0.6f, 0.9f, 2.5f);
             Carton(carton, cartonItem, liquids).fillList.Add(new CupFill(milk, 1000f, 5f));
             carton.SetActive(true);
             placed.Add(carton.GetComponent<InteractableItem>());
 
             // The faucet at the sink, an endless source of water.
             Faucet faucet = Prop<Faucet>(SceneKit.New("Faucet", props, false), interactableType.container, new Vector3(0.1f, 0.3f, 0.1f), null);
-            faucet.transform.position = new Vector3(2.5f, 0.9f, -1.2f);
+            faucet.transform.position = new Vector3(1.2f, 0.9f, 2.5f);
             faucet._containerType = Container.ContainerType.Faucet;
             faucet.isInfiniteFill = true;
             faucet.isInteractable = true;
@@ -138,7 +141,7 @@ namespace Play
             shelfItem.itemPrefab = shelfPrefab;
             prefabs.Add(shelfPrefab);
             GameObject shelf = SceneKit.New("Shelf", props, false);
-            shelf.transform.position = new Vector3(-2.5f, 0.9f, 0f);
+            shelf.transform.position = new Vector3(-2.4f, 0.9f, 2.5f);
             placed.Add(Shelf(shelf, shelfItem));
             shelf.SetActive(true);
 
@@ -161,7 +164,7 @@ namespace Play
             chairItem.buildigData.spawnPrefab = chairPrefab;
             prefabs.Add(chairPrefab);
             GameObject chair = SceneKit.New("Chair", props, false);
-            chair.transform.position = new Vector3(-1.5f, 0f, 1.5f);
+            chair.transform.position = new Vector3(2.5f, 0f, 0f);
             placed.Add(Chair(chair, chairItem));
             chair.SetActive(true);
             SceneKit.New("ChairSpot", props).transform.position = chair.transform.position;
@@ -275,7 +278,8 @@ namespace Play
 
         static InventoryItem NewItem(string id, interactableType type, bool storable)
         {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
+            // The coffee item set's own where it has one (milk, water), so every container means the same item.
+            InventoryItem item = Object.FindObjectOfType<SaveSystem>().GetInventoryItemByIdn(id) ?? ScriptableObject.CreateInstance<InventoryItem>();
             item.name = id;
             item.identifierName = id;
             item.itemtype = type;

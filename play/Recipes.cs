@@ -77,6 +77,8 @@ namespace Play
             recipe.recipeTitle = name;
             recipe.recipeKey = key;
             recipe.baseQuality = 50;
+            // A guest waits the drinks' craft times for them.
+            recipe.craftTime = 60f;
             recipe.isIcedCoffee = iced;
             recipe.sizeDetails = sizes;
             recipe.achievementsToUnlock = unlock == null ? new AchievementSystem.Achievement[0] : new[] { unlock };
@@ -88,6 +90,7 @@ namespace Play
         {
             GameObject bookObject = SceneKit.New("RecipeBook");
             bookObject.tag = "Interactable";
+            bookObject.layer = 8;
             bookObject.transform.position = new Vector3(2f, 1f, 2f);
             bookObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0.3f);
             bookObject.AddComponent<HighlightEffect>();
