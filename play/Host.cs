@@ -92,9 +92,10 @@ namespace Play
                     InputHost.Release(words[1]);
                     return true;
                 case "hold":
-                    InputHost.Press(words[1]);
+                    // Keys held together are joined by '+' (hold w+leftShift 2 sprints).
+                    Array.ForEach(words[1].Split('+'), InputHost.Press);
                     Frames(Seconds(words, 2));
-                    InputHost.Release(words[1]);
+                    Array.ForEach(words[1].Split('+'), InputHost.Release);
                     return true;
                 case "click":
                     Click(words[1]);

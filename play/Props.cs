@@ -237,13 +237,13 @@ namespace Play
             return chair;
         }
 
+        // A milk carton takes only milk.
         static Container Carton(GameObject go, InventoryItem item, InventoryItem[] liquids)
         {
             Container c = Prop<Container>(go, interactableType.container, new Vector3(0.1f, 0.25f, 0.1f), item);
             c._containerType = Container.ContainerType.Milk;
             c.cupCapacity = 1000f;
-            c.acceptedItems = liquids;
-            c.isTempSensitive = false;
+            c.acceptedItems = new[] { liquids[0] };
             return c;
         }
 

@@ -97,5 +97,50 @@ namespace Tests
                 Assert.True(Vector3.Distance(GameObject.Find("ChairSpot").transform.position, placed.transform.position) < 0.01f);
             }
         }
+
+        [Fact]
+        public void HoldingRPoursFromTheHeldContainerAndTheFaucetNeverRunsDry()
+        {
+            using (Session session = new Session())
+            {
+                System.IO.StringWriter screen = new System.IO.StringWriter();
+                Host.Output = screen;
+                session.Run(Session.NewCafe);
+                Container carton = GameObject.Find("MilkCarton").GetComponent<Container>();
+                Container cup = GameObject.Find("Cup").GetComponent<Container>();
+                // The faucet fills the cup with water at 10 a second and keeps its own.
+                session.Run("look Cup", "hold r 0.5", "look Faucet", "wait 0.1", "hold r 1");
+                float water = cup.GetCupTotalAmount();
+                Assert.InRange(water, 9f, 10.5f);
+                Assert.Equal(1000f, GameObject.Find("Faucet").GetComponent<Container>().GetCupTotalAmount());
+                session.Run("look CounterTop", "wait 0.1", "press e", "wait 0.5");
+
+                // The milk carton pours into the cup; the pour panel shows both amounts.
+                session.Run("look MilkCarton", "hold r 0.5", "look Cup", "wait 0.1", "hold r 1");
+                Assert.InRange(cup.GetCupTotalAmount() - water, 9f, 10.5f);
+                Assert.Equal(1000f, carton.GetCupTotalAmount() + cup.GetCupTotalAmount() - water, 2);
+                Assert.Equal(cup.GetCupTotalAmount().ToString("F1") + " / 250 ml", Overlay.targetAmountText.text);
+                Assert.Equal(carton.GetCupTotalAmount().ToString("F1") + " / 1000 ml", Overlay.pickedAmountText.text);
+
+                // Shift pours five times as fast, Ctrl fifteen times slower; a full cup takes no more.
+                float before = cup.GetCupTotalAmount();
+                session.Run("hold r+leftShift 1");
+                Assert.InRange(cup.GetCupTotalAmount() - before, 47f, 51f);
+                before = cup.GetCupTotalAmount();
+                session.Run("hold r+leftCtrl 1");
+                Assert.InRange(cup.GetCupTotalAmount() - before, 0.5f, 0.75f);
+                session.Run("hold r+leftShift 5");
+                Assert.Equal(250f, cup.GetCupTotalAmount(), 2);
+                Assert.Equal(1000f, carton.GetCupTotalAmount() + cup.GetCupTotalAmount() - water, 2);
+                Assert.Contains("[Info] The cup is full.", screen.ToString());
+
+                // The carton takes no water: the faucet refuses it.
+                session.Run("look Faucet", "wait 0.1");
+                Assert.True(Overlay.fillNotPossibleButton.activeSelf);
+                session.Run("hold r 1");
+                Assert.Single(carton.fillList);
+                Host.Output = System.IO.TextWriter.Null;
+            }
+        }
     }
 }
