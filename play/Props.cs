@@ -41,6 +41,20 @@ namespace Play
             hands.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
             hands.dummyPlaceObject.canPlaceMat = new Material(Shader.Find("Standard"));
             hands.dummyPlaceObject.cantPlaceMat = new Material(Shader.Find("Standard"));
+            hands.dummyPlaceObject.rotateAxis = BuildingGhost.RotateAxis.Y;
+
+            // The tools in the hand, put away at the start; the marker wears down as it writes. A cup
+            // being written on sits in the hold place of its size.
+            UtilityController tools = player.GetComponent<UtilityController>();
+            tools.broomObject = SceneKit.New("Broom", player.transform, false);
+            tools.paintRollerObject = SceneKit.New("PaintRoller", player.transform, false);
+            tools.garbageBagObject = SceneKit.New("GarbageBag", player.transform, false);
+            tools.freshSprayObject = SceneKit.New("FreshSpray", player.transform, false);
+            tools.clubObject = SceneKit.New("Club", player.transform, false);
+            tools.markerObject = SceneKit.New("Marker", player.transform, false);
+            tools.markerObject.AddComponent<Marker>();
+            tools.hotCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("HotCupHold_" + size, player.transform)).ToArray();
+            tools.iceCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("IceCupHold_" + size, player.transform)).ToArray();
         }
 
         public static void Build(Transform canvas)
@@ -181,6 +195,23 @@ namespace Play
             spawner.preSpawnedItems.AddRange(placed);
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+            BuildToolWheel(Object.FindObjectOfType<RadialMenuController>());
+            Object.FindObjectOfType<SoundSystem>().markerSounds = Enumerable.Range(0, 3).Select(n => AudioClip.Create("marker" + n, 4410, 1, 44100, false)).ToArray();
+        }
+
+        // The tool wheel (space): a button a tool and the inventory's; with a cup in hand, the name-writing
+        // wheel with the marker.
+        static void BuildToolWheel(RadialMenuController wheel)
+        {
+            wheel.mainUI = SceneKit.New("RadialMainUI", wheel.transform, false);
+            SceneKit.Button("BroomButton", wheel.mainUI.transform, wheel.BroomAction);
+            SceneKit.Button("PaintRollerButton", wheel.mainUI.transform, wheel.PaintRollerAction);
+            SceneKit.Button("GarbageBagButton", wheel.mainUI.transform, wheel.GarbageBinAction);
+            SceneKit.Button("FreshSprayButton", wheel.mainUI.transform, wheel.FreshSprayAction);
+            SceneKit.Button("ClubButton", wheel.mainUI.transform, wheel.ClubAction);
+            SceneKit.Button("InventoryButton", wheel.mainUI.transform, wheel.InventoryAction);
+            wheel.nameWritingUI = SceneKit.New("NameWritingUI", wheel.transform, false);
+            SceneKit.Add<Button>("MarkerButton", wheel.nameWritingUI.transform).onClick.AddListener(() => wheel.Action_MarkerFromRadial(true));
         }
 
         // The item overlay's panels and art: a placeholder per container type and one fill row to copy.

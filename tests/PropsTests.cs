@@ -142,5 +142,44 @@ namespace Tests
                 Host.Output = System.IO.TextWriter.Null;
             }
         }
+
+        [Fact]
+        public void TheToolWheelHandsOwnedToolsAndTheMarkerWearsDownWritingOnACup()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                UtilityController tools = MainSystemController.MainController.utilityController;
+                session.Run("press space", "wait 0.5");
+                Assert.True(GameObject.Find("RadialMainUI") != null);
+                session.Run("click BroomButton", "wait 0.5");
+                Assert.True(tools.broomObject.activeSelf);
+                Assert.Null(GameObject.Find("RadialMainUI"));
+                // Space with a tool in hand puts it away.
+                session.Run("press space", "wait 0.5");
+                Assert.False(tools.broomObject.activeSelf);
+
+                // A tool not owned is refused with its toast and the wheel stays open; ESC closes it.
+                System.IO.StringWriter screen = new System.IO.StringWriter();
+                Host.Output = screen;
+                session.Run("press space", "wait 0.5", "click PaintRollerButton", "wait 0.5");
+                Host.Output = System.IO.TextWriter.Null;
+                Assert.Contains("[Info] This action is not available right now.", screen.ToString());
+                Assert.False(tools.paintRollerObject.activeSelf);
+                session.Run("press escape", "wait 0.5");
+                Assert.Null(GameObject.Find("RadialMainUI"));
+
+                // With a cup in hand the wheel offers the marker; it writes while E is held and wears down.
+                session.Run("look Cup", "hold r 0.5", "press space", "wait 0.5", "click MarkerButton", "wait 0.5");
+                Assert.True(tools.markerObject.activeSelf);
+                float durability = tools.markerDuration;
+                session.Run("hold e 1");
+                Assert.InRange(durability - tools.markerDuration, 14f, 20f);
+                // Space accepts the name: the marker goes away and the cup is back in the hand.
+                session.Run("press space", "wait 0.5");
+                Assert.False(tools._isMarkerModeActive);
+                Assert.Equal("Cup", Hands.GetPickedItem().name);
+            }
+        }
     }
 }
