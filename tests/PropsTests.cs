@@ -181,5 +181,34 @@ namespace Tests
                 Assert.Equal("Cup", Hands.GetPickedItem().name);
             }
         }
+
+        [Fact]
+        public void EOnAChairSeatsThePlayerAndEOrEscStandsThemUp()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                UtilityController state = MainSystemController.MainController.utilityController;
+                PlayerController body = MainSystemController.MainController._animationController._Controller;
+                Transform player = GameObject.FindWithTag("Player").transform;
+                Vector3 start = player.position;
+                session.Run("look Chair", "press e", "wait 1.5");
+                Assert.True(state.isPlayerSitting);
+                Assert.True(Vector3.Distance(GameObject.Find("Chair").transform.position, player.position) < 0.5f);
+                Assert.True(Overlay.chairGetUpButton.activeInHierarchy);
+                // Seated, the player does not crouch.
+                session.Run("press c", "wait 0.5");
+                Assert.Equal(Status.idle, body.status);
+
+                // E stands up, back where the player stood; the same chair seats again only after a moment.
+                session.Run("press e", "wait 0.8", "look Chair", "press e", "wait 0.1");
+                Assert.False(state.isPlayerSitting);
+                Assert.True(Vector3.Distance(start, player.position) < 0.05f);
+                session.Run("wait 0.5", "press e", "wait 1.5");
+                Assert.True(state.isPlayerSitting);
+                session.Run("press escape", "wait 1");
+                Assert.False(state.isPlayerSitting);
+            }
+        }
     }
 }
