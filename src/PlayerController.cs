@@ -997,7 +997,7 @@ public class PlayerController : MonoBehaviour
         // missing.
         if (MainSystemController.MainController._animationController != null)
             if (!MainSystemController.MainController.interactionController.inGamePauseMenuOpenStatement)
-                movement.Move(playerInput.input, isSprinting(), false);
+                movement.Move(playerInput.input, isSprinting(), isCrouching());
     }
     /// <summary>
     /// Sprinting counts only while grounded, so a sprint status in the air moves at normal speed

@@ -61,7 +61,18 @@ namespace Tests
                 Transform player = GameObject.FindWithTag("Player").transform;
                 Vector3 start = player.position;
                 session.Run("hold w 1");
-                Assert.True(Vector3.Distance(start, player.position) > 1f);
+                float walked = Vector3.Distance(start, player.position);
+                Assert.True(walked > 1f);
+                // Shift sprints twice as fast; crouched (c), the player is lower and walks at half the pace.
+                start = player.position;
+                session.Run("hold w+leftShift 1");
+                Assert.True(Vector3.Distance(start, player.position) > 1.8f * walked);
+                start = player.position;
+                CharacterController body = player.GetComponent<CharacterController>();
+                float height = body.height;
+                session.Run("press c", "hold w 1");
+                Assert.True(Vector3.Distance(start, player.position) < 0.7f * walked);
+                Assert.True(body.height < height);
 
                 session.Run("look CafePC", "wait 1");
                 Transform view = Camera.main.transform;
