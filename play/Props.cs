@@ -196,6 +196,10 @@ namespace Play
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
             BuildToolWheel(Object.FindObjectOfType<RadialMenuController>());
+            // The money pop-ups (the first save's tutorial reward shows one).
+            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
+            money.addObjPrefab = MoneyPopUp("MoneyAddUIObject");
+            money.minusObjPrefab = MoneyPopUp("MoneyMinusUIObject");
             Object.FindObjectOfType<SoundSystem>().markerSounds = Enumerable.Range(0, 3).Select(n => AudioClip.Create("marker" + n, 4410, 1, 44100, false)).ToArray();
         }
 
@@ -226,6 +230,16 @@ namespace Play
             overlay.fillSliderList = new List<GameObject> { FillRow("FillRow", overlay.transform) };
             overlay.pickedCupFillList = new List<GameObject> { FillRow("PickedFillRow", overlay.transform) };
             overlay.targetCupFillList = new List<GameObject> { FillRow("TargetFillRow", overlay.transform) };
+        }
+
+        static GameObject MoneyPopUp(string name)
+        {
+            return SceneKit.Prefab(name, go =>
+            {
+                go.AddComponent<RectTransform>();
+                go.AddComponent<CanvasGroup>();
+                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Amount", go.transform);
+            });
         }
 
         static GameObject FillRow(string name, Transform parent)

@@ -210,5 +210,28 @@ namespace Tests
                 Assert.False(state.isPlayerSitting);
             }
         }
+
+        [Fact]
+        public void PlacedPropsTheirContentsAndStoredItemsComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("look Cup", "hold r 0.5", "look Faucet", "wait 0.1", "hold r 1", "look CounterTop", "wait 0.1", "press e", "wait 0.5");
+                session.Run("look Chair", "hold r 0.5", "press escape", "wait 0.5");
+                float water = GameObject.Find("Cup").GetComponent<Container>().GetCupTotalAmount();
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
+                session.Run("wait 4");
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Container cup = System.Array.Find(Object.FindObjectsOfType<Container>(), c => c.correspodingItem == Props.Item("cup_tall"));
+                Assert.True(Vector3.Distance(GameObject.Find("CounterTop").transform.position, cup.transform.position) < 0.01f);
+                Assert.Equal(water, cup.GetCupTotalAmount(), 2);
+                Assert.Equal(Props.Item("water"), cup.fillList[0].GetFillInventoryItem());
+                Assert.Equal(1, MainSystemController.MainController._inventoryManager.getItemCount(Props.Item("chair")));
+                Assert.Null(Object.FindObjectOfType<Chair>());
+            }
+        }
     }
 }
