@@ -25,13 +25,11 @@ namespace Play
             return s_items[id];
         }
 
-        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost.
+        // What the player prefab holds for holding and placing: the ghost's ray layers and the placing ghost, the tools.
         public static void BuildHands(GameObject player)
         {
-            int rays = ~(1 << HeldLayer | 1 << 2);
-            player.GetComponent<InteractionController>().interactionLayers = rays;
             PickupManager hands = player.GetComponent<PickupManager>();
-            hands.hitMask = rays;
+            hands.hitMask = ~(1 << HeldLayer | 1 << 2);
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -189,17 +187,12 @@ namespace Play
                 box.canPickedUp = true;
             });
 
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
             SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
             spawner.spawnableObjects = (spawner.spawnableObjects ?? new GameObject[0]).Concat(prefabs).ToArray();
             spawner.preSpawnedItems.AddRange(placed);
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
             BuildToolWheel(Object.FindObjectOfType<RadialMenuController>());
-            // The money pop-ups (the first save's tutorial reward shows one).
-            MoneyGainNotif money = Object.FindObjectOfType<MoneyGainNotif>();
-            money.addObjPrefab = MoneyPopUp("MoneyAddUIObject");
-            money.minusObjPrefab = MoneyPopUp("MoneyMinusUIObject");
             Object.FindObjectOfType<SoundSystem>().markerSounds = Enumerable.Range(0, 3).Select(n => AudioClip.Create("marker" + n, 4410, 1, 44100, false)).ToArray();
         }
 
@@ -230,16 +223,6 @@ namespace Play
             overlay.fillSliderList = new List<GameObject> { FillRow("FillRow", overlay.transform) };
             overlay.pickedCupFillList = new List<GameObject> { FillRow("PickedFillRow", overlay.transform) };
             overlay.targetCupFillList = new List<GameObject> { FillRow("TargetFillRow", overlay.transform) };
-        }
-
-        static GameObject MoneyPopUp(string name)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<CanvasGroup>();
-                go.AddComponent<InfoUIObject>().infoText = SceneKit.Label("Amount", go.transform);
-            });
         }
 
         static GameObject FillRow(string name, Transform parent)
@@ -319,11 +302,10 @@ namespace Play
             go.AddComponent<BoxCollider>().size = size;
         }
 
+        // The game's item of that identifier (made when the item data holds none yet), as a prop's item.
         static InventoryItem NewItem(string id, interactableType type, bool storable)
         {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = id;
-            item.identifierName = id;
+            InventoryItem item = Recipes.Item(Object.FindObjectOfType<SaveSystem>(), id);
             item.itemtype = type;
             item.isStorable = storable;
             s_items[id] = item;
