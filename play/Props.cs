@@ -120,7 +120,7 @@ namespace Play
             placed.Add(onCounter.GetComponent<InteractableItem>());
 
             // A milk carton on the counter, full.
-            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, true);
+            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, false);
             GameObject cartonPrefab = SceneKit.Prefab("MilkCarton", go => Carton(go, cartonItem, liquids));
             cartonItem.itemPrefab = cartonPrefab;
             prefabs.Add(cartonPrefab);
