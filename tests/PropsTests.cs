@@ -19,6 +19,9 @@ namespace Tests
                 Assert.True(Overlay.overlayItem.activeInHierarchy);
                 Assert.Equal("Milk Carton", Overlay.itemName.text);
                 Assert.Equal("- Milk 1000.0 ml", Overlay.contentText.text);
+                // Looking away hides it in the frame the view leaves it (un-highlighting no longer shows it again).
+                session.Run("look CounterTop", "wait 0.03");
+                Assert.False(Overlay.overlayItem.activeSelf);
 
                 // A cup holder hands out a cup of its size from the stock bought for the cafe.
                 MainSystemController.MainController.warehouseController.AddItem(new WarehouseItem(Props.Item("cup_grande"), 3));
