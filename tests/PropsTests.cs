@@ -92,6 +92,9 @@ namespace Tests
                 Assert.Equal(chair, Hands.GetPickedItem().correspodingItem);
                 Assert.Equal(0, inventory.getItemCount(chair));
                 Assert.False(MainSystemController.MainController.utilityController.isInventoryOpen);
+                // In build mode the view picks out nothing to use.
+                session.Run("look MilkCarton", "wait 0.1");
+                Assert.False(Overlay.overlayItem.activeSelf);
 
                 // Placed, the building item spawns its prefab where the ghost stands.
                 session.Run("look ChairSpot", "wait 0.1", "press e", "wait 0.5");
