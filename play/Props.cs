@@ -1,6 +1,6 @@
-// The player's props in the game scene, built as the scene file and prefabs would hold them: a counter
-// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair; and what
-// the player prefab holds for aiming at them, holding them and pouring.
+// The player's props in the game scene, built as the scene file and prefabs would hold them: counters
+// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair, the tool
+// wheel and what the inventory hands out; and what the player prefab holds for placing and its tools.
 using System.Collections.Generic;
 using System.Linq;
 using HighlightPlus;
@@ -68,7 +68,7 @@ namespace Play
             List<InteractableItem> placed = new List<InteractableItem>();
             Transform props = SceneKit.New("Props").transform;
 
-            // The counter before the player and a shelf beside it; both take what is put on them.
+            // The counter before the player and the back counter beside it; both take what is put on them.
             Surface("Counter", props, new Vector3(0f, 0.45f, 2.5f), new Vector3(3f, 0.9f, 0.8f), "Placeable");
             SceneKit.New("CounterTop", props).transform.position = new Vector3(0f, 0.9f, 2.5f);
             Surface("BackCounter", props, new Vector3(-2.4f, 0.45f, 2.5f), new Vector3(1f, 0.9f, 0.8f), "Placeable");
@@ -107,13 +107,13 @@ namespace Play
             stock.boxes = Enumerable.Range(0, 4).Select(n => SceneKit.New("Box" + n, stock.transform, false)).ToArray();
             stock.gameObject.SetActive(true);
             Object.FindObjectOfType<WarehouseController>().storageShelfs.Add(stock);
+            placed.Add(stock);
             // The tablet's stock page lists what is in stock, a row each.
             canvas.Find("CafeCanvasController/Tab4/StockUI").GetComponent<StockUIController>().stockUIPrefab = SceneKit.Prefab("StockUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
                 SceneKit.Wire(go.AddComponent<StockUIItem>());
             });
-            placed.Add(stock);
             // A tall cup already out on the counter.
             GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 0.9f, 2.5f), Quaternion.identity);
             onCounter.name = "Cup";
