@@ -1,6 +1,6 @@
-// The player's props in the game scene, built as the scene file and prefabs would hold them: a counter
-// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair; and what
-// the player prefab holds for aiming at them, holding them and pouring.
+// The player's props in the game scene, built as the scene file and prefabs would hold them: counters
+// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair, the tool
+// wheel and what the inventory hands out; and what the player prefab holds for placing and its tools.
 using System.Collections.Generic;
 using System.Linq;
 using HighlightPlus;
@@ -25,15 +25,14 @@ namespace Play
             return s_items[id];
         }
 
-        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost.
+        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost, the tools.
         public static void BuildHands(GameObject player)
         {
-            int rays = ~(1 << HeldLayer | 1 << 2);
             // The aiming ray also finds what stays on the held layer once put into a machine slot (which does not
             // restore its layer); the held item itself it skips by name (InteractionController).
             player.GetComponent<InteractionController>().interactionLayers = ~(1 << 2);
             PickupManager hands = player.GetComponent<PickupManager>();
-            hands.hitMask = rays;
+            hands.hitMask = ~(1 << HeldLayer | 1 << 2);
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -43,6 +42,20 @@ namespace Play
             hands.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
             hands.dummyPlaceObject.canPlaceMat = new Material(Shader.Find("Standard"));
             hands.dummyPlaceObject.cantPlaceMat = new Material(Shader.Find("Standard"));
+            hands.dummyPlaceObject.rotateAxis = BuildingGhost.RotateAxis.Y;
+
+            // The tools in the hand, put away at the start; the marker wears down as it writes. A cup
+            // being written on sits in the hold place of its size.
+            UtilityController tools = player.GetComponent<UtilityController>();
+            tools.broomObject = SceneKit.New("Broom", player.transform, false);
+            tools.paintRollerObject = SceneKit.New("PaintRoller", player.transform, false);
+            tools.garbageBagObject = SceneKit.New("GarbageBag", player.transform, false);
+            tools.freshSprayObject = SceneKit.New("FreshSpray", player.transform, false);
+            tools.clubObject = SceneKit.New("Club", player.transform, false);
+            tools.markerObject = SceneKit.New("Marker", player.transform, false);
+            tools.markerObject.AddComponent<Marker>();
+            tools.hotCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("HotCupHold_" + size, player.transform)).ToArray();
+            tools.iceCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("IceCupHold_" + size, player.transform)).ToArray();
         }
 
         public static void Build(Transform canvas)
@@ -58,7 +71,7 @@ namespace Play
             List<InteractableItem> placed = new List<InteractableItem>();
             Transform props = SceneKit.New("Props").transform;
 
-            // The counter before the player and a shelf beside it; both take what is put on them.
+            // The counter before the player and the back counter beside it; both take what is put on them.
             Surface("Counter", props, new Vector3(0f, 0.45f, 2.5f), new Vector3(3f, 0.9f, 0.8f), "Placeable");
             SceneKit.New("CounterTop", props).transform.position = new Vector3(0f, 0.9f, 2.5f);
             Surface("BackCounter", props, new Vector3(-2.4f, 0.45f, 2.5f), new Vector3(1f, 0.9f, 0.8f), "Placeable");
@@ -97,20 +110,20 @@ namespace Play
             stock.boxes = Enumerable.Range(0, 4).Select(n => SceneKit.New("Box" + n, stock.transform, false)).ToArray();
             stock.gameObject.SetActive(true);
             Object.FindObjectOfType<WarehouseController>().storageShelfs.Add(stock);
+            placed.Add(stock);
             // The tablet's stock page lists what is in stock, a row each.
             canvas.Find("CafeCanvasController/Tab4/StockUI").GetComponent<StockUIController>().stockUIPrefab = SceneKit.Prefab("StockUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
                 SceneKit.Wire(go.AddComponent<StockUIItem>());
             });
-            placed.Add(stock);
             // A tall cup already out on the counter.
             GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(-0.3f, 0.9f, 2.5f), Quaternion.identity);
             onCounter.name = "Cup";
             placed.Add(onCounter.GetComponent<InteractableItem>());
 
             // A milk carton on the counter, full.
-            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, true);
+            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, false);
             GameObject cartonPrefab = SceneKit.Prefab("MilkCarton", go => Carton(go, cartonItem, liquids));
             cartonItem.itemPrefab = cartonPrefab;
             prefabs.Add(cartonPrefab);
@@ -177,12 +190,28 @@ namespace Play
                 box.canPickedUp = true;
             });
 
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
             SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
             spawner.spawnableObjects = (spawner.spawnableObjects ?? new GameObject[0]).Concat(prefabs).ToArray();
             spawner.preSpawnedItems.AddRange(placed);
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+            BuildToolWheel(Object.FindObjectOfType<RadialMenuController>());
+            Object.FindObjectOfType<SoundSystem>().markerSounds = Enumerable.Range(0, 3).Select(n => AudioClip.Create("marker" + n, 4410, 1, 44100, false)).ToArray();
+        }
+
+        // The tool wheel (space): a button a tool and the inventory's; with a cup in hand, the name-writing
+        // wheel with the marker.
+        static void BuildToolWheel(RadialMenuController wheel)
+        {
+            wheel.mainUI = SceneKit.New("RadialMainUI", wheel.transform, false);
+            SceneKit.Button("BroomButton", wheel.mainUI.transform, wheel.BroomAction);
+            SceneKit.Button("PaintRollerButton", wheel.mainUI.transform, wheel.PaintRollerAction);
+            SceneKit.Button("GarbageBagButton", wheel.mainUI.transform, wheel.GarbageBinAction);
+            SceneKit.Button("FreshSprayButton", wheel.mainUI.transform, wheel.FreshSprayAction);
+            SceneKit.Button("ClubButton", wheel.mainUI.transform, wheel.ClubAction);
+            SceneKit.Button("InventoryButton", wheel.mainUI.transform, wheel.InventoryAction);
+            wheel.nameWritingUI = SceneKit.New("NameWritingUI", wheel.transform, false);
+            SceneKit.Add<Button>("MarkerButton", wheel.nameWritingUI.transform).onClick.AddListener(() => wheel.Action_MarkerFromRadial(true));
         }
 
         // The item overlay's panels and art: a placeholder per container type and one fill row to copy.
@@ -239,13 +268,13 @@ namespace Play
             return chair;
         }
 
+        // A milk carton takes only milk.
         static Container Carton(GameObject go, InventoryItem item, InventoryItem[] liquids)
         {
             Container c = Prop<Container>(go, interactableType.container, new Vector3(0.1f, 0.25f, 0.1f), item);
             c._containerType = Container.ContainerType.Milk;
             c.cupCapacity = 1000f;
-            c.acceptedItems = liquids;
-            c.isTempSensitive = false;
+            c.acceptedItems = new[] { liquids[0] };
             return c;
         }
 
@@ -276,12 +305,10 @@ namespace Play
             go.AddComponent<BoxCollider>().size = size;
         }
 
+        // The game's item of that identifier (made when the item data holds none yet), as a prop's item.
         static InventoryItem NewItem(string id, interactableType type, bool storable)
         {
-            // The coffee item set's own where it has one (milk, water), so every container means the same item.
-            InventoryItem item = Object.FindObjectOfType<SaveSystem>().GetInventoryItemByIdn(id) ?? ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = id;
-            item.identifierName = id;
+            InventoryItem item = Recipes.Item(Object.FindObjectOfType<SaveSystem>(), id);
             item.itemtype = type;
             item.isStorable = storable;
             s_items[id] = item;
