@@ -162,8 +162,8 @@ namespace Play
             {
                 SceneKit.Wire(c);
             }
-            Machines.Build();
             Customers.Build(canvas);
+            Machines.Build();
         }
 
         // The quest bar: its title, three task rows and a background per task count.

@@ -1,6 +1,7 @@
 // Machine prefabs as their prefab files hold them, the kit to build more, and the machines a new cafe starts with.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
@@ -21,18 +22,25 @@ namespace Play
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
-            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox";
+            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = Machines2.IceScoop;
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
         public static void Build()
         {
+            // The cups (the props' prefabs) take every coffee item and cool or warm toward the room.
+            foreach (Container cup in Object.FindObjectOfType<SpawnManager>().spawnableObjects.Select(p => p.GetComponent<Container>())
+                .Concat(Object.FindObjectsOfType<Container>()).Where(c => c != null && c._containerType == Container.ContainerType.Cup))
+            {
+                cup.acceptedItems = cup.acceptedItems.Union(Items.All()).ToArray();
+                cup.isTempSensitive = true;
+            }
             Prefab(Portafilter, go => NewContainer(go, interactableType.container, Container.ContainerType.Spout, 20f,
                 new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, Item("portafilter", go)));
             Prefab(BeanBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 1000f, new[] { Items.Get(Items.Beans) }, Item("coffee_beans_brasil_standard", go)));
             Prefab(KnockBox, go =>
             {
-                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.3f, 0.2f, 0.3f));
+                EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.2f, 0.2f, 0.2f));
                 box.correspodingItem = Item("knockbox", go);
                 box.container = NewContainer(SceneKit.New("Bin", go.transform), interactableType.container, Container.ContainerType.Knockbox, 500f,
                     new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, null);
@@ -53,6 +61,15 @@ namespace Play
             sounds.manualShakerSounds = new[] { AudioClip.Create("Shaker", 44100, 1, 44100, false) };
             sounds.manualFrotherPressSounds = new[] { AudioClip.Create("FrotherPress", 44100, 1, 44100, false) };
 
+            // The dosage tutorial a slot shows once, after the main tutorial (closed with Enter), beside the others.
+            const string dosage = "espressomachinesdosage_tutorial";
+            TutorialController tutorials = Object.FindObjectOfType<TutorialController>();
+            GameObject panel = SceneKit.New(dosage, tutorials.transform, false);
+            panel.AddComponent<CanvasGroup>().alpha = 0f;
+            panel.AddComponent<Tutorial>().tutorialIDN = dosage;
+            SceneKit.Label("TutorialText", panel.transform, UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("Tutorials", dosage));
+            tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { panel.GetComponent<Tutorial>() }.ToArray();
+
             // What a new cafe holds (the fuse box on the wall is the shop's, play/Shop.cs): the machines on the
             // counter before the player with a bag of beans, a portafilter, a cup and the knock box.
             GameObject counter = SceneKit.New("EspressoCounter");
@@ -61,22 +78,22 @@ namespace Play
             counter.transform.position = new Vector3(0f, 0.45f, 2.5f);
             Place(Grinder, new Vector3(-1f, 0.9f, 2.5f));
             Place(Espresso, new Vector3(0.6f, 0.9f, 2.5f));
-            Place(BeanBag, new Vector3(-2f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
-            Place(Portafilter, new Vector3(-0.2f, 0.95f, 2.2f));
-            Place(ShortCup, new Vector3(1.6f, 0.95f, 2.2f));
-            Place(KnockBox, new Vector3(2.6f, 1f, 2.3f));
-            Place(IceBox, new Vector3(3f, 1.05f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 150f, -5f));
-            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): milk and cream, the hand
-            // machines and the electric frother.
+            Place(BeanBag, new Vector3(-2f, 0.9f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Beans), 250f, 25f));
+            Place(Portafilter, new Vector3(-0.2f, 0.9f, 2.2f));
+            Place(ShortCup, new Vector3(1.6f, 0.9f, 2.2f));
+            Place(KnockBox, new Vector3(2.6f, 0.9f, 2.3f));
+            Place(IceBox, new Vector3(3f, 0.9f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
+            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): cream, the hand machines
+            // and the electric frother, with room left to put things down where the view meets the counter.
             GameObject back = Object.Instantiate(counter, new Vector3(-2.85f, 0.45f, -2.5f), Quaternion.identity);
             back.name = "HandMachineCounter";
             back.GetComponent<BoxCollider>().size = new Vector3(2.3f, 0.9f, 0.8f);
-            Place(HandGrinder, new Vector3(-3.6f, 1.05f, -2.3f));
-            Place(HandFrother, new Vector3(-3.2f, 1.05f, -2.3f));
-            Place(WhipCreamer, new Vector3(-2.8f, 1.05f, -2.3f));
-            Place(Shaker, new Vector3(-2.4f, 1.05f, -2.3f));
-            Place(CreamCarton, new Vector3(-2.05f, 1.05f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(ElectricFrother, new Vector3(-1.8f, 1.05f, -2.3f));
+            Place(HandGrinder, new Vector3(-3.7f, 0.9f, -2.3f));
+            Place(HandFrother, new Vector3(-3.35f, 0.9f, -2.3f));
+            Place(WhipCreamer, new Vector3(-3f, 0.9f, -2.3f));
+            Place(Shaker, new Vector3(-2.7f, 0.9f, -2.3f));
+            Place(CreamCarton, new Vector3(-2f, 0.9f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
+            Place(ElectricFrother, new Vector3(-1.8f, 0.9f, -2.3f));
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or
@@ -263,16 +280,18 @@ namespace Play
 
         // A copy of a registered prefab standing in the cafe from the start; a new game gives it an id, a loaded
         // one replaces it with the saved copy.
-        public static GameObject Place(string prefab, Vector3 position)
+        public static GameObject Place(string prefab, Vector3 position, Quaternion rotation = default)
         {
             SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            GameObject copy = Object.Instantiate(Array.Find(spawn.spawnableObjects, p => p.name == prefab), position, Quaternion.identity);
+            GameObject copy = Object.Instantiate(Array.FindLast(spawn.spawnableObjects, p => p.name == prefab), position,
+                rotation == default ? Quaternion.identity : rotation);
             copy.name = prefab;
             spawn.preSpawnedItems.Add(copy.GetComponent<InteractableItem>());
             return copy;
         }
 
-        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab.
+        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab, found by identifier
+        // through SaveSystem.GetInventoryItemByIdn.
         public static InventoryItem Item(string identifier, GameObject prefab)
         {
             InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
@@ -283,6 +302,7 @@ namespace Play
             item.category = itemCategory.CoffeeMachines;
             item.itemImage = new Sprite();
             item.itemPrefab = prefab;
+            Object.FindObjectOfType<SaveSystem>().inventoryItems.Add(item);
             return item;
         }
 
@@ -419,8 +439,10 @@ namespace Play
         static T Interactable<T>(GameObject go, interactableType type, Vector3 size) where T : InteractableItem
         {
             T item = go.GetComponent<T>() ?? go.AddComponent<T>();
+            // It stands on its pivot, which is just inside it (1 cm up), so a look at the pivot meets it.
             BoxCollider body = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
             body.size = size;
+            body.center = new Vector3(0f, size.y / 2f - 0.01f, 0f);
             go.tag = "Interactable";
             go.layer = InteractableLayer;
             if (go.GetComponent<AudioSource>() == null)

@@ -71,7 +71,8 @@ namespace Play
             go.AddComponent<OBVODEX.InputDeviceChangeHandler>();
             go.AddComponent<PickupManager>();
             go.AddComponent<UtilityController>().interactionHoldObjects = new[] { SceneKit.New("InteractionHold", go.transform) }; // where a hand machine is worked
-            go.AddComponent<InteractionController>();
+            // The ray finds every layer but the held item's (29).
+            go.AddComponent<InteractionController>().interactionLayers = ~(1 << 29);
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             Props.BuildHands(go);

@@ -1,6 +1,6 @@
-// The player's props in the game scene, built as the scene file and prefabs would hold them: a counter
-// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair; and what
-// the player prefab holds for aiming at them, holding them and pouring.
+// The player's props in the game scene, built as the scene file and prefabs would hold them: counters
+// and a shelf to put things on, a cup holder per cup size, a milk carton, a faucet, a chair, the tool
+// wheel and what the inventory hands out; and what the player prefab holds for placing and its tools.
 using System.Collections.Generic;
 using System.Linq;
 using HighlightPlus;
@@ -25,13 +25,14 @@ namespace Play
             return s_items[id];
         }
 
-        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost.
+        // What the player prefab holds for aiming, holding and placing: the rays' layers and the placing ghost, the tools.
         public static void BuildHands(GameObject player)
         {
-            int rays = ~(1 << HeldLayer | 1 << 2);
-            player.GetComponent<InteractionController>().interactionLayers = rays;
+            // The aiming ray also finds what stays on the held layer once put into a machine slot (which does not
+            // restore its layer); the held item itself it skips by name (InteractionController).
+            player.GetComponent<InteractionController>().interactionLayers = ~(1 << 2);
             PickupManager hands = player.GetComponent<PickupManager>();
-            hands.hitMask = rays;
+            hands.hitMask = ~(1 << HeldLayer | 1 << 2);
             GameObject ghost = SceneKit.New("DummyPlaceObject", player.transform, false);
             BoxCollider box = ghost.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -41,20 +42,36 @@ namespace Play
             hands.dummyPlaceObject._buildType = BuildingGhost.buildType.placeable;
             hands.dummyPlaceObject.canPlaceMat = new Material(Shader.Find("Standard"));
             hands.dummyPlaceObject.cantPlaceMat = new Material(Shader.Find("Standard"));
+            hands.dummyPlaceObject.rotateAxis = BuildingGhost.RotateAxis.Y;
+
+            // The tools in the hand, put away at the start; the marker wears down as it writes. A cup
+            // being written on sits in the hold place of its size.
+            UtilityController tools = player.GetComponent<UtilityController>();
+            tools.broomObject = SceneKit.New("Broom", player.transform, false);
+            tools.paintRollerObject = SceneKit.New("PaintRoller", player.transform, false);
+            tools.garbageBagObject = SceneKit.New("GarbageBag", player.transform, false);
+            tools.freshSprayObject = SceneKit.New("FreshSpray", player.transform, false);
+            tools.clubObject = SceneKit.New("Club", player.transform, false);
+            tools.markerObject = SceneKit.New("Marker", player.transform, false);
+            tools.markerObject.AddComponent<Marker>();
+            tools.hotCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("HotCupHold_" + size, player.transform)).ToArray();
+            tools.iceCoffeeHoldObjects = CupSizes.Select(size => SceneKit.New("IceCupHold_" + size, player.transform)).ToArray();
         }
 
         public static void Build(Transform canvas)
         {
             s_items.Clear();
-            InventoryItem milk = Items.Get(Items.Milk);
-            InventoryItem water = Items.Get(Items.Water);
+            InventoryItem milk = NewItem("milk", interactableType.default_, false);
+            milk.fillColor = new Color32(250, 250, 245, 255);
+            InventoryItem water = NewItem("water", interactableType.default_, false);
+            water.fillColor = new Color32(180, 220, 255, 255);
             InventoryItem[] liquids = { milk, water };
 
             List<GameObject> prefabs = new List<GameObject>();
             List<InteractableItem> placed = new List<InteractableItem>();
             Transform props = SceneKit.New("Props").transform;
 
-            // The counter before the player and a shelf beside it; both take what is put on them.
+            // The counter at the player's right and the back counter at the left; both take what is put on them.
             Surface("Counter", props, new Vector3(2.5f, 0.45f, 0f), new Vector3(0.8f, 0.9f, 3f), "Placeable");
             SceneKit.New("CounterTop", props).transform.position = new Vector3(2.5f, 0.9f, 0f);
             Surface("BackCounter", props, new Vector3(-2.5f, 0.45f, 0f), new Vector3(0.8f, 0.9f, 1f), "Placeable");
@@ -65,15 +82,14 @@ namespace Play
             for (int i = 0; i < CupSizes.Length; i++)
             {
                 string size = CupSizes[i];
-                InventoryItem cupItem = Items.Get(Items.Cups[i]);
+                InventoryItem cupItem = NewItem("cup_" + size, interactableType.cup, false);
                 GameObject cup = SceneKit.Prefab(Capital(size) + "Cup", go =>
                 {
                     Container c = Prop<Container>(go, interactableType.cup, new Vector3(0.1f, 0.15f, 0.1f), cupItem);
                     c._containerType = Container.ContainerType.Cup;
                     c.cupSize = (CupSize)i;
-                    c.cupCapacity = new[] { CupData.ShortCupData.capacity, CupData.TallCupData.capacity, CupData.GrandeCupData.capacity, CupData.VentiCupData.capacity }[i];
-                    c.acceptedItems = Items.All();
-                    c.isTempSensitive = true;
+                    c.cupCapacity = 150f + 100f * i;
+                    c.acceptedItems = liquids;
                 });
                 cupItem.itemPrefab = cup;
                 prefabs.Add(cup);
@@ -94,20 +110,20 @@ namespace Play
             stock.boxes = Enumerable.Range(0, 4).Select(n => SceneKit.New("Box" + n, stock.transform, false)).ToArray();
             stock.gameObject.SetActive(true);
             Object.FindObjectOfType<WarehouseController>().storageShelfs.Add(stock);
+            placed.Add(stock);
             // The tablet's stock page lists what is in stock, a row each.
             canvas.Find("CafeCanvasController/Tab4/StockUI").GetComponent<StockUIController>().stockUIPrefab = SceneKit.Prefab("StockUIItem", go =>
             {
                 go.AddComponent<RectTransform>();
                 SceneKit.Wire(go.AddComponent<StockUIItem>());
             });
-            placed.Add(stock);
             // A tall cup already out on the counter.
-            GameObject onCounter = Object.Instantiate(Items.Get(Items.Cups[1]).itemPrefab, new Vector3(2.5f, 0.9f, 0.3f), Quaternion.identity);
+            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(2.5f, 0.9f, 0.3f), Quaternion.identity);
             onCounter.name = "Cup";
             placed.Add(onCounter.GetComponent<InteractableItem>());
 
             // A milk carton on the counter, full.
-            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, true);
+            InventoryItem cartonItem = NewItem("milk_carton", interactableType.container, false);
             GameObject cartonPrefab = SceneKit.Prefab("MilkCarton", go => Carton(go, cartonItem, liquids));
             cartonItem.itemPrefab = cartonPrefab;
             prefabs.Add(cartonPrefab);
@@ -174,12 +190,28 @@ namespace Play
                 box.canPickedUp = true;
             });
 
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(s_items.Values);
             SpawnManager spawner = Object.FindObjectOfType<SpawnManager>();
             spawner.spawnableObjects = (spawner.spawnableObjects ?? new GameObject[0]).Concat(prefabs).ToArray();
             spawner.preSpawnedItems.AddRange(placed);
 
             BuildOverlay(Object.FindObjectOfType<UIOverlayController>());
+            BuildToolWheel(Object.FindObjectOfType<RadialMenuController>());
+            Object.FindObjectOfType<SoundSystem>().markerSounds = Enumerable.Range(0, 3).Select(n => AudioClip.Create("marker" + n, 4410, 1, 44100, false)).ToArray();
+        }
+
+        // The tool wheel (space): a button a tool and the inventory's; with a cup in hand, the name-writing
+        // wheel with the marker.
+        static void BuildToolWheel(RadialMenuController wheel)
+        {
+            wheel.mainUI = SceneKit.New("RadialMainUI", wheel.transform, false);
+            SceneKit.Button("BroomButton", wheel.mainUI.transform, wheel.BroomAction);
+            SceneKit.Button("PaintRollerButton", wheel.mainUI.transform, wheel.PaintRollerAction);
+            SceneKit.Button("GarbageBagButton", wheel.mainUI.transform, wheel.GarbageBinAction);
+            SceneKit.Button("FreshSprayButton", wheel.mainUI.transform, wheel.FreshSprayAction);
+            SceneKit.Button("ClubButton", wheel.mainUI.transform, wheel.ClubAction);
+            SceneKit.Button("InventoryButton", wheel.mainUI.transform, wheel.InventoryAction);
+            wheel.nameWritingUI = SceneKit.New("NameWritingUI", wheel.transform, false);
+            SceneKit.Add<Button>("MarkerButton", wheel.nameWritingUI.transform).onClick.AddListener(() => wheel.Action_MarkerFromRadial(true));
         }
 
         // The item overlay's panels and art: a placeholder per container type and one fill row to copy.
@@ -236,13 +268,13 @@ namespace Play
             return chair;
         }
 
+        // A milk carton takes only milk.
         static Container Carton(GameObject go, InventoryItem item, InventoryItem[] liquids)
         {
             Container c = Prop<Container>(go, interactableType.container, new Vector3(0.1f, 0.25f, 0.1f), item);
             c._containerType = Container.ContainerType.Milk;
             c.cupCapacity = 1000f;
-            c.acceptedItems = liquids;
-            c.isTempSensitive = false;
+            c.acceptedItems = new[] { liquids[0] };
             return c;
         }
 
@@ -273,11 +305,10 @@ namespace Play
             go.AddComponent<BoxCollider>().size = size;
         }
 
+        // The game's item of that identifier (made when the item data holds none yet), as a prop's item.
         static InventoryItem NewItem(string id, interactableType type, bool storable)
         {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = id;
-            item.identifierName = id;
+            InventoryItem item = Recipes.Item(Object.FindObjectOfType<SaveSystem>(), id);
             item.itemtype = type;
             item.isStorable = storable;
             s_items[id] = item;
