@@ -94,6 +94,11 @@ namespace Play
             Place(Shaker, new Vector3(-2.7f, 0.9f, -2.3f));
             Place(CreamCarton, new Vector3(-2f, 0.9f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
             Place(ElectricFrother, new Vector3(-1.8f, 0.9f, -2.3f));
+            // The wall at the left, above the storage, to look at while working a hand machine (nothing is put on it).
+            GameObject wall = SceneKit.New("Wall");
+            wall.tag = "Walls";
+            wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 3.2f);
+            wall.transform.position = new Vector3(-4.2f, 2f, 0f);
         }
 
         // The hand machines: carried, filled by pouring, worked by E presses in interaction mode (manual) or

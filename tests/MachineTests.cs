@@ -15,7 +15,7 @@ namespace Tests
         static string[] Use(string name) => new[] { "look " + name, "wait 0.1", "press e", "wait 0.5" };
         static string[] Pick(string name) => new[] { "look " + name, "hold r 0.5" };
         static string[] Pour(string into, float seconds) => new[] { "look " + into, "wait 0.1", "hold r " + seconds };
-        static string[] Work(string handMachine) => Pick(handMachine).Concat(new[] { "look Line1", "wait 0.2", "press f", "wait 0.5" })
+        static string[] Work(string handMachine) => Pick(handMachine).Concat(new[] { "look Wall", "wait 0.2", "press f", "wait 0.5" })
             .Concat(Enumerable.Repeat(new[] { "press e", "wait 0.35" }, 20).SelectMany(l => l)).ToArray();
 
         static readonly string[] PowerOn = { "look FuseBox", "press e" };
@@ -185,7 +185,7 @@ namespace Tests
                 session.Run(Pour(Machines.HandFrother, 5));
                 session.Run(Use("Counter"));
                 session.Run(Pick(Machines.HandFrother));
-                session.Run("look Line1", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
+                session.Run("look Wall", "wait 0.2", "press f", "wait 0.5", "press e", "wait 0.35", "press e", "wait 1");
                 float completion = GameObject.Find(Machines.HandFrother).GetComponent<BaseHandMachine>().completionPercentage;
                 Assert.InRange(completion, 10f, 20f);
                 Assert.True(MainSystemController.MainController._gameUIController._OverlayController.e_InteractSlider.value > completion - 1f);
