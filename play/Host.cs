@@ -130,7 +130,9 @@ namespace Play
         // The n-th (from 1) button of that name on screen, in the order the objects were made.
         public static void Click(string name, int n = 1)
         {
-            Button button = Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == name).ElementAtOrDefault(n - 1);
+            GameObject go = GameObject.Find(name);
+            Button button = n == 1 ? (go != null ? go.GetComponent<Button>() : null)
+                : Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == name).ElementAtOrDefault(n - 1);
             if (button == null)
             {
                 Output.WriteLine("No button named " + name + " on screen.");

@@ -69,16 +69,29 @@ namespace Play
             Prefab(Kettle, BuildKettle);
             Prefab(Stove, BuildStove);
 
+            // The fuse box on the wall, off until switched on (E), as the machines' first part sets it up.
+            FuseBox fuse = Object.FindObjectOfType<FuseBox>();
+            if (fuse.GetComponent<BoxCollider>() == null)
+            {
+                fuse.transform.position = new Vector3(-3f, 1.5f, 0f);
+                fuse.gameObject.AddComponent<HighlightPlus.HighlightEffect>();
+                fuse.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.4f, 0.2f);
+                fuse.tag = "Interactable";
+                fuse.gameObject.layer = 8;
+                fuse._type = interactableType.FuseBox;
+                fuse.EnableHighlightEffect();
+            }
+
             // The machine counter behind the player: milk and ice on the left, filter coffee and the blender in the
-            // middle, the stove and kettle on the right. Machines stand on it, facing the room.
+            // middle, the stove and kettle on the right. Machines stand on it, facing the room; its top's free end (MachineCounterTop) takes what is put down.
             GameObject counter = SceneKit.New("MachineCounter");
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(5.6f, 0.9f, 0.8f);
-            counter.transform.position = new Vector3(1.2f, 0.45f, -2.5f);
-            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(1.2f, 0.9f, -2.3f);
+            counter.AddComponent<BoxCollider>().size = new Vector3(6.2f, 0.9f, 0.8f);
+            counter.transform.position = new Vector3(0.9f, 0.45f, -2.5f);
+            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(-1.9f, 0.9f, -2.3f);
             const float machine = 1.2f, item = 1.03f;
             Place(MilkWand, new Vector3(-1.2f, machine, -2.6f));
-            Place(MilkJug, new Vector3(-0.75f, item, -2.3f));
+            Place(MilkJug, new Vector3(-0.75f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Get(Milk), 200f, 5f));
             Place(IceMaker, new Vector3(-0.3f, machine, -2.6f));
             Place(IceScoop, new Vector3(0.15f, item, -2.3f));
             Place(SyrupBottle, new Vector3(0.5f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(syrup, 500f, 25f));

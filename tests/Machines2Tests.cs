@@ -7,6 +7,12 @@ namespace Tests
     {
         static PickupManager Hands => MainSystemController.MainController.pickupManager;
 
+        static readonly string[] PowerOn = { "look FuseBox", "wait 0.2", "press e", "wait 0.5" };
+
+        static Container Find(string name) => GameObject.Find(name).GetComponent<Container>();
+
+        static string Contents(Container c) => string.Join(", ", c.fillList.ConvertAll(f => f.GetFillInventoryItem().identifierName + " " + Mathf.Round(f.GetFillAmount()) + " at " + Mathf.Round(f.GetFillTemperature())));
+
         static bool Shown(string info) => System.Array.Exists(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == info);
 
         [Fact]
@@ -47,6 +53,22 @@ namespace Tests
                     Assert.DoesNotContain(Object.FindObjectsOfType<MachineFunction>(), f => f.isRunning);
                     session.Run("wait 6");
                 }
+            }
+        }
+
+        [Fact]
+        public void TheMilkWandSteamsTheJugsMilkAt95AfterTenSeconds()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                Container jug = Find("MilkJug");
+                session.Run("look MilkJug", "hold r 0.5", "look MilkWandSlot", "wait 0.1", "press e", "wait 0.5", "look MilkWandButton", "wait 0.2", "press e", "wait 9");
+                Assert.Equal("milk 200 at 5", Contents(jug));
+                session.Run("wait 1.5");
+                Assert.Equal("steamedmilk 200 at 95", Contents(jug));
+
             }
         }
     }
