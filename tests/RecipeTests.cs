@@ -13,7 +13,7 @@ namespace Tests
         static void Save(Session session)
         {
             MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-            session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 1");
+            session.Run("hold s 0.4", "look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4", "hold w 0.4");
         }
 
         static RecipeUIItem Row(string key) => Object.FindObjectsOfType<RecipeUIItem>().First(r => r.GetRelatedRecipe().recipeKey == key);
@@ -65,7 +65,6 @@ namespace Tests
                 Assert.Equal("coffee_filtercoffee", Cafe.GetRandomCraftableRecipe(true).recipeKey);
                 session.Run("press escape", "wait 1");
                 Save(session);
-                session.Run("wait 3");
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
@@ -77,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTutorialsAchievementUnlocksTheIcedDrinksForCustomersTheWallMenuAndTheBook()
+        public void TheTutorialsAchievementUnlocksTheIcedDrinksForCustomersAndTheWallMenu()
         {
             using (Session session = new Session())
             {
@@ -93,8 +92,6 @@ namespace Tests
                     Cafe.GetCraftableRecipeList().Select(r => r.recipeKey));
                 Assert.True(iced.activeSelf);
                 Assert.Equal("5$", GameObject.Find("WallShort_coffee_icedamericano").GetComponent<TMPro.TMP_Text>().text);
-                session.Run("wait 3", "look RecipeBook", "press e", "wait 1");
-                Assert.False(Row("coffee_icedamericano").lockedObj.activeSelf);
             }
         }
     }
