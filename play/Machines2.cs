@@ -15,7 +15,7 @@ namespace Play
     public static class Machines2
     {
         public const string MilkWand = "MilkWand_lvl1", MilkJug = "MilkJug", IceMaker = "IceMaker_lvl1",
-            IceScoop = "IceScoop", SyrupBottle = "SyrupBottle", DripMachine = "FilterCoffeeMachine_lvl1", Dripper = "Dripper",
+            IceScoop = "IceScoop", GroundsBag = "GroundCoffeeBag", SyrupBottle = "SyrupBottle", DripMachine = "FilterCoffeeMachine_lvl1", Dripper = "Dripper",
             CoffeeFilter = "CoffeeFilter", Blender = "Blender_lvl1", BlenderJug = "BlenderJug", Kettle = "Kettle_lvl1", Stove = "Stove_lvl1";
 
         public const string Syrup = "syrup_vanilla", FilterCoffee = "coffee_filtercoffee", Frappe = "frappe";
@@ -43,6 +43,7 @@ namespace Play
             }
 
             Prefab(MilkJug, go => NewContainer(go, interactableType.container, Container.ContainerType.MilkJug, 350f, milks, Item("milkjug", go)));
+            Prefab(GroundsBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 500f, Grounds.Select(Get).ToArray(), Item("groundcoffee_bag", go)));
             Prefab(IceScoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 50f, new[] { Get(Ice) }, Item("icescoop", go)));
             Prefab(CoffeeFilter, go => NewContainer(go, interactableType.container, Container.ContainerType.CoffeeFilter, 30f, drinks, Item("coffeefilter", go)));
             Prefab(BlenderJug, go => NewContainer(go, interactableType.container, Container.ContainerType.Mixer, 600f, drinks, Item("blenderjug", go)));
@@ -101,7 +102,8 @@ namespace Play
             Place(Blender, new Vector3(2.3f, machine, -2.6f));
             Place(BlenderJug, new Vector3(2.75f, item, -2.3f));
             Place(Stove, new Vector3(3.2f, machine, -2.6f));
-            Place(Kettle, new Vector3(3.6f, item, -2.3f));
+            Place(Kettle, new Vector3(3.6f, item, -2.3f)).GetComponent<BaseHandMachine>().machineContainer.AddFill(new CupFill(Get(Water), 200f, 20f));
+            Place(GroundsBag, new Vector3(0.7f, item, -2.15f)).GetComponent<Container>().AddFill(new CupFill(Get(Grounds[1]), 250f, 25f));
         }
 
         // The steam wand: the jug goes on its slot (E steams, F froths), its button runs it; the handle and steam animate.

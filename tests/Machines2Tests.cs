@@ -71,5 +71,58 @@ namespace Tests
 
             }
         }
+
+        [Fact]
+        public void WithPowerTheIceMakerFillsItsBinAtMinus20AndTheScoopTakesIceIntoACup()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run("look IceMakerButton", "wait 0.2", "press e", "wait 2");
+                Container bin = Find("IceBin");
+                Assert.StartsWith("ice ", Contents(bin));
+                Assert.EndsWith(" at -20", Contents(bin));
+                session.Run("look IceScoop", "hold r 0.5", "look IceBin", "wait 0.2", "press e", "wait 0.5");
+                Assert.Equal("ice 50 at -20", Contents(Hands.GetPickedItem().GetComponent<Container>()));
+                session.Run("look Cup", "wait 0.2", "hold r 6");
+                Assert.StartsWith("ice 50 at ", Contents(Find("Cup")));
+            }
+        }
+
+        [Fact]
+        public void TheDripMachineBrewsSixteenTimesTheGroundsAsFilterCoffeeIntoTheCupUnderIt()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run("look Cup", "hold r 0.5", "look DripOutputSlot", "wait 0.2", "press e", "wait 0.5");
+                session.Run("look GroundCoffeeBag", "hold r 0.5", "look DripBasket", "wait 0.2", "hold r 1.2", "look DripButton", "wait 0.2", "press e", "wait 12");
+                Container cup = Find("Cup");
+                float grounds = Find("DripBasket").GetCupTotalAmount();
+                Assert.Equal("coffee_filtercoffee " + Mathf.Round(grounds * 16f) + " at 90", Contents(cup));
+                Assert.StartsWith("depleted_coffee", Contents(Find("DripBasket")));
+                // Spent grounds match no recipe.
+                session.Run("look DripButton", "wait 0.2", "press e", "wait 0.5");
+                Assert.True(Shown("Fresh coffee beans are needed."));
+            }
+        }
+
+        [Fact]
+        public void TheKettleHeatsItsWaterTo100AndStops()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                Container water = GameObject.Find("Kettle_lvl1").GetComponent<BaseHandMachine>().machineContainer;
+                session.Run("look KettleButton", "wait 0.2", "press e", "wait 8");
+                Assert.InRange(water.GetCupTemperature(), 50f, 99f);
+                session.Run("wait 10");
+                Assert.InRange(water.GetCupTemperature(), 100f, 100.5f);
+                Assert.False(Object.FindObjectOfType<Kettle>().isRunning);
+            }
+        }
     }
 }
