@@ -91,6 +91,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBlenderRefusesWithoutAJugAndWithAnEmptyOne()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(PowerOn);
+                session.Run("look BlenderButton", "wait 0.2", "press e", "wait 0.5");
+                Assert.True(Shown("There is no output cup."));
+                session.Run("look BlenderJug", "hold r 0.5", "look BlenderSlot", "wait 0.2", "press e", "wait 0.5", "look BlenderButton", "wait 0.2", "press e", "wait 0.5");
+                Assert.True(Shown("The cup is empty."));
+                Assert.False(Object.FindObjectOfType<BlenderFunction>().isRunning);
+            }
+        }
+
+        [Fact]
         public void TheDripMachineBrewsSixteenTimesTheGroundsAsFilterCoffeeIntoTheCupUnderIt()
         {
             using (Session session = new Session())
@@ -110,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheKettleHeatsItsWaterTo100AndStops()
+        public void TheKettleHeatsItsWaterTo100AndStopsTheStoveGoesOnAndBoilsItsJugDown()
         {
             using (Session session = new Session())
             {
@@ -122,6 +137,11 @@ namespace Tests
                 session.Run("wait 10");
                 Assert.InRange(water.GetCupTemperature(), 100f, 100.5f);
                 Assert.False(Object.FindObjectOfType<Kettle>().isRunning);
+
+                Container jug = Find("MilkJug");
+                session.Run("look MilkJug", "hold r 0.5", "look StovePlate", "wait 0.2", "press e", "wait 0.5", "look StoveKnob", "wait 0.2", "press e", "wait 25");
+                Assert.True(jug.GetCupTemperature() >= 100f);
+                Assert.InRange(jug.GetCupTotalAmount(), 190f, 199.9f);
             }
         }
     }
