@@ -59,7 +59,7 @@ namespace Play
             Prefab(DripMachine, go => BuildDripMachine(go, filterCoffee));
             Prefab(Dripper, go =>
             {
-                DripperBrewer dripper = Fixture<DripperBrewer>(go, interactableType.container);
+                DripperBrewer dripper = Fixture<DripperBrewer>(go, interactableType.default_);
                 dripper.correspodingItem = Item("dripper", go);
                 dripper.maxStackCount = 1;
                 dripper.pos = SceneKit.New("FilterPosition", go.transform).transform;

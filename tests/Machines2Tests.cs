@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheDripperTakesOneFilterFromTheHand()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("look CoffeeFilter", "hold r 0.5", "look Dripper", "wait 0.2", "press e", "wait 0.5");
+                Assert.Null(Hands.GetPickedItem());
+                Assert.Same(GameObject.Find("Dripper").transform, GameObject.Find("CoffeeFilter").transform.parent);
+            }
+        }
+
+        [Fact]
         public void TheKettleHeatsItsWaterTo100AndStopsTheStoveGoesOnAndBoilsItsJugDown()
         {
             using (Session session = new Session())
