@@ -71,7 +71,8 @@ namespace Play
             tutorials.tutorials = new List<Tutorial>(tutorials.tutorials ?? new Tutorial[0]) { panel.GetComponent<Tutorial>() }.ToArray();
 
             // What a new cafe holds (the fuse box on the wall is the shop's, play/Shop.cs): the machines on the
-            // counter before the player with a bag of beans, a portafilter, a cup and the knock box.
+            // counter before the player with a bag of beans, a portafilter, a cup, the knock box, the electric
+            // frother and an ice box.
             GameObject counter = SceneKit.New("EspressoCounter");
             counter.tag = "Placeable";
             counter.AddComponent<BoxCollider>().size = new Vector3(8f, 0.9f, 0.8f);
@@ -82,18 +83,18 @@ namespace Play
             Place(Portafilter, new Vector3(-0.2f, 0.9f, 2.2f));
             Place(ShortCup, new Vector3(1.6f, 0.9f, 2.2f));
             Place(KnockBox, new Vector3(2.6f, 0.9f, 2.3f));
+            Place(ElectricFrother, new Vector3(2.05f, 0.9f, 2.3f));
             Place(IceBox, new Vector3(3f, 0.9f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
-            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): cream, the hand machines
-            // and the electric frother, with room left to put things down where the view meets the counter.
+            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): cream and the hand
+            // machines, with room left to put things down where the view meets the counter.
             GameObject back = Object.Instantiate(counter, new Vector3(-2.85f, 0.45f, -2.5f), Quaternion.identity);
             back.name = "HandMachineCounter";
             back.GetComponent<BoxCollider>().size = new Vector3(2.3f, 0.9f, 0.8f);
             Place(HandGrinder, new Vector3(-3.7f, 0.9f, -2.3f));
-            Place(HandFrother, new Vector3(-3.35f, 0.9f, -2.3f));
-            Place(WhipCreamer, new Vector3(-3f, 0.9f, -2.3f));
-            Place(Shaker, new Vector3(-2.7f, 0.9f, -2.3f));
-            Place(CreamCarton, new Vector3(-2f, 0.9f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
-            Place(ElectricFrother, new Vector3(-1.8f, 0.9f, -2.3f));
+            Place(HandFrother, new Vector3(-3.42f, 0.9f, -2.3f));
+            Place(WhipCreamer, new Vector3(-3.14f, 0.9f, -2.3f));
+            Place(Shaker, new Vector3(-2.86f, 0.9f, -2.3f));
+            Place(CreamCarton, new Vector3(-2.6f, 0.9f, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
             // The wall at the left, above the storage, to look at while working a hand machine (nothing is put on it).
             GameObject wall = SceneKit.New("Wall");
             wall.tag = "Walls";

@@ -15,7 +15,7 @@ namespace Play
     public static class Machines2
     {
         public const string MilkWand = "MilkWand_lvl1", MilkJug = "MilkJug", IceMaker = "IceMaker_lvl1",
-            IceScoop = "IceScoop", SyrupBottle = "SyrupBottle", DripMachine = "FilterCoffeeMachine_lvl1", Dripper = "Dripper",
+            IceScoop = "IceScoop", GroundsBag = "GroundCoffeeBag", SyrupBottle = "SyrupBottle", DripMachine = "FilterCoffeeMachine_lvl1", Dripper = "Dripper",
             CoffeeFilter = "CoffeeFilter", Blender = "Blender_lvl1", BlenderJug = "BlenderJug", Kettle = "Kettle_lvl1", Stove = "Stove_lvl1";
 
         public const string Syrup = "syrup_vanilla", FilterCoffee = "coffee_filtercoffee", Frappe = "frappe";
@@ -43,6 +43,7 @@ namespace Play
             }
 
             Prefab(MilkJug, go => NewContainer(go, interactableType.container, Container.ContainerType.MilkJug, 350f, milks, Item("milkjug", go)));
+            Prefab(GroundsBag, go => NewContainer(go, interactableType.container, Container.ContainerType.Coffeebag, 500f, Grounds.Select(Get).ToArray(), Item("groundcoffee_bag", go)));
             Prefab(IceScoop, go => NewContainer(go, interactableType.container, Container.ContainerType.Scoop, 50f, new[] { Get(Ice) }, Item("icescoop", go)));
             Prefab(CoffeeFilter, go => NewContainer(go, interactableType.container, Container.ContainerType.CoffeeFilter, 30f, drinks, Item("coffeefilter", go)));
             Prefab(BlenderJug, go => NewContainer(go, interactableType.container, Container.ContainerType.Mixer, 600f, drinks, Item("blenderjug", go)));
@@ -58,7 +59,7 @@ namespace Play
             Prefab(DripMachine, go => BuildDripMachine(go, filterCoffee));
             Prefab(Dripper, go =>
             {
-                DripperBrewer dripper = Fixture<DripperBrewer>(go, interactableType.container);
+                DripperBrewer dripper = Fixture<DripperBrewer>(go, interactableType.default_);
                 dripper.correspodingItem = Item("dripper", go);
                 dripper.maxStackCount = 1;
                 dripper.pos = SceneKit.New("FilterPosition", go.transform).transform;
@@ -70,15 +71,15 @@ namespace Play
             Prefab(Stove, BuildStove);
 
             // The machine counter behind the player: milk and ice on the left, filter coffee and the blender in the
-            // middle, the stove and kettle on the right. Machines stand on it, facing the room.
+            // middle, the stove and kettle on the right. Machines stand on it, facing the room; its top's free end (MachineCounterTop) takes what is put down.
             GameObject counter = SceneKit.New("MachineCounter");
             counter.tag = "Placeable";
-            counter.AddComponent<BoxCollider>().size = new Vector3(5.6f, 0.9f, 0.8f);
-            counter.transform.position = new Vector3(1.2f, 0.45f, -2.5f);
-            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(1.2f, 0.9f, -2.3f);
+            counter.AddComponent<BoxCollider>().size = new Vector3(6.2f, 0.9f, 0.8f);
+            counter.transform.position = new Vector3(0.9f, 0.45f, -2.5f);
+            SceneKit.New("MachineCounterTop", counter.transform).transform.position = new Vector3(-1.9f, 0.9f, -2.3f);
             const float machine = 1.2f, item = 1.03f;
             Place(MilkWand, new Vector3(-1.2f, machine, -2.6f));
-            Place(MilkJug, new Vector3(-0.75f, item, -2.3f));
+            Place(MilkJug, new Vector3(-0.75f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(Get(Milk), 200f, 5f));
             Place(IceMaker, new Vector3(-0.3f, machine, -2.6f));
             Place(IceScoop, new Vector3(0.15f, item, -2.3f));
             Place(SyrupBottle, new Vector3(0.5f, item, -2.3f)).GetComponent<Container>().AddFill(new CupFill(syrup, 500f, 25f));
@@ -88,7 +89,8 @@ namespace Play
             Place(Blender, new Vector3(2.3f, machine, -2.6f));
             Place(BlenderJug, new Vector3(2.75f, item, -2.3f));
             Place(Stove, new Vector3(3.2f, machine, -2.6f));
-            Place(Kettle, new Vector3(3.6f, item, -2.3f));
+            Place(Kettle, new Vector3(3.6f, item, -2.3f)).GetComponent<BaseHandMachine>().machineContainer.AddFill(new CupFill(Get(Water), 200f, 20f));
+            Place(GroundsBag, new Vector3(0.7f, item, -2.15f)).GetComponent<Container>().AddFill(new CupFill(Get(Grounds[1]), 250f, 25f));
         }
 
         // The steam wand: the jug goes on its slot (E steams, F froths), its button runs it; the handle and steam animate.
