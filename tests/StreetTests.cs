@@ -83,6 +83,27 @@ namespace Tests
             }
         }
 
+        // The day, the open sign and the day's bills come back with a saved cafe.
+        [Fact]
+        public void TheDayTheOpenSignAndTheBillsComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 150);
+                session.Run("look OpenCloseSign", "press e", "wait 1");
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(2);
+                session.Run("wait 4");
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 1");
+                Assert.Equal("Day: 2", Game._gameUIController.dayText.text);
+                Assert.True(Game.cafeController.cafeAvailability);
+                Assert.Equal(2, Game.billController.bills.Count);
+                Assert.Equal("Due in 3<color=green> - $10</color>", Game.billController.bills.Find(b => b.type == BillType.Rent).uiElement.amount.text);
+            }
+        }
+
         [Fact]
         public void TheSunAndSkyFollowTheClockIntoTheNight()
         {
