@@ -84,7 +84,7 @@ namespace Play
             S<AchievementController>("AchievementController", systems).achievementList = GameData.Achievements();
             BuildTraffic(S<TrafficController>("TrafficController", systems));
             GameData.Lights(S<LightManager>("LightManager", systems));
-            S<StaffAI.StaffManager>("StaffManager", systems);
+            Staff.Build(S<StaffAI.StaffManager>("StaffManager", systems));
 
             // The UI.
             GameUIController ui = S<GameUIController>("GameUIController", canvas);
@@ -92,13 +92,15 @@ namespace Play
             S<InventoryUIController>("InventoryUIController", canvas);
             BuildQuestUI(S<QuestUIController>("QuestUIController", canvas));
             S<RadialMenuController>("RadialMenuController", canvas);
-            S<TutorialController>("TutorialController", canvas);
+            Menus.BuildTutorials(S<TutorialController>("TutorialController", canvas));
             S<CraftingMenuController>("CraftingMenuController", canvas);
             S<LootTable>("LootTable", canvas);
             MainMenuController_H menu = S<MainMenuController_H>("MenuController", canvas);
-            menu.qualityContainers = new GameObject[4];
-            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[4];
-            for (int i = 0; i < 4; i++)
+            // One preview and pipeline per quality level, as in the main menu.
+            int levels = QualitySettings.names.Length;
+            menu.qualityContainers = new GameObject[levels];
+            menu.QualityPipelines = new UnityEngine.Rendering.RenderPipelineAsset[levels];
+            for (int i = 0; i < levels; i++)
             {
                 menu.qualityContainers[i] = SceneKit.New("Quality" + i, menu.transform, false);
                 menu.QualityPipelines[i] = ScriptableObject.CreateInstance<UnityEngine.Rendering.RenderPipelineAsset>();
@@ -113,14 +115,13 @@ namespace Play
             S<ItemStorageUIController>("ItemStorageUIController", canvas);
             S<OrderListController>("OrderListController", canvas);
             CafeCanvasController tablet = S<CafeCanvasController>("CafeCanvasController", canvas);
-            BuildTablet(tablet);
+            Tablet.Build(tablet, canvas);
+            Staff.BuildTabs(tablet);
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
             Menus.BuildSleep(ui, canvas);
             Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
             Progress.BuildAchievements(popups, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
-            S<BillUIController>("BillUIController", canvas);
-            S<LoanTabUI>("LoanTabUI", canvas);
             S<HoverItem>("HoverItem", canvas);
             BuildToasts(canvas);
             BuildInventoryTabs(S<TabMenuController>("TabMenuController", canvas));
@@ -128,7 +129,6 @@ namespace Play
             S<UIControllerDEMO>("UIControllerDEMO", canvas);
             UnityEngine.InputSystem.UI.CustomVirtualMouse cursor = S<UnityEngine.InputSystem.UI.CustomVirtualMouse>("VirtualMouse", canvas);
             cursor.cursorTransform = SceneKit.Add<Image>("Cursor", cursor.transform).rectTransform;
-            Recipes.Build(canvas);
 
             // The floor the player lands on.
             GameObject floor = SceneKit.New("Floor");
@@ -138,6 +138,7 @@ namespace Play
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
 
             SceneKit.New("dummyMain_RotateObject");
+            Menus.BuildDeveloperKeys(canvas);
 
             // The camera the player's scripts find as Camera.main.
             GameObject cam = SceneKit.New("Main Camera");
@@ -150,29 +151,17 @@ namespace Play
             Single(Game(cam.AddComponent<MouseLook>()));
 
             Props.Build(canvas);
+            Recipes.Build(canvas);
+            Machines2.Build();
             // The cafe's front and street.
             Street.Build();
+            Shop.Build(systems, canvas);
 
             foreach (Component c in s_built)
             {
                 SceneKit.Wire(c);
             }
-        }
-
-        // The cafe tablet: its tabs (6 staff, 15 hiring) and the shop, supply, decoration, stock and hiring pages.
-        static void BuildTablet(CafeCanvasController tablet)
-        {
-            tablet.tabs = new GameObject[16];
-            for (int i = 0; i < tablet.tabs.Length; i++)
-            {
-                tablet.tabs[i] = SceneKit.New("Tab" + i, tablet.transform, false);
-            }
-            S<ShopList>("ShopList", tablet.transform);
-            S<SupplyTabController>("SupplyTab", tablet.tabs[1].transform);
-            S<ShopTabController>("ShopTab", tablet.tabs[2].transform);
-            S<DecorationTabController>("DecorationTab", tablet.tabs[3].transform);
-            S<StockUIController>("StockUI", tablet.tabs[4].transform);
-            S<StaffHiringTabController>("StaffHiringTab", tablet.tabs[15].transform);
+            Customers.Build(canvas);
         }
 
         // The quest bar: its title, three task rows and a background per task count.
@@ -194,7 +183,7 @@ namespace Play
             }
         }
 
-        // The inventory's category tabs (coffee machines, decoration, shelves) and its entry prefab.
+        // The inventory's category tabs (coffee machines, decoration, shelves) with their buttons, and its entry prefab (a use button with a sell button).
         static void BuildInventoryTabs(TabMenuController menu)
         {
             menu.tabs = new TabFrame[3];
@@ -204,6 +193,7 @@ namespace Play
                 tab.tabCategory = (itemCategory)i;
                 tab.tabContentBox = SceneKit.New("Content", tab.transform).transform;
                 menu.tabs[i] = tab;
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(SceneKit.Add<Button>("InventoryTabButton" + i, menu.transform).onClick, menu.openTab, i);
             }
             menu.UIItemPrefab = SceneKit.Prefab("InventoryUIItem", go =>
             {
@@ -211,6 +201,7 @@ namespace Play
                 InventoryUIItem entry = go.AddComponent<InventoryUIItem>();
                 SceneKit.Wire(entry);
                 UnityEditor.Events.UnityEventTools.AddPersistentListener(go.AddComponent<Button>().onClick, entry.UseItem);
+                SceneKit.Button("SellButton", go.transform, entry.SellItem);
             });
         }
 
@@ -220,6 +211,7 @@ namespace Play
             ToastUI toasts = S<ToastUI>("Toasts", canvas);
             toasts.toastObject = SceneKit.New("ToastObject", toasts.transform, false);
             toasts.toastTest = SceneKit.Label("Toast", toasts.toastObject.transform);
+            toasts.toastTest.gameObject.AddComponent<Menus.Reshown>();
 
             InfoUI info = S<InfoUI>("InfoUI", canvas);
             info.infoBar = SceneKit.New("InfoBar", info.transform);
@@ -268,7 +260,7 @@ namespace Play
         }
 
         // Sets a private serialized field, as the inspector does.
-        static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }

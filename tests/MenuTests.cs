@@ -14,19 +14,25 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run("wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "click ResolutionButton",
-                    "click ApplyResolutionButton", "click QualityLeftButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
+                    "click ApplyResolutionButton", "click QualityRightButton", "click QualityRightButton", "click ApplyQualityButton", "set FOVSlider 95", "set FPSCapSlider 144");
                 Assert.Equal("(144)", Menu.FPSCapText.text);
                 Assert.Equal(144, Application.targetFrameRate);
-                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+                session.Run("set SoundsSlider 0.5", "set VSyncSwitch 1");
+                Assert.Equal(0.5f, AudioListener.volume);
+                Assert.Equal("(VSYNC)", Menu.FPSCapText.text);
+                Assert.Equal(1, QualitySettings.vSyncCount);
+                session.Run("set VSyncSwitch 0");
+                Assert.Equal(5, PlayerPrefs.GetInt("currentQualityIndex"));
 
                 session.Restart();
                 session.Run("wait 1");
                 Assert.Equal("1280 X 720", Menu.ResolutionValue.text);
                 Assert.Equal(1280, Screen.width);
-                Assert.Equal(2, PlayerPrefs.GetInt("currentQualityIndex"));
+                Assert.Equal(5, PlayerPrefs.GetInt("currentQualityIndex"));
                 Assert.Equal("(95)", Menu.FOVSliderText.text);
 
                 session.Run(Session.NewCafe);
+                Assert.Same(Menu.QualityPipelines[5], QualitySettings.renderPipeline);
                 Assert.Equal(95f, Camera.main.fieldOfView, 1);
                 session.Run("press escape", "wait 1", "click OptionsButton", "wait 1", "click GraphicsButton", "wait 1", "set FOVSlider 70", "wait 1");
                 Assert.Equal(0f, Time.timeScale);
@@ -113,6 +119,99 @@ namespace Tests
                 session.Run("click QuitNoButton", "wait 1", "click MainMenuButton", "wait 1", "click ReturnYesButton", "wait 2");
                 Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
                 Assert.Equal(1f, Time.timeScale);
+            }
+        }
+
+        [Fact]
+        public void SleepMovesTheClockOnKeepsCustomersAwayIsRefusedAgainWithinAMinuteAndItsToastsQueue()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                // The tutorial's chain allows saving; saving ends the tutorial, and sleep needs it ended.
+                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
+                GameUIController hud = MainSystemController.MainController._gameUIController;
+                session.Run("press e", "wait 1", "click IncreaseHourButton", "click IncreaseHourButton", "click IncreaseHourButton",
+                    "click DecreaseHourButton");
+                System.TimeSpan before = System.TimeSpan.Parse(hud.timeText.text);
+                session.Run("click SleepButton", "wait 0.5");
+                Assert.False(CustomerManager.instance.spawnActive);
+                session.Run("wait 2");
+                // Two hours on, plus the half hour the clock runs in the 2.5 s the sleep took.
+                Assert.InRange((System.TimeSpan.Parse(hud.timeText.text) - before).TotalMinutes, 120, 170);
+                Assert.Equal("You slept 2 hours", Object.FindObjectOfType<ToastUI>().toastTest.text);
+                Assert.False(MainSystemController.MainController.utilityController.isSleepSavePopupOpen);
+
+                session.Run("press e", "wait 1", "click IncreaseHourButton", "click SleepButton");
+                Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "This action is not available right now.");
+                session.Run("click CloseButton", "wait 10");
+                Assert.True(CustomerManager.instance.spawnActive);
+
+                // Out of working hours sleep has no pause between naps; a toast sent while one shows waits its turn.
+                session.Run("wait 50", "press e", "click IncreaseHourButton", "click SleepButton", "wait 1.6",
+                    "press e", "click IncreaseHourButton", "click IncreaseHourButton", "click SleepButton", "wait 1.4");
+                ToastUI toast = Object.FindObjectOfType<ToastUI>();
+                Assert.Equal("You slept 1 hours", toast.toastTest.text);
+                session.Run("wait 1");
+                Assert.Equal("You slept 2 hours", toast.toastTest.text);
+            }
+        }
+
+        [Fact]
+        public void DeveloperKeysAddMoneyAndPopularityStopTheClockUnlockAchievementsAndToggleTheUI()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                CafeController cafe = MainSystemController.MainController.cafeController;
+                int popularity = cafe.popularityController.PopularityExperience;
+                session.Run("wait 1", "press 1", "press 2", "wait 0.5");
+                Assert.Equal("$ 10250.0", MainSystemController.MainController._gameUIController.money.text);
+                Assert.Equal("$ 10000", GameObject.Find("MoneyAddNotice(Clone)").GetComponent<InfoUIObject>().infoText.text);
+                Assert.Equal(popularity + 1000, cafe.popularityController.PopularityExperience);
+                Assert.Equal("+1000", GameObject.Find("PopAddNotice(Clone)").GetComponent<InfoUIObject>().infoText.text);
+
+                // The clock runs on the day's length once the tutorial is over; 4 sets it to "stopped" and back.
+                session.Run("press 4");
+                Assert.Equal(99999f, cafe.TimeSystem.dayLenght);
+                session.Run("press 4");
+                Assert.Equal(30f, cafe.TimeSystem.dayLenght);
+
+                session.Run("press 5", "wait 1");
+                Assert.All(MainSystemController.MainController.achievementController.achievementList, a => Assert.True(a.GetAchievementStatus()));
+
+                Camera ui = GameObject.Find("UICamera").GetComponent<Camera>();
+                session.Run("press z", "press x");
+                Assert.False(ui.gameObject.activeSelf);
+                Assert.False(GameObject.Find("Canvas").transform.Find("TestCanvas").gameObject.activeSelf);
+                session.Run("press z", "press x");
+                Assert.True(ui.gameObject.activeSelf);
+                Assert.True(GameObject.Find("TestCanvas").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ATutorialOpensFromThePauseMenuWithItsTextAndEnterOrSpaceClosesIt()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                TutorialController tutorials = MainSystemController.MainController._gameUIController._TutorialController;
+                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click BasicsButton", "wait 1");
+                Assert.Equal("how_to_play", tutorials.currentTutorial.tutorialIDN);
+                Assert.StartsWith("Walk with W, A, S and D", tutorials.currentTutorial.GetComponentInChildren<TMPro.TMP_Text>().text);
+                Assert.Equal(1f, Time.timeScale);
+                GameObject panel = tutorials.currentTutorial.gameObject;
+                session.Run("press enter", "wait 1");
+                Assert.False(panel.activeSelf);
+                Assert.Null(tutorials.currentTutorial);
+
+                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click FillButton", "wait 1");
+                panel = tutorials.currentTutorial.gameObject;
+                Assert.Equal("fill_tutorial", panel.name);
+                session.Run("press space", "wait 1");
+                Assert.False(panel.activeSelf);
             }
         }
     }

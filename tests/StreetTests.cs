@@ -73,9 +73,9 @@ namespace Tests
                 Assert.StartsWith("08:", hud.timeText.text);
                 string shown = Since(screen, "[dayText] Day: 2");
                 Assert.Contains("[Info] *** Don't forget to save your game.", shown);
-                Assert.Contains("[billName] Rent", shown);
-                Assert.Contains("[amount] Due in 3<color=green> - $10</color>", shown);
-                Assert.Contains("[billName] Electricity", shown);
+                Bill rent = Game.billController.bills.Find(b => b.type == BillType.Rent);
+                Assert.Equal("Rent", rent.uiElement.billName.text);
+                Assert.Equal("Due in 3<color=green> - $10</color>", rent.uiElement.amount.text);
                 Bill electricity = Game.billController.bills.Find(b => b.type == BillType.Electricity);
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
