@@ -73,15 +73,34 @@ namespace Tests
                 Assert.StartsWith("08:", hud.timeText.text);
                 string shown = Since(screen, "[dayText] Day: 2");
                 Assert.Contains("[Info] *** Don't forget to save your game.", shown);
-                // The bill rows are on the tablet's bill tab.
-                session.Run("look CafeScreen", "press e", "wait 0.5", "click BillTabButton");
-                BillUIElement[] rows = Object.FindObjectsOfType<BillUIElement>();
-                Assert.Contains(rows, r => r.billName.text == "Rent" && r.amount.text == "Due in 3<color=green> - $10</color>");
-                Assert.Contains(rows, r => r.billName.text == "Electricity");
+                Bill rent = Game.billController.bills.Find(b => b.type == BillType.Rent);
+                Assert.Equal("Rent", rent.uiElement.billName.text);
+                Assert.Equal("Due in 3<color=green> - $10</color>", rent.uiElement.amount.text);
                 Bill electricity = Game.billController.bills.Find(b => b.type == BillType.Electricity);
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
                 Host.Output = TextWriter.Null;
+            }
+        }
+
+        // The day, the open sign and the day's bills come back with a saved cafe.
+        [Fact]
+        public void TheDayTheOpenSignAndTheBillsComeBackAfterSaveAndLoad()
+        {
+            using (Session session = new Session())
+            {
+                ReadyCafe(session);
+                Host.Output = TextWriter.Null;
+                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 150);
+                session.Run("look OpenCloseSign", "press e", "wait 1");
+                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(2);
+                session.Run("wait 4");
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 1");
+                Assert.Equal("Day: 2", Game._gameUIController.dayText.text);
+                Assert.True(Game.cafeController.cafeAvailability);
+                Assert.Equal(2, Game.billController.bills.Count);
+                Assert.Equal("Due in 3<color=green> - $10</color>", Game.billController.bills.Find(b => b.type == BillType.Rent).uiElement.amount.text);
             }
         }
 
