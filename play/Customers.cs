@@ -1,7 +1,7 @@
 // The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
 // prefabs (index 11 the tutorial guest), the order list rows, the tray and its bell behind the counter,
-// the review rows and stars, a tip box, the checkout signs, the litter customers drop, and cups for
-// the drinks. Guests sit on the chairs the props place.
+// the review rows and stars, a tip box, the checkout signs and cups for the drinks (the litter they
+// drop is the staff's, Staff.Build). Guests sit on the chairs the props place.
 using System.Collections.Generic;
 using System.Reflection;
 using HighlightPlus;
@@ -64,14 +64,6 @@ namespace Play
                     f.SetValue(sounds, new[] { Clip(f.Name), Clip(f.Name), Clip(f.Name) });
                 }
             }
-
-            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            GameObject litter = DirtPrefab("Litter", DirtType.garbage);
-            Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
-            Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
-            Set(cleaning, "groundDirtObjects", new[] { litter });
-            Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("Cigarette", DirtType.cigar) });
-            Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBag", DirtType.garbageBag));
         }
 
         // A guest: body collider, agent, animator, the character scripts, a head canvas for the order
@@ -206,18 +198,6 @@ namespace Play
             return stars;
         }
 
-        static GameObject DirtPrefab(string name, DirtType type)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.tag = "Garbage";
-                go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
-                DirtItem dirt = go.AddComponent<DirtItem>();
-                dirt.dirtType = type;
-                SceneKit.Wire(dirt);
-            });
-        }
-
         static AudioClip Clip(string name)
         {
             return AudioClip.Create(name, 44100, 1, 44100, false);
@@ -229,12 +209,6 @@ namespace Play
             items.CopyTo(all, 0);
             all[items.Length] = item;
             return all;
-        }
-
-        // Sets a private serialized field, as the inspector does.
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Play
             GameObject wall = SceneKit.New("Wall");
             wall.tag = "Walls";
             wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3f, 12f);
-            wall.transform.position = new Vector3(5f, 1.5f, 0f);
+            wall.transform.position = new Vector3(5.5f, 1.5f, 0f);
             Place(CreamCarton, new Vector3(3.3f, 0.9f, -1.9f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Cream), 500f, 5f));
             Place(HandGrinder, new Vector3(3.3f, 0.9f, -1.5f));
             Place(HandFrother, new Vector3(3.3f, 0.9f, -1.1f));
