@@ -12,11 +12,14 @@ namespace Play
 {
     // The kit: Prefab(name, build) makes a prefab template and registers it under that name for
     // SpawnManager.spawnObject (the shop, cargo and save spawn by prefab_name), PhotonNetwork.Instantiate and
-    // Resources.Load. Inside build: Root(go, type, item) makes the BaseMachine root (MachineAttributes, its own
-    // ElectricSwitch, sound, a body collider) and points item.itemPrefab at it; HandRoot the same for a
-    // BaseHandMachine around a machineContainer; Function<T> adds a MachineFunction; Slot, Button, Lcd and
-    // NewContainer add its parts. Call Wire(go) last. Place(prefab, position) puts a copy in the cafe as a new
-    // cafe holds it (SpawnManager.preSpawnedItems). Positions are the prefab's local ones; sizes in metres.
+    // Resources.Load. Inside build: Root(go, machineType, interactableType, item) makes the BaseMachine root
+    // (MachineAttributes, its own ElectricSwitch, sound, a body collider); HandRoot(go, machineType, item, manual,
+    // containerType, accepted...) a carried BaseHandMachine around its machineContainer; Function<T>(root, type,
+    // power) adds a MachineFunction (on a hand machine's root); Slot, Button (UnityEvent wired as the inspector
+    // does), Lcd and NewContainer add parts; Item(identifier, prefab) is the prefab's InventoryItem (itemPrefab
+    // set, listed in the save system); call Wire(go) last. Place(prefab, position, rotation) puts a copy in the
+    // cafe as a new cafe holds it (SpawnManager.preSpawnedItems). Objects stand on their pivots; fronts face -z.
+    // The coffee items themselves are Items.Get(identifier) (play/Items.cs).
     public static class Machines
     {
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
