@@ -41,9 +41,9 @@ namespace Tests
         }
 
         // Lets the game run a second at a time until the condition holds (at most four minutes).
-        static void Until(Session session, System.Func<bool> done)
+        static void Until(Session session, System.Func<bool> done, int seconds = 240)
         {
-            for (int i = 0; i < 240 && !done(); i++)
+            for (int i = 0; i < seconds && !done(); i++)
             {
                 session.Run("wait 1");
             }
@@ -245,16 +245,17 @@ namespace Tests
         }
     
         [Fact]
-        public void ETheSecondGuestSwapsThemToTheFrontAndFDismissesTheFrontGuest()
+        public void DeveloperKey3BringsGuestsEOnTheSecondSwapsThemToTheFrontAndFDismissesTheFront()
         {
             using (Session session = new Session())
             {
-                StringWriter screen = OpenCafeWithAGuest(session);
+                // Developer key 3 brings a guest at once, the cafe closed or not: two stand in line.
+                StringWriter screen = LoadedCafe(session);
                 CustomerManager customers = Main.customerManager;
-                // Level 2 holds floor(2 * 1.3) = 2 guests; the next comes after 45 - 2 * 2 seconds.
-                Main.cafeController.popularityController.AddPopularity(100);
                 BaristaQueue line = customers.GetQueue(0);
-                Until(session, () => line.GetCustomerByQueueIndex(1) != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
+                session.Run("press digit3", "press digit3");
+                Until(session, () => customers.GetActiveOrder() != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
+                Assert.False(Main.cafeController.cafeAvailability);
                 Customer first = line.GetCustomerByQueueIndex(0), second = line.GetCustomerByQueueIndex(1);
                 Assert.NotNull(second);
                 // From beside the line, E on the second guest's spot swaps them to the front.
@@ -345,6 +346,25 @@ namespace Tests
                 Assert.Equal("2", Main._gameUIController.popularityLevelText.text);
             }
         }
+    
+        [Fact]
+        public void AGuestStuckBehindAnotherGrumblesAWhileThenStops()
+        {
+            using (Session session = new Session())
+            {
+                // The tutorial's guests (developer key 3 in a new cafe) have no time limit.
+                session.Run(Session.NewCafe);
+                session.Run("press digit3", "press digit3");
+                BaristaQueue line = Main.customerManager.GetQueue(0);
+                Until(session, () => line.GetCustomerByQueueIndex(1) != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
+                Customer second = line.GetCustomerByQueueIndex(1);
+                // After a minute behind, each try is a coin flip, the next about 35 seconds on.
+                Until(session, () => second.isGrumbling, 900);
+                Assert.True(second.isGrumbling);
+                Assert.True(second.orderCanvas.GetComponent<CustomerHeadCanvas>().grumbledObj.activeSelf);
+                session.Run("wait 3");
+                Assert.False(second.isGrumbling);
+            }
+        }
     }
 }
-
