@@ -54,14 +54,6 @@ namespace Play
             reviews.overallReviewRatingStars = Stars(reviews.transform);
             SceneKit.Button("BuyFakeReviewButton", reviews.transform, reviews.BuyFakeReview);
 
-            // The developer keys (3 brings a guest), where the scene holds none yet.
-            if (Object.FindObjectOfType<TestSystem>() == null)
-            {
-                TestSystem keys = SceneKit.Add<TestSystem>("TestSystem");
-                keys.uiCamera = SceneKit.Add<Camera>("UICamera", keys.transform);
-                SceneKit.Wire(keys);
-            }
-
             // The sound lists (the guests' voices, the door bell...) with blank clips, three each.
             SoundSystem sounds = Object.FindObjectOfType<SoundSystem>();
             foreach (FieldInfo f in typeof(SoundSystem).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
