@@ -211,6 +211,8 @@ namespace Play
             return SceneKit.Prefab(name, go =>
             {
                 go.tag = "Garbage";
+                // Cleaning fades its material out.
+                go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
                 go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
                 DirtItem dirt = go.AddComponent<DirtItem>();
                 dirt.dirtType = type;

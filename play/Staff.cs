@@ -1,5 +1,5 @@
 // Staff as the scene and prefabs hold them: the hiring pool's profiles, the barista and cleaner prefabs,
-// the barista lines' order stands, the dirt prefabs, and the tablet's staff (6) and hiring (15) pages.
+// the barista lines' order stands, and the tablet's staff (6) and hiring (15) pages.
 using StaffAI;
 using TMPro;
 using UnityEngine;
@@ -53,7 +53,6 @@ namespace Play
                 stand.itemFront.localPosition = new Vector3(0f, -1f, -0.8f);
                 SceneKit.Wire(stand);
             }
-            Dirt(Object.FindObjectOfType<CleaningController>());
         }
 
         // A staff member: walks by agent, works at the line's stand, shows a status over the head.
@@ -85,31 +84,6 @@ namespace Play
                 SceneKit.Wire(head);
                 SceneKit.Wire(animation);
                 SceneKit.Wire(person);
-            });
-        }
-
-        // Litter as guests drop it: footprints and a stack for the broom, ground litter, cigarettes, a bag.
-        static void Dirt(CleaningController cleaning)
-        {
-            cleaning.dirtItemParent = SceneKit.New("Dirt", cleaning.transform);
-            Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
-            Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
-            Set(cleaning, "groundDirtObjects", new[] { DirtPrefab("Litter", DirtType.garbage) });
-            Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("CigaretteButt", DirtType.cigar) });
-            Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBagDirt", DirtType.garbageBag));
-        }
-
-        static GameObject DirtPrefab(string name, DirtType type)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.tag = "Garbage";
-                go.layer = LayerMask.NameToLayer("Interactable");
-                go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.05f, 0.3f);
-                go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-                DirtItem dirt = go.AddComponent<DirtItem>();
-                dirt.dirtType = type;
-                dirt._type = interactableType.garbage;
             });
         }
 
@@ -166,11 +140,6 @@ namespace Play
             card.staffImageCleaner = SceneKit.Add<Image>(name + "CleanerImage", card.transform);
             card.lockObject = SceneKit.New(name + "Lock", card.transform, false);
             return card;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
     }
 }

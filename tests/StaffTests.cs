@@ -12,7 +12,7 @@ namespace Tests
         static BaristaQueue Line1 => Main.customerManager.GetQueue(1);
 
         // The first barista line's order stand opens the tablet on the staff page; escape closes it.
-        static readonly string[] WalkToStand = { "look Systems/CustomerManager/Queue1/CafePC", "hold w 0.6" };
+        static readonly string[] WalkToStand = { "look Systems/CustomerManager/Queue1/CafePC", "hold w 1" };
         static readonly string[] OpenStaffPage = { "look Systems/CustomerManager/Queue1/CafePC", "press e", "wait 1" };
 
         // Buys the cafe's first stages on the upgrades page, which open the staff slots (1: a barista, 3: the cleaner).
@@ -22,10 +22,11 @@ namespace Tests
 
         static bool Info(string text) => Object.FindObjectsOfType<InfoUIObject>().Any(i => i.infoText.text.Contains(text));
 
-        // Saving at the bed ends the tutorial (once its chain allows saving), after which a day lasts two minutes.
-        static void SaveAtBed(Session session)
+        // Saving at the bed ends the tutorial (once its chain allows saving), after which a day lasts two minutes;
+        // the bed is in sight from a step back from the start.
+        static void SaveAtBed(Session session, string approach)
         {
-            session.Run("look Bed", "hold w 0.3", "look Bed", "press e", "wait 1");
+            session.Run(approach, "look Bed", "press e", "wait 1");
             Main.questController.questTriggerMethods.EnableSave();
             session.Run("click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
         }
@@ -64,7 +65,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                SaveAtBed(session);
+                SaveAtBed(session, "hold s 0.4");
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(1));
@@ -132,7 +133,8 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                Economy.AddToCurrency(1100f);
+                SaveAtBed(session, "hold s 0.4");
+                Economy.AddToCurrency(600f);
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(3));
@@ -140,8 +142,7 @@ namespace Tests
                 session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
                 string barista = Line1.assignedBarista.staffData.StaffName;
                 string cleaner = Main.StaffManager.cleanerAIController.staffData.StaffName;
-                session.Run("wait 1");
-                SaveAtBed(session);
+                SaveAtBed(session, "hold s 1");
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
