@@ -120,7 +120,7 @@ namespace Play
             Progress.Build(tablet, cafeSkills, characterSkills, upgrades);
             Menus.BuildSleep(ui, canvas);
             Menus.BuildNotices(S<PopGainNotif>("PopGainNotif", canvas), S<MoneyGainNotif>("MoneyGainNotif", canvas));
-            Progress.BuildAchievements(popups, canvas);
+            Progress.BuildAchievements(popups, tablet, canvas);
             S<Ricimi.Gradient>("TempValGradient", canvas);
             S<HoverItem>("HoverItem", canvas);
             BuildToasts(canvas);

@@ -81,8 +81,9 @@ namespace Play
         }
 
         // The achievements popup that the tablet's achievements button opens: the list, and a button to close it.
-        public static void BuildAchievements(PopupCanvasUIController popups, Transform canvas)
+        public static void BuildAchievements(PopupCanvasUIController popups, CafeCanvasController tablet, Transform canvas)
         {
+            SceneKit.Button("AchievementsButton", tablet.transform, tablet.OpenAchievements);
             popups.achievementsRecipesPanel = SceneKit.New("AchievementsPanel", canvas, false);
             GameScene.S<CafeCanvas.AchTabController>("AchTabController", popups.achievementsRecipesPanel.transform).UIItemPrefab = SceneKit.Prefab("AchUIItem", go =>
             {

@@ -1,0 +1,103 @@
+using System.IO;
+using System.Linq;
+using AchievementSystem;
+using Play;
+using TMPro;
+using TorviRa;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ProgressTests
+    {
+        static readonly string[] OpenTablet = { "look CafeScreen", "press e", "wait 0.5" };
+
+        static string Label(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text;
+
+        // What the screen printed while the lines ran.
+        static string Screen(Session session, params string[] lines)
+        {
+            StringWriter screen = new StringWriter();
+            Host.Output = screen;
+            session.Run(lines);
+            Host.Output = TextWriter.Null;
+            return screen.ToString();
+        }
+
+        static Achievement Achievement(string name) => GameData.Achievements().First(a => a.name == name);
+
+        [Fact]
+        public void SkillsBoughtOnTheTabletSpendTheirPriceUnlockAndApplyUntilTheMoneyRunsOut()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run(OpenTablet.Concat(new[] { "click CafeSkillsTabButton", "wait 2.5" }).ToArray());
+                Assert.Equal("100.00", GameObject.Find("Skill_Discount").transform.Find("priceText").GetComponent<TMP_Text>().text);
+
+                string bought = Screen(session, "click BuySkill_Discount", "wait 0.5");
+                Assert.Contains("[Info] Skill unlocked!", bought);
+                Assert.Contains("[infoText] Discount", bought);
+                Assert.Equal(150f, Economy.GetCurrency());
+                Assert.Equal(90f, Economy.CalculateDiscountedPrice(100f), 3);
+                Assert.False(GameObject.Find("BuySkill_Discount") != null);
+
+                // The barista's skills are bought the same way on their own tab; then the money runs out.
+                session.Run("click BaristaSkillsTabButton", "wait 2.5", "click BuySkill_Connector", "wait 0.5");
+                Assert.True(GameData.CharacterSkill("Connector").isUnlocked);
+                Assert.Contains("[Info] Not enough money.", Screen(session, "click BuySkill_Charisma", "wait 0.5"));
+                Assert.False(GameData.CharacterSkill("Charisma").isUnlocked);
+                Assert.Equal(50f, Economy.GetCurrency());
+            }
+        }
+
+        [Fact]
+        public void AnUpgradeIsBoughtInOrderTurnsItsStageOnAndRaisesItsEventOncePerLevel()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("press 1");
+                float money = Economy.GetCurrency();
+                session.Run(OpenTablet.Concat(new[] { "click UpgradesTabButton", "wait 0.5" }).ToArray());
+
+                Assert.Contains("[Info] Complete the previous upgrade first.", Screen(session, "click BuyUpgrade_CafeUpgrade2", "wait 0.5"));
+                Assert.Equal(money, Economy.GetCurrency());
+
+                session.Run("click BuyUpgrade_CafeUpgrade1", "wait 0.5");
+                Assert.Equal(money - 200f, Economy.GetCurrency());
+                Assert.True(GameObject.Find("CafeStage1") != null);
+                Assert.Null(GameObject.Find("CafeStage0"));
+                Assert.Equal("1", Label("cafeLevel"));
+                Assert.True(Achievement("FirstUpgrade").GetAchievementStatus());
+
+                // Level 2 raises "cafe_upgrade" once more, not once for each level bought so far.
+                session.Run("click BuyUpgrade_CafeUpgrade2", "wait 3");
+                Assert.Equal(2, Achievement("Renovator").GetAchievementProgress());
+                Assert.Equal("2", Label("cafeLevel"));
+                Assert.True(GameObject.Find("CafeStage2") != null);
+            }
+        }
+
+        [Fact]
+        public void AnAchievementEarnedInPlayIsAnnouncedAndItsTabListsItWithTheOthersProgress()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                string earned = Screen(session, "press 1", "wait 0.5");
+                Assert.Contains("[infoText] Earner", earned);
+
+                session.Run(OpenTablet.Concat(new[] { "click AchievementsButton", "wait 0.5" }).ToArray());
+                CafeCanvas.AchUIItem[] rows = Object.FindObjectsOfType<CafeCanvas.AchUIItem>();
+                CafeCanvas.AchUIItem earner = rows.First(r => r.recipeTitle.text == "Earner");
+                Assert.True(earner.unLockedButton.activeSelf);
+                Assert.Equal(new Color(1f, 41f / 255f, 0f, 45f / 255f), earner.backgroundColor.color);
+                Assert.Equal("0/10", rows.First(r => r.recipeTitle.text == "Espresso Shots").progressText.text);
+                session.Run("click CloseAchievementsButton");
+                Assert.False(MainSystemController.MainController.utilityController.isAchievementsPopupOpen);
+            }
+        }
+    }
+}
