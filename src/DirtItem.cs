@@ -16,8 +16,8 @@ public class DirtItem : InteractableItem
 
     /// <summary>
     /// Each normal clean lowers the dirt level by one and shrinks the item; once it reaches zero,
-    /// the next call fades it out and destroys it. _isCleaned makes sure that final step runs only
-    /// once.
+    /// the next call fades it out and destroys it; an instant clean takes that final step at once.
+    /// _isCleaned makes sure it runs only once.
     /// </summary>
     public void CleanDirt(bool instantCleaning = false)
     {
@@ -30,21 +30,16 @@ public class DirtItem : InteractableItem
                 currentDirtLevel--;
                 return;
             }
-
-            if (currentDirtLevel <= 0 && !_isCleaned)
-            {
-                CustomEventSystem.TriggerCustomEvent("trash_destroyed");
-                CustomEventSystem.TriggerAchivementEvent("clean_item", 1);
-
-                GetComponentInChildren<Renderer>().material.DOFade(0f, 1f).OnComplete(() => destroyRoomObject());
-                transform.DOScale(0f, 1f);
-                _isCleaned = true;
-            }
         }
-        else
+
+        if (!_isCleaned)
         {
+            CustomEventSystem.TriggerCustomEvent("trash_destroyed");
+            CustomEventSystem.TriggerAchivementEvent("clean_item", 1);
+
             GetComponentInChildren<Renderer>().material.DOFade(0f, 1f).OnComplete(() => destroyRoomObject());
             transform.DOScale(0f, 1f);
+            _isCleaned = true;
         }
     }
 

@@ -21,12 +21,13 @@ public class FuseBox : InteractableItem
     private bool isElectricityEnable = true;
 
     /// <summary>
-    /// Sets the lever pose for a restored state without firing events or sounds; switches are not
-    /// notified here.
+    /// Sets the lever pose and the supply for a restored state without firing events or sounds;
+    /// switches are not notified here.
     /// </summary>
     public void Init(bool status, bool electrictyCutStatus)
     {
         fuseBoxStatus = status;
+        isElectricityEnable = electrictyCutStatus;
         if (!fuseBoxStatus)
         {
             t1.Kill();
@@ -126,8 +127,9 @@ public class FuseBox : InteractableItem
         }
     }
     /// <summary>
-    /// On a supply cut, an on fuse is first switched off through interactObject so switches are
-    /// notified; this must run while isElectricityEnable is still true.
+    /// On a supply cut, an on fuse is first switched off through interactObject (during the
+    /// tutorial, where the player may not, through TurnOffTheFuseBox) so switches are notified;
+    /// this must run while isElectricityEnable is still true.
     /// </summary>
     public void ElectricityStatus(bool s)
     {
@@ -137,7 +139,10 @@ public class FuseBox : InteractableItem
             {
                 if (fuseBoxStatus)
                 {
-                    interactObject();
+                    if (MainSystemController.MainController.cafeController.isTutorialCompleted)
+                        interactObject();
+                    else
+                        TurnOffTheFuseBox();
                 }
                 MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("DisplacementSound", 1f);
                 MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("FuseBoxSwitch", 1f);
@@ -152,7 +157,8 @@ public class FuseBox : InteractableItem
         }
         else
         {
-            // Restoring supply does not turn the fuse back on; the player must flip it again.
+            // Restoring supply does not turn the fuse back on; the player must flip it again, which
+            // is when the power comes back for the switches and OnElectricityChange.
             if (isElectricityEnable == false)
             {
                 
@@ -160,7 +166,6 @@ public class FuseBox : InteractableItem
                 ToastMessageSystem.SendToastWithTranslation("UI Text", "ElectricityBack", 3f, true);
                 ToastMessageSystem.SendInfoWithTranslation("UI Text", "ElectricityBack", 3f, false, true, true, true, "!!! ");
                 MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("ElectricityCame", 1f);
-                OnElectricityChange?.Invoke(true);
             }
            
         }

@@ -972,6 +972,10 @@ public class SaveSystem : MonoBehaviour
 
         #region DirtyItemData
 
+        // Called before the saved dirt is created, which needs the HUD it sets; the true argument
+        // marks this as a load.
+        MainSystemController.MainController.cleaningController.Initialize(true);
+
         for (int i = 0; i < gameData.DirtItemsLength; i++)
         {
             var dirtItemData = gameData.DirtItems(i);
@@ -980,9 +984,6 @@ public class SaveSystem : MonoBehaviour
                     dirtItemData.Value.Pos.Value.Z),
                 Quaternion.identity, (DirtType)dirtItemData.Value.Type, false);
         }
-        
-        // Called after the saved dirt has been created; the true argument marks this as a load.
-        MainSystemController.MainController.cleaningController.Initialize(true);
 
         #endregion
 

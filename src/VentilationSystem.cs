@@ -113,18 +113,17 @@ public class VentilationSystem : MonoBehaviour
             }
         }
 
-        // Skill adjustments read netHeaterVal from the previous calculation, because heaters are
-        // recomputed after this method.
+        // The skills strengthen the fans' sum, as they do the heaters'.
         if (MainSystemController.MainController.cafeSkillsController.cafeSkills[23].isUnlocked)
         {
-            netCoolerVal += netHeaterVal - (netCoolerVal * MainSystemController.MainController.cafeSkillsController
+            netCoolerVal += netCoolerVal - (netCoolerVal * MainSystemController.MainController.cafeSkillsController
                 .cafeSkills[23].GetSkillValue());
             
         }
         
         if (MainSystemController.MainController.cafeSkillsController.cafeSkills[22].isUnlocked)
         {
-            netCoolerVal += netHeaterVal - (netCoolerVal * MainSystemController.MainController.cafeSkillsController
+            netCoolerVal += netCoolerVal - (netCoolerVal * MainSystemController.MainController.cafeSkillsController
                 .cafeSkills[22].GetSkillValue());
         }
     }
