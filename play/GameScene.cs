@@ -162,6 +162,7 @@ namespace Play
                 SceneKit.Wire(c);
             }
             Customers.Build(canvas);
+            EnvironmentProps.Build();
         }
 
         // The quest bar: its title, three task rows and a background per task count.

@@ -75,6 +75,7 @@ namespace Play
             go.AddComponent<IKControl>();
             go.AddComponent<DamageHandler>();
             Props.BuildHands(go);
+            EnvironmentProps.BuildTools(go);
             // The device handler's cursor comes from the scene, set by its wiring pass.
             foreach (Component c in go.GetComponents<Component>())
             {

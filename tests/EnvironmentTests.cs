@@ -1,0 +1,126 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class EnvironmentTests
+    {
+        static MainSystemController Main => MainSystemController.MainController;
+
+        static GameUIController Hud => Main._gameUIController;
+
+        static string[] LoadSlot1 = { "wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3" };
+
+        // Saving at the bed in slot 1 ends the tutorial, once its chain allows saving (as in the economy tests); a few
+        // steps toward the corner clear the storage shelf from the line of sight.
+        static void SaveAtTheBed(Session session)
+        {
+            Main.questController.questTriggerMethods.EnableSave();
+            session.Run("look GarbageSpot0", "hold w 0.3", "look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4",
+                "look GarbageSpot0", "hold s 0.3");
+        }
+
+        [Fact]
+        public void TheTutorialsGarbageLowersTheCleanlinessTwoPointsEachLoadsBackAndGoesAfterADay()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Assert.Equal("%100", Hud.cleanProgress.text);
+                // The tutorial's first step drops its garbage: six for the broom, six for the bag.
+                Main.questController.questTriggerMethods.TutorialStart();
+                session.Run("wait 0.5");
+                Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
+                Assert.Equal(6, Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.broom));
+                Assert.Equal("%76", Hud.cleanProgress.text);
+
+                // Without the bag in hand, E on litter only tells what to take.
+                GameObject litter = Main.cleaningController.GetDirtItems().First(d => d.dirtType != DirtType.broom).gameObject;
+                litter.name = "Litter";
+                session.Run("look Litter", "press e", "wait 0.2");
+                Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
+
+                // The save holds the dirt; loaded, it counts again.
+                SaveAtTheBed(session);
+                session.Restart();
+                session.Run(LoadSlot1);
+                Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
+                Assert.Equal("%76", Hud.cleanProgress.text);
+
+                // Dirt two days old goes by itself.
+                session.Run("wait 242");
+                Assert.Empty(Main.cleaningController.GetDirtItems());
+                Assert.Equal("%100", Hud.cleanProgress.text);
+            }
+        }
+
+        [Fact]
+        public void TheLeverPowersTheMachinesTheTutorialsFuseStepAndALaterCutStopARunningOne()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                IceMaker ice = Object.FindObjectOfType<IceMaker>();
+                session.Run("look FuseBox", "press e", "wait 0.5", "look IceMakerButton", "press e", "wait 0.5");
+                Assert.True(Main.FuseBox.GetFuseBoxStatus());
+                Assert.True(ice.isRunning);
+
+                // The tutorial's preparation step turns the fuse off: the machine stops, the lever is down.
+                Main.questController.questTriggerMethods.PreparationEndMethod();
+                session.Run("wait 0.5");
+                Assert.False(Main.FuseBox.GetFuseBoxStatus());
+                Assert.False(ice.isRunning);
+                Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
+
+                // The lever back up brings the power back to the machine.
+                session.Run("look FuseBox", "press e", "wait 0.5");
+                Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
+                // During the tutorial the lever does not go down.
+                session.Run("look FuseBox", "press e", "wait 0.5");
+                Assert.True(Main.FuseBox.GetFuseBoxStatus());
+
+                // After it, the lever cuts the power and the running machine stops; a load keeps the lever down.
+                SaveAtTheBed(session);
+                ice = Object.FindObjectOfType<IceMaker>();
+                session.Run("look IceMakerButton", "press e", "wait 0.5");
+                Assert.True(ice.isRunning);
+                session.Run("look FuseBox", "press e", "wait 0.5");
+                Assert.False(ice.isRunning);
+                Assert.False(Main.FuseBox.GetFuseBoxStatus());
+                SaveAtTheBed(session);
+                Assert.False(Main.FuseBox.GetFuseBoxStatus());
+                Assert.False(Object.FindObjectOfType<IceMaker>().baseMachine.electricSwitch.isElectricEnable);
+            }
+        }
+
+        [Fact]
+        public void HeatersWarmFansCoolThePowerCutStopsBothAndTheFanSkillsScaleTheFansAlone()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                VentilationSystem air = Main.ventilationSystem;
+                // Powered, the heater (+10) and the fan (-5) both run.
+                session.Run("look FuseBox", "press e", "wait 5");
+                Assert.Equal(30f, air.dynamicEnvironmentTemperature);
+                // E switches the heater off: down to 20 on the HUD.
+                session.Run("look Heater", "press e", "wait 8");
+                Assert.Equal("20C", Hud.tempVal.text);
+                // Both off: back to 25.
+                session.Run("look Fan", "press e", "wait 8");
+                Assert.Equal(25f, air.dynamicEnvironmentTemperature);
+
+                // With the heater and fan on again, the skill strengthens the heater's and the fan's sums each on its own.
+                session.Run("look Heater", "press e", "look Fan", "press e");
+                Skill skill = Main.cafeSkillsController.cafeSkills[23];
+                skill.Unlock();
+                session.Run("wait 0.5");
+                float scale = 2f - skill.GetSkillValue();
+                Assert.Equal(-5f * scale, air.netCoolerVal, 3);
+                Assert.Equal(10f * scale, air.netHeaterVal, 3);
+                Assert.True(air.dynamicEnvironmentTemperature > 25f);
+            }
+        }
+    }
+}
