@@ -19,11 +19,11 @@ namespace Play
             // Litter as guests, the police, the tutorial and the bag drop it: footprints and a stack for the
             // broom, ground litter for the bag, cigarettes, the full plastic bag.
             CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            GameScene.Set(cleaning, "footprintDirtObjects", new[] { Dirt("Footprint", DirtType.broom) });
-            GameScene.Set(cleaning, "garbageStack", Dirt("GarbageStack", DirtType.broom));
-            GameScene.Set(cleaning, "groundDirtObjects", new[] { Dirt("Litter", DirtType.garbage) });
-            GameScene.Set(cleaning, "cigarDirtObjects", new[] { Dirt("CigaretteButt", DirtType.cigar) });
-            GameScene.Set(cleaning, "garbageBagObject", Dirt("GarbageBagDirt", DirtType.garbageBag));
+            GameScene.Set(cleaning, "footprintDirtObjects", new[] { Dirt<DirtItem>("Footprint", DirtType.broom) });
+            GameScene.Set(cleaning, "garbageStack", Dirt<DirtItem>("GarbageStack", DirtType.broom));
+            GameScene.Set(cleaning, "groundDirtObjects", new[] { Dirt<DirtItem>("Litter", DirtType.garbage) });
+            GameScene.Set(cleaning, "cigarDirtObjects", new[] { Dirt<DirtItem>("CigaretteButt", DirtType.cigar) });
+            GameScene.Set(cleaning, "garbageBagObject", Dirt<PlasticGarbageBag>("PlasticGarbageBag", DirtType.garbageBag));
             // The tutorial's twelve garbage spots in the front-left corner of the floor (six for the broom, six for the bag).
             ManualDirtinessCreator tutorial = cleaning.tutorialGarbage;
             tutorial.isTutorialGarbage = true;
@@ -33,6 +33,10 @@ namespace Play
                 spot.position = new Vector3(-1.8f + 0.3f * (i % 4), 0f, -1.8f + 0.3f * (i / 4));
                 return spot;
             }).ToArray();
+
+            // A small bin in the corner of the floor, and the large trash box outside, past the fuse box.
+            Bin("TrashBin", new Vector3(1.6f, 0.35f, -1.6f), false);
+            Bin("OutsideTrashBin", new Vector3(4.2f, 0.35f, 3.5f), true);
 
             // The tool wheel (space) hands out the broom and the bag.
             RadialMenuController wheel = Object.FindObjectOfType<RadialMenuController>();
@@ -90,7 +94,7 @@ namespace Play
             bin.garbageLoad = SceneKit.New("BagLoad", bag.transform, false);
             bin.dustParticle = SceneKit.New("BagDust", bag.transform, false);
             bin.plasticGarbageBagSpawnPoint = SceneKit.New("BagDropPoint", bag.transform).transform;
-            bin.plasticGarbageBagSpawnPoint.localPosition = new Vector3(0f, -0.7f, 0.3f);
+            bin.plasticGarbageBagSpawnPoint.localPosition = new Vector3(-0.3f, -0.6f, 1f);
             tools.garbageBagObject = bag;
         }
 
@@ -126,20 +130,51 @@ namespace Play
             return lamp;
         }
 
-        static GameObject Dirt(string name, DirtType type)
+        // Dirt on the floor: what the broom sweeps is of the garbage type (footprints, the stack, cigarettes); litter is
+        // for the bag; the full plastic bag is a DirtItem of its own, picked up and carried to the bin outside.
+        static GameObject Dirt<T>(string name, DirtType type) where T : DirtItem
         {
             return SceneKit.Prefab(name, go =>
             {
                 go.tag = "Garbage";
                 go.layer = Interactable;
-                go.AddComponent<BoxCollider>().size = new Vector3(0.25f, 0.05f, 0.25f);
+                go.AddComponent<BoxCollider>().size = type == DirtType.garbageBag ? new Vector3(0.3f, 0.4f, 0.3f) : new Vector3(0.25f, 0.05f, 0.25f);
                 go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-                DirtItem dirt = go.AddComponent<DirtItem>();
+                go.AddComponent<HighlightEffect>();
+                T dirt = go.AddComponent<T>();
                 dirt.dirtType = type;
-                dirt._type = interactableType.garbage;
+                dirt._type = type == DirtType.broom || type == DirtType.cigar ? interactableType.garbage : interactableType.default_;
                 dirt.isInteractable = true;
+                dirt.colliderObjects = new[] { go };
+                if (type == DirtType.garbageBag)
+                {
+                    go.AddComponent<Rigidbody>();
+                    dirt.canPickedUp = true;
+                    dirt.canDestroyable = true;
+                }
                 SceneKit.Wire(dirt);
             });
+        }
+
+        // A bin: its lid and dust; the one outside also takes the plastic bags.
+        static void Bin(string name, Vector3 position, bool outside)
+        {
+            GameObject go = SceneKit.New(name, null, false);
+            go.transform.position = position;
+            go.tag = "Interactable";
+            go.layer = Interactable;
+            go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.7f, 0.5f);
+            go.AddComponent<HighlightEffect>();
+            TrashDestroyer bin = go.AddComponent<TrashDestroyer>();
+            bin._type = interactableType.default_;
+            bin.isInteractable = true;
+            bin.isOutsideContainer = outside;
+            bin.colliderObjects = new[] { go };
+            bin.lidObject = SceneKit.New(name + "Lid", go.transform);
+            bin.lidObject.transform.localPosition = new Vector3(0f, 0.35f, 0f);
+            bin.dustParticle = SceneKit.New(name + "Dust", go.transform, false);
+            SceneKit.Wire(bin);
+            go.SetActive(true);
         }
     }
 }

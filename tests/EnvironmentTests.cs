@@ -56,6 +56,47 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBroomSweepsItsDirtTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Main.questController.questTriggerMethods.TutorialStart();
+                // Guests drop more litter, so that there are seven pieces for the bag.
+                while (Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage) < 7)
+                {
+                    Main.cleaningController.CreateDirt(new Vector3(-1.2f, 0f, -0.9f), Quaternion.identity, DirtType.garbage);
+                }
+                int litter = Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage);
+
+                // The broom from the tool wheel: two swings sweep what is broom dirt (and cigarettes) before the player.
+                session.Run("look GarbageSpot5", "hold w 0.3", "press space", "click BroomButton", "hold e 0.2", "wait 2", "hold e 0.2", "wait 2");
+                Assert.All(Main.cleaningController.GetDirtItems(), d => Assert.Equal(DirtType.garbage, d.dirtType));
+                Assert.Equal(litter, Main.cleaningController.GetDirtItems().Count);
+                Assert.Equal("%" + (100 - 2 * litter), Hud.cleanProgress.text);
+
+                // The bag: E on litter takes it; the seventh piece drops a full plastic bag.
+                // Space puts the broom away; again, it opens the wheel. The bag works from a step back.
+                session.Run("press space", "look GarbageSpot5", "hold s 0.3", "press space", "click GarbageBagButton", "wait 1");
+                for (int i = 0; i < 7; i++)
+                {
+                    session.Run("look Litter(Clone)", "wait 0.2", "press e", "wait 0.3");
+                }
+                Assert.Equal(litter - 7 + 1, Main.cleaningController.GetDirtItems().Count);
+                PlasticGarbageBag bag = Object.FindObjectOfType<PlasticGarbageBag>();
+                Assert.NotNull(bag);
+
+                // The bin inside refuses it; the one outside takes it.
+                session.Run("press space", "look PlasticGarbageBag(Clone)", "wait 0.2", "hold r 1", "look TrashBin", "press e", "wait 0.3");
+                Assert.Equal(bag, Main.pickupManager.GetPickedItem());
+                session.Run("look OutsideTrashBin", "hold w 1", "look OutsideTrashBin", "press e", "wait 0.3");
+                Assert.True(Main.pickupManager.GetPickedItem() == null);
+                Assert.Empty(Main.cleaningController.GetDirtItems());
+                Assert.Equal("%100", Hud.cleanProgress.text);
+            }
+        }
+
+        [Fact]
         public void TheLeverPowersTheMachinesTheTutorialsFuseStepAndALaterCutStopARunningOne()
         {
             using (Session session = new Session())
