@@ -1,4 +1,5 @@
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,36 @@ namespace Tests
                 SaveAtTheBed(session);
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
                 Assert.False(Object.FindObjectOfType<IceMaker>().baseMachine.electricSwitch.isElectricEnable);
+            }
+        }
+
+        [Fact]
+        public void TheLampCameraAndRouterNeedThePowerAndESwitchesThemAndTheMusicBoxOff()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Lamps bulb = Object.FindObjectOfType<LightningItem>().lamps[0];
+                DOTweenAnimation swing = Object.FindObjectOfType<SecurityCamera>().movableCamGFX.GetComponent<DOTweenAnimation>();
+                MachineButtonUse router = Object.FindObjectOfType<WifiRouter>().switchs[0];
+                session.Run("wait 0.5");
+                Assert.False(bulb.lampStatus);
+                Assert.False(swing.tween.IsPlaying());
+                Assert.False(router.switchObject.activeSelf);
+
+                // The lever brings the power: the lamp lights, the camera swings, the switches show.
+                session.Run("look FuseBox", "press e", "wait 0.5");
+                Assert.True(bulb.lampStatus);
+                Assert.True(GameObject.Find("LampBulbLight").activeInHierarchy);
+                Assert.True(swing.tween.IsPlaying());
+                Assert.True(router.switchObject.activeSelf);
+
+                // E turns each off.
+                session.Run("look Lamp", "press e", "look SecurityCamera", "press e", "look MusicBox", "press e", "wait 0.5");
+                Assert.False(bulb.lampStatus);
+                Assert.Null(GameObject.Find("LampBulbLight"));
+                Assert.False(swing.tween.IsPlaying());
+                Assert.Null(GameObject.Find("Music"));
             }
         }
 
