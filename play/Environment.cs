@@ -38,10 +38,11 @@ namespace Play
             Bin("TrashBin", new Vector3(1.6f, 0.35f, -1.6f), false);
             Bin("OutsideTrashBin", new Vector3(4.2f, 0.35f, 3.5f), true);
 
-            // The tool wheel (space) hands out the broom and the bag.
+            // The tool wheel (space) hands out the broom, the bag and the club.
             RadialMenuController wheel = Object.FindObjectOfType<RadialMenuController>();
             SceneKit.Button("BroomButton", wheel.mainUI.transform, wheel.BroomAction);
             SceneKit.Button("GarbageBagButton", wheel.mainUI.transform, wheel.GarbageBinAction);
+            SceneKit.Button("ClubButton", wheel.mainUI.transform, wheel.ClubAction);
 
             // The powered props high on the back wall, above the machines, in reach from the spawn.
             Transform wall = SceneKit.New("BackWall").transform;
@@ -71,8 +72,8 @@ namespace Play
             Powered<MusicBox>("MusicBox", wall, 2.5f, interactableType.musicBox, p => p.musicObject = SceneKit.New("Music", p.transform));
         }
 
-        // What the player prefab holds for cleaning: the broom (its sweep box reaches the floor before the
-        // player while a swing lasts) and the garbage bag, both put away; on the held layer the rays skip.
+        // What the player prefab holds as tools: the broom (its sweep box reaches the floor before the player
+        // while a swing lasts), the garbage bag and the club, all put away; on the held layer the rays skip.
         public static void BuildTools(GameObject player)
         {
             UtilityController tools = player.GetComponent<UtilityController>();
@@ -96,6 +97,22 @@ namespace Play
             bin.plasticGarbageBagSpawnPoint = SceneKit.New("BagDropPoint", bag.transform).transform;
             bin.plasticGarbageBagSpawnPoint.localPosition = new Vector3(-0.3f, -0.6f, 1f);
             tools.garbageBagObject = bag;
+
+            // The club, out only while chosen: the player's axe collider moves onto it, a trigger before the player
+            // at body height that strikes what it meets while a swing's hit window is open.
+            GameObject club = SceneKit.New("Club", player.transform, false);
+            club.layer = 29;
+            GameObject axe = player.GetComponent<AnimationController>()._C_Axe;
+            axe.transform.SetParent(club.transform, false);
+            axe.layer = 29;
+            axe.transform.localPosition = new Vector3(0f, 1f, 0.9f);
+            BoxCollider strike = axe.GetComponent<BoxCollider>();
+            strike.isTrigger = true;
+            strike.size = new Vector3(0.6f, 1.2f, 0.8f);
+            axe.AddComponent<Rigidbody>().isKinematic = true;
+            tools.axeSystem = axe.AddComponent<C_Axe>();
+            tools.axeSystem.isPlayerHandAxe = true;
+            tools.clubObject = club;
         }
 
         // A prop on the wall: its power switch first (the prop finds it on waking), the collider around its pivot,

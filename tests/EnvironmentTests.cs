@@ -98,6 +98,32 @@ namespace Tests
         }
 
         [Fact]
+        public void AClubSwingAtAGuestKnocksThemOutWithABadReviewAndLessPopularity()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                SaveAtTheBed(session);
+                // The sign opened through its load-time call (as the customer tests do); the first guest comes.
+                Main.cafeController.openCloseSign.Init(true);
+                session.Run("wait 10");
+                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                Assert.NotNull(guest);
+                System.IO.StringWriter screen = new System.IO.StringWriter();
+                Play.Host.Output = screen;
+                // From beside the line, the club out: a swing while stepping up to the guest.
+                session.Run("look Queue1", "hold w 1.4", "look Spot0", "press space", "click ClubButton", "wait 0.5", "look Spot0", "press e", "wait 0.3", "hold w 0.5", "wait 3");
+                Play.Host.Output = System.IO.TextWriter.Null;
+                Assert.True(guest.damageHandler.isDead);
+                Assert.Single(Main.reviewSystem.GetReviewList());
+                Assert.Contains("[PopMinusNoticeText] -20", screen.ToString());
+                Assert.Contains("[Info] Popularity decreased.", screen.ToString());
+                // Beating a guest is an achievement of its own.
+                Assert.Contains("[infoText] Bouncer", screen.ToString());
+            }
+        }
+
+        [Fact]
         public void TheLeverPowersTheMachinesTheTutorialsFuseStepAndALaterCutStopARunningOne()
         {
             using (Session session = new Session())
