@@ -1,6 +1,7 @@
 // The environment's parts of the game scene, built as the scene file and prefabs would hold them: the dirt
-// of each kind with the tutorial's garbage spots, and the powered props on the back wall (a lamp, a heater,
-// a fan, the router, the camera, the music box), each with its power switch and on/off button.
+// of each kind with the tutorial's garbage spots, the bins, the tool wheel's broom, bag and club (on the player
+// prefab), and the powered props on the back wall (a lamp, a heater, a fan, the router, the camera, the music
+// box), each with its power switch and on/off button.
 using System;
 using System.Linq;
 using System.Reflection;

@@ -144,6 +144,16 @@ namespace Tests
                 // The lever back up brings the power back to the machine.
                 session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
+                // An unpaid light bill cuts the supply, in the tutorial too: the lever drops with the devices' power;
+                // paid, nothing comes back until the lever is raised.
+                Main.FuseBox.ElectricityStatus(false);
+                Assert.False(Main.FuseBox.GetFuseBoxStatus());
+                Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
+                Main.FuseBox.ElectricityStatus(true);
+                session.Run("wait 0.5");
+                Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
+                session.Run("look FuseBox", "press e", "wait 0.5");
+                Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
                 // During the tutorial the lever does not go down.
                 session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.True(Main.FuseBox.GetFuseBoxStatus());
