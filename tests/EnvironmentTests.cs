@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheBroomSweepsItsDirtTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
+        public void TheBroomSweepsItsDirtAtOnceWithTheSkillTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
         {
             using (Session session = new Session())
             {
@@ -70,9 +70,13 @@ namespace Tests
                 }
                 int litter = Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage);
 
-                // The broom from the tool wheel: two swings sweep what is broom dirt (and cigarettes) before the player.
-                session.Run("look GarbageSpot5", "hold w 0.3", "press space", "click BroomButton", "hold e 0.2", "wait 2", "hold e 0.2", "wait 2");
+                // The broom from the tool wheel, with the Professional 2 skill: one swing sweeps what is broom dirt (and
+                // cigarettes) before the player, each piece counted once toward the Cleaner achievement (goal 10).
+                int swept = Main.cleaningController.GetDirtItems().Count - litter;
+                Main._animationController._playerMovement.Professional2.Unlock();
+                session.Run("look GarbageSpot5", "hold w 0.3", "press space", "click BroomButton", "hold e 0.2", "wait 2");
                 Assert.All(Main.cleaningController.GetDirtItems(), d => Assert.Equal(DirtType.garbage, d.dirtType));
+                Assert.Equal(System.Math.Min(swept, 10), Main.achievementController.achievementList.Single(a => a.progressEventName == "clean_item").GetAchievementProgress());
                 Assert.Equal(litter, Main.cleaningController.GetDirtItems().Count);
                 Assert.Equal("%" + (100 - 2 * litter), Hud.cleanProgress.text);
 
