@@ -164,6 +164,7 @@ namespace Play
             }
             Customers.Build(canvas);
             Machines.Build();
+            EnvironmentProps.Build();
         }
 
         // The quest bar: its title, three task rows and a background per task count.
