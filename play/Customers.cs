@@ -1,7 +1,7 @@
 // The customers' part of the game scene, as its scene file and prefabs would hold it: the customer
 // prefabs (index 11 the tutorial guest), the order list rows, the tray, its bell and a tip box at the
-// left end of the coffee bar, the review rows and stars, the checkout signs, the litter guests drop (which
-// the staff's cleaner sweeps). Guests sit on the chairs the props place and drink from the props' cups.
+// left end of the coffee bar, the review rows and stars, the checkout signs. Guests sit on the chairs the
+// props place and drink from the props' cups; the litter they drop is the environment's dirt.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -63,14 +63,6 @@ namespace Play
                     f.SetValue(sounds, new[] { Clip(f.Name), Clip(f.Name), Clip(f.Name) });
                 }
             }
-
-            // The litter guests drop, which the staff's cleaner sweeps up.
-            CleaningController cleaning = Object.FindObjectOfType<CleaningController>();
-            GameScene.Set(cleaning, "footprintDirtObjects", new[] { DirtPrefab("Footprint", DirtType.broom) });
-            GameScene.Set(cleaning, "garbageStack", DirtPrefab("GarbageStack", DirtType.broom));
-            GameScene.Set(cleaning, "groundDirtObjects", new[] { DirtPrefab("Litter", DirtType.garbage) });
-            GameScene.Set(cleaning, "cigarDirtObjects", new[] { DirtPrefab("Cigarette", DirtType.cigar) });
-            GameScene.Set(cleaning, "garbageBagObject", DirtPrefab("GarbageBag", DirtType.garbageBag));
         }
 
         // A guest: body collider, agent, animator, the character scripts, a head canvas for the order
@@ -171,20 +163,6 @@ namespace Play
                 stars[i] = SceneKit.Add<Image>("Star" + i, parent);
             }
             return stars;
-        }
-
-        static GameObject DirtPrefab(string name, DirtType type)
-        {
-            return SceneKit.Prefab(name, go =>
-            {
-                go.tag = "Garbage";
-                // Cleaning fades its material out.
-                go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-                go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
-                DirtItem dirt = go.AddComponent<DirtItem>();
-                dirt.dirtType = type;
-                SceneKit.Wire(dirt);
-            });
         }
 
         static AudioClip Clip(string name)

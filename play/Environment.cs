@@ -36,7 +36,7 @@ namespace Play
             }).ToArray();
 
             // A small bin in the corner of the floor, and the large trash box outside, past the fuse box.
-            Bin("TrashBin", new Vector3(1.6f, 0.35f, -1.6f), false);
+            Bin("TrashBin", new Vector3(0f, 0.35f, -1.9f), false);
             Bin("OutsideTrashBin", new Vector3(4.2f, 0.35f, 3.5f), true);
 
             // The tool wheel (space) hands out the broom, the bag and the club.
