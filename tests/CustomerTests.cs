@@ -15,8 +15,7 @@ namespace Tests
         static StringWriter LoadedCafe(Session session)
         {
             session.Run(Session.NewCafe);
-            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-            session.Run("wait 4");
+            session.SaveAtTheBed();
             session.Restart();
             session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
             Main.cafeController.TimeSystem.dayLenght = 30f;
@@ -335,8 +334,7 @@ namespace Tests
                 session.Run("click BuyFakeReviewButton");
                 int[] reviews = Main.reviewSystem.GetReviewList();
                 Main.cafeController.popularityController.AddPopularity(120);
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-                session.Run("wait 4");
+                session.SaveAtTheBed();
 
                 session.Restart();
                 StringWriter screen = new StringWriter();

@@ -67,20 +67,12 @@ namespace Tests
 
                 // The save keeps the stock and the placed machine.
                 session.Run("click CloseTabletButton");
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
                 Assert.Equal(10, Main.warehouseController.GetItemCount(Main.warehouseController.itemList[0].item));
                 Assert.NotNull(GameObject.Find("PlaceholderMachine(Clone)"));
             }
-        }
-
-        // Saving at the bed in slot 1 ends the tutorial (and pays its 500), once its chain allows saving, as in the
-        // start tests; a day then lasts two minutes, from 08:00 to 08:00.
-        static void EndTutorial(Session session)
-        {
-            Main.questController.questTriggerMethods.EnableSave();
-            session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
         }
 
         [Fact]
@@ -126,7 +118,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 string screen = Screen(session, "wait 121");
                 Assert.Contains("[Info] You have a new bill.", screen);
                 Assert.Equal(new[] { BillType.Rent, BillType.Electricity }, Main.billController.bills.Select(b => b.type));
@@ -147,7 +139,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 // Bills due tomorrow, as the staff wages come: electricity, rent, wages (no staff to dismiss).
                 Main.billController.AddBill(new Bill(BillType.Electricity, 12f, 1));
                 Main.billController.AddBill(new Bill(BillType.Rent, 10f, 1));
@@ -181,7 +173,7 @@ namespace Tests
                 string screen = Screen(session, OpenTablet.Concat(new[] { "click LoanTabButton", "click GetLoanButton0" }).ToArray());
                 Assert.Contains("[Info] Complete the tutorial first.", screen);
                 session.Run("click CloseTabletButton");
-                EndTutorial(session);
+                session.SaveAtTheBed();
 
                 screen = Screen(session, OpenTablet.Concat(new[] { "click LoanTabButton", "click GetLoanButton1", "click GetLoanButton0", "click CloseTabletButton" }).ToArray());
                 Assert.Contains("[Info] This action is not available right now.", screen);
@@ -194,7 +186,7 @@ namespace Tests
                 Assert.Single(Main.billController.bills, b => b.type == BillType.Loan && b.cost == 200f);
                 Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
 
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
                 Assert.Equal("800 $", Main.loanManager.uiController.totalDept.text);
@@ -226,7 +218,7 @@ namespace Tests
                 Assert.Equal(1, Main._inventoryManager.getItemCount(Main._inventoryManager._inventoryList.GetCategoryList(itemCategory.Decoration)[0].Item));
 
                 // Once the tutorial ends (by saving, with one chair left) the chair sells for half its price (40).
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 screen = Screen(session, "press tab", "wait 0.5", "click SellButton");
                 Assert.Contains("[MoneyAddNoticeText] $ 20", screen);
                 Assert.Empty(Main._inventoryManager._inventoryList.GetInventoryData());
@@ -280,7 +272,7 @@ namespace Tests
 
                 // A delivery and the end of the tutorial leave the sauce one requirement; the grinder is on sale.
                 session.Run("click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "click CloseTabletButton", "wait 21");
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
                 session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click SauceButton" }).ToArray());
@@ -297,7 +289,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                EndTutorial(session);
+                session.SaveAtTheBed();
                 session.Run(OpenTablet.Concat(new[] { "click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "wait 1.1" }).ToArray());
                 // 120 s, a second of which has gone.
                 Assert.Equal("Cargo arrives in : 01:59", Label("CargoQueue0"));

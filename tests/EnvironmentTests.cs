@@ -13,13 +13,6 @@ namespace Tests
 
         static string[] LoadSlot1 = { "wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3" };
 
-        // Saving at the bed in slot 1 ends the tutorial, once its chain allows saving (as in the economy tests).
-        static void SaveAtTheBed(Session session)
-        {
-            Main.questController.questTriggerMethods.EnableSave();
-            session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
-        }
-
         [Fact]
         public void TheTutorialsGarbageLowersTheCleanlinessTwoPointsEachLoadsBackAndGoesAfterADay()
         {
@@ -41,7 +34,7 @@ namespace Tests
                 Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
 
                 // The save holds the dirt; loaded, it counts again.
-                SaveAtTheBed(session);
+                session.SaveAtTheBed();
                 session.Restart();
                 session.Run(LoadSlot1);
                 Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
@@ -105,7 +98,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                SaveAtTheBed(session);
+                session.SaveAtTheBed();
                 // The sign opened through its load-time call (as the customer tests do); the first guest comes.
                 Main.cafeController.openCloseSign.Init(true);
                 session.Run("wait 10");
@@ -161,14 +154,14 @@ namespace Tests
                 Assert.True(Main.FuseBox.GetFuseBoxStatus());
 
                 // After it, the lever cuts the power and the running machine stops; a load keeps the lever down.
-                SaveAtTheBed(session);
+                session.SaveAtTheBed();
                 ice = Object.FindObjectOfType<IceMaker>();
                 session.Run("look IceMakerButton", "press e", "wait 0.5");
                 Assert.True(ice.isRunning);
                 session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.False(ice.isRunning);
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
-                SaveAtTheBed(session);
+                session.SaveAtTheBed();
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
                 Assert.False(Object.FindObjectOfType<IceMaker>().baseMachine.electricSwitch.isElectricEnable);
             }

@@ -297,9 +297,7 @@ namespace Tests
                 session.Run(Pick(Machines.CreamCarton));
                 session.Run(Pour(Machines.WhipCreamer, 3));
                 session.Run(Use("HandMachineCounter"));
-                // Saving from the bed into slot 1, once the tutorial's chain allows it (as the recipe tests do).
-                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
+                session.SaveAtTheBed();
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");

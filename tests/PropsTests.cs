@@ -226,8 +226,7 @@ namespace Tests
                 session.Run("look Cup", "hold r 0.5", "look Faucet", "wait 0.1", "hold r 1", "look CounterTop", "wait 0.1", "press e", "wait 0.5");
                 session.Run("look Chair", "hold r 0.5", "press escape", "wait 0.5");
                 float water = GameObject.Find("Cup").GetComponent<Container>().GetCupTotalAmount();
-                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
+                session.SaveAtTheBed();
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");

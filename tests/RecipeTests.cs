@@ -9,13 +9,6 @@ namespace Tests
     {
         static CafeController Cafe => MainSystemController.MainController.cafeController;
 
-        // Saving from the bed into slot 1, once the tutorial's chain allows it.
-        static void Save(Session session)
-        {
-            MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-            session.Run("hold s 0.4", "look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4", "hold w 0.4");
-        }
-
         static RecipeUIItem Row(string key) => Object.FindObjectsOfType<RecipeUIItem>().First(r => r.GetRelatedRecipe().recipeKey == key);
 
         [Fact]
@@ -64,7 +57,7 @@ namespace Tests
                 // Customers order only what is on sale: espresso and latte are off, filter coffee is left.
                 Assert.Equal("coffee_filtercoffee", Cafe.GetRandomCraftableRecipe(true).recipeKey);
                 session.Run("press escape", "wait 1");
-                Save(session);
+                session.SaveAtTheBed();
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
@@ -85,7 +78,7 @@ namespace Tests
                 Assert.False(iced.activeSelf);
                 Assert.Equal(3, Cafe.GetCraftableRecipeList().Count);
 
-                Save(session);
+                session.SaveAtTheBed();
                 Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "New coffee recipe unlocked!");
                 // The frappe's base is blended, never ordered.
                 Assert.Equal(new[] { "coffee_espresso", "coffee_latte", "coffee_filtercoffee", "coffee_icedamericano", "coffee_frappe" },

@@ -37,6 +37,14 @@ namespace Tests
             }
         }
 
+        // Saves in the slot at the bed, as a player does; during the tutorial its chain's EnableSave step
+        // (which the data's chain does not reach yet) is taken first. Saving ends the tutorial.
+        public void SaveAtTheBed(int slot = 1)
+        {
+            MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
+            Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot" + slot, "wait 4");
+        }
+
         public void Dispose()
         {
             Directory.Delete(m_folder, true);

@@ -22,15 +22,6 @@ namespace Tests
 
         static bool Info(string text) => Object.FindObjectsOfType<InfoUIObject>().Any(i => i.infoText.text.Contains(text));
 
-        // Saving at the bed ends the tutorial (once its chain allows saving), after which a day lasts two minutes;
-        // the bed is in sight from a step back from the start.
-        static void SaveAtBed(Session session, string approach)
-        {
-            session.Run(approach, "look Bed", "press e", "wait 1");
-            Main.questController.questTriggerMethods.EnableSave();
-            session.Run("click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
-        }
-
         [Fact]
         public void TheStaffPageHiresABaristaFromTheDaysCandidatesWhoOpensTheirLine()
         {
@@ -65,7 +56,8 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                SaveAtBed(session, "hold s 0.4");
+                session.Run("hold s 0.4");
+                session.SaveAtTheBed();
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(1));
@@ -133,7 +125,8 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                SaveAtBed(session, "hold s 0.4");
+                session.Run("hold s 0.4");
+                session.SaveAtTheBed();
                 Economy.AddToCurrency(600f);
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
@@ -142,7 +135,8 @@ namespace Tests
                 session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
                 string barista = Line1.assignedBarista.staffData.StaffName;
                 string cleaner = Main.StaffManager.cleanerAIController.staffData.StaffName;
-                SaveAtBed(session, "hold s 1");
+                session.Run("hold s 1");
+                session.SaveAtTheBed();
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");

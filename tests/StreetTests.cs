@@ -15,8 +15,7 @@ namespace Tests
         static StringWriter ReadyCafe(Session session)
         {
             session.Run(Session.NewCafe);
-            Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(1);
-            session.Run("wait 4");
+            session.SaveAtTheBed();
             session.Restart();
             StringWriter screen = new StringWriter();
             Host.Output = screen;
@@ -93,8 +92,7 @@ namespace Tests
                 Host.Output = TextWriter.Null;
                 Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 150);
                 session.Run("look OpenCloseSign", "press e", "wait 1");
-                Object.FindObjectOfType<MainMenuController_H>().SaveGameSuccessUI(2);
-                session.Run("wait 4");
+                session.SaveAtTheBed(2);
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 1");
                 Assert.Equal("Day: 2", Game._gameUIController.dayText.text);
