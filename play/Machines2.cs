@@ -1,6 +1,6 @@
 // Machine prefabs of part 2 as their prefab files hold them (the milk wand and its jug, ice maker and scoop,
 // syrup, drip machine, dripper and filter, blender and its jug, kettle and stove), placed on a second counter
-// as a new cafe holds them; with the few kit helpers they need (the machine kit of part 1 does the same).
+// as a new cafe holds them; built with the machine kit of part 1 (play/Machines.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +9,7 @@ using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
+using static Play.Machines;
 
 namespace Play
 {
@@ -27,6 +28,9 @@ namespace Play
         static SaveSystem s_save;
 
         static InventoryItem Get(string idn) => Recipes.Item(s_save, idn);
+
+        // A copy standing in the cafe from the start, facing the room.
+        static GameObject Place(string prefab, Vector3 position) => Machines.Place(prefab, position, Quaternion.Euler(0f, 180f, 0f));
 
         public static void Build()
         {
@@ -193,126 +197,6 @@ namespace Play
 
         // ---- Kit helpers, as the machine kit of part 1 names them ----
 
-        // A prefab template registered under its name for SpawnManager.spawnObject, PhotonNetwork.Instantiate and Resources.Load.
-        static GameObject Prefab(string name, Action<GameObject> build)
-        {
-            GameObject prefab = SceneKit.Prefab(name, build);
-            Engine.RegisterPrefab(name, prefab);
-            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            spawn.spawnableObjects = (spawn.spawnableObjects ?? new GameObject[0]).Append(prefab).ToArray();
-            return prefab;
-        }
-
-        // A copy standing in the cafe from the start, facing the room; a new game gives it an id, a loaded one replaces it with the saved copy.
-        static GameObject Place(string prefab, Vector3 position)
-        {
-            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            GameObject copy = Object.Instantiate(Array.Find(spawn.spawnableObjects, p => p.name == prefab), position, Quaternion.Euler(0f, 180f, 0f));
-            copy.name = prefab;
-            spawn.preSpawnedItems.Add(copy.GetComponent<InteractableItem>());
-            return copy;
-        }
-
-        // The shop/cargo entry of a machine or item, pointing at its prefab.
-        static InventoryItem Item(string identifier, GameObject prefab)
-        {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = identifier;
-            item.identifierName = identifier;
-            item.itemName = identifier;
-            item.category = itemCategory.CoffeeMachines;
-            item.itemPrefab = prefab;
-            return item;
-        }
-
-        static BaseMachine Root(GameObject go, MachineType machineType, interactableType type, InventoryItem item)
-        {
-            BaseMachine machine = Fixture<BaseMachine>(go, type);
-            go.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.6f, 0.3f);
-            machine.machineType = machineType;
-            machine.correspodingItem = item;
-            machine.itemPickTime = 0.5f;
-            machine.electricSwitch = go.AddComponent<ElectricSwitch>();
-            return machine;
-        }
-
-        static BaseHandMachine HandRoot(GameObject go, MachineType machineType, InventoryItem item, bool manual, Container.ContainerType containerType, params InventoryItem[] accepted)
-        {
-            BaseHandMachine machine = Fixture<BaseHandMachine>(go, interactableType.HandMachine);
-            machine.machineType = machineType;
-            machine.correspodingItem = item;
-            machine.canPickedUp = true;
-            machine.isManuel = manual;
-            machine.electricSwitch = manual ? null : go.AddComponent<ElectricSwitch>();
-            machine.machineContainer = NewContainer(SceneKit.New("MachineContainer", go.transform), interactableType.container, containerType, 250f, accepted, null);
-            machine.machineContainer.canPickedUp = false;
-            machine.machineContainer.GetComponent<BoxCollider>().enabled = false;
-            return machine;
-        }
-
-        static T Function<T>(InteractableItem root, MachineType type, float power) where T : MachineFunction
-        {
-            T function = SceneKit.Add<T>(typeof(T).Name, root.transform);
-            function.functionType = type;
-            function.machinePower = power;
-            if (root is BaseMachine machine)
-            {
-                machine.machineFunctions = (machine.machineFunctions ?? new MachineFunction[0]).Append(function).ToArray();
-            }
-            else if (root is BaseHandMachine hand)
-            {
-                hand.machineFunctions = (hand.machineFunctions ?? new MachineFunction[0]).Append(function).ToArray();
-            }
-            return function;
-        }
-
-        static MachineSlot Slot(MachineFunction function, string name, SlotType type, Vector3 position, params Container.ContainerType[] accepts)
-        {
-            MachineSlot slot = Fixture<MachineSlot>(SceneKit.New(name, function.transform.parent), interactableType.machineSlot);
-            slot.transform.localPosition = position;
-            slot.gameObject.layer = 17;
-            slot.maxStackCount = 1;
-            slot.type = type;
-            slot.slotTypes = new List<Container.ContainerType>(accepts);
-            slot.objectPlacePosition = SceneKit.New("PlacePosition", slot.transform).transform;
-            return slot;
-        }
-
-        // A button whose event calls the action, wired as the inspector wires it.
-        static MachineButton Button(GameObject root, string name, Vector3 position, UnityAction action)
-        {
-            MachineButton button = NewButton(root, name, position);
-            UnityEventTools.AddPersistentListener(button.buttonEvent, action);
-            return button;
-        }
-
-        static MachineButton Button(GameObject root, string name, Vector3 position, UnityAction<int> action, int argument)
-        {
-            MachineButton button = NewButton(root, name, position);
-            UnityEventTools.AddIntPersistentListener(button.buttonEvent, action, argument);
-            return button;
-        }
-
-        static MachineButton NewButton(GameObject root, string name, Vector3 position)
-        {
-            GameObject go = SceneKit.New(name, root.transform);
-            go.transform.localPosition = position;
-            go.AddComponent<HighlightPlus.HighlightEffect>();
-            MachineButton button = go.AddComponent<MachineButton>();
-            button.GetComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.08f);
-            button.tag = "Interactable";
-            go.layer = 17;
-            button._type = interactableType.machineButton;
-            button.colliderObjects = new[] { go };
-            button.buttonEvent = new UnityEvent();
-            return button;
-        }
-
-        static TMP_Text Lcd(GameObject root, string name)
-        {
-            return SceneKit.Label(name, root.transform);
-        }
-
         // A container: a cup, jug, bag or a machine's own; pickable unless a machine holds it.
         static Container NewContainer(GameObject go, interactableType type, Container.ContainerType containerType, float capacity, InventoryItem[] accepted, InventoryItem item)
         {
@@ -340,18 +224,6 @@ namespace Play
             recipe.craftingTime = 1f;
             recipe.inputItem = new RecipeItemSet[0];
             return recipe;
-        }
-
-        // Sets what the inspector would for the prefab's game components.
-        static void Wire(GameObject go)
-        {
-            foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                if (!(c is HighlightPlus.HighlightEffect))
-                {
-                    SceneKit.Wire(c);
-                }
-            }
         }
 
         // An interactable that is no container: its body on the interactable layer, highlighted when looked at.
