@@ -1,5 +1,5 @@
-// The coffee items as the game's InventoryItem assets hold them: what machines and cups fill with,
-// and the cups, under the identifier names the code compares.
+// The coffee items as the game's InventoryItem assets hold them: what machines and cups fill with, under the
+// identifier names the code compares (the cups are the props', play/Props.cs).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +12,6 @@ namespace Play
         public const string Beans = "coffeebean", Depleted = "depleted_coffee", Espresso = "espresso", BadEspresso = "bad_quality_espresso",
             Water = "water", Milk = "milk", SteamedMilk = "steamedmilk", Froth = "milkfoam", Cream = "cream", WhippedCream = "whippedcream",
             Ice = "ice", Shakerato = "shakerato";
-        public static readonly string[] Cups = { "shortcup", "tallcup", "grandecup", "venticup" };
 
         // identifier, colour (r, g, b), price
         static readonly object[][] Fills =
@@ -34,10 +33,6 @@ namespace Play
             {
                 InventoryItem item = New((string)f[0], (float)f[4]);
                 item.fillColor = new Color32((byte)(int)f[1], (byte)(int)f[2], (byte)(int)f[3], 255);
-            }
-            foreach (string cup in Cups)
-            {
-                New(cup, 0.5f).itemtype = interactableType.cup;
             }
             save.inventoryItems.AddRange(s_items.Values);
         }

@@ -299,19 +299,19 @@ namespace Play
             return copy;
         }
 
-        // The shop/cargo entry of a machine or item: its InventoryItem, pointing at the prefab, found by identifier
-        // through SaveSystem.GetInventoryItemByIdn.
+        // The shop/cargo entry of a machine or item: its InventoryItem (the shop's where it sells it), pointing at the
+        // prefab, found by identifier through SaveSystem.GetInventoryItemByIdn.
         public static InventoryItem Item(string identifier, GameObject prefab)
         {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = identifier;
-            item.identifierName = identifier;
-            item.itemName = identifier;
+            InventoryItem item = Recipes.Item(Object.FindObjectOfType<SaveSystem>(), identifier);
             item.itemDisc = "";
             item.category = itemCategory.CoffeeMachines;
             item.itemImage = new Sprite();
             item.itemPrefab = prefab;
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.Add(item);
+            if (item.buildigData != null)
+            {
+                item.buildigData.spawnPrefab = prefab;
+            }
             return item;
         }
 

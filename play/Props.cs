@@ -82,7 +82,7 @@ namespace Play
             for (int i = 0; i < CupSizes.Length; i++)
             {
                 string size = CupSizes[i];
-                InventoryItem cupItem = NewItem("cup_" + size, interactableType.cup, false);
+                InventoryItem cupItem = NewItem(size + "cup", interactableType.cup, false);
                 GameObject cup = SceneKit.Prefab(Capital(size) + "Cup", go =>
                 {
                     Container c = Prop<Container>(go, interactableType.cup, new Vector3(0.1f, 0.15f, 0.1f), cupItem);
@@ -118,7 +118,7 @@ namespace Play
                 SceneKit.Wire(go.AddComponent<StockUIItem>());
             });
             // A tall cup already out on the counter.
-            GameObject onCounter = Object.Instantiate(Item("cup_tall").itemPrefab, new Vector3(2.5f, 0.9f, 0.3f), Quaternion.identity);
+            GameObject onCounter = Object.Instantiate(Item("tallcup").itemPrefab, new Vector3(2.5f, 0.9f, 0.3f), Quaternion.identity);
             onCounter.name = "Cup";
             placed.Add(onCounter.GetComponent<InteractableItem>());
 

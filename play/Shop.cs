@@ -1,6 +1,6 @@
 // The shop's data and the world it delivers into: the items the tablet sells (equipment, decoration, supplies) with
 // their shop entries, the cargo truck, the boxes and packages it drops, the warehouse shelves, a storage shelf,
-// a fridge, and the loans on offer. The machine and supply prefabs here are placeholders until the machine kit's.
+// a fridge, and the loans on offer.
 using System.Collections.Generic;
 using System.Linq;
 using AchievementSystem;
@@ -14,14 +14,14 @@ namespace Play
     {
         public static void Build(Transform world, Transform canvas)
         {
-            // The placed things a box or a shelf brings in, each spawned by name.
-            GameObject machine = Thing<InteractableItem>("PlaceholderMachine", interactableType.CoffeeMachine, i => i.gameObject.AddComponent<MachineAttributes>());
-            GameObject beansBag = Thing<InteractableItem>("CoffeeBeansBag", interactableType.container, i => i.canPickedUp = true);
+            // The placed things a box or a shelf brings in, each spawned by name (the machines and the bag of beans are
+            // the machine kit's, play/Machines.cs).
+            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
             GameObject cookie = Thing<InteractableItem>("Cookie", interactableType.Snack, i => i.canPickedUp = true);
 
             Achievement tutorial = GameData.Achievements()[0];
-            InventoryItem espresso = Item("espresso_machine_lvl1", itemCategory.CoffeeMachines, 150f, 1, Placing(machine));
-            InventoryItem grinder = Item("grinder_lvl1", itemCategory.CoffeeMachines, 120f, 1, Placing(machine));
+            InventoryItem espresso = Item("espressomachine_1", itemCategory.CoffeeMachines, 150f, 1, Placing(Machines.Espresso));
+            InventoryItem grinder = Item("grinder_1", itemCategory.CoffeeMachines, 120f, 1, Placing(Machines.Grinder));
             grinder.achievementsToUnlock = new[] { tutorial };
             grinder._shopItemData.shopTabType = ShopTabType.Grinders;
             // The props' chair, sold on the decoration tab.
@@ -30,11 +30,10 @@ namespace Play
             seat.itemDisc = "";
             seat._shopItemData.amount = 1;
             seat._shopItemData.TriggeredEvents = new List<AchievementEvent>();
-            InventoryItem beans = Item("coffee_beans", itemCategory.CoffeeMachines, 20f, 10, null);
+            InventoryItem beans = Item("coffee_beans_brasil_standard", itemCategory.CoffeeMachines, 20f, 10, null);
             beans._shopItemData.shopItemType = ShopItemType.supply;
             beans.isStorable = false;
             beans.warehouseVolume = 0.5f;
-            beans.itemPrefab = beansBag;
             InventoryItem cookies = Item("cookie", itemCategory.CoffeeMachines, 10f, 5, null);
             cookies._shopItemData.shopItemType = ShopItemType.supply;
             cookies._shopItemData.supplyTabType = SupplyTabType.food;
@@ -49,10 +48,7 @@ namespace Play
             sauce.warehouseVolume = 0.2f;
             Achievement[] achievements = GameData.Achievements();
             sauce.achievementsToUnlock = new[] { "TutorialComplete", "Delivery", "DayOne" }.Select(n => achievements.First(a => a.name == n)).ToArray();
-            foreach (GameObject placed in new[] { beansBag, cookie })
-            {
-                Engine.BuildDeferred(() => placed.GetComponent<InteractableItem>().correspodingItem = placed == cookie ? cookies : beans);
-            }
+            cookie.GetComponent<InteractableItem>().correspodingItem = cookies;
 
             ShopTabController shop = canvas.gameObject.GetComponentInChildren<ShopTabController>(true);
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
@@ -90,9 +86,7 @@ namespace Play
             {
                 notify.queueTexts[i] = SceneKit.Label("CargoQueue" + i, cargo.cargoNotifyBar.transform);
             }
-            SpawnManager spawn = Object.FindObjectOfType<SpawnManager>();
-            spawn.spawnableObjects = (spawn.spawnableObjects ?? new GameObject[0])
-                .Concat(new[] { machine, beansBag, cookie, box, cargo.warehouseBox }).ToArray();
+            spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { cookie, box, cargo.warehouseBox }).ToArray();
 
             // The warehouse: two more shelves of 25 each, with boxes that show how full it is.
             WarehouseController warehouse = Object.FindObjectOfType<WarehouseController>();
@@ -132,7 +126,7 @@ namespace Play
             spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3.45f, 1f, 1f), fridgeBuild).GetComponent<Refrigerator>());
             spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
             // The save finds items by identifier in this list.
-            Object.FindObjectOfType<SaveSystem>().inventoryItems.AddRange(new[] { espresso, grinder, beans, cookies, sauce, shelfItem, fridgeItem });
+
 
             // The row the storage menu fills, with its "take one" button.
             ItemStorageUIController storageUI = Object.FindObjectOfType<ItemStorageUIController>();
@@ -181,10 +175,7 @@ namespace Play
         // An item the shop sells, with its shop entry; a build item also carries what its box places.
         static InventoryItem Item(string id, itemCategory category, float price, int amount, BuildingGhostData build)
         {
-            InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
-            item.name = id;
-            item.identifierName = id;
-            item.itemName = id;
+            InventoryItem item = Recipes.Item(Object.FindObjectOfType<SaveSystem>(), id);
             item.itemDisc = "";
             item.category = category;
             item.isStorable = true;
@@ -202,12 +193,12 @@ namespace Play
             return item;
         }
 
-        // What placing a box shows while aiming (a ground ghost) and what it spawns.
-        static BuildingGhostData Placing(GameObject spawn)
+        // What placing a box shows while aiming (a ground ghost) and what it spawns: the prefab of that name, which
+        // the machine kit sets on the item it makes.
+        static BuildingGhostData Placing(string prefab)
         {
             BuildingGhostData data = ScriptableObject.CreateInstance<BuildingGhostData>();
-            data.spawnPrefab = spawn;
-            data.ghostPrefab = SceneKit.Prefab(spawn.name + "Ghost", go =>
+            data.ghostPrefab = SceneKit.Prefab(prefab + "Ghost", go =>
             {
                 go.AddComponent<BoxCollider>().isTrigger = true;
                 go.AddComponent<BuildingGhost>()._buildType = BuildingGhost.buildType.ground;

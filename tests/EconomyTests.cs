@@ -55,7 +55,7 @@ namespace Tests
 
                 // The box is picked up and its machine placed on a free spot of floor, then the package goes on a shelf.
                 session.Run("look CargoBox(Clone)", "press e", "look MachineSpot", "wait 0.1", "press e", "wait 1");
-                Assert.NotNull(GameObject.Find("PlaceholderMachine(Clone)"));
+                Assert.NotNull(GameObject.Find("Espresso_Lvl1(Clone)"));
                 Assert.Null(GameObject.Find("CargoBox(Clone)"));
 
                 screen = Screen(session, "look WarehousePackage(Clone)", "press e", "look WarehouseShelf1", "press e", "wait 1");
@@ -63,7 +63,7 @@ namespace Tests
                 Assert.Equal(10, Main.warehouseController.GetItemCount(Main.warehouseController.itemList[0].item));
                 session.Run(OpenTablet.Concat(new[] { "click StockTabButton" }).ToArray());
                 Assert.Equal("5(0)/75", Label("StockVolume"));
-                Assert.Equal("Coffee Beans", Label("nameText"));
+                Assert.Equal("Coffee Beans Bag", Label("nameText"));
 
                 // The save keeps the stock and the placed machine.
                 session.Run("click CloseTabletButton");
@@ -71,7 +71,7 @@ namespace Tests
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
                 Assert.Equal(10, Main.warehouseController.GetItemCount(Main.warehouseController.itemList[0].item));
-                Assert.NotNull(GameObject.Find("PlaceholderMachine(Clone)"));
+                Assert.NotNull(GameObject.Find("Espresso_Lvl1(Clone)"));
             }
         }
 
@@ -243,12 +243,12 @@ namespace Tests
                     "look StorageShelf", "press e", "wait 0.5", "click TakeOneButton", "wait 0.5", "press escape");
                 Assert.Contains("[StorageItemName] Cookie", screen);
                 Assert.Contains("[StorageItemAmount] :4X", screen);
-                Assert.Contains("[StorageItemName] Coffee Beans", screen);
+                Assert.Contains("[StorageItemName] Coffee Beans Bag", screen);
                 Assert.Contains("[StorageItemAmount] :9X", screen);
                 Refrigerator fridge = GameObject.Find("SaleFridge").GetComponent<Refrigerator>();
                 Assert.Equal("cookie", fridge.GetFridgeContent().Single().correspodingItem.identifierName);
                 Assert.Equal("cookie", Main.cafeController.GetRandomSnack().identifierName);
-                Assert.Equal("coffee_beans", GameObject.Find("StorageShelf").GetComponent<ItemStorage>().GetStoredItems().Single().correspodingItem.identifierName);
+                Assert.Equal("coffee_beans_brasil_standard", GameObject.Find("StorageShelf").GetComponent<ItemStorage>().GetStoredItems().Single().correspodingItem.identifierName);
 
                 // A cup of tap water (20 °C) put in the fridge cools by a quarter degree a second once the fuse is on.
                 session.Run("look FuseBox", "press e", "look Cup", "hold r 0.5", "look Faucet", "hold r 1", "look SaleFridge", "press e", "wait 10");

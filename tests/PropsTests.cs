@@ -24,10 +24,10 @@ namespace Tests
                 Assert.False(Overlay.overlayItem.activeSelf);
 
                 // A cup holder hands out a cup of its size from the stock bought for the cafe.
-                MainSystemController.MainController.warehouseController.AddItem(new WarehouseItem(Props.Item("cup_grande"), 3));
+                MainSystemController.MainController.warehouseController.AddItem(new WarehouseItem(Props.Item("grandecup"), 3));
                 session.Run("look CupHolderGrande", "press e", "wait 0.5");
-                Assert.Equal(Props.Item("cup_grande"), Hands.GetPickedItem().correspodingItem);
-                Assert.Equal(2, MainSystemController.MainController.warehouseController.GetItemCount(Props.Item("cup_grande")));
+                Assert.Equal(Props.Item("grandecup"), Hands.GetPickedItem().correspodingItem);
+                Assert.Equal(2, MainSystemController.MainController.warehouseController.GetItemCount(Props.Item("grandecup")));
 
                 // Out of reach nothing shows.
                 session.Run("hold s 3", "look MilkCarton", "wait 0.1");
@@ -230,7 +230,7 @@ namespace Tests
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
-                Container cup = System.Array.Find(Object.FindObjectsOfType<Container>(), c => c.correspodingItem == Props.Item("cup_tall"));
+                Container cup = System.Array.Find(Object.FindObjectsOfType<Container>(), c => c.correspodingItem == Props.Item("tallcup"));
                 Assert.True(Vector3.Distance(GameObject.Find("CounterTop").transform.position, cup.transform.position) < 0.01f);
                 Assert.Equal(water, cup.GetCupTotalAmount(), 2);
                 Assert.Equal(Props.Item("water"), cup.fillList[0].GetFillInventoryItem());
