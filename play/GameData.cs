@@ -100,7 +100,11 @@ namespace Play
             return skill;
         }
 
-        // The first quest chain, the one a new game starts: use the cafe computer.
+        // The tutorial, the chain a new game starts: a node a step, each run through the hooks on QuestTriggerMethods
+        // by name (start, completion). The tablet, the shop's two stages (beans on the supply tab, then the espresso
+        // machine, which the tutorial's own order brings with beans and a cup), the delivery unpacked, the power
+        // back on after the preparation, an espresso, the cafe opened, the first guest served, and the save.
+        // Tasks: (type, goal, event name or item identifier).
         public static List<QuestSystem.Quest> Quests()
         {
             QuestSystem.Quest chain = ScriptableObject.CreateInstance<QuestSystem.Quest>();
@@ -108,29 +112,63 @@ namespace Play
             chain.questID = 1;
             chain.questName = "quest_1";
             chain.questDescription = "";
-            QuestSystem.QuestTask task = new QuestSystem.QuestTask
+            chain.questNodes = new List<QuestSystem.QuestNodeData>
             {
-                taskName = "quest_1_task_1",
+                Node("TutorialStart", "", Task(QuestSystem.questType.custom, 1, "cafe_computer_use")),
+                Node("ShopStageOneStart", "ShopStageOneEnd", Task(QuestSystem.questType.buy, 1, "coffee_beans_brasil_standard")),
+                Node("ShopStageTwoStart", "ShopStageTwoEnd", Task(QuestSystem.questType.buy, 1, "espressomachine_1")),
+                Node("", "", Task(QuestSystem.questType.custom, 2, "cargo_delivered")),
+                Node("PlaceCargoItems", "PreparationEndMethod", Task(QuestSystem.questType.custom, 1, "cargo_box_delivered"),
+                    Task(QuestSystem.questType.custom, 1, "warehouse_box_placed")),
+                Node("", "", Task(QuestSystem.questType.custom, 1, "fuse_activated")),
+                Node("TriggerFillTutorial", "", Task(QuestSystem.questType.custom, 1, "espresso_machine_run_end")),
+                Node("TutorialCompletionMethod", "", Task(QuestSystem.questType.custom, 1, "cafe_opened")),
+                Node("DeliverOrder", "SaveTheGameTutorial", Task(QuestSystem.questType.custom, 1, "order_delivered")),
+                Node("EnableSave", "", Task(QuestSystem.questType.custom, 1, "game_saved"))
+            };
+            for (int n = 0; n < chain.questNodes.Count; n++)
+            {
+                chain.questNodes[n].title = "quest_1_node_" + (n + 1);
+                for (int t = 0; t < chain.questNodes[n].completionTasks.Count; t++)
+                {
+                    chain.questNodes[n].completionTasks[t].taskName = "quest_1_node_" + (n + 1) + "_task_" + (t + 1);
+                }
+            }
+            // The espresso step lights the espresso machine's input slot.
+            chain.questNodes[6].completionTasks[0].glowItems.Add(new QuestSystem.GlowItem
+            {
+                interactableItem = Object.FindObjectOfType<SaveSystem>().GetInventoryItemByIdn("espressomachine_1"),
+                type = interactableType.machineSlot,
+                slotType = SlotType.input
+            });
+            return new List<QuestSystem.Quest> { chain };
+        }
+
+        static QuestSystem.QuestNodeData Node(string start, string completion, params QuestSystem.QuestTask[] tasks)
+        {
+            return new QuestSystem.QuestNodeData
+            {
+                completionTasks = new List<QuestSystem.QuestTask>(tasks),
+                startMethodTrigger = start,
+                completionMethodTrigger = completion,
+                reward = new QuestSystem.QuestReward()
+            };
+        }
+
+        // A buy task's item is found by identifier once the items are made (the chain is read when a game starts).
+        static QuestSystem.QuestTask Task(QuestSystem.questType type, int goal, string name)
+        {
+            bool bought = type == QuestSystem.questType.buy;
+            return new QuestSystem.QuestTask
+            {
                 taskDescription = "",
-                type = QuestSystem.questType.custom,
-                goal = 1,
-                taskItem = new List<InventoryItem>(),
-                eventName = "cafe_computer_use",
+                type = type,
+                goal = goal,
+                taskItem = bought ? new List<InventoryItem> { Object.FindObjectOfType<SaveSystem>().GetInventoryItemByIdn(name) } : new List<InventoryItem>(),
+                eventName = bought ? "" : name,
                 glowItems = new List<QuestSystem.GlowItem>(),
                 completionMethodTrigger = ""
             };
-            chain.questNodes = new List<QuestSystem.QuestNodeData>
-            {
-                new QuestSystem.QuestNodeData
-                {
-                    title = "quest_1_node_1",
-                    completionTasks = new List<QuestSystem.QuestTask> { task },
-                    startMethodTrigger = "",
-                    completionMethodTrigger = "",
-                    reward = new QuestSystem.QuestReward()
-                }
-            };
-            return new List<QuestSystem.Quest> { chain };
         }
 
         // The cafe's upgrade stage: its levels in order, each dearer than the last.

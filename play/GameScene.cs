@@ -63,7 +63,6 @@ namespace Play
             S<CargoNotifyUI>("CargoNotifyUI", canvas);
             S<VentilationSystem>("VentilationSystem", systems);
             QuestController quests = S<QuestController>("QuestController", systems);
-            quests.questList = GameData.Quests();
             quests.questProfile = ScriptableObject.CreateInstance<HighlightPlus.HighlightProfile>();
             quests.defaultProfile = ScriptableObject.CreateInstance<HighlightPlus.HighlightProfile>();
             S<CargoManager>("CargoManager", systems);
@@ -165,6 +164,7 @@ namespace Play
             Customers.Build(canvas);
             Machines.Build();
             EnvironmentProps.Build();
+            TutorialChain.Build(canvas);
         }
 
         // The quest bar: its title, three task rows and a background per task count.

@@ -46,6 +46,12 @@ namespace Play
             sauce._shopItemData.supplyTabType = SupplyTabType.syrup;
             sauce.isStorable = false;
             sauce.warehouseVolume = 0.2f;
+            // Short cups by the pack for the cup holder (the props' cup item).
+            InventoryItem cups = Item("shortcup", itemCategory.CoffeeMachines, 10f, 50, null);
+            cups._shopItemData.shopItemType = ShopItemType.supply;
+            cups._shopItemData.supplyTabType = SupplyTabType.cups;
+            cups.isStorable = false;
+            cups.warehouseVolume = 0.02f;
             Achievement[] achievements = GameData.Achievements();
             sauce.achievementsToUnlock = new[] { "TutorialComplete", "Delivery", "DayOne" }.Select(n => achievements.First(a => a.name == n)).ToArray();
             cookie.GetComponent<InteractableItem>().correspodingItem = cookies;
@@ -54,7 +60,7 @@ namespace Play
             SupplyTabController supply = canvas.gameObject.GetComponentInChildren<SupplyTabController>(true);
             DecorationTabController decoration = canvas.gameObject.GetComponentInChildren<DecorationTabController>(true);
             shop.shopItemDatas = new[] { espresso._shopItemData, grinder._shopItemData };
-            supply.supplyItemDatas = new[] { beans._shopItemData, cookies._shopItemData, sauce._shopItemData };
+            supply.supplyItemDatas = new[] { beans._shopItemData, cookies._shopItemData, sauce._shopItemData, cups._shopItemData };
             decoration.shopItemDatas = new[] { seat._shopItemData };
             Tablet.ShopTabs(shop, supply, decoration);
 

@@ -62,8 +62,8 @@ namespace Play
             shop.tabFrames = Frames(shop.transform, out shop.selectionGroup, out shop.shopList, new[] { "EspressoMachines", "Grinders" },
                 (f, i) => f.shopTabType = (ShopTabType)i);
             shop.uiItemPrefab = s_shopCard;
-            supply.tabFrames = Frames(supply.transform, out supply.selectionGroup, out supply.shopList, new[] { "Coffee", "Food", "Sauce" },
-                (f, i) => f.supplyCategory = new[] { SupplyTabType.coffee, SupplyTabType.food, SupplyTabType.syrup }[i]);
+            supply.tabFrames = Frames(supply.transform, out supply.selectionGroup, out supply.shopList, new[] { "Coffee", "Food", "Sauce", "Cups" },
+                (f, i) => f.supplyCategory = new[] { SupplyTabType.coffee, SupplyTabType.food, SupplyTabType.syrup, SupplyTabType.cups }[i]);
             supply.uiItemPrefab = s_supplyCard;
             decoration.tabFrames = Frames(decoration.transform, out decoration.selectionGroup, out decoration.shopList, new[] { "Chairs" },
                 (f, i) => f.decorationTabType = (DecorationTabType)i);

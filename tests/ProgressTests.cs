@@ -28,6 +28,44 @@ namespace Tests
         static Achievement Achievement(string name) => GameData.Achievements().First(a => a.name == name);
 
         [Fact]
+        public void TheTutorialsQuestsAreFollowedToTheEndByPlayingThemAndItsEndLoadsBack()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                Assert.Equal("Welcome to your cafe", Label("QuestTitle"));
+                Assert.Equal("Use the cafe computer", Label("TaskDescription0"));
+                // Before its step the sign keeps the cafe closed; in the shop's first stage only the supply tab opens.
+                session.Run("look OpenCloseSign", "press e", "look CafeScreen", "press e", "wait 0.5", "click ShopTabButton");
+                Assert.False(MainSystemController.MainController.cafeController.cafeAvailability);
+                Assert.Equal("Supplies", Label("QuestTitle"));
+                Assert.Null(GameObject.Find("ShopTab"));
+                session.Run("click CloseTabletButton");
+
+                string screen = Screen(session, Session.Tutorial);
+                string[] titles = screen.Split('\n').Where(l => l.StartsWith("[QuestTitle] ")).Select(l => l.Substring(13).Trim()).ToArray();
+                Assert.Equal(new[] { "Equipment", "The delivery", "Unpacking", "Power", "The first coffee", "Open for business", "The first guest",
+                    "A day's work" }, titles);
+                Assert.Contains("[orderName] Short - Espresso", screen);
+                // The beans (20) and the machine (150) paid, the guest's espresso sold.
+                Assert.Equal(83f, Economy.GetCurrency());
+                Assert.False(MainSystemController.MainController.cafeController.isTutorialCompleted);
+
+                // The last step: the save at the bed ends the tutorial (+500, the club) and the quest bar goes.
+                session.SaveAtTheBed();
+                Assert.Equal(583f, Economy.GetCurrency());
+                Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
+                Assert.True(MainSystemController.MainController.utilityController.isGotClub);
+                Assert.Null(GameObject.Find("QuestBar"));
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
+                Assert.Equal(583f, Economy.GetCurrency());
+            }
+        }
+
+        [Fact]
         public void SkillsBoughtOnTheTabletSpendTheirPriceUnlockAndApplyUntilTheMoneyRunsOut()
         {
             using (Session session = new Session())

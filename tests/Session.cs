@@ -37,11 +37,33 @@ namespace Tests
             }
         }
 
-        // Saves in the slot at the bed, as a player does; during the tutorial its chain's EnableSave step
-        // (which the data's chain does not reach yet) is taken first. Saving ends the tutorial.
+        // The tutorial's steps on a new cafe, as the quest bar asks for them: the tablet, beans on the supply tab, the
+        // espresso machine on the shop tab, the delivery (20 s) unpacked, the power on, an espresso made at the
+        // coffee bar, the cafe opened, the first guest served on the tray; then the save at the bed ends it.
+        public static readonly string[] Tutorial =
+        {
+            "look CafeScreen", "press e", "wait 0.5", "click SupplyTabButton", "click BuyButton", "click BasketButton", "click OrderButton",
+            "wait 0.5", "click ShopTabButton", "click BuyButton", "click BasketButton", "click OrderButton", "wait 22",
+            "look CargoBox(Clone)", "press e", "look MachineSpot", "wait 0.1", "press e", "wait 1",
+            "look WarehousePackage(Clone)", "press e", "look WarehouseShelf1", "press e", "wait 1", "look FuseBox", "press e", "wait 1",
+            "look CoffeeBag", "hold r 0.5", "look GrinderHopper", "wait 0.1", "hold r 3", "look EspressoCounter", "wait 0.1", "press e",
+            "wait 0.5", "look Portafilter", "hold r 0.5", "look GrinderOutputSlot", "wait 0.1", "press e", "wait 0.5",
+            "look GrinderButton", "wait 0.1", "press e", "wait 3.5", "look Portafilter", "hold r 0.5", "look EspressoInputSlot", "wait 0.1",
+            "press e", "wait 0.5", "look ShortCup", "hold r 0.5", "look EspressoOutputSlot", "wait 0.1", "press e", "wait 0.5",
+            "look EspressoButton", "wait 0.1", "press e", "wait 3.5", "look OpenCloseSign", "press e", "wait 20",
+            "look ShortCup", "hold r 0.5", "look OrderTray", "wait 0.1", "press e", "wait 0.5", "look TriggerButton", "press e", "wait 3"
+        };
+
+        // Plays the tutorial to its end on a new cafe and saves in slot 1.
+        public void PlayTheTutorial()
+        {
+            Run(Tutorial);
+            SaveAtTheBed();
+        }
+
+        // Saves in the slot at the bed, as a player does (refused until the tutorial's last step).
         public void SaveAtTheBed(int slot = 1)
         {
-            MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
             Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot" + slot, "wait 4");
         }
 
