@@ -134,12 +134,11 @@ namespace Play
                     chain.questNodes[n].completionTasks[t].taskName = "quest_1_node_" + (n + 1) + "_task_" + (t + 1);
                 }
             }
-            // The espresso step lights the espresso machine's input slot.
+            // The espresso step lights the espresso machines.
             chain.questNodes[6].completionTasks[0].glowItems.Add(new QuestSystem.GlowItem
             {
                 interactableItem = Object.FindObjectOfType<SaveSystem>().GetInventoryItemByIdn("espressomachine_1"),
-                type = interactableType.machineSlot,
-                slotType = SlotType.input
+                type = interactableType.default_
             });
             return new List<QuestSystem.Quest> { chain };
         }

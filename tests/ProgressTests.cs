@@ -42,7 +42,13 @@ namespace Tests
                 Assert.Null(GameObject.Find("ShopTab"));
                 session.Run("click CloseTabletButton");
 
-                string screen = Screen(session, Session.Tutorial);
+                // The espresso step lights the espresso machine until it is done.
+                int espresso = System.Array.IndexOf(Session.Tutorial, "look CoffeeBag");
+                string screen = Screen(session, Session.Tutorial.Take(espresso).ToArray());
+                HighlightPlus.HighlightEffect glow = GameObject.Find("Espresso_Lvl1").GetComponent<HighlightPlus.HighlightEffect>();
+                Assert.True(glow.highlighted);
+                screen += Screen(session, Session.Tutorial.Skip(espresso).ToArray());
+                Assert.False(glow.highlighted);
                 string[] titles = screen.Split('\n').Where(l => l.StartsWith("[QuestTitle] ")).Select(l => l.Substring(13).Trim()).ToArray();
                 Assert.Equal(new[] { "Equipment", "The delivery", "Unpacking", "Power", "The first coffee", "Open for business", "The first guest",
                     "A day's work" }, titles);
