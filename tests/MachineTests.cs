@@ -287,20 +287,37 @@ namespace Tests
         {
             using (Session session = new Session())
             {
+                // The tutorial's espresso leaves its spent grounds in the portafilter and 10 beans in the grinder.
                 session.Run(Session.NewCafe);
-                session.Run(PowerOn);
-                session.Run(GrindIntoPortafilter(3));
-                session.Run(PortafilterAndCupOnTheEspressoMachine);
+                session.PlayTheTutorial();
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use(Machines.KnockBox));
+                // Past the tutorial and 25 s of play, a slot shows the dosage tutorial, once (closed with Enter).
+                session.Run(Use("GrinderOutputSlot"));
+                Assert.True(GameObject.Find("espressomachinesdosage_tutorial").activeInHierarchy);
+                session.Run("press enter", "wait 1");
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("GrinderOutputSlot"));
+                Assert.Null(GameObject.Find("espressomachinesdosage_tutorial"));
+                session.Run(Pick(Machines.BeanBag));
+                session.Run(Pour("GrinderHopper", 2));
+                session.Run(Use("EspressoCounter"));
+                session.Run(Use("GrinderButton"));
+                session.Run("wait 3");
+                session.Run(Pick(Machines.Portafilter));
+                session.Run(Use("EspressoInputSlot"));
+                session.Run("look CupHolderShort", "press e", "wait 0.5");
+                session.Run(Use("EspressoOutputSlot"));
                 session.Run(Use("EspressoButton"));
                 session.Run("wait 3");
                 // The placing ghost, hidden as the cup went into the machine, has forgotten what it touched there.
                 session.Run(Pick(Machines.CreamCarton));
                 session.Run(Pour(Machines.WhipCreamer, 3));
                 session.Run(Use("HandMachineCounter"));
-                session.SaveAtTheBed();
+                session.SaveAtTheBed(2);
 
                 session.Restart();
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 3");
                 EspressoMachine espresso = Object.FindObjectOfType<EspressoMachine>();
                 Assert.Equal("espresso 31", Contents(espresso.targetCup));
                 Assert.Equal("depleted_coffee 20", Contents(espresso.inputCup));
@@ -308,16 +325,10 @@ namespace Tests
                 Assert.Equal("coffeebean 10", Contents(Object.FindObjectOfType<CoffeeGrinder>().inputCup));
                 Assert.Equal("cream 30", Contents(Object.FindObjectOfType<WhipCreamer>().machine.machineContainer));
 
-                // Saving ended the tutorial: past 25 s of play a slot shows the dosage tutorial, once; and the fuse
-                // can be switched off, which stops a running grinder, then refused.
-                session.Run("wait 20");
+                // The fuse can be switched off, which stops a running grinder, then refused.
                 session.Run(Pick("Portafilter(Clone)"));
                 session.Run(Use(Machines.KnockBox + "(Clone)"));
                 session.Run(Use("GrinderOutputSlot"));
-                Assert.True(GameObject.Find("espressomachinesdosage_tutorial").activeInHierarchy);
-                session.Run("press enter", "wait 1", "look Portafilter(Clone)", "hold r 0.5");
-                session.Run(Use("GrinderOutputSlot"));
-                Assert.Null(GameObject.Find("espressomachinesdosage_tutorial"));
                 session.Run("look GrinderButton", "wait 0.1", "press e");
                 Assert.Equal("Working", Label("GrinderLcd"));
                 session.Run("look FuseBox", "press e", "wait 1");

@@ -128,9 +128,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                // The tutorial's chain allows saving; saving ends the tutorial, and sleep needs it ended.
-                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-                session.Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot1", "wait 4");
+                session.PlayTheTutorial();
                 GameUIController hud = MainSystemController.MainController._gameUIController;
                 session.Run("press e", "wait 1", "click IncreaseHourButton", "click IncreaseHourButton", "click IncreaseHourButton",
                     "click DecreaseHourButton");
@@ -192,24 +190,24 @@ namespace Tests
         }
 
         [Fact]
-        public void ATutorialOpensFromThePauseMenuWithItsTextAndEnterOrSpaceClosesIt()
+        public void ATutorialOpensOnItsEventOrFromThePauseMenuWithItsTextAndEnterOrSpaceClosesIt()
         {
             using (Session session = new Session())
             {
+                // A new cafe's first quest step shows how to play.
                 session.Run(Session.NewCafe);
                 TutorialController tutorials = MainSystemController.MainController._gameUIController._TutorialController;
-                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click BasicsButton", "wait 1");
-                Assert.Equal("how_to_play", tutorials.currentTutorial.tutorialIDN);
-                Assert.StartsWith("Walk with W, A, S and D", tutorials.currentTutorial.GetComponentInChildren<TMPro.TMP_Text>().text);
-                Assert.Equal(1f, Time.timeScale);
                 GameObject panel = tutorials.currentTutorial.gameObject;
+                Assert.Equal("how_to_play", panel.name);
+                Assert.StartsWith("Walk with W, A, S and D", panel.GetComponentInChildren<TMPro.TMP_Text>(false).text);
                 session.Run("press enter", "wait 1");
                 Assert.False(panel.activeSelf);
                 Assert.Null(tutorials.currentTutorial);
 
                 session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click FillButton", "wait 1");
                 panel = tutorials.currentTutorial.gameObject;
-                Assert.Equal("fill_tutorial", panel.name);
+                Assert.StartsWith("Hold R to pour", panel.GetComponentInChildren<TMPro.TMP_Text>(false).text);
+                Assert.Equal(1f, Time.timeScale);
                 session.Run("press space", "wait 1");
                 Assert.False(panel.activeSelf);
             }

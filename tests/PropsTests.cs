@@ -226,7 +226,8 @@ namespace Tests
                 session.Run("look Cup", "hold r 0.5", "look Faucet", "wait 0.1", "hold r 1", "look CounterTop", "wait 0.1", "press e", "wait 0.5");
                 session.Run("look Chair", "hold r 0.5", "press escape", "wait 0.5");
                 float water = GameObject.Find("Cup").GetComponent<Container>().GetCupTotalAmount();
-                session.SaveAtTheBed();
+                // The tutorial's end saves in slot 1.
+                session.PlayTheTutorial();
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");

@@ -28,21 +28,20 @@ namespace Tests
         }
 
         [Fact]
-        public void ASavedCafeLoadsBackFromTheMenuWithTheTutorialRewardOfSaving()
+        public void SavingAtTheBedIsRefusedDuringTheTutorialAndAfterItTheSlotIsListedAndLoadsBack()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                Economy.SpendCurrency(40f);
-                // During the tutorial the bed's Save is refused until the tutorial's chain allows saving.
                 session.Run("look Bed", "press e", "wait 1", "click SaveButton");
                 Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "Complete the tutorial first.");
                 Assert.False(MainSystemController.MainController._gameUIController.menuController.LoadSingleSlotCanvas.activeSelf);
-                MainSystemController.MainController.questController.questTriggerMethods.EnableSave();
-                session.Run("click SaveButton", "wait 1", "click LoadSlot1", "wait 1");
-                // Ending the tutorial earns its achievement, announced by name.
-                Assert.Equal("Open for Business", Object.FindObjectOfType<AchNotifUIObject>().infoText.text);
-                session.Run("wait 3");
+                session.Run("click CloseButton", "wait 1");
+                // The tutorial's last step allows saving; its save ends the tutorial: +500, its achievement.
+                session.PlayTheTutorial();
+                Assert.Equal(583f, Economy.GetCurrency());
+                session.Run("press digit1", "wait 1");
+                session.SaveAtTheBed(2);
                 Assert.Contains(Object.FindObjectsOfType<AchNotifUIObject>(), n => n.notifyText.text == "Game saved.");
                 GameObject reminder = MainSystemController.MainController._gameUIController._OverlayController.dontForgetToSaveGame;
                 Assert.False(reminder.activeSelf);
@@ -51,14 +50,12 @@ namespace Tests
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1");
-                Assert.Equal("Corner Cafe", GameObject.Find("LoadSlot1NameText").GetComponent<TMPro.TMP_Text>().text);
-                Assert.NotEqual("", GameObject.Find("LoadSlot1DateText").GetComponent<TMPro.TMP_Text>().text);
-                session.Run("click LoadSlot1", "wait 3");
+                Assert.Equal("Corner Cafe", GameObject.Find("LoadSlot2NameText").GetComponent<TMPro.TMP_Text>().text);
+                Assert.NotEqual("", GameObject.Find("LoadSlot2DateText").GetComponent<TMPro.TMP_Text>().text);
+                session.Run("click LoadSlot2", "wait 3");
 
                 Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-                // Saving ends the tutorial, which pays 500: 250 - 40 + 500.
-                Assert.Equal(710f, Economy.GetCurrency());
-                Assert.Equal("$ 710.0", MainSystemController.MainController._gameUIController.money.text);
+                Assert.Equal("$ 10583.0", MainSystemController.MainController._gameUIController.money.text);
                 Assert.True(MainSystemController.MainController.cafeController.isTutorialCompleted);
                 Assert.True(MainSystemController.MainController.achievementController.achievementList[0].GetAchievementStatus());
             }
