@@ -105,9 +105,9 @@ namespace Play
             wand.frothItem = Get(Froth);
             wand.steamItem = Get(SteamedMilk);
             wand.steamPos = SceneKit.New("SteamPosition", go.transform).transform;
-            wand.steamPos.localPosition = new Vector3(0f, -0.15f, -0.35f);
+            wand.steamPos.localPosition = new Vector3(0f, -0.15f, -0.42f);
             wand.frothPos = SceneKit.New("FrothPosition", go.transform).transform;
-            wand.frothPos.localPosition = new Vector3(0f, -0.1f, -0.35f);
+            wand.frothPos.localPosition = new Vector3(0f, -0.1f, -0.42f);
             MilkWandSlot slot = Fixture<MilkWandSlot>(SceneKit.New("MilkWandSlot", go.transform), interactableType.MilkWand);
             slot.transform.localPosition = new Vector3(0f, -0.15f, -0.35f);
             slot.gameObject.layer = 17;
@@ -148,13 +148,14 @@ namespace Play
             BaseMachine machine = Root(go, MachineType.FilterCoffeeMachine, interactableType.CoffeeMachine, Item("filtercoffeemachine_1", go));
             CoffeeDripMachine drip = Function<CoffeeDripMachine>(machine, MachineType.FilterCoffeeMachine, 2f);
             drip.hasFixInputContainer = true;
-            drip.inputCup = NewContainer(SceneKit.New("DripBasket", go.transform), interactableType.container, Container.ContainerType.Brewer, 30f,
+            // The basket holds one brew's grounds: 12.5 g, 200 ml of filter coffee (a tall cup's recipe).
+            drip.inputCup = NewContainer(SceneKit.New("DripBasket", go.transform), interactableType.container, Container.ContainerType.Brewer, 12.5f,
                 new[] { Get(Grounds[0]), Get(Grounds[1]), Get(Grounds[2]), Get(Depleted) }, null);
             drip.inputCup.canPickedUp = false;
             drip.inputCup.transform.localPosition = new Vector3(0f, 0.4f, 0f);
             drip.depletedCoffee = Get(Depleted);
             MachineRecipe recipe = Recipe(FilterCoffee);
-            recipe.inputItem = new[] { new RecipeItemSet { item = Get(Grounds[1]), amount = 12f } };
+            recipe.inputItem = new[] { new RecipeItemSet { item = Get(Grounds[1]), amount = 12.5f } };
             drip.recipeList = new List<MachineRecipe> { recipe };
             drip.slots = new[] { Slot(drip, "DripOutputSlot", SlotType.output, new Vector3(0f, -0.2f, -0.3f), Container.ContainerType.Cup, Container.ContainerType.CoffeePot) };
             drip.machineLCD = new[] { Lcd(go, "DripLcd") };

@@ -15,7 +15,8 @@ namespace Play
     public static class Recipes
     {
         // Espresso, a milk drink, a filter coffee, an iced drink and a blended one; the iced drink and the
-        // blended one are unlocked by the tutorial's achievement.
+        // blended one are unlocked by the tutorial's achievement. The hot and iced drinks fill their cups to the brim
+        // (short 150 ml, tall 250 ml); the blended mix is measured as the blender sizes it (354 ml a tall one).
         public static void Build(Transform canvas)
         {
             CafeController cafe = Object.FindObjectOfType<CafeController>();
@@ -23,11 +24,12 @@ namespace Play
             AchievementSystem.Achievement tutorial = GameData.Achievements()[0];
             CoffeeRecipe espresso = Recipe("Espresso", "coffee_espresso", false, null, Size(CupSize.shortCup, 3, (save, "espresso", 30f)));
             CoffeeRecipe latte = Recipe("Latte", "coffee_latte", false, null,
-                Size(CupSize.shortCup, 5, (save, "espresso", 30f), (save, "steamedmilk", 150f)),
-                Size(CupSize.tallCup, 6, (save, "espresso", 60f), (save, "steamedmilk", 200f)));
-            CoffeeRecipe filter = Recipe("Filter Coffee", "coffee_filtercoffee", false, null, Size(CupSize.shortCup, 4, (save, "coffee_filtercoffee", 200f)));
+                Size(CupSize.shortCup, 5, (save, "espresso", 30f), (save, "steamedmilk", 120f)),
+                Size(CupSize.tallCup, 6, (save, "espresso", 60f), (save, "steamedmilk", 190f)));
+            CoffeeRecipe filter = Recipe("Filter Coffee", "coffee_filtercoffee", false, null, Size(CupSize.tallCup, 4, (save, "coffee_filtercoffee", 200f)));
             CoffeeRecipe iced = Recipe("Iced Americano", "coffee_icedamericano", true, tutorial,
-                Size(CupSize.shortCup, 5, (save, "espresso", 30f), (save, "water", 100f), (save, "ice", 50f)));
+                Size(CupSize.shortCup, 5, (save, "espresso", 30f), (save, "water", 70f), (save, "ice", 50f)),
+                Size(CupSize.tallCup, 6, (save, "espresso", 30f), (save, "water", 170f), (save, "ice", 50f)));
             // The blender turns the mix of the frappe's base into its mixer item, which the ordered frappe holds.
             CoffeeRecipe frappeBase = Recipe("Frappe Mix", "coffee_frappe_mix", true, tutorial,
                 Size(CupSize.tallCup, 0, (save, "espresso", 30f), (save, "milk", 200f), (save, "ice", 124f)));

@@ -106,17 +106,20 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDripMachineBrewsSixteenTimesTheGroundsAsFilterCoffeeIntoTheCupUnderIt()
+        public void FromTheStartTheDripMachineBrewsSixteenTimesTheGroundsIntoTheCupUnderItAFilterCoffeeAsItsRecipe()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
                 session.Run("look Cup", "hold r 0.5", "look DripOutputSlot", "wait 0.2", "press e", "wait 0.5");
-                session.Run("look GroundCoffeeBag", "hold r 0.5", "look DripBasket", "wait 0.2", "hold r 1.2", "look DripButton", "wait 0.2", "press e", "wait 12");
+                session.Run("look GroundCoffeeBag", "hold r 0.5", "look DripBasket", "wait 0.2", "hold r 2", "look DripButton", "wait 0.2", "press e", "wait 12");
                 Container cup = Find("Cup");
                 float grounds = Find("DripBasket").GetCupTotalAmount();
                 Assert.StartsWith("coffee_filtercoffee " + Mathf.Round(grounds * 16f) + " at ", Contents(cup));
+                // A full basket brews the tall cup's filter coffee as the recipe has it.
+                (CoffeeRecipe recipe, float score) = MainSystemController.MainController.cafeController.CalculateContainerRecipe(cup);
+                Assert.Equal("coffee_filtercoffee 100", recipe?.recipeKey + " " + score);
                 // Brewed at 90, it drifts toward the room in the cup (the cups are temperature sensitive, play/Machines.cs).
                 Assert.InRange(cup.fillList[0].GetFillTemperature(), 89f, 90f);
                 Assert.StartsWith("depleted_coffee", Contents(Find("DripBasket")));

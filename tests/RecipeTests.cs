@@ -11,6 +11,45 @@ namespace Tests
 
         static RecipeUIItem Row(string key) => Object.FindObjectsOfType<RecipeUIItem>().First(r => r.GetRelatedRecipe().recipeKey == key);
 
+        // The portafilter in hand: ground into, its shot pulled into the cup, the cup taken out.
+        static string[] Shot(string cup) => new[] { "look GrinderOutputSlot", "wait 0.1", "press e", "wait 0.5", "look GrinderButton", "wait 0.1", "press e",
+            "wait 3.5", "look Portafilter", "hold r 0.5", "look EspressoInputSlot", "wait 0.1", "press e", "wait 0.5", "look " + cup, "hold r 0.5",
+            "look EspressoOutputSlot", "wait 0.1", "press e", "wait 0.5", "look EspressoButton", "wait 0.1", "press e", "wait 3.5", "look " + cup, "hold r 0.5" };
+
+        static string Match(string cup)
+        {
+            (CoffeeRecipe recipe, float score) = Cafe.CalculateContainerRecipe(GameObject.Find(cup).GetComponent<Container>());
+            return recipe?.recipeKey + " " + score;
+        }
+
+        [Fact]
+        public void FromTheStartTypedLinesMakeALatteAndAnIcedAmericanoThatMatchTheirRecipes()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.Run("look FuseBox", "wait 0.2", "press e", "wait 0.5", "look IceMakerButton", "wait 0.2", "press e",
+                    "look CoffeeBag", "hold r 0.5", "look GrinderHopper", "wait 0.1", "hold r 5", "look HandMachineCounter", "wait 0.1", "press e", "wait 0.5",
+                    "look Portafilter", "hold r 0.5");
+                session.Run(Shot("ShortCup"));
+                session.Run("look EspressoCounter", "wait 0.1", "press e", "wait 0.5");
+                Assert.Equal("coffee_espresso 100", Match("ShortCup"));
+                // Milk steamed at the wand, poured to the brim.
+                session.Run("look MilkJug", "hold r 0.5", "look MilkWandSlot", "wait 0.1", "press e", "wait 0.5", "look MilkWandButton", "wait 0.2",
+                    "press e", "wait 10.5", "look MilkJug", "hold r 0.5", "look ShortCup", "wait 0.1", "hold r+leftShift 3",
+                    "look MilkWandSlot", "wait 0.1", "press e", "wait 0.5");
+                Assert.Equal("coffee_latte 100", Match("ShortCup"));
+
+                // The spent grounds knocked out, a second shot into the tall cup, ice scooped from the ice maker, water to the brim.
+                session.Run("look Portafilter", "hold r 0.5", "look KnockBox", "wait 0.1", "press e", "wait 0.5");
+                session.Run(Shot("Cup"));
+                session.Run("look Counter", "wait 0.1", "press e", "wait 0.5", "look IceScoop", "hold r 0.5", "look IceBin", "wait 0.2", "press e", "wait 0.5",
+                    "look Cup", "wait 0.2", "hold r 6", "look MachineCounterTop", "wait 0.1", "press e", "wait 0.5",
+                    "look Cup", "hold r 0.5", "look Faucet", "wait 0.1", "hold r+leftShift 5");
+                Assert.Equal("coffee_icedamericano 100", Match("Cup"));
+            }
+        }
+
         [Fact]
         public void TheRecipeBookOpensARecipesDetailsAndEscapeGoesBackThenCloses()
         {
@@ -29,7 +68,7 @@ namespace Tests
                 Assert.True(popup.coffeeRecipesDetailPanel.activeSelf);
                 Assert.False(popup.coffeeRecipesPanel.activeSelf);
                 Assert.Equal("Espresso with steamed milk.", details.recipeDescription.text);
-                Assert.Equal(new[] { " x 30 ml", " x 150 ml" }, details.requirementsUIItems.Select(r => r.amountText.text));
+                Assert.Equal(new[] { " x 30 ml", " x 120 ml" }, details.requirementsUIItems.Select(r => r.amountText.text));
 
                 // Back to the list; the sticky note now holds the recipe.
                 session.Run("press escape", "wait 1");
@@ -37,7 +76,7 @@ namespace Tests
                 Assert.False(popup.coffeeRecipesDetailPanel.activeSelf);
                 StickyNotes note = Cafe._recipeBook.stickyNote;
                 Assert.Equal("Latte", note.noteLabel.text);
-                Assert.Equal("150 ml", note.noteLineDesc[1].text);
+                Assert.Equal("120 ml", note.noteLineDesc[1].text);
 
                 session.Run("press escape", "wait 1");
                 Assert.False(popup.coffeeRecipesPanel.activeSelf);
