@@ -90,16 +90,17 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run("look RecipeBook", "press e", "wait 1", "click SaleToggle 1", "click SaleToggle 2");
+                session.PlayTheTutorial();
+                session.Run("look RecipeBook", "press e", "wait 1", "click SaleToggle 1", "click SaleToggle 2", "click SaleToggle 4", "click SaleToggle 5");
                 Assert.False(Cafe.GetRecipeByKey("coffee_latte").GetRecipeSaleStatus());
                 Assert.True(Row("coffee_latte").saleToggle.offObject.activeSelf);
-                // Customers order only what is on sale: espresso and latte are off, filter coffee is left.
+                // Customers order only what is on sale: espresso, latte and the iced drinks are off, filter coffee is left.
                 Assert.Equal("coffee_filtercoffee", Cafe.GetRandomCraftableRecipe(true).recipeKey);
                 session.Run("press escape", "wait 1");
-                session.SaveAtTheBed();
+                session.SaveAtTheBed(2);
 
                 session.Restart();
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 3");
                 session.Run("look RecipeBook", "press e", "wait 1");
                 Assert.True(Row("coffee_latte").saleToggle.offObject.activeSelf);
                 Assert.True(Row("coffee_espresso").saleToggle.onObject.activeSelf);
@@ -117,7 +118,7 @@ namespace Tests
                 Assert.False(iced.activeSelf);
                 Assert.Equal(3, Cafe.GetCraftableRecipeList().Count);
 
-                session.SaveAtTheBed();
+                session.PlayTheTutorial();
                 Assert.Contains(Object.FindObjectsOfType<InfoUIObject>(), i => i.infoText.text == "New coffee recipe unlocked!");
                 // The frappe's base is blended, never ordered.
                 Assert.Equal(new[] { "coffee_espresso", "coffee_latte", "coffee_filtercoffee", "coffee_icedamericano", "coffee_frappe" },
