@@ -20,6 +20,8 @@ namespace Tests
             .Concat(Enumerable.Range(1, count).SelectMany(i => new[] { "click BuyUpgrade_CafeUpgrade" + i, "wait 1" }))
             .Append("click StaffTabButton").ToArray();
 
+        static System.DateTime Saved() => System.IO.Directory.GetFiles(Application.persistentDataPath + "/SaveFiles").Max(System.IO.File.GetLastWriteTimeUtc);
+
         static bool Info(string text) => Object.FindObjectsOfType<InfoUIObject>().Any(i => i.infoText.text.Contains(text));
 
         [Fact]
@@ -56,8 +58,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run("hold s 0.4");
-                session.SaveAtTheBed();
+                session.PlayTheTutorial();
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(1));
@@ -90,26 +91,26 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                // Takings enough for three stages and a wage.
-                Economy.AddToCurrency(1000f);
+                // Money enough for three stages and a wage (developer key 1).
+                session.Run("press digit1");
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(3));
+                float money = Economy.GetCurrency();
                 session.Run("click HireCleaner", "wait 1", "click HireCandidate0", "wait 1", "press escape");
                 StaffAIController cleaner = Main.StaffManager.cleanerAIController;
                 Assert.Equal(StaffType.Cleaner, cleaner.staffData.StaffType);
-                Assert.Equal(10f, Economy.GetCurrency());
+                Assert.Equal(money - 40f, Economy.GetCurrency());
 
-                // A guest drops litter; the cleaner looks every 10 s, walks there and cleans it in 20 s.
-                Vector3 spot = new Vector3(3f, 0f, -3f);
-                Main.cleaningController.CreateDirt(spot, Quaternion.identity, DirtType.pickup);
-                Assert.Equal(98f, Main.cleaningController.GetCleannessLevel());
-                session.Run("wait 15");
+                // The tutorial's 12 pieces of garbage; the cleaner walks to one and cleans it in 20 s.
+                Assert.Equal(76f, Main.cleaningController.GetCleannessLevel());
+                session.Run("wait 5");
                 Assert.True(cleaner.GetComponent<Barista>().isCleanerWorking);
-                Assert.True(Vector3.Distance(new Vector3(spot.x, 0f, spot.z), new Vector3(cleaner.transform.position.x, 0f, cleaner.transform.position.z)) < 0.5f);
+                Assert.Contains(Main.cleaningController.GetDirtItems(), d => Vector3.Distance(new Vector3(d.transform.position.x, 0f, d.transform.position.z),
+                    new Vector3(cleaner.transform.position.x, 0f, cleaner.transform.position.z)) < 0.5f);
                 session.Run("wait 20");
-                Assert.Empty(Main.cleaningController.GetDirtItems());
-                Assert.Equal(100f, Main.cleaningController.GetCleannessLevel());
+                Assert.Equal(11, Main.cleaningController.GetDirtItems().Count);
+                Assert.Equal(78f, Main.cleaningController.GetCleannessLevel());
 
                 // Dismissed from the staff page, the cleaner leaves and is no longer paid.
                 session.Run(OpenStaffPage);
@@ -125,9 +126,8 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run("hold s 0.4");
-                session.SaveAtTheBed();
-                Economy.AddToCurrency(600f);
+                session.PlayTheTutorial();
+                session.Run("press digit1");
                 session.Run(WalkToStand);
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(3));
@@ -136,7 +136,15 @@ namespace Tests
                 string barista = Line1.assignedBarista.staffData.StaffName;
                 string cleaner = Main.StaffManager.cleanerAIController.staffData.StaffName;
                 session.Run("hold s 1");
+                System.DateTime time = System.DateTime.UtcNow;
                 session.SaveAtTheBed();
+                // The cleaner at work may stand between the player and the bed for its 20 s: the player waits and saves again.
+                for (int i = 0; i < 3 && Saved() < time; i++)
+                {
+                    session.Run("wait 20");
+                    session.SaveAtTheBed();
+                }
+                Assert.True(Saved() > time);
 
                 session.Restart();
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
@@ -145,6 +153,45 @@ namespace Tests
                 Assert.True(Line1.GetQueueStatus());
                 Assert.Equal(cleaner, Main.StaffManager.cleanerAIController.staffData.StaffName);
                 Assert.Equal(StaffType.Cleaner, Main.StaffManager.cleanerAIController.staffData.StaffType);
+            }
+        }
+    
+        [Fact]
+        public void AHiredBaristaMakesTheOrderOfAGuestInTheirLineAtTheMachinesAndTheGuestPays()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.PlayTheTutorial();
+                // Only espresso on sale (the recipe book's toggles), the clock stopped (developer key 4) so the cafe stays open.
+                session.Run("look RecipeBook", "press e", "wait 1", "click SaleToggle 2", "click SaleToggle 3", "click SaleToggle 4", "click SaleToggle 5",
+                    "press escape", "wait 1", "press digit4");
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(1));
+                session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 3", "press escape", "wait 1");
+                // The player's own checkout closed at its sign, a guest (developer key 3) queues in the barista's line.
+                session.Run("look CheckoutSign0", "press e", "wait 1", "press digit3", "wait 1");
+                Customer guest = Line1.baristaQueue.Last();
+                // A guest still on the way from the tutorial's car park may be served first.
+                int served = Line1.baristaQueue.IndexOf(guest) + 1;
+                float money = Economy.GetCurrency();
+                InventoryItem cup = Main.saveSystem.GetInventoryItemByIdn("shortcup");
+                int cups = Main.warehouseController.GetItemCount(cup);
+                Container beans = GameObject.Find("CoffeeBag").GetComponent<Container>();
+                float bag = beans.fillList[0].GetFillAmount();
+
+                // Cups from the stock at the cup holder, beans from the bag, the grinder, the espresso machine, back to the stand.
+                for (int i = 0; i < 30 && Line1.baristaQueue.Contains(guest); i++)
+                {
+                    session.Run("wait 5");
+                }
+                Assert.DoesNotContain(guest, Line1.baristaQueue);
+                Assert.True(guest.GetComponent<SatisfactionSystem>().satisfactions[(int)Satisfaction.happy].activeSelf);
+                // A short espresso, $3, paid at 90 % by a happy guest.
+                Assert.Equal(money + 2.7f * served, Economy.GetCurrency(), 2);
+                Assert.Equal(cups - served, Main.warehouseController.GetItemCount(cup));
+                Assert.Equal(bag - 30f * served, beans.fillList[0].GetFillAmount(), 2);
             }
         }
     }
