@@ -155,7 +155,7 @@ namespace Tests
                 Assert.Equal(StaffType.Cleaner, Main.StaffManager.cleanerAIController.staffData.StaffType);
             }
         }
-    
+
         [Fact]
         public void AHiredBaristaMakesTheOrderOfAGuestInTheirLineAtTheMachinesAndTheGuestPays()
         {
