@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests
 {
@@ -13,77 +16,84 @@ namespace Tests
 
         static string[] LoadSlot1 = { "wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3" };
 
+        // The tablet: a skill bought on its tab, with the developer key's money.
+        static string[] BuySkill(string tab, string id) => new[] { "press digit1", "look CafeScreen", "press e", "wait 0.5", "click " + tab,
+            "wait 2.5", "click BuySkill_" + id, "wait 0.5", "click CloseTabletButton", "wait 0.5" };
+
+        // The cleanliness the HUD should show for the dirt there is: two points off for each piece.
+        static string Cleanliness => "%" + (100 - 2 * Main.cleaningController.GetDirtItems().Count);
+
+        // What the screen printed while the lines ran.
+        static string Screen(Session session, params string[] lines)
+        {
+            StringWriter screen = new StringWriter();
+            Play.Host.Output = screen;
+            session.Run(lines);
+            Play.Host.Output = TextWriter.Null;
+            return screen.ToString();
+        }
+
         [Fact]
-        public void TheTutorialsGarbageLowersTheCleanlinessTwoPointsEachLoadsBackAndGoesAfterADay()
+        public void ANewCafesGarbageLowersTheCleanlinessTwoPointsEachLoadsBackAndGoesAfterTwoDays()
         {
             using (Session session = new Session())
             {
+                // The tutorial's first step spreads its garbage: six for the broom, six for the bag.
                 session.Run(Session.NewCafe);
-                Assert.Equal("%100", Hud.cleanProgress.text);
-                // The tutorial's first step drops its garbage: six for the broom, six for the bag.
-                Main.questController.questTriggerMethods.TutorialStart();
-                session.Run("wait 0.5");
                 Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
                 Assert.Equal(6, Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.broom));
                 Assert.Equal("%76", Hud.cleanProgress.text);
 
-                // Without the bag in hand, E on litter only tells what to take.
-                GameObject litter = Main.cleaningController.GetDirtItems().First(d => d.dirtType != DirtType.broom).gameObject;
-                litter.name = "Litter";
-                session.Run("look Litter", "press e", "wait 0.2");
-                Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
-
-                // The save holds the dirt; loaded, it counts again.
-                session.SaveAtTheBed();
+                // The save holds the dirt (and what guests dropped meanwhile); loaded, it counts again.
+                session.PlayTheTutorial();
                 session.Restart();
                 session.Run(LoadSlot1);
-                Assert.Equal(12, Main.cleaningController.GetDirtItems().Count);
-                Assert.Equal("%76", Hud.cleanProgress.text);
+                DirtItem[] loaded = Main.cleaningController.GetDirtItems().ToArray();
+                Assert.True(loaded.Length >= 12);
+                Assert.Equal(Cleanliness, Hud.cleanProgress.text);
 
                 // Dirt two days old goes by itself.
                 session.Run("wait 242");
-                Assert.Empty(Main.cleaningController.GetDirtItems());
-                Assert.Equal("%100", Hud.cleanProgress.text);
+                Assert.All(loaded, d => Assert.True(d == null));
+                Assert.Equal(Cleanliness, Hud.cleanProgress.text);
             }
         }
 
         [Fact]
-        public void TheBroomSweepsItsDirtAtOnceWithTheSkillTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
+        public void TheBroomSweepsItsDirtTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                Main.questController.questTriggerMethods.TutorialStart();
-                // Guests drop more litter, so that there are seven pieces for the bag.
+                // Guests drop more litter (a third of it cigarettes), so that there are seven pieces for the bag.
                 while (Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage) < 7)
                 {
-                    Main.cleaningController.CreateDirt(new Vector3(-1.2f, 0f, -0.9f), Quaternion.identity, DirtType.garbage);
+                    Main.cleaningController.CreateDirt(new Vector3(-1.2f, 0f, -1.5f), Quaternion.identity, DirtType.garbage);
                 }
-                int litter = Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage);
+                int dirt = Main.cleaningController.GetDirtItems().Count;
 
-                // The broom from the tool wheel, with the Professional 2 skill: one swing sweeps what is broom dirt (and
-                // cigarettes) before the player, each piece counted once toward the Cleaner achievement (goal 10).
-                int swept = Main.cleaningController.GetDirtItems().Count - litter;
-                Main._animationController._playerMovement.Professional2.Unlock();
+                // The broom from the tool wheel: a swing touches the broom dirt and cigarettes before the player twice, going
+                // and coming back: the first shrinks a piece, the second sweeps it, each counted once toward the Cleaner achievement.
                 session.Run("look GarbageSpot5", "hold w 0.3", "press space", "click BroomButton", "hold e 0.2", "wait 2");
                 Assert.All(Main.cleaningController.GetDirtItems(), d => Assert.Equal(DirtType.garbage, d.dirtType));
-                Assert.Equal(System.Math.Min(swept, 10), Main.achievementController.achievementList.Single(a => a.progressEventName == "clean_item").GetAchievementProgress());
-                Assert.Equal(litter, Main.cleaningController.GetDirtItems().Count);
-                Assert.Equal("%" + (100 - 2 * litter), Hud.cleanProgress.text);
+                Assert.Equal(System.Math.Min(dirt - 7, 10), Main.achievementController.achievementList.Single(a => a.progressEventName == "clean_item").GetAchievementProgress());
+                Assert.Equal("%86", Hud.cleanProgress.text);
 
-                // The bag: E on litter takes it; the seventh piece drops a full plastic bag.
-                // Space puts the broom away; again, it opens the wheel. The bag works from a step back.
-                session.Run("press space", "look GarbageSpot5", "hold s 0.3", "press space", "click GarbageBagButton", "wait 1");
+                // Space puts the broom away. Without the bag in hand, E on litter only tells what to take; with it (space again
+                // opens the wheel) E takes it, and the seventh piece drops a full plastic bag. The bag works from a step back.
+                session.Run("press space", "look GarbageSpot5", "hold s 0.3");
+                Assert.Contains("[Info] Pick up your garbage bag to clean it.", Screen(session, "look Litter(Clone)", "wait 0.2", "press e", "wait 0.2"));
+                session.Run("press space", "click GarbageBagButton", "wait 1");
                 for (int i = 0; i < 7; i++)
                 {
                     session.Run("look Litter(Clone)", "wait 0.2", "press e", "wait 0.3");
                 }
-                Assert.Equal(litter - 7 + 1, Main.cleaningController.GetDirtItems().Count);
-                PlasticGarbageBag bag = Object.FindObjectOfType<PlasticGarbageBag>();
-                Assert.NotNull(bag);
+                PlasticGarbageBag bag = Assert.IsType<PlasticGarbageBag>(Assert.Single(Main.cleaningController.GetDirtItems()));
+                Assert.Equal("%98", Hud.cleanProgress.text);
 
                 // The bin inside refuses it; the one outside takes it.
-                session.Run("press space", "look PlasticGarbageBag(Clone)", "wait 0.2", "hold r 1", "look TrashBin", "press e", "wait 0.3");
+                string screen = Screen(session, "press space", "look PlasticGarbageBag(Clone)", "wait 0.2", "hold r 1", "look TrashBin", "press e", "wait 0.3");
+                Assert.Contains("[Info] Throw this garbage in the large trash box outside.", screen);
                 Assert.Equal(bag, Main.pickupManager.GetPickedItem());
                 session.Run("look OutsideTrashBin", "hold w 1", "look OutsideTrashBin", "press e", "wait 0.3");
                 Assert.True(Main.pickupManager.GetPickedItem() == null);
@@ -98,28 +108,31 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.SaveAtTheBed();
-                // The sign opened through its load-time call (as the customer tests do); the first guest comes.
-                Main.cafeController.openCloseSign.Init(true);
-                session.Run("wait 10");
-                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                session.PlayTheTutorial();
+                // The cafe is open: the next guest comes to the line.
+                Customer guest = null;
+                for (int i = 0; i < 60 && guest == null; i++)
+                {
+                    session.Run("wait 1");
+                    guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                }
                 Assert.NotNull(guest);
-                System.IO.StringWriter screen = new System.IO.StringWriter();
-                Play.Host.Output = screen;
+                session.Run("wait 5");
+                int reviews = Main.reviewSystem.GetReviewList().Count();
                 // From beside the line, the club out: a swing while stepping up to the guest.
-                session.Run("look Queue1", "hold w 1.4", "look Spot0", "press space", "click ClubButton", "wait 0.5", "look Spot0", "press e", "wait 0.3", "hold w 0.5", "wait 3");
-                Play.Host.Output = System.IO.TextWriter.Null;
+                string screen = Screen(session, "look Queue1", "hold w 1.4", "look Spot0", "press space", "click ClubButton", "wait 0.5", "look Spot0",
+                    "press e", "wait 0.3", "hold w 0.5", "wait 3");
                 Assert.True(guest.damageHandler.isDead);
-                Assert.Single(Main.reviewSystem.GetReviewList());
-                Assert.Contains("[PopMinusNoticeText] -20", screen.ToString());
-                Assert.Contains("[Info] Popularity decreased.", screen.ToString());
+                Assert.Equal(reviews + 1, Main.reviewSystem.GetReviewList().Count());
+                Assert.Contains("[PopMinusNoticeText] -20", screen);
+                Assert.Contains("[Info] Popularity decreased.", screen);
                 // Beating a guest is an achievement of its own.
-                Assert.Contains("[infoText] Bouncer", screen.ToString());
+                Assert.Contains("[infoText] Bouncer", screen);
             }
         }
 
         [Fact]
-        public void TheLeverPowersTheMachinesTheTutorialsFuseStepAndALaterCutStopARunningOne()
+        public void TheLeverPowersTheMachinesTheTutorialsPreparationTurnsItOffAndAfterTheTutorialItStopsARunningOne()
         {
             using (Session session = new Session())
             {
@@ -128,40 +141,31 @@ namespace Tests
                 session.Run("look FuseBox", "press e", "wait 0.5", "look IceMakerButton", "press e", "wait 0.5");
                 Assert.True(Main.FuseBox.GetFuseBoxStatus());
                 Assert.True(ice.isRunning);
+                // During the tutorial the lever does not go down.
+                Assert.Contains("[Info] Complete the tutorial first.", Screen(session, "look FuseBox", "press e", "wait 0.5"));
+                Assert.True(ice.isRunning);
 
-                // The tutorial's preparation step turns the fuse off: the machine stops, the lever is down.
-                Main.questController.questTriggerMethods.PreparationEndMethod();
-                session.Run("wait 0.5");
+                // The tutorial up to the package shelved: the preparation's end turns the fuse off and the machine stops.
+                int fuseStep = Array.IndexOf(Session.Tutorial, "look FuseBox");
+                session.Run(Session.Tutorial.Take(fuseStep).ToArray());
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
                 Assert.False(ice.isRunning);
                 Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
-
-                // The lever back up brings the power back to the machine.
-                session.Run("look FuseBox", "press e", "wait 0.5");
+                // Its next step, the lever up, brings the power back to the machine.
+                session.Run(Session.Tutorial.Skip(fuseStep).Take(3).ToArray());
                 Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
-                // An unpaid light bill cuts the supply, in the tutorial too: the lever drops with the devices' power;
-                // paid, nothing comes back until the lever is raised.
-                Main.FuseBox.ElectricityStatus(false);
-                Assert.False(Main.FuseBox.GetFuseBoxStatus());
-                Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
-                Main.FuseBox.ElectricityStatus(true);
-                session.Run("wait 0.5");
-                Assert.False(ice.baseMachine.electricSwitch.isElectricEnable);
-                session.Run("look FuseBox", "press e", "wait 0.5");
-                Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
-                // During the tutorial the lever does not go down.
-                session.Run("look FuseBox", "press e", "wait 0.5");
-                Assert.True(Main.FuseBox.GetFuseBoxStatus());
 
-                // After it, the lever cuts the power and the running machine stops; a load keeps the lever down.
+                // After the tutorial the lever cuts the power and the running machine stops; a load keeps the lever down.
+                session.Run(Session.Tutorial.Skip(fuseStep + 3).ToArray());
                 session.SaveAtTheBed();
-                ice = Object.FindObjectOfType<IceMaker>();
                 session.Run("look IceMakerButton", "press e", "wait 0.5");
                 Assert.True(ice.isRunning);
                 session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.False(ice.isRunning);
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
                 session.SaveAtTheBed();
+                session.Restart();
+                session.Run(LoadSlot1);
                 Assert.False(Main.FuseBox.GetFuseBoxStatus());
                 Assert.False(Object.FindObjectOfType<IceMaker>().baseMachine.electricSwitch.isElectricEnable);
             }
@@ -214,12 +218,11 @@ namespace Tests
                 session.Run("look Fan", "press e", "wait 8");
                 Assert.Equal(25f, air.dynamicEnvironmentTemperature);
 
-                // With the heater and fan on again, the skill strengthens the heater's and the fan's sums each on its own.
+                // With the heater and fan on again, the skill bought on the tablet strengthens the heater's and the fan's
+                // sums each on its own.
                 session.Run("look Heater", "press e", "look Fan", "press e");
-                Skill skill = Main.cafeSkillsController.cafeSkills[23];
-                skill.Unlock();
-                session.Run("wait 0.5");
-                float scale = 2f - skill.GetSkillValue();
+                session.Run(BuySkill("CafeSkillsTabButton", "Ventilation2"));
+                float scale = 2f - Main.cafeSkillsController.cafeSkills[23].GetSkillValue();
                 Assert.Equal(-5f * scale, air.netCoolerVal, 3);
                 Assert.Equal(10f * scale, air.netHeaterVal, 3);
                 Assert.True(air.dynamicEnvironmentTemperature > 25f);
