@@ -45,6 +45,7 @@ namespace Play
             {
                 EspressoKnockBox box = Interactable<EspressoKnockBox>(go, interactableType.KnockBox, new Vector3(0.2f, 0.2f, 0.2f));
                 box.correspodingItem = Item("knockbox", go);
+                box.canPickedUp = box.canDestroyable = true;
                 box.container = NewContainer(SceneKit.New("Bin", go.transform), interactableType.container, Container.ContainerType.Knockbox, 500f,
                     new[] { Items.Get(Items.Grounds[0]), Items.Get(Items.Grounds[1]), Items.Get(Items.Grounds[2]), Items.Get(Items.Depleted) }, null);
                 box.container.canPickedUp = false;

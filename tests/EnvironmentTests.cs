@@ -60,11 +60,24 @@ namespace Tests
         }
 
         [Fact]
-        public void TheBroomSweepsItsDirtTheBagPicksUpLitterAndDropsAFullBagThatOnlyTheBinOutsideTakes()
+        public void BinsEmptyAKnockBoxTheBroomSweepsItsDirtTheBagPicksUpLitterAndItsFullBagGoesOnlyInTheBinOutside()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
+                // The bins also take what a knock box holds: grounds ground as the tutorial does, knocked into the knock box,
+                // which is emptied into the bin and stays in hand.
+                EspressoKnockBox knockBox = Object.FindObjectOfType<EspressoKnockBox>();
+                session.Run(new[] { "look FuseBox", "press e" }.Concat(Session.Tutorial.SkipWhile(l => l != "look CoffeeBag").Take(19)).ToArray());
+                session.Run("look Portafilter", "hold r 0.5", "look KnockBox", "wait 0.1", "press e", "wait 0.5",
+                    "look GrinderOutputSlot", "wait 0.1", "press e", "wait 0.5", "look KnockBox", "hold r 0.5");
+                Assert.NotEmpty(knockBox.container.fillList);
+                session.Run("look TrashBin", "wait 0.1", "press e", "wait 0.3");
+                Assert.Empty(knockBox.container.fillList);
+                Assert.Equal(knockBox, Main.pickupManager.GetPickedItem());
+                session.Run("look CounterTop", "wait 0.1", "press e", "wait 0.5");
+                Assert.Null(Main.pickupManager.GetPickedItem());
+
                 // Guests drop more litter (a third of it cigarettes), so that there are seven pieces for the bag.
                 while (Main.cleaningController.GetDirtItems().Count(d => d.dirtType == DirtType.garbage) < 7)
                 {
