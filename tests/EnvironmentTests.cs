@@ -86,7 +86,11 @@ namespace Tests
                 int dirt = Main.cleaningController.GetDirtItems().Count;
 
                 // The broom from the tool wheel: a swing touches the broom dirt and cigarettes before the player twice, going
-                // and coming back: the first shrinks a piece, the second sweeps it, each counted once toward the Cleaner achievement.
+                // and coming back (without the skill the first touch shrinks a piece, the second sweeps it). With the
+                // Professional 2 skill bought on the tablet the first sweeps it at once; each is counted once toward the Cleaner
+                // achievement.
+                session.Run(BuySkill("BaristaSkillsTabButton", "Professional2"));
+                Assert.True(Main._animationController._playerMovement.Professional2.isUnlocked);
                 session.Run("look GarbageSpot5", "hold w 0.3", "press space", "click BroomButton", "hold e 0.2", "wait 2");
                 Assert.All(Main.cleaningController.GetDirtItems(), d => Assert.Equal(DirtType.garbage, d.dirtType));
                 Assert.Equal(System.Math.Min(dirt - 7, 10), Main.achievementController.achievementList.Single(a => a.progressEventName == "clean_item").GetAchievementProgress());
@@ -215,13 +219,15 @@ namespace Tests
         }
 
         [Fact]
-        public void HeatersWarmFansCoolThePowerCutStopsBothAndTheFanSkillsScaleTheFansAlone()
+        public void HeatersWarmFansCoolBothNeedThePowerAndTheFanSkillsScaleTheFansAlone()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
                 VentilationSystem air = Main.ventilationSystem;
-                // Powered, the heater (+10) and the fan (-5) both run.
+                // Unpowered, neither runs; powered, the heater (+10) and the fan (-5) both do.
+                session.Run("wait 5");
+                Assert.Equal("25C", Hud.tempVal.text);
                 session.Run("look FuseBox", "press e", "wait 5");
                 Assert.Equal(30f, air.dynamicEnvironmentTemperature);
                 // E switches the heater off: down to 20 on the HUD.
