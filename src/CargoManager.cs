@@ -110,8 +110,10 @@ public class CargoManager : MonoBehaviour
                     cargoQueue[i].leftDeliverTime -= counter;
                     if (cargoQueue[i].leftDeliverTime <= 0)
                     {
-                        DeliverCargo(cargoQueue[i]);
-                        cargoQueue.Remove(cargoQueue[i]);
+                        // Taken off the queue first, so the reserved volume recounted on delivery leaves it out.
+                        CargoQueue delivered = cargoQueue[i];
+                        cargoQueue.RemoveAt(i);
+                        DeliverCargo(delivered);
                     }
                 }
 
