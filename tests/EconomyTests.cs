@@ -65,7 +65,7 @@ namespace Tests
                 Assert.Equal("20 $", Label("ItemPrice"));
                 string screen = Screen(session, "click BuyButton", "click BasketButton", "click OrderButton", "wait 0.5");
                 Assert.Contains("[money] $ 230.0", screen);
-                Assert.Empty(Main.warehouseController.itemList);
+                Assert.Empty(Main.cargoManager.cargoQueue);
 
                 // Stage two: the espresso machine; its end ships it with beans and short cups, reserved on the stock tab.
                 session.Run("click ShopTabButton");
@@ -77,7 +77,7 @@ namespace Tests
                 session.Run(Tablet("click StockTabButton"));
                 Assert.Equal("0(6)/75", Label("StockVolume"));
 
-                // Before the tutorial ends a delivery takes 20 s.
+                // Before the tutorial ends a delivery takes 20 s; the package, on the ground, no longer counts as reserved.
                 screen = Screen(session, "click CloseTabletButton", "wait 21");
                 Assert.Contains("[Info] Your cargo has arrived.", screen);
                 Assert.Equal(0f, Main.warehouseController.reservedCapacity);
@@ -150,8 +150,6 @@ namespace Tests
 
                 // The tutorial's delivery and its end leave the sauce one requirement; the grinder is on sale.
                 session.PlayTheTutorial();
-                session.Restart();
-                session.Run(LoadSlot1);
                 session.Run(Tablet("click SupplyTabButton", "click SauceButton"));
                 Assert.Equal("First Day", Object.FindObjectsOfType<ShopUIItemRequirements>().Single().title.text);
                 session.Run("click ShopTabButton", "click GrindersButton");
@@ -247,12 +245,12 @@ namespace Tests
                 Assert.Equal("Cargo arrives in : 01:47", Label("CargoQueue1"));
 
                 session.Run("wait 120");
-                string screen = Screen(session, "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5",
+                session.Run("look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5",
                     "look CargoBox(Clone)", "press e", "wait 0.5", "press escape", "wait 0.5", "press tab", "wait 0.5");
                 Assert.Equal("Chair", Label("itemTitle"));
                 Assert.Equal(" x 2", Label("itemAmount"));
                 Assert.Equal("($20)", Label("itemResalePrice"));
-                screen = Screen(session, "click SellButton");
+                string screen = Screen(session, "click SellButton");
                 Assert.Contains("[MoneyAddNoticeText] $ 20", screen);
                 Assert.Equal(1, Main._inventoryManager._inventoryList.GetInventoryData().Single().amount);
 
