@@ -131,8 +131,6 @@ namespace Play
             spawn.preSpawnedItems.Add(Placed("StorageShelf", world, new Vector3(-3.45f, 1f, 0f), shelfBuild).GetComponent<ItemStorage>());
             spawn.preSpawnedItems.Add(Placed("SaleFridge", world, new Vector3(-3.45f, 1f, 1f), fridgeBuild).GetComponent<Refrigerator>());
             spawn.spawnableObjects = spawn.spawnableObjects.Concat(new[] { shelfItem.itemPrefab, fridgeItem.itemPrefab }).ToArray();
-            // The save finds items by identifier in this list.
-
 
             // The row the storage menu fills, with its "take one" button.
             ItemStorageUIController storageUI = Object.FindObjectOfType<ItemStorageUIController>();
