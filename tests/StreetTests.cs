@@ -11,15 +11,13 @@ namespace Tests
     {
         static MainSystemController Game => MainSystemController.MainController;
 
-        // A cafe past its tutorial, as a saved cafe loads from the menu; the screen's lines are kept.
+        // A new cafe played through its tutorial (which leaves the sign open); the screen's lines from then on are kept.
         static StringWriter ReadyCafe(Session session)
         {
             session.Run(Session.NewCafe);
-            session.SaveAtTheBed();
-            session.Restart();
+            session.PlayTheTutorial();
             StringWriter screen = new StringWriter();
             Host.Output = screen;
-            session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
             return screen;
         }
 
@@ -38,40 +36,40 @@ namespace Tests
             return shown.Substring(shown.LastIndexOf(line));
         }
 
+        // The day from the start: E on the sign closes and opens the cafe; developer key 4 stops the clock and,
+        // pressed again, runs it at 30 minutes a day; the cafe closes by itself at 20:00 and its line empties; at the
+        // new day come the save reminder and the day's bills; the day, the open sign and the bills come back after
+        // save and load.
         [Fact]
-        public void TheSignOpensTheCafeAndItClosesByItselfAt20()
+        public void TheCafeOpensClosesAt20AndANewDayBringsItsNoticesAndBills()
         {
             using (Session session = new Session())
             {
                 StringWriter screen = ReadyCafe(session);
                 CafeController cafe = Game.cafeController;
+                GameUIController hud = Game._gameUIController;
                 session.Run("look OpenCloseSign", "press e", "wait 1");
-                Assert.Contains("[Info] The cafe is open.", screen.ToString());
+                Assert.False(cafe.cafeAvailability);
+                Assert.Contains("[Info] The cafe is closed.", screen.ToString());
+                session.Run("press e", "wait 1");
                 Assert.True(cafe.cafeAvailability);
+                Assert.Contains("[Info] The cafe is open.", Since(screen, "The cafe is closed."));
 
-                // It stays open through the day and closes by itself as the clock reaches 20:00; the line empties.
-                Until(session, () => !cafe.cafeAvailability, 80);
-                Assert.StartsWith("20:", Game._gameUIController.timeText.text);
+                string time = hud.timeText.text;
+                session.Run("press digit4", "wait 60");
+                Assert.Equal(time, hud.timeText.text);
+                session.Run("press digit4");
+                Until(session, () => !cafe.cafeAvailability, 1000);
+                Assert.StartsWith("20:", hud.timeText.text);
                 Assert.Contains("[Info] The cafe is closed.", Since(screen, "The cafe is open."));
                 session.Run("wait 1");
                 Assert.Empty(Game.customerManager.GetQueue(0).baristaQueue);
-                Host.Output = TextWriter.Null;
-            }
-        }
 
-        [Fact]
-        public void ANewDayComesWithItsNoticesAndBills()
-        {
-            using (Session session = new Session())
-            {
-                StringWriter screen = ReadyCafe(session);
-                GameUIController hud = Game._gameUIController;
-                // Two real minutes a day, counted from the first day's 08:00.
-                Until(session, () => hud.dayText.text.EndsWith("2"), 150);
+                // The day counts from the first day's 08:00.
+                Until(session, () => hud.dayText.text.EndsWith("2"), 1000);
                 Assert.Equal("Day: 2", hud.dayText.text);
                 Assert.StartsWith("08:", hud.timeText.text);
-                string shown = Since(screen, "[dayText] Day: 2");
-                Assert.Contains("[Info] *** Don't forget to save your game.", shown);
+                Assert.Contains("[Info] *** Don't forget to save your game.", Since(screen, "[dayText] Day: 2"));
                 Bill rent = Game.billController.bills.Find(b => b.type == BillType.Rent);
                 Assert.Equal("Rent", rent.uiElement.billName.text);
                 Assert.Equal("Due in 3<color=green> - $10</color>", rent.uiElement.amount.text);
@@ -79,18 +77,7 @@ namespace Tests
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
                 Host.Output = TextWriter.Null;
-            }
-        }
 
-        // The day, the open sign and the day's bills come back with a saved cafe.
-        [Fact]
-        public void TheDayTheOpenSignAndTheBillsComeBackAfterSaveAndLoad()
-        {
-            using (Session session = new Session())
-            {
-                ReadyCafe(session);
-                Host.Output = TextWriter.Null;
-                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 150);
                 session.Run("look OpenCloseSign", "press e", "wait 1");
                 session.SaveAtTheBed(2);
                 session.Restart();
@@ -129,7 +116,7 @@ namespace Tests
                 ReadyCafe(session);
                 Host.Output = TextWriter.Null;
                 NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "look OpenCloseSign", "press e", "wait 600");
+                session.Run("press digit4", "wait 600");
                 Assert.Empty(passers.nonCustomers);
 
                 session.Run("press digit2");
@@ -155,7 +142,7 @@ namespace Tests
                 Host.Output = TextWriter.Null;
                 Game.environmentUpgradeSystem.UpgradeBodyGuardLevel(0);
                 NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "press digit2", "look OpenCloseSign", "press e");
+                session.Run("press digit4", "press digit2");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
                 session.Run("wait 1");
@@ -177,7 +164,7 @@ namespace Tests
                 ReadyCafe(session);
                 Host.Output = TextWriter.Null;
                 CarParkingManager cars = Game.carParkingManager;
-                session.Run("press digit4", "look OpenCloseSign", "press e");
+                session.Run("press digit4");
                 Until(session, () => cars.carParkings.Count > 0, 3000);
                 Customer car = cars.carParkings[0];
                 BaristaQueue line = Game.customerManager.GetQueue(0);
