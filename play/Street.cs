@@ -5,6 +5,7 @@ using System;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
+using UpgradeSystem;
 using Object = UnityEngine.Object;
 
 namespace Play
@@ -59,7 +60,7 @@ namespace Play
                 Spot("RoamSpot2", street, new Vector3(0f, 0f, -7f), TargetPositions.TargetPositionType.NonCustomerTargetPos, 1)
             };
 
-            // The body guard waits at his post by the door; the first body guard upgrade brings him in.
+            // The body guard waits at his post by the door; the body guard upgrade brings him in.
             BodyGuardManager guards = Object.FindObjectOfType<BodyGuardManager>();
             guards.exitPos = Point("BodyGuardPost", street, new Vector3(-1.5f, 0f, -4f));
             GameObject guard = Object.Instantiate(Person("BodyGuard", CharType.bodyGuard), guards.exitPos.position, Quaternion.identity, street);
@@ -68,6 +69,7 @@ namespace Play
             EnvironmentUpgradeSystem upgrades = Object.FindObjectOfType<EnvironmentUpgradeSystem>();
             upgrades.bodyGuardUpgradeEnablings = new[] { guard };
             upgrades.bodyGuardUpgradeDisablings = new GameObject[1];
+            BuildBodyGuardUpgrade(upgrades);
 
             // Cars come up the road, through the car park's gate to a free spot, and drive off west.
             CarParkingManager cars = Object.FindObjectOfType<CarParkingManager>();
@@ -82,6 +84,26 @@ namespace Play
             GateDoor gate = Part<GateDoor>("CarParkGate", street, new Vector3(14f, 0f, -12f));
             gate.doorCenter = gate.gameObject;
             gate.moveAmount = new Vector3(0f, 0f, 3f);
+        }
+
+        // The body guard's stage, bought with its own row on the tablet's upgrades page ("BuyUpgrade_BodyGuardUpgrade1").
+        static void BuildBodyGuardUpgrade(EnvironmentUpgradeSystem upgrades)
+        {
+            UpgradeStage stage = ScriptableObject.CreateInstance<UpgradeStage>();
+            stage.name = stage.unlockID = "BodyGuardUpgrade";
+            stage.upgradeLevels = new[] { new UpgradeStageLevel { lvl = 1, price = 500f } };
+            upgrades.stagesBodyGuard = new[] { stage };
+            Transform page = Object.FindObjectOfType<CafeCanvasController>().tabs[Progress.UpgradesTab].transform;
+            UpgradeStagesTabController rows = GameScene.Game(SceneKit.Add<UpgradeStagesTabController>("BodyGuardUpgrades", page));
+            EnvironmentUpgrade_UIElement row = GameScene.Game(SceneKit.Add<EnvironmentUpgrade_UIElement>("Upgrade_BodyGuardUpgrade1", rows.transform));
+            row._upgradeStagesTabController = rows;
+            row.upgradeStage = stage;
+            row.upgradeLevelId = 1;
+            Button buy = SceneKit.Add<Button>("BuyUpgrade_BodyGuardUpgrade1", row.transform);
+            UnityEditor.Events.UnityEventTools.AddIntPersistentListener(buy.onClick, row.EnvironmentUpgrade, 0);
+            row.buyButton = buy.gameObject;
+            row.buyButton.AddComponent<Image>();
+            rows.uiElements = new[] { row };
         }
 
         // A person: body, walking agent, head canvas, moods; its role set as the scene or spawner sets it.

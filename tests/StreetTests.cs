@@ -11,14 +11,17 @@ namespace Tests
     {
         static MainSystemController Game => MainSystemController.MainController;
 
-        // A new cafe played through its tutorial (which leaves the sign open); the screen's lines from then on are kept.
-        static StringWriter ReadyCafe(Session session)
+        // A new cafe played through its tutorial, which leaves the sign open.
+        static void ReadyCafe(Session session)
         {
             session.Run(Session.NewCafe);
             session.PlayTheTutorial();
-            StringWriter screen = new StringWriter();
-            Host.Output = screen;
-            return screen;
+        }
+
+        static void Load(Session session, int slot)
+        {
+            session.Restart();
+            session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot" + slot, "wait 3");
         }
 
         // Lets the game run, a second at a time, until the condition holds or the time is up.
@@ -36,16 +39,18 @@ namespace Tests
             return shown.Substring(shown.LastIndexOf(line));
         }
 
-        // The day from the start: E on the sign closes and opens the cafe; developer key 4 stops the clock and,
-        // pressed again, runs it at 30 minutes a day; the cafe closes by itself at 20:00 and its line empties; at the
-        // new day come the save reminder and the day's bills; the day, the open sign and the bills come back after
-        // save and load.
+        // The day from the start: E on the sign closes and opens the cafe; the clock (two minutes a day after the
+        // tutorial) runs on, the cafe closes by itself at 20:00 and its line empties; at the new day come the save
+        // reminder and the day's bills; developer key 4 stops and restarts the clock; the day, the open sign and the
+        // bills come back after save and load.
         [Fact]
         public void TheCafeOpensClosesAt20AndANewDayBringsItsNoticesAndBills()
         {
             using (Session session = new Session())
             {
-                StringWriter screen = ReadyCafe(session);
+                ReadyCafe(session);
+                StringWriter screen = new StringWriter();
+                Host.Output = screen;
                 CafeController cafe = Game.cafeController;
                 GameUIController hud = Game._gameUIController;
                 session.Run("look OpenCloseSign", "press e", "wait 1");
@@ -55,18 +60,14 @@ namespace Tests
                 Assert.True(cafe.cafeAvailability);
                 Assert.Contains("[Info] The cafe is open.", Since(screen, "The cafe is closed."));
 
-                string time = hud.timeText.text;
-                session.Run("press digit4", "wait 60");
-                Assert.Equal(time, hud.timeText.text);
-                session.Run("press digit4");
-                Until(session, () => !cafe.cafeAvailability, 1000);
+                Until(session, () => !cafe.cafeAvailability, 100);
                 Assert.StartsWith("20:", hud.timeText.text);
                 Assert.Contains("[Info] The cafe is closed.", Since(screen, "The cafe is open."));
                 session.Run("wait 1");
                 Assert.Empty(Game.customerManager.GetQueue(0).baristaQueue);
 
                 // The day counts from the first day's 08:00.
-                Until(session, () => hud.dayText.text.EndsWith("2"), 1000);
+                Until(session, () => hud.dayText.text.EndsWith("2"), 100);
                 Assert.Equal("Day: 2", hud.dayText.text);
                 Assert.StartsWith("08:", hud.timeText.text);
                 Assert.Contains("[Info] *** Don't forget to save your game.", Since(screen, "[dayText] Day: 2"));
@@ -78,10 +79,16 @@ namespace Tests
                 Assert.Equal(3, electricity.daysLeft);
                 Host.Output = TextWriter.Null;
 
+                // Developer key 4 stops the clock; pressed again, it runs it at 30 minutes a day (48 game minutes a minute).
+                string time = hud.timeText.text;
+                session.Run("press digit4", "wait 60");
+                Assert.Equal(time, hud.timeText.text);
+                session.Run("press digit4", "wait 60");
+                Assert.InRange((TimeSpan.Parse(hud.timeText.text) - TimeSpan.Parse(time)).TotalMinutes, 47, 49);
+
                 session.Run("look OpenCloseSign", "press e", "wait 1");
                 session.SaveAtTheBed(2);
-                session.Restart();
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 1");
+                Load(session, 2);
                 Assert.Equal("Day: 2", Game._gameUIController.dayText.text);
                 Assert.True(Game.cafeController.cafeAvailability);
                 Assert.Equal(2, Game.billController.bills.Count);
@@ -95,7 +102,6 @@ namespace Tests
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
                 Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
                 Until(session, () => Game._gameUIController.timeText.text.StartsWith("12:"), 60);
                 Assert.Equal(1.5f, sun.intensity);
@@ -114,7 +120,6 @@ namespace Tests
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
                 NonCustomerManager passers = Game.nonCustomerManager;
                 session.Run("press digit4", "wait 600");
                 Assert.Empty(passers.nonCustomers);
@@ -131,16 +136,19 @@ namespace Tests
             }
         }
 
-        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers on the
-        // pavement near his post; one who sits on a chair is left alone.
+        // The body guard upgrade, bought on the tablet, brings him in, also in the saved cafe; he knocks down a
+        // passer-by who lingers on the pavement near his post; one who sits on a chair is left alone.
         [Fact]
         public void TheBodyGuardChasesAPasserByLingeringNearHisPost()
         {
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
-                Game.environmentUpgradeSystem.UpgradeBodyGuardLevel(0);
+                session.Run("look CafeScreen", "press e", "wait 0.5", "click UpgradesTabButton", "click BuyUpgrade_BodyGuardUpgrade1", "click CloseTabletButton");
+                Assert.True(GameObject.Find("BodyGuard").activeInHierarchy);
+                session.SaveAtTheBed(2);
+                Load(session, 2);
+                Assert.True(GameObject.Find("BodyGuard").activeInHierarchy);
                 NonCustomerManager passers = Game.nonCustomerManager;
                 session.Run("press digit4", "press digit2");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
@@ -162,7 +170,6 @@ namespace Tests
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
                 CarParkingManager cars = Game.carParkingManager;
                 session.Run("press digit4");
                 Until(session, () => cars.carParkings.Count > 0, 3000);
