@@ -70,7 +70,9 @@ namespace Tests
                 Until(session, () => hud.dayText.text.EndsWith("2"), 100);
                 Assert.Equal("Day: 2", hud.dayText.text);
                 Assert.StartsWith("08:", hud.timeText.text);
-                Assert.Contains("[Info] *** Don't forget to save your game.", Since(screen, "[dayText] Day: 2"));
+                string shown = Since(screen, "[dayText] Day: 2");
+                Assert.Contains("[Info] *** Don't forget to save your game.", shown);
+                Assert.Contains("[infoText] First Day", shown);
                 Bill rent = Game.billController.bills.Find(b => b.type == BillType.Rent);
                 Assert.Equal("Rent", rent.uiElement.billName.text);
                 Assert.Equal("Due in 3<color=green> - $10</color>", rent.uiElement.amount.text);
@@ -112,34 +114,12 @@ namespace Tests
             }
         }
 
-        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from popularity
-        // level 2 (developer key 2): one lingers at a spot on the pavement or at a free chair, then goes.
+        // The body guard upgrade, bought on the tablet, brings him to his post, also in the saved cafe. With the clock
+        // stopped (developer key 4) and the cafe open, passers-by come only from popularity level 2 (developer key 2):
+        // one lingers at a spot on the pavement, where the guard knocks him down, or at a free chair, where he is left
+        // alone and goes; either way the passers-by list empties.
         [Fact]
-        public void PassersByComeFromLevelTwoLingerAndGo()
-        {
-            using (Session session = new Session())
-            {
-                ReadyCafe(session);
-                NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "wait 600");
-                Assert.Empty(passers.nonCustomers);
-
-                session.Run("press digit2");
-                Until(session, () => passers.nonCustomers.Count > 0, 6000);
-                Customer passer = passers.nonCustomers[0];
-                session.Run("wait 1");
-                Until(session, () => !passer.isCustomerMoving, 60);
-                Assert.False(passer.isCustomerLeaving);
-                Until(session, () => passer == null, 200);
-                Assert.True(passer == null);
-                Assert.Empty(passers.nonCustomers);
-            }
-        }
-
-        // The body guard upgrade, bought on the tablet, brings him in, also in the saved cafe; he knocks down a
-        // passer-by who lingers on the pavement near his post; one who sits on a chair is left alone.
-        [Fact]
-        public void TheBodyGuardChasesAPasserByLingeringNearHisPost()
+        public void PassersByComeFromLevelTwoAndTheBodyGuardChasesThoseNearHisPost()
         {
             using (Session session = new Session())
             {
@@ -150,11 +130,15 @@ namespace Tests
                 Load(session, 2);
                 Assert.True(GameObject.Find("BodyGuard").activeInHierarchy);
                 NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "press digit2");
+                session.Run("press digit4", "wait 600");
+                Assert.Empty(passers.nonCustomers);
+
+                session.Run("press digit2");
                 Until(session, () => passers.nonCustomers.Count > 0, 6000);
                 Customer passer = passers.nonCustomers[0];
                 session.Run("wait 1");
                 Until(session, () => !passer.isCustomerMoving, 60);
+                Assert.False(passer.isCustomerLeaving);
                 Until(session, () => passer.damageHandler.isDead || passer == null, 200);
                 Assert.Equal(passer.isNonCustomerActivated, passer.damageHandler.isDead);
                 session.Run("wait 4");
