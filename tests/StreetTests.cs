@@ -18,6 +18,7 @@ namespace Tests
             session.PlayTheTutorial();
         }
 
+        // Starts the program again and loads the slot from the main menu.
         static void Load(Session session, int slot)
         {
             session.Restart();
@@ -40,9 +41,9 @@ namespace Tests
         }
 
         // The day from the start: E on the sign closes and opens the cafe; the clock (two minutes a day after the
-        // tutorial) runs on, the cafe closes by itself at 20:00 and its line empties; at the new day come the save
-        // reminder and the day's bills; developer key 4 stops and restarts the clock; the day, the open sign and the
-        // bills come back after save and load.
+        // tutorial) runs on, the cafe closes by itself at 20:00, its line empties and the sign stays closed; at the new
+        // day come the save reminder and the day's bills; developer key 4 stops and restarts the clock; the day, the
+        // open sign and the bills come back after save and load.
         [Fact]
         public void TheCafeOpensClosesAt20AndANewDayBringsItsNoticesAndBills()
         {
@@ -65,6 +66,10 @@ namespace Tests
                 Assert.Contains("[Info] The cafe is closed.", Since(screen, "The cafe is open."));
                 session.Run("wait 1");
                 Assert.Empty(Game.customerManager.GetQueue(0).baristaQueue);
+                // Out of working hours the sign stays closed.
+                session.Run("press e", "wait 1");
+                Assert.False(cafe.cafeAvailability);
+                Assert.Contains("[Info] You can't do that.", Since(screen, "[Info] The cafe is closed."));
 
                 // The day counts from the first day's 08:00.
                 Until(session, () => hud.dayText.text.EndsWith("2"), 100);
