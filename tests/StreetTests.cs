@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Play;
 using UnityEngine;
@@ -160,20 +161,27 @@ namespace Tests
             {
                 ReadyCafe(session);
                 CarParkingManager cars = Game.carParkingManager;
-                session.Run("press digit4");
-                Until(session, () => cars.carParkings.Count > 0, 3000);
-                Customer car = cars.carParkings[0];
+                // A guest or driver come during the tutorial waits with no timer (Customer.StartDeliverTimeExpire) and
+                // fills the cafe (level 1: one guest); closing time sends them off. The next morning the player opens
+                // the cafe and stops the clock.
+                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 200);
+                session.Run("look OpenCloseSign", "press e", "press digit4");
+                Assert.True(Game.cafeController.cafeAvailability);
+                List<Customer> earlier = new List<Customer>(cars.carParkings);
+                Until(session, () => cars.carParkings.Exists(c => !earlier.Contains(c)), 3000);
+                Customer car = cars.carParkings.Find(c => !earlier.Contains(c));
+                TargetPositions spot = cars.targetPositions[car.customerManagerTargetPositionIndex];
                 BaristaQueue line = Game.customerManager.GetQueue(0);
                 Until(session, () => line.baristaQueue.Exists(c => c.parkedCar == car), 30);
                 Customer driver = line.baristaQueue.Find(c => c.parkedCar == car);
                 Assert.NotNull(driver.CustomerOrder);
                 Assert.NotNull(driver.TargetPosition);
                 Assert.True(Object.FindObjectOfType<GateDoor>().lastDoorOpenedTime > 0f);
-                Assert.True(cars.targetPositions[0].isFull);
+                Assert.True(spot.isFull);
 
                 Until(session, () => car == null, 300);
                 Assert.True(car == null && driver == null);
-                Assert.False(cars.targetPositions[0].isFull);
+                Assert.False(spot.isFull);
             }
         }
 
