@@ -104,6 +104,7 @@ namespace Tests
             }
         }
 
+        // The sun, the ambient light and the fog follow the clock from noon into the night.
         [Fact]
         public void TheSunAndSkyFollowTheClockIntoTheNight()
         {
