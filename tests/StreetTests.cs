@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Play;
 using UnityEngine;
@@ -11,16 +12,18 @@ namespace Tests
     {
         static MainSystemController Game => MainSystemController.MainController;
 
-        // A cafe past its tutorial, as a saved cafe loads from the menu; the screen's lines are kept.
-        static StringWriter ReadyCafe(Session session)
+        // A new cafe played through its tutorial, which leaves the sign open.
+        static void ReadyCafe(Session session)
         {
             session.Run(Session.NewCafe);
-            session.SaveAtTheBed();
+            session.PlayTheTutorial();
+        }
+
+        // Starts the program again and loads the slot from the main menu.
+        static void Load(Session session, int slot)
+        {
             session.Restart();
-            StringWriter screen = new StringWriter();
-            Host.Output = screen;
-            session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
-            return screen;
+            session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot" + slot, "wait 3");
         }
 
         // Lets the game run, a second at a time, until the condition holds or the time is up.
@@ -38,40 +41,44 @@ namespace Tests
             return shown.Substring(shown.LastIndexOf(line));
         }
 
+        // The day from the start: E on the sign closes and opens the cafe; the clock (two minutes a day after the
+        // tutorial) runs on, the cafe closes by itself at 20:00, its line empties and the sign stays closed; at the new
+        // day come the save reminder and the day's bills; developer key 4 stops and restarts the clock; the day, the
+        // open sign and the bills come back after save and load.
         [Fact]
-        public void TheSignOpensTheCafeAndItClosesByItselfAt20()
+        public void TheCafeOpensClosesAt20AndANewDayBringsItsNoticesAndBills()
         {
             using (Session session = new Session())
             {
-                StringWriter screen = ReadyCafe(session);
+                ReadyCafe(session);
+                StringWriter screen = new StringWriter();
+                Host.Output = screen;
                 CafeController cafe = Game.cafeController;
+                GameUIController hud = Game._gameUIController;
                 session.Run("look OpenCloseSign", "press e", "wait 1");
-                Assert.Contains("[Info] The cafe is open.", screen.ToString());
+                Assert.False(cafe.cafeAvailability);
+                Assert.Contains("[Info] The cafe is closed.", screen.ToString());
+                session.Run("press e", "wait 1");
                 Assert.True(cafe.cafeAvailability);
+                Assert.Contains("[Info] The cafe is open.", Since(screen, "The cafe is closed."));
 
-                // It stays open through the day and closes by itself as the clock reaches 20:00; the line empties.
-                Until(session, () => !cafe.cafeAvailability, 80);
-                Assert.StartsWith("20:", Game._gameUIController.timeText.text);
+                Until(session, () => !cafe.cafeAvailability, 100);
+                Assert.StartsWith("20:", hud.timeText.text);
                 Assert.Contains("[Info] The cafe is closed.", Since(screen, "The cafe is open."));
                 session.Run("wait 1");
                 Assert.Empty(Game.customerManager.GetQueue(0).baristaQueue);
-                Host.Output = TextWriter.Null;
-            }
-        }
+                // Out of working hours the sign stays closed.
+                session.Run("press e", "wait 1");
+                Assert.False(cafe.cafeAvailability);
+                Assert.Contains("[Info] You can't do that.", Since(screen, "[Info] The cafe is closed."));
 
-        [Fact]
-        public void ANewDayComesWithItsNoticesAndBills()
-        {
-            using (Session session = new Session())
-            {
-                StringWriter screen = ReadyCafe(session);
-                GameUIController hud = Game._gameUIController;
-                // Two real minutes a day, counted from the first day's 08:00.
-                Until(session, () => hud.dayText.text.EndsWith("2"), 150);
+                // The day counts from the first day's 08:00.
+                Until(session, () => hud.dayText.text.EndsWith("2"), 100);
                 Assert.Equal("Day: 2", hud.dayText.text);
                 Assert.StartsWith("08:", hud.timeText.text);
                 string shown = Since(screen, "[dayText] Day: 2");
                 Assert.Contains("[Info] *** Don't forget to save your game.", shown);
+                Assert.Contains("[infoText] First Day", shown);
                 Bill rent = Game.billController.bills.Find(b => b.type == BillType.Rent);
                 Assert.Equal("Rent", rent.uiElement.billName.text);
                 Assert.Equal("Due in 3<color=green> - $10</color>", rent.uiElement.amount.text);
@@ -79,22 +86,17 @@ namespace Tests
                 Assert.InRange(electricity.cost, 10f, 19f);
                 Assert.Equal(3, electricity.daysLeft);
                 Host.Output = TextWriter.Null;
-            }
-        }
 
-        // The day, the open sign and the day's bills come back with a saved cafe.
-        [Fact]
-        public void TheDayTheOpenSignAndTheBillsComeBackAfterSaveAndLoad()
-        {
-            using (Session session = new Session())
-            {
-                ReadyCafe(session);
-                Host.Output = TextWriter.Null;
-                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 150);
+                // Developer key 4 stops the clock; pressed again, it runs it at 30 minutes a day (48 game minutes a minute).
+                string time = hud.timeText.text;
+                session.Run("press digit4", "wait 60");
+                Assert.Equal(time, hud.timeText.text);
+                session.Run("press digit4", "wait 60");
+                Assert.InRange((TimeSpan.Parse(hud.timeText.text) - TimeSpan.Parse(time)).TotalMinutes, 47, 49);
+
                 session.Run("look OpenCloseSign", "press e", "wait 1");
                 session.SaveAtTheBed(2);
-                session.Restart();
-                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot2", "wait 1");
+                Load(session, 2);
                 Assert.Equal("Day: 2", Game._gameUIController.dayText.text);
                 Assert.True(Game.cafeController.cafeAvailability);
                 Assert.Equal(2, Game.billController.bills.Count);
@@ -102,13 +104,13 @@ namespace Tests
             }
         }
 
+        // The sun, the ambient light and the fog follow the clock from noon into the night.
         [Fact]
         public void TheSunAndSkyFollowTheClockIntoTheNight()
         {
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
                 Light sun = GameObject.Find("Directional Light").GetComponent<Light>();
                 Until(session, () => Game._gameUIController.timeText.text.StartsWith("12:"), 60);
                 Assert.Equal(1.5f, sun.intensity);
@@ -119,17 +121,23 @@ namespace Tests
             }
         }
 
-        // With the clock stopped (developer key 4) and the cafe open, passers-by come only from popularity
-        // level 2 (developer key 2): one lingers at a spot on the pavement or at a free chair, then goes.
+        // The body guard upgrade, bought on the tablet, brings him to his post, also in the saved cafe. With the clock
+        // stopped (developer key 4) and the cafe open, passers-by come only from popularity level 2 (developer key 2):
+        // one lingers at a spot on the pavement, where the guard knocks him down, or at a free chair, where he is left
+        // alone and goes; either way the passers-by list empties.
         [Fact]
-        public void PassersByComeFromLevelTwoLingerAndGo()
+        public void PassersByComeFromLevelTwoAndTheBodyGuardChasesThoseNearHisPost()
         {
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
+                session.Run("look CafeScreen", "press e", "wait 0.5", "click UpgradesTabButton", "click BuyUpgrade_BodyGuardUpgrade1", "click CloseTabletButton");
+                Assert.True(GameObject.Find("BodyGuard").activeInHierarchy);
+                session.SaveAtTheBed(2);
+                Load(session, 2);
+                Assert.True(GameObject.Find("BodyGuard").activeInHierarchy);
                 NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "look OpenCloseSign", "press e", "wait 600");
+                session.Run("press digit4", "wait 600");
                 Assert.Empty(passers.nonCustomers);
 
                 session.Run("press digit2");
@@ -138,28 +146,6 @@ namespace Tests
                 session.Run("wait 1");
                 Until(session, () => !passer.isCustomerMoving, 60);
                 Assert.False(passer.isCustomerLeaving);
-                Until(session, () => passer == null, 200);
-                Assert.True(passer == null);
-                Assert.Empty(passers.nonCustomers);
-            }
-        }
-
-        // Once the body guard upgrade brings him in, the guard knocks down a passer-by who lingers on the
-        // pavement near his post; one who sits on a chair is left alone.
-        [Fact]
-        public void TheBodyGuardChasesAPasserByLingeringNearHisPost()
-        {
-            using (Session session = new Session())
-            {
-                ReadyCafe(session);
-                Host.Output = TextWriter.Null;
-                Game.environmentUpgradeSystem.UpgradeBodyGuardLevel(0);
-                NonCustomerManager passers = Game.nonCustomerManager;
-                session.Run("press digit4", "press digit2", "look OpenCloseSign", "press e");
-                Until(session, () => passers.nonCustomers.Count > 0, 6000);
-                Customer passer = passers.nonCustomers[0];
-                session.Run("wait 1");
-                Until(session, () => !passer.isCustomerMoving, 60);
                 Until(session, () => passer.damageHandler.isDead || passer == null, 200);
                 Assert.Equal(passer.isNonCustomerActivated, passer.damageHandler.isDead);
                 session.Run("wait 4");
@@ -175,22 +161,28 @@ namespace Tests
             using (Session session = new Session())
             {
                 ReadyCafe(session);
-                Host.Output = TextWriter.Null;
                 CarParkingManager cars = Game.carParkingManager;
-                session.Run("press digit4", "look OpenCloseSign", "press e");
-                Until(session, () => cars.carParkings.Count > 0, 3000);
-                Customer car = cars.carParkings[0];
+                // A guest or driver come during the tutorial waits with no timer (Customer.StartDeliverTimeExpire) and
+                // fills the cafe (level 1: one guest); closing time sends them off. The next morning the player opens
+                // the cafe and stops the clock.
+                Until(session, () => Game._gameUIController.dayText.text.EndsWith("2"), 200);
+                session.Run("look OpenCloseSign", "press e", "press digit4");
+                Assert.True(Game.cafeController.cafeAvailability);
+                List<Customer> earlier = new List<Customer>(cars.carParkings);
+                Until(session, () => cars.carParkings.Exists(c => !earlier.Contains(c)), 3000);
+                Customer car = cars.carParkings.Find(c => !earlier.Contains(c));
+                TargetPositions spot = cars.targetPositions[car.customerManagerTargetPositionIndex];
                 BaristaQueue line = Game.customerManager.GetQueue(0);
                 Until(session, () => line.baristaQueue.Exists(c => c.parkedCar == car), 30);
                 Customer driver = line.baristaQueue.Find(c => c.parkedCar == car);
                 Assert.NotNull(driver.CustomerOrder);
                 Assert.NotNull(driver.TargetPosition);
                 Assert.True(Object.FindObjectOfType<GateDoor>().lastDoorOpenedTime > 0f);
-                Assert.True(cars.targetPositions[0].isFull);
+                Assert.True(spot.isFull);
 
                 Until(session, () => car == null, 300);
                 Assert.True(car == null && driver == null);
-                Assert.False(cars.targetPositions[0].isFull);
+                Assert.False(spot.isFull);
             }
         }
 
