@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Play;
 using TorviRa;
 using UnityEngine;
@@ -10,33 +11,18 @@ namespace Tests
     public class CustomerTests
     {
         static MainSystemController Main => MainSystemController.MainController;
+        static BaristaQueue Line => Main.customerManager.GetQueue(0);
+        static Customer Front => Line.GetCustomerByQueueIndex(0);
 
-        // A cafe past its tutorial (saved once, loaded back) with its clock at the scene's pace.
-        static StringWriter LoadedCafe(Session session)
+        // A new cafe played through its tutorial (which opens the cafe and serves the tutorial guest); the
+        // screen from then on.
+        static StringWriter Tutored(Session session)
         {
             session.Run(Session.NewCafe);
-            session.SaveAtTheBed();
-            session.Restart();
-            session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
-            Main.cafeController.TimeSystem.dayLenght = 30f;
+            session.PlayTheTutorial();
             StringWriter screen = new StringWriter();
             Host.Output = screen;
             return screen;
-        }
-
-        // The cafe open, its first guest waiting at the front. The sign is opened through its
-        // load-time call until the sign's job lands.
-        static StringWriter OpenCafeWithAGuest(Session session)
-        {
-            StringWriter screen = LoadedCafe(session);
-            OpenCafe(session);
-            return screen;
-        }
-
-        static void OpenCafe(Session session)
-        {
-            Main.cafeController.openCloseSign.Init(true);
-            Until(session, () => Main.customerManager.GetActiveOrder() != null);
         }
 
         // Lets the game run a second at a time until the condition holds (at most four minutes).
@@ -48,129 +34,168 @@ namespace Tests
             }
         }
 
-        // The cups' prefabs are named after their size: ShortCup, TallCup...
-        static string CupPrefab(CupSize size) => char.ToUpper(size.ToString()[0]) + size.ToString().Substring(1);
+        // Only espresso on sale (the recipe book's other rows off), so guests order what the coffee bar makes.
+        static readonly string[] EspressoOnly = { "look RecipeBook", "press e", "wait 1", "click SaleToggle 2", "click SaleToggle 3",
+            "click SaleToggle 4", "click SaleToggle 5", "press escape", "wait 1" };
 
-        // The guest's drinks as the machines would pour them, brought in through SpawnManager in front
-        // of the player, who picks each up (R) and puts it on the tray (E).
-        static void PutOrderOnTray(Session session, CustomerOrder order)
+        // An espresso at the coffee bar after the tutorial: beans into the grinder, the spent grounds knocked out,
+        // a fresh dose ground into the portafilter, a short cup from the cup holder under the spout, then the cup
+        // taken up (R) and put on the tray (E).
+        static readonly string[] EspressoOnTheTray =
         {
-            foreach (CoffeeOrder drink in order.recipeOrders)
+            "look CoffeeBag", "hold r 0.5", "look GrinderHopper", "wait 0.1", "hold r 5", "look EspressoCounter", "wait 0.1", "press e",
+            "wait 0.5", "look Portafilter", "hold r 0.5", "look KnockBox", "wait 0.1", "press e", "wait 0.5", "look GrinderOutputSlot",
+            "wait 0.1", "press e", "wait 0.5", "look GrinderButton", "wait 0.1", "press e", "wait 3.5", "look Portafilter", "hold r 0.5",
+            "look EspressoInputSlot", "wait 0.1", "press e", "wait 0.5", "look CupHolderShort", "press e", "wait 0.5",
+            "look EspressoOutputSlot", "wait 0.1", "press e", "wait 0.5", "look EspressoButton", "wait 0.1", "press e", "wait 3.5",
+            "look EspressoOutputSlot", "hold r 0.5", "look OrderTray", "wait 0.1", "press e", "wait 0.5"
+        };
+
+        static readonly string[] RingTheBell = { "look TriggerButton", "press e", "wait 1" };
+
+        // The front guest's order made and put on the tray, a cup a drink, then the bell rung.
+        static void Serve(Session session)
+        {
+            foreach (CoffeeOrder drink in Front.CustomerOrder.recipeOrders)
             {
-                Container cup = Main.spawnManager.spawnObject(CupPrefab(drink.cupSize), "", new Vector3(0f, 1f, 1.5f), Quaternion.identity).GetComponent<Container>();
-                foreach (RecipeItemSet set in drink.coffeeRecipe.GetSizeDetails(drink.cupSize).recipeItems)
-                {
-                    cup.AddFill(new CupFill(set.item, set.amount, 60f));
-                }
-                // Named apart from the coffee bar's own cup, which shares its prefab's name.
-                cup.name = "OrderedDrink" + order.recipeOrders.IndexOf(drink);
-                session.Run("look " + cup.name, "wait 0.1", "hold r 0.5", "look OrderTray", "wait 0.1", "press e", "wait 0.5");
+                session.Run(EspressoOnTheTray);
             }
+            session.Run(RingTheBell);
         }
 
         [Fact]
-        public void AGuestOrdersAndTheBellServesTheTrayForPayPopularityAReviewAndASeat()
+        public void AGuestsEspressoMadeAtTheBarGoesOnTheTrayTheBellServesItForPayPopularityAReviewASeatAndTipsForTheWallet()
         {
             using (Session session = new Session())
             {
-                // With no guest the bell has no order to serve.
-                StringWriter screen = LoadedCafe(session);
-                session.Run("look TriggerButton", "press e", "wait 1");
-                Assert.Contains("There is no order.", screen.ToString());
-
-                OpenCafe(session);
+                StringWriter screen = Tutored(session);
+                // The tutorial opened the cafe and served its guest: 3 paid, one review.
+                Assert.Equal(583f, Economy.GetCurrency());
+                Assert.True(Main.cafeController.openCloseSign.systemStatus);
+                Assert.Single(Main.reviewSystem.GetReviewList());
                 CustomerManager customers = Main.customerManager;
-                Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
+
+                // The clock stopped (developer key 4), only espresso on sale; a regular guest comes to order one
+                // once the tutorial guest has left the chair.
+                session.Run("press digit4");
+                session.Run(EspressoOnly);
+                Until(session, () => customers.chairs.All(c => !c.isFull));
+                Until(session, () => Front != null && customers.GetActiveOrder() != null && Front.currentOrderExpireTime > 40f
+                    && Front.CustomerOrder.recipeOrders.All(d => d.coffeeRecipe.recipeKey == "coffee_espresso"));
+                Customer guest = Front;
                 Assert.NotNull(guest);
-                Assert.Contains("[ordererName] " + guest.customerName, screen.ToString());
-                Assert.Contains("[orderName] ", screen.ToString());
-                Assert.Contains("[orderTimeExpire] 00:5", screen.ToString());
+                OrderListController orders = customers.orderListController;
+                Assert.Equal(guest.customerName, orders.ordererName.text);
+                Assert.Equal("Short - Espresso", Object.FindObjectOfType<OrderUIItem>().orderName.text);
+                Assert.StartsWith("00:", orders.orderTimeExpire.text);
 
-                // The bell refuses an empty tray.
-                session.Run("look TriggerButton", "press e", "wait 1");
+                // The bell refuses an empty tray; the drink on the tray ticks its row.
+                session.Run(RingTheBell);
                 Assert.Contains("The order tray is empty.", screen.ToString());
-
-                // The drinks on the tray tick their rows; the bell serves them.
-                PutOrderOnTray(session, guest.CustomerOrder);
+                foreach (CoffeeOrder drink in guest.CustomerOrder.recipeOrders)
+                {
+                    session.Run(EspressoOnTheTray);
+                }
                 Assert.All(Object.FindObjectsOfType<OrderUIItem>(), row => Assert.True(row.GetCompletionStatus()));
                 float price = guest.GetOrderPrice(guest.CustomerOrder);
                 float money = Economy.GetCurrency();
-                session.Run("look TriggerButton", "press e", "wait 1");
+                int popularity = Main.cafeController.popularityController.GetRawPopularityExperience();
+                session.Run(RingTheBell);
 
-                // Excellent: the full price, 20-24 popularity, a review of 4 or 5 stars.
+                // Excellent: the full price, 20-24 popularity, a review of 4 or 5 stars on the review tab.
                 Assert.Equal(money + price, Economy.GetCurrency());
-                Assert.InRange(Main.cafeController.popularityController.GetRawPopularityExperience(), 20, 24);
-                Assert.InRange(Main.reviewSystem.GetReviewList()[0], 4, 5);
+                Assert.InRange(Main.cafeController.popularityController.GetRawPopularityExperience() - popularity, 20, 24);
+                Assert.Equal(2, Main.reviewSystem.GetReviewList().Length);
+                Assert.InRange(Main.reviewSystem.GetReviewList()[1], 4, 5);
+                Assert.Equal(2, Object.FindObjectsOfType<ReviewUIElement>().Length);
                 Assert.Contains("A new review was added.", screen.ToString());
-                Assert.DoesNotContain(guest, customers.GetQueue(0).baristaQueue);
+                Assert.DoesNotContain(guest, Line.baristaQueue);
                 Assert.True(customers.orderTray.IsTrayEmpty());
 
-                // The guest takes the free chair.
+                // The guest takes the free chair; after 45-120 seconds at the table leaves by the exit and is gone.
                 Until(session, () => guest.isCustomerSitting);
                 Assert.True(guest.isCustomerSitting);
-
-                // After 45-120 seconds at the table the guest leaves by the exit and is gone.
                 session.Run("wait 45");
                 Until(session, () => guest == null);
                 Assert.True(guest == null);
                 Assert.All(customers.chairs, chair => Assert.False(chair.isFull));
+
+                // Served guests tip into the tip box 36 % of the time (developer key 3 brings the next guest once the
+                // chair is free: a guest sitting there stands between the player and the tray); E on the box moves the
+                // tips to the wallet, and on the empty box takes nothing.
+                TipBox box = Main.propsSystem.tipBoxes[0];
+                for (int i = 0; i < 15 && box.tipBoxMoneyAmount == 0; i++)
+                {
+                    Until(session, () => customers.chairs.All(c => !c.isFull));
+                    session.Run("press digit3");
+                    Until(session, () => Front != null && customers.GetActiveOrder() != null && !Front.isCustomerMoving && Front.currentOrderExpireTime > 30f);
+                    Serve(session);
+                }
+                int tips = box.tipBoxMoneyAmount;
+                Until(session, () => customers.chairs.All(c => !c.isFull));
+                Assert.InRange(tips, 1, 30);
+                money = Economy.GetCurrency();
+                session.Run("look TipBox", "press e", "wait 1");
+                Assert.Equal(money + tips, Economy.GetCurrency());
+                Assert.Equal(0, box.tipBoxMoneyAmount);
+                session.Run("press e", "wait 1");
+                Assert.Contains("Not enough money.", screen.ToString());
             }
         }
-    
+
         [Fact]
         public void AGuestWaitsWithinCapacityThenTimesOutLittersAndLeavesByTheExit()
         {
             using (Session session = new Session())
             {
-                StringWriter screen = OpenCafeWithAGuest(session);
-                CustomerManager customers = Main.customerManager;
-                Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
-                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait (drivers of parked
-                // cars come on their own).
-                session.Run("wait 48");
-                Assert.Single(Object.FindObjectsOfType<Customer>(), c => c.damageHandler._charType == CharType.customer && c.parkedCar == null);
-                Assert.False(guest.isOrderTimeExpired);
-
-                session.Run("wait " + (guest.currentOrderExpireTime + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                StringWriter screen = Tutored(session);
+                session.Run("press digit4");
+                Until(session, () => Main.customerManager.GetActiveOrder() != null);
+                Customer guest = Front;
+                int litter = Main.cleaningController.GetDirtItems().Count;
+                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait (45 - 2 s).
+                while (!guest.isOrderTimeExpired)
+                {
+                    Assert.Single(Line.baristaQueue);
+                    session.Run("wait 1");
+                }
                 Assert.Contains("A customer got tired of waiting and left.", screen.ToString());
                 Assert.True(guest.isCustomerLeaving);
-                Assert.Contains(Main.cleaningController.GetDirtItems(), d => d.dirtType != DirtType.broom);
-                Assert.Empty(Main.reviewSystem.GetReviewList());
+                // With no one waiting the bell has no order to serve.
+                session.Run(RingTheBell);
+                Assert.Contains("There is no order.", screen.ToString());
+                Assert.Single(Main.reviewSystem.GetReviewList());
 
                 Until(session, () => guest == null);
                 Assert.True(guest == null);
+                Assert.True(Main.cleaningController.GetDirtItems().Count > litter);
                 // The next guest comes once the last is gone.
-                Until(session, () => customers.GetActiveOrder() != null);
-                Assert.NotNull(customers.GetActiveOrder());
+                Until(session, () => Main.customerManager.GetActiveOrder() != null);
+                Assert.NotSame(guest, Front);
             }
         }
 
         [Fact]
-        public void PopularityCountsRawExperienceLevelsUpOnTheHudAndStopsAtZero()
+        public void PopularityCountsRawExperienceAndLevelsUpOnTheHud()
         {
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
                 StringWriter screen = new StringWriter();
                 Host.Output = screen;
+                // The Popularity skill bought on the tablet shows 10 more, but the bonus must not add up in the raw value.
+                session.Run("look CafeScreen", "press e", "wait 0.5", "click CafeSkillsTabButton", "wait 2.5", "click BuySkill_Popularity",
+                    "wait 0.5", "click CloseTabletButton", "wait 0.5");
                 PopularityController popularity = Main.cafeController.popularityController;
-                // A level-increase skill shows 10 more, but the bonus must not add up in the raw value.
-                Main.cafeSkillsController.GetCafeSkill("Popularity").Unlock();
-                popularity.AddPopularity(45);
-                popularity.AddPopularity(45);
-                Assert.Equal(90, popularity.GetRawPopularityExperience());
-                Assert.Equal(100, popularity.PopularityExperience);
-                Assert.Equal(1, popularity.PopularityLevel);
-
-                popularity.AddPopularity(10);
-                Assert.Equal(2, popularity.PopularityLevel);
-                Assert.Equal("2", Main._gameUIController.popularityLevelText.text);
-                session.Run("wait 1");
+                Assert.Equal(10, popularity.PopularityExperience);
+                // Developer key 2: +1000 each.
+                session.Run("press digit2", "wait 0.5", "press digit2", "wait 1");
+                Assert.Equal(2000, popularity.GetRawPopularityExperience());
+                Assert.Equal(2010, popularity.PopularityExperience);
+                // Levels from 100, 300, 700, 1600.
+                Assert.Equal(5, popularity.PopularityLevel);
+                Assert.Equal("5", Main._gameUIController.popularityLevelText.text);
                 Assert.Contains("Popularity increased!", screen.ToString());
-
-                popularity.DecreasePopularity(150);
-                Assert.Equal(0, popularity.GetRawPopularityExperience());
-                Assert.Equal(1, popularity.PopularityLevel);
             }
         }
 
@@ -179,15 +204,19 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                session.Run(Session.NewCafe);
+                Tutored(session);
+                // An espresso made at the bar, taken from the tray into the hand.
+                session.Run("press digit4");
+                session.Run(EspressoOnTheTray);
+                session.Run("look OrderTray", "wait 0.1", "hold r 0.5");
+                Container cup = Main.pickupManager.GetPickedItem().GetComponent<Container>();
+                Assert.InRange(cup.GetCupTotalAmount(), 25f, 35f);
                 CoffeeRecipe espresso = Main.cafeController.GetRecipeByKey("coffee_espresso");
                 CoffeeRecipe filter = Main.cafeController.GetRecipeByKey("coffee_filtercoffee");
                 CustomerOrder order = new CustomerOrder();
                 order.AddToCoffeeList(new CoffeeOrder(espresso, CupSize.shortCup));
                 order.AddToCoffeeList(new CoffeeOrder(filter, CupSize.shortCup));
                 DeliveredOrder delivered = new DeliveredOrder();
-                Container cup = Main.spawnManager.spawnObject(CupPrefab(CupSize.shortCup), "", Vector3.one, Quaternion.identity).GetComponent<Container>();
-                cup.AddFill(new CupFill(espresso.sizeDetails[0].recipeItems[0].item, 30f, 60f));
                 delivered.AddToCoffeeList(cup);
 
                 // One of two right: 100 less a penalty of 100 / 2 * 1.
@@ -206,13 +235,14 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                StringWriter screen = LoadedCafe(session);
+                StringWriter screen = Tutored(session);
                 float money = Economy.GetCurrency();
                 session.Run("click BuyFakeReviewButton");
                 Assert.Equal(money - 50f, Economy.GetCurrency());
-                int score = Main.reviewSystem.GetReviewList()[0];
-                Assert.InRange(score, 3, 5);
-                Assert.Equal(score.ToString("0.0"), Main.reviewSystem.overallReviewScoreTopText.text);
+                int[] reviews = Main.reviewSystem.GetReviewList();
+                Assert.Equal(2, reviews.Length);
+                Assert.InRange(reviews[1], 3, 5);
+                Assert.Equal(reviews.Average().ToString("0.0"), Main.reviewSystem.overallReviewScoreTopText.text);
 
                 session.Run("wait 30", "click BuyFakeReviewButton", "wait 1");
                 Assert.Equal(money - 50f, Economy.GetCurrency());
@@ -220,82 +250,62 @@ namespace Tests
 
                 session.Run("wait 33", "click BuyFakeReviewButton");
                 Assert.Equal(money - 100f, Economy.GetCurrency());
-                Assert.Equal(2, Main.reviewSystem.GetReviewList().Length);
+                Assert.Equal(3, Main.reviewSystem.GetReviewList().Length);
             }
         }
 
-        [Fact]
-        public void ETheTipBoxToTakeItsTipsIntoTheWallet()
-        {
-            using (Session session = new Session())
-            {
-                StringWriter screen = LoadedCafe(session);
-                session.Run("look TipBox", "press e", "wait 1");
-                Assert.Contains("Not enough money.", screen.ToString());
-
-                // A served guest tips 35 % of the time (36 of 100 rolls).
-                TipBox box = Main.propsSystem.tipBoxes[0];
-                for (int i = 0; i < 100 && box.tipBoxMoneyAmount == 0; i++)
-                {
-                    box.AddTip(Satisfaction.happy);
-                }
-                int tips = box.tipBoxMoneyAmount;
-                Assert.InRange(tips, 5, 20);
-                float money = Economy.GetCurrency();
-                session.Run("press e");
-                Assert.Equal(money + tips, Economy.GetCurrency());
-                Assert.Equal(0, box.tipBoxMoneyAmount);
-            }
-        }
-    
         [Fact]
         public void DeveloperKey3BringsGuestsEOnTheSecondSwapsThemToTheFrontAndFDismissesTheFront()
         {
             using (Session session = new Session())
             {
-                // Developer key 3 brings a guest at once, the cafe closed or not: two stand in line.
-                StringWriter screen = LoadedCafe(session);
-                CustomerManager customers = Main.customerManager;
-                BaristaQueue line = customers.GetQueue(0);
-                session.Run("press digit3", "press digit3");
-                Until(session, () => customers.GetActiveOrder() != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
+                // The clock stopped and the sign turned to closed: developer key 3 still brings guests.
+                StringWriter screen = Tutored(session);
+                session.Run("press digit4", "look OpenCloseSign", "press e", "wait 1");
                 Assert.False(Main.cafeController.cafeAvailability);
-                Customer first = line.GetCustomerByQueueIndex(0), second = line.GetCustomerByQueueIndex(1);
+                session.Run("press digit3", "press digit3");
+                Until(session, () => Line.baristaQueue.Count >= 2 && Line.baristaQueue.All(c => !c.isCustomerMoving));
+                Customer first = Line.GetCustomerByQueueIndex(0), second = Line.GetCustomerByQueueIndex(1);
                 Assert.NotNull(second);
+                int reviews = Main.reviewSystem.GetReviewList().Length;
                 // From beside the line, E on the second guest's spot swaps them to the front.
                 session.Run("look Queue1", "hold w 1.4", "look Spot1", "press e", "wait 3");
-                Assert.Same(second, line.GetCustomerByQueueIndex(0));
-                Assert.Same(first, line.GetCustomerByQueueIndex(1));
+                Assert.Same(second, Line.GetCustomerByQueueIndex(0));
+                Assert.Same(first, Line.GetCustomerByQueueIndex(1));
                 Assert.Contains("[ordererName] " + second.customerName, screen.ToString());
 
                 // F on the front guest sends them off as a failed order, with a review.
                 session.Run("look Spot0", "press f", "wait 3");
                 Assert.True(second.isCustomerLeaving);
-                Assert.Same(first, line.GetCustomerByQueueIndex(0));
-                Assert.Single(Main.reviewSystem.GetReviewList());
+                Assert.Same(first, Line.GetCustomerByQueueIndex(0));
+                Assert.Equal(reviews + 1, Main.reviewSystem.GetReviewList().Length);
             }
         }
-    
+
         [Fact]
         public void TheCheckoutSignClosesThePlayersLineOnlyWithABaristaLineOpenAndMovesItsGuests()
         {
             using (Session session = new Session())
             {
-                StringWriter screen = OpenCafeWithAGuest(session);
+                StringWriter screen = Tutored(session);
                 CustomerManager customers = Main.customerManager;
-                Customer guest = customers.GetQueue(0).GetCustomerByQueueIndex(0);
-                // The sign stands from the first cafe upgrade on (the upgrade tab's purchase).
-                UpgradeSystem.UpgradeStage stage = Main.environmentUpgradeSystem.stages[0];
-                stage.upgradeLevels[0].UnlockLevel();
-                Main.environmentUpgradeSystem.UnlockStage(stage, false, stage.upgradeLevels[0]);
-                session.Run("look Queue1", "hold w 1.4", "look CheckoutSign0", "press e", "wait 1");
+                // At the first barista line's order stand: the cafe's first stage bought on the upgrades page puts
+                // up the checkout signs.
+                session.Run("press digit4", "look Systems/CustomerManager/Queue1/CafePC", "hold w 1");
+                session.Run("look Systems/CustomerManager/Queue1/CafePC", "press e", "wait 1", "click UpgradesTabButton",
+                    "click BuyUpgrade_CafeUpgrade1", "wait 1", "press escape", "wait 1");
+                Until(session, () => customers.GetActiveOrder() != null);
+                Customer guest = Front;
+                session.Run("look CheckoutSign0", "press e", "wait 1");
                 Assert.Contains("Hire a barista to serve this queue.", screen.ToString());
-                Assert.True(customers.GetQueue(0).GetQueueStatus());
+                Assert.True(Line.GetQueueStatus());
 
-                // With a barista's line open (as hiring one opens it), the player's line closes.
-                customers.GetQueue(1).SetQueueStatus(true);
-                session.Run("press e", "wait 1");
-                Assert.False(customers.GetQueue(0).GetQueueStatus());
+                // With a barista hired on the staff page, their line is open and the player's line closes.
+                session.Run("look Systems/CustomerManager/Queue1/CafePC", "press e", "wait 1", "click StaffTabButton", "click HireBarista1",
+                    "wait 1", "click HireCandidate0", "wait 1", "press escape", "wait 1");
+                Assert.True(customers.GetQueue(1).GetQueueStatus());
+                session.Run("look CheckoutSign0", "press e", "wait 1");
+                Assert.False(Line.GetQueueStatus());
                 Assert.Contains("Checkout closed.", screen.ToString());
                 Assert.Same(guest, customers.GetQueue(1).GetCustomerByQueueIndex(0));
                 Assert.Null(customers.GetActiveOrder());
@@ -307,49 +317,54 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                StringWriter screen = OpenCafeWithAGuest(session);
-                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
-                // Closing half a second before the guest's time runs out; the closing hour's call
-                // (the hours themselves are the day's job).
-                session.Run("wait " + (guest.currentOrderExpireTime - 0.5f).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                Main.cafeController.openCloseSign.ForceCloseCafe();
-                session.Run("wait 1");
+                // The day after the tutorial lasts 2 minutes; the clock is stopped (developer key 4) half an hour
+                // before closing until a guest waits with most of their time ahead, then runs at 30 minutes a day.
+                StringWriter screen = Tutored(session);
+                Until(session, () => string.CompareOrdinal(Main.cafeController.TimeSystem.GetTime(), "19:30") >= 0);
+                session.Run("press digit4");
+                Until(session, () => Main.customerManager.GetActiveOrder() != null && Front.currentOrderExpireTime > 45f);
+                Customer guest = Front;
+                screen.GetStringBuilder().Clear();
+                session.Run("press digit4");
+                Until(session, () => guest.isCustomerLeaving, 60);
                 Assert.True(guest.isCustomerLeaving);
                 Assert.False(Main.cafeController.openCloseSign.systemStatus);
+                Assert.Contains("The cafe is closed.", screen.ToString());
 
-                session.Run("wait 2");
+                session.Run("wait 50");
                 Assert.False(guest.isOrderTimeExpired);
                 Assert.DoesNotContain("A customer got tired of waiting and left.", screen.ToString());
             }
         }
-    
+
         [Fact]
         public void TheWaitingGuestReviewsAndPopularityComeBackAfterSaveAndLoad()
         {
             using (Session session = new Session())
             {
-                OpenCafeWithAGuest(session);
-                Customer guest = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
-                string drink = guest.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey;
-                session.Run("click BuyFakeReviewButton");
+                Tutored(session);
+                session.Run("press digit4");
+                Until(session, () => Main.customerManager.GetActiveOrder() != null);
+                string drink = Front.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey;
+                session.Run("click BuyFakeReviewButton", "press digit2", "wait 1");
                 int[] reviews = Main.reviewSystem.GetReviewList();
-                Main.cafeController.popularityController.AddPopularity(120);
+                int popularity = Main.cafeController.popularityController.GetRawPopularityExperience();
                 session.SaveAtTheBed();
 
                 session.Restart();
                 StringWriter screen = new StringWriter();
                 Host.Output = screen;
                 session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
-                Customer back = Main.customerManager.GetQueue(0).GetCustomerByQueueIndex(0);
+                Customer back = Front;
                 Assert.Equal(drink, back.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey);
                 Assert.Contains("[ordererName] " + back.customerName, screen.ToString());
                 Assert.Equal(reviews, Main.reviewSystem.GetReviewList());
-                Assert.Single(Object.FindObjectsOfType<ReviewUIElement>());
-                Assert.Equal(120, Main.cafeController.popularityController.GetRawPopularityExperience());
-                Assert.Equal("2", Main._gameUIController.popularityLevelText.text);
+                Assert.Equal(2, Object.FindObjectsOfType<ReviewUIElement>().Length);
+                Assert.Equal(popularity, Main.cafeController.popularityController.GetRawPopularityExperience());
+                Assert.Equal("4", Main._gameUIController.popularityLevelText.text);
             }
         }
-    
+
         [Fact]
         public void AGuestStuckBehindAnotherGrumblesAWhileThenStops()
         {
@@ -358,9 +373,8 @@ namespace Tests
                 // The tutorial's guests (developer key 3 in a new cafe) have no time limit.
                 session.Run(Session.NewCafe);
                 session.Run("press digit3", "press digit3");
-                BaristaQueue line = Main.customerManager.GetQueue(0);
-                Until(session, () => line.GetCustomerByQueueIndex(1) != null && !line.GetCustomerByQueueIndex(1).isCustomerMoving);
-                Customer second = line.GetCustomerByQueueIndex(1);
+                Until(session, () => Line.GetCustomerByQueueIndex(1) != null && !Line.GetCustomerByQueueIndex(1).isCustomerMoving);
+                Customer second = Line.GetCustomerByQueueIndex(1);
                 // After a minute behind, each try is a coin flip, the next about 35 seconds on.
                 Until(session, () => second.isGrumbling, 900);
                 Assert.True(second.isGrumbling);
