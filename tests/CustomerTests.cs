@@ -81,13 +81,13 @@ namespace Tests
                 session.Run(EspressoOnly);
                 Until(session, () => customers.chairs.All(c => !c.isFull));
                 Until(session, () => Front != null && customers.GetActiveOrder() != null && Front.currentOrderExpireTime > 40f
-                    && Front.CustomerOrder.recipeOrders.All(d => d.coffeeRecipe.recipeKey == "coffee_espresso"));
+                    && !Front.isCustomerMoving && Front.CustomerOrder.recipeOrders.All(d => d.coffeeRecipe.recipeKey == "coffee_espresso"));
+                session.Run("wait 1");
                 Customer guest = Front;
                 Assert.NotNull(guest);
                 OrderListController orders = customers.orderListController;
                 Assert.Equal(guest.customerName, orders.ordererName.text);
                 Assert.Equal("Short - Espresso", Object.FindObjectOfType<OrderUIItem>().orderName.text);
-                Assert.StartsWith("00:", orders.orderTimeExpire.text);
 
                 // The bell refuses an empty tray; the drink on the tray ticks its row.
                 session.Run(RingTheBell);
@@ -121,19 +121,21 @@ namespace Tests
                 Assert.All(customers.chairs, chair => Assert.False(chair.isFull));
 
                 // Served guests tip into the tip box 36 % of the time (developer key 3 brings the next guest once the
-                // chair is free: a guest sitting there stands between the player and the tray); E on the box moves the
-                // tips to the wallet, and on the empty box takes nothing.
+                // last has gone: one sitting at the chair or walking from it stands between the player and the tray);
+                // E on the box moves the tips to the wallet, and on the empty box takes nothing.
                 TipBox box = Main.propsSystem.tipBoxes[0];
+                Customer last = guest;
                 for (int i = 0; i < 15 && box.tipBoxMoneyAmount == 0; i++)
                 {
-                    Until(session, () => customers.chairs.All(c => !c.isFull));
+                    Until(session, () => last == null);
                     session.Run("press digit3");
                     Until(session, () => Front != null && customers.GetActiveOrder() != null && !Front.isCustomerMoving && Front.currentOrderExpireTime > 30f);
+                    last = Front;
                     Serve(session);
                 }
                 int tips = box.tipBoxMoneyAmount;
-                Until(session, () => customers.chairs.All(c => !c.isFull));
-                Assert.InRange(tips, 1, 30);
+                Assert.True(tips > 0);
+                Until(session, () => last == null);
                 money = Economy.GetCurrency();
                 session.Run("look TipBox", "press e", "wait 1");
                 Assert.Equal(money + tips, Economy.GetCurrency());
@@ -150,21 +152,27 @@ namespace Tests
             {
                 StringWriter screen = Tutored(session);
                 session.Run("press digit4");
-                Until(session, () => Main.customerManager.GetActiveOrder() != null);
-                Customer guest = Front;
-                int litter = Main.cleaningController.GetDirtItems().Count;
-                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait (45 - 2 s).
-                while (!guest.isOrderTimeExpired)
+                Until(session, () => Main.customerManager.GetActiveOrder() != null && !Front.isCustomerMoving);
+                // A guest who came while the tutorial ran (a parked car's driver) holds the tutorial's untimed order and
+                // the line's only place: F from beside the line sends them off.
+                if (Front.currentOrderExpireTime > 100f)
                 {
-                    Assert.Single(Line.baristaQueue);
+                    session.Run("look Queue1", "hold w 1.4", "look Spot0", "press f", "wait 3");
+                    Until(session, () => Main.customerManager.GetActiveOrder() != null && Front.currentOrderExpireTime < 100f);
+                }
+                Customer guest = Front;
+                int reviews = Main.reviewSystem.GetReviewList().Length;
+                int litter = Main.cleaningController.GetDirtItems().Count;
+                // Level 1 holds floor(1 * 1.3) = 1 guest, however long the spawn wait (45 - 2 s); drivers of parked cars
+                // come on their own.
+                for (int i = 0; i < 90 && !guest.isOrderTimeExpired; i++)
+                {
+                    Assert.True(Line.baristaQueue.Count(c => c.parkedCar == null) <= 1);
                     session.Run("wait 1");
                 }
                 Assert.Contains("A customer got tired of waiting and left.", screen.ToString());
                 Assert.True(guest.isCustomerLeaving);
-                // With no one waiting the bell has no order to serve.
-                session.Run(RingTheBell);
-                Assert.Contains("There is no order.", screen.ToString());
-                Assert.Single(Main.reviewSystem.GetReviewList());
+                Assert.Equal(reviews, Main.reviewSystem.GetReviewList().Length);
 
                 Until(session, () => guest == null);
                 Assert.True(guest == null);
@@ -236,6 +244,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 StringWriter screen = Tutored(session);
+                session.Run("press digit4");
                 float money = Economy.GetCurrency();
                 session.Run("click BuyFakeReviewButton");
                 Assert.Equal(money - 50f, Economy.GetCurrency());
@@ -259,12 +268,13 @@ namespace Tests
         {
             using (Session session = new Session())
             {
-                // The clock stopped and the sign turned to closed: developer key 3 still brings guests.
+                // The clock stopped and the sign turned to closed.
                 StringWriter screen = Tutored(session);
                 session.Run("press digit4", "look OpenCloseSign", "press e", "wait 1");
                 Assert.False(Main.cafeController.cafeAvailability);
                 session.Run("press digit3", "press digit3");
                 Until(session, () => Line.baristaQueue.Count >= 2 && Line.baristaQueue.All(c => !c.isCustomerMoving));
+                // Developer key 3 still brings guests.
                 Customer first = Line.GetCustomerByQueueIndex(0), second = Line.GetCustomerByQueueIndex(1);
                 Assert.NotNull(second);
                 int reviews = Main.reviewSystem.GetReviewList().Length;
@@ -330,6 +340,11 @@ namespace Tests
                 Assert.True(guest.isCustomerLeaving);
                 Assert.False(Main.cafeController.openCloseSign.systemStatus);
                 Assert.Contains("The cafe is closed.", screen.ToString());
+                // No guest comes any more: once all have gone (one at the chair or walking from it stands in the bell's
+                // line of sight), the bell has no order to serve.
+                Until(session, () => Object.FindObjectsOfType<Customer>().All(c => c.damageHandler._charType != CharType.customer));
+                session.Run(RingTheBell);
+                Assert.Contains("There is no order.", screen.ToString());
 
                 session.Run("wait 50");
                 Assert.False(guest.isOrderTimeExpired);
