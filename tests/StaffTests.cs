@@ -170,11 +170,15 @@ namespace Tests
                 session.Run(OpenStaffPage);
                 session.Run(BuyStages(1));
                 session.Run("click HireBarista1", "wait 1", "click HireCandidate0", "wait 3", "press escape", "wait 1");
-                // The player's own checkout closed at its sign, a guest (developer key 3) queues in the barista's line.
-                session.Run("look CheckoutSign0", "press e", "wait 1", "press digit3", "wait 1");
-                Customer guest = Line1.baristaQueue.Last();
-                // A guest still on the way from the tutorial's car park may be served first.
-                int served = Line1.baristaQueue.IndexOf(guest) + 1;
+                // The player's own checkout closed at its sign; a guest still waiting from the tutorial's car park moves
+                // to the barista and is served first; then a guest (developer key 3) queues alone in the barista's line.
+                session.Run("look CheckoutSign0", "press e", "wait 1");
+                for (int i = 0; i < 30 && Line1.baristaQueue.Count > 0; i++)
+                {
+                    session.Run("wait 5");
+                }
+                session.Run("press digit3", "wait 1");
+                Customer guest = Line1.baristaQueue.Single();
                 float money = Economy.GetCurrency();
                 InventoryItem cup = Main.saveSystem.GetInventoryItemByIdn("shortcup");
                 int cups = Main.warehouseController.GetItemCount(cup);
@@ -189,9 +193,9 @@ namespace Tests
                 Assert.DoesNotContain(guest, Line1.baristaQueue);
                 Assert.True(guest.GetComponent<SatisfactionSystem>().satisfactions[(int)Satisfaction.happy].activeSelf);
                 // A short espresso, $3, paid at 90 % by a happy guest.
-                Assert.Equal(money + 2.7f * served, Economy.GetCurrency(), 2);
-                Assert.Equal(cups - served, Main.warehouseController.GetItemCount(cup));
-                Assert.Equal(bag - 30f * served, beans.fillList[0].GetFillAmount(), 2);
+                Assert.Equal(money + 2.7f, Economy.GetCurrency(), 2);
+                Assert.Equal(cups - 1, Main.warehouseController.GetItemCount(cup));
+                Assert.Equal(bag - 30f, beans.fillList[0].GetFillAmount(), 2);
             }
         }
     }
