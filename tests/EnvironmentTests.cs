@@ -136,9 +136,12 @@ namespace Tests
                 Assert.NotNull(guest);
                 session.Run("wait 5");
                 int reviews = Main.reviewSystem.GetReviewList().Count();
-                // From beside the line, the club out: a swing while stepping up to the guest.
-                string screen = Screen(session, "look Queue1", "hold w 1.4", "look Spot0", "press space", "click ClubButton", "wait 0.5", "look Spot0",
-                    "press e", "wait 0.3", "hold w 0.5", "wait 3");
+                // From beside the line, the club out: a swing while stepping up to the guest (again if the guest stepped aside).
+                string screen = Screen(session, "look Queue1", "hold w 1.4", "look Spot0", "press space", "click ClubButton", "wait 0.5");
+                for (int i = 0; i < 3 && !guest.damageHandler.isDead; i++)
+                {
+                    screen += Screen(session, "look Spot0", "press e", "wait 0.3", "hold w 0.5", "wait 3");
+                }
                 Assert.True(guest.damageHandler.isDead);
                 Assert.Equal(reviews + 1, Main.reviewSystem.GetReviewList().Count());
                 Assert.Contains("[PopMinusNoticeText] -20", screen);
