@@ -20,6 +20,8 @@ namespace Tests
         public Session()
         {
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", m_folder);
+            // The same guests, names and draws on every run.
+            Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
             Host.Boot();
         }
 

@@ -186,9 +186,9 @@ namespace Tests
                 float bag = beans.fillList[0].GetFillAmount();
 
                 // Cups from the stock at the cup holder, beans from the bag, the grinder, the espresso machine, back to the stand.
-                for (int i = 0; i < 30 && Line1.baristaQueue.Contains(guest); i++)
+                for (int i = 0; i < 150 && Line1.baristaQueue.Contains(guest); i++)
                 {
-                    session.Run("wait 5");
+                    session.Run("wait 1");
                 }
                 Assert.DoesNotContain(guest, Line1.baristaQueue);
                 Assert.True(guest.GetComponent<SatisfactionSystem>().satisfactions[(int)Satisfaction.happy].activeSelf);

@@ -107,6 +107,7 @@ namespace UnityEngine
             s_activeScene = null;
             Resources.ClearCache();
             Time.Reset();
+            Random.Reset();
         }
 
         public static void RegisterScene(int buildIndex, string name, Action build)

@@ -5,6 +5,13 @@ namespace UnityEngine
     {
         private static System.Random rng = new System.Random();
 
+        // The engine seeds it as it starts: from $GAME_RANDOM_SEED when that is a number (the same draws on every
+        // start), else from the clock.
+        internal static void Reset()
+        {
+            rng = int.TryParse(System.Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
+        }
+
         // 0..1, both ends included.
         public static float value => (float)(rng.Next(0x1000001) / (double)0x1000000);
 
