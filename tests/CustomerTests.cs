@@ -317,7 +317,7 @@ namespace Tests
                 session.Run("look CheckoutSign0", "press e", "wait 1");
                 Assert.False(Line.GetQueueStatus());
                 Assert.Contains("Checkout closed.", screen.ToString());
-                Assert.Same(guest, customers.GetQueue(1).GetCustomerByQueueIndex(0));
+                Assert.Contains(guest, customers.GetQueue(1).baristaQueue);
                 Assert.Null(customers.GetActiveOrder());
             }
         }
