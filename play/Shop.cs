@@ -30,28 +30,13 @@ namespace Play
             seat.itemDisc = "";
             seat._shopItemData.amount = 1;
             seat._shopItemData.TriggeredEvents = new List<AchievementEvent>();
-            InventoryItem beans = Item("coffee_beans_brasil_standard", itemCategory.CoffeeMachines, 20f, 10, null);
-            beans._shopItemData.shopItemType = ShopItemType.supply;
-            beans.isStorable = false;
-            beans.warehouseVolume = 0.5f;
-            InventoryItem cookies = Item("cookie", itemCategory.CoffeeMachines, 10f, 5, null);
-            cookies._shopItemData.shopItemType = ShopItemType.supply;
-            cookies._shopItemData.supplyTabType = SupplyTabType.food;
-            cookies.isStorable = false;
-            cookies.warehouseVolume = 0.2f;
+            InventoryItem beans = Supply("coffee_beans_brasil_standard", 20f, 10, SupplyTabType.coffee, 0.5f);
+            InventoryItem cookies = Supply("cookie", 10f, 5, SupplyTabType.food, 0.2f);
             cookies.itemPrefab = cookie;
             // A sauce offered once the tutorial is done, a delivery came and a day passed.
-            InventoryItem sauce = Item("chocolate_sauce", itemCategory.CoffeeMachines, 15f, 5, null);
-            sauce._shopItemData.shopItemType = ShopItemType.supply;
-            sauce._shopItemData.supplyTabType = SupplyTabType.syrup;
-            sauce.isStorable = false;
-            sauce.warehouseVolume = 0.2f;
+            InventoryItem sauce = Supply("chocolate_sauce", 15f, 5, SupplyTabType.syrup, 0.2f);
             // Short cups by the pack for the cup holder (the props' cup item).
-            InventoryItem cups = Item("shortcup", itemCategory.CoffeeMachines, 10f, 50, null);
-            cups._shopItemData.shopItemType = ShopItemType.supply;
-            cups._shopItemData.supplyTabType = SupplyTabType.cups;
-            cups.isStorable = false;
-            cups.warehouseVolume = 0.02f;
+            InventoryItem cups = Supply("shortcup", 10f, 50, SupplyTabType.cups, 0.02f);
             Achievement[] achievements = GameData.Achievements();
             sauce.achievementsToUnlock = new[] { "TutorialComplete", "Delivery", "DayOne" }.Select(n => achievements.First(a => a.name == n)).ToArray();
             cookie.GetComponent<InteractableItem>().correspodingItem = cookies;
@@ -194,6 +179,17 @@ namespace Play
             data.inventoryItem = item;
             data.TriggeredEvents = new List<AchievementEvent>();
             item._shopItemData = data;
+            return item;
+        }
+
+        // A supply sold by the pack on the supply tab, which goes to the warehouse's stock (not the inventory).
+        static InventoryItem Supply(string id, float price, int amount, SupplyTabType tab, float volume)
+        {
+            InventoryItem item = Item(id, itemCategory.CoffeeMachines, price, amount, null);
+            item._shopItemData.shopItemType = ShopItemType.supply;
+            item._shopItemData.supplyTabType = tab;
+            item.isStorable = false;
+            item.warehouseVolume = volume;
             return item;
         }
 
