@@ -39,12 +39,6 @@ namespace Play
             Bin("TrashBin", new Vector3(0f, 0.35f, -1.9f), false);
             Bin("OutsideTrashBin", new Vector3(4.2f, 0.35f, 3.5f), true);
 
-            // The tool wheel (space) hands out the broom, the bag and the club.
-            RadialMenuController wheel = Object.FindObjectOfType<RadialMenuController>();
-            SceneKit.Button("BroomButton", wheel.mainUI.transform, wheel.BroomAction);
-            SceneKit.Button("GarbageBagButton", wheel.mainUI.transform, wheel.GarbageBinAction);
-            SceneKit.Button("ClubButton", wheel.mainUI.transform, wheel.ClubAction);
-
             // The powered props high on the back wall, above the machines, in reach from the spawn.
             Transform wall = SceneKit.New("BackWall").transform;
             Powered<LightningItem>("Lamp", wall, -2.5f, interactableType.default_, p =>

@@ -1,6 +1,7 @@
 // The engine's part: registers the scenes and prefabs, steps the frame loop, turns typed lines into input
-// and prints what the screen would show (label text as it changes).
+// and prints what the screen would show (label text as it changes or comes on screen).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -20,6 +21,10 @@ namespace Play
         public static TextWriter Output = TextWriter.Null;
 
         static bool s_subscribed;
+        // Labels shown or hidden during this frame, those on screen at the end of the last, and those printed this frame.
+        static readonly HashSet<Component> s_shownOrHidden = new HashSet<Component>();
+        static readonly HashSet<Component> s_onScreen = new HashSet<Component>();
+        static readonly HashSet<Component> s_printed = new HashSet<Component>();
 
         public static void Boot()
         {
@@ -28,6 +33,8 @@ namespace Play
             Application.quitRequested = false;
             DG.Tweening.DOTween.Clear();
             InputHost.Reset();
+            s_shownOrHidden.Clear();
+            s_onScreen.Clear();
             if (!s_subscribed)
             {
                 s_subscribed = true;
@@ -36,8 +43,10 @@ namespace Play
                     if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text))
                     {
                         Output.WriteLine("[" + label.name + "] " + text);
+                        s_printed.Add(label);
                     }
                 };
+                Text.AnyLabelShownOrHidden += label => s_shownOrHidden.Add(label);
             }
             GameData.Clear();
             PlayerPrefab.Register();
@@ -69,8 +78,32 @@ namespace Play
         {
             for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
             {
-                Engine.Step(FrameTime);
+                Step();
             }
+        }
+
+        // One frame; then the labels that came on screen in it (a screen or panel opened) print their text, unless
+        // it printed as it changed. A label hidden and shown again within the frame was on screen all along.
+        static void Step()
+        {
+            Engine.Step(FrameTime);
+            foreach (Component label in s_shownOrHidden)
+            {
+                if (label != null && ((Behaviour)label).isActiveAndEnabled)
+                {
+                    string text = label is Text t ? t.text : ((TMPro.TMP_Text)label).text;
+                    if (s_onScreen.Add(label) && !s_printed.Contains(label) && !string.IsNullOrEmpty(text))
+                    {
+                        Output.WriteLine("[" + label.name + "] " + text);
+                    }
+                }
+                else
+                {
+                    s_onScreen.Remove(label);
+                }
+            }
+            s_shownOrHidden.Clear();
+            s_printed.Clear();
         }
 
         // Runs one typed line; false once the player quits.
@@ -128,18 +161,39 @@ namespace Play
             return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 1f;
         }
 
-        // The n-th (from 1) button of that name on screen, in the order the objects were made.
+        // The n-th (from 1) button of that name on screen, in the order the objects were made; one under a
+        // CanvasGroup that lets rays through (faded out, or under a lock) can't be clicked.
         public static void Click(string name, int n = 1)
         {
             GameObject go = GameObject.Find(name);
             Button button = n == 1 ? (go != null ? go.GetComponent<Button>() : null)
                 : Array.FindAll(Object.FindObjectsOfType<Button>(), b => b.name == name).ElementAtOrDefault(n - 1);
-            if (button == null)
+            if (button == null || !TakesRays(button.transform))
             {
                 Output.WriteLine("No button named " + name + " on screen.");
                 return;
             }
             button.OnPointerClick(null);
+        }
+
+        static bool TakesRays(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled)
+                {
+                    if (!group.blocksRaycasts)
+                    {
+                        return false;
+                    }
+                    if (group.ignoreParentGroups)
+                    {
+                        break;
+                    }
+                }
+            }
+            return true;
         }
 
         public static void Type(string name, string text)
@@ -184,7 +238,7 @@ namespace Play
             InputHost.SetAxis("delta", new Vector2(10f, 0f));
             for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
             {
-                Engine.Step(FrameTime);
+                Step();
                 foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
                 {
                     script.GetType().GetMethod("OnMouseDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, null);

@@ -144,14 +144,23 @@ namespace Play
             faucet.gameObject.AddComponent<MouseoverInfo>().mouseoverName = "faucet_name";
             faucet.gameObject.SetActive(true);
 
-            // A shelf on the back counter with two places for cups and cartons; it can be moved.
+            // A shelf on the back counter with two places for cups and cartons; it can be moved, and stored and placed
+            // again through its ghost.
             InventoryItem shelfItem = NewItem("wall_shelf", interactableType.ItemShelf, true);
             shelfItem.category = itemCategory.Shelves;
             shelfItem._shopItemData = ScriptableObject.CreateInstance<ShopItemData>();
             shelfItem._shopItemData.price = 60f;
             shelfItem._shopItemData.inventoryItem = shelfItem;
+            shelfItem.buildigData = ScriptableObject.CreateInstance<BuildingGhostData>();
+            shelfItem.buildigData.ghostPrefab = SceneKit.Prefab("WallShelfGhost", go =>
+            {
+                go.AddComponent<BoxCollider>().isTrigger = true;
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                go.AddComponent<BuildingGhost>()._buildType = BuildingGhost.buildType.placeable;
+            });
             GameObject shelfPrefab = SceneKit.Prefab("WallShelf", go => Shelf(go, shelfItem));
             shelfItem.itemPrefab = shelfPrefab;
+            shelfItem.buildigData.spawnPrefab = shelfPrefab;
             prefabs.Add(shelfPrefab);
             GameObject shelf = SceneKit.New("Shelf", props, false);
             shelf.transform.position = new Vector3(-2.5f, 0.9f, 0f);

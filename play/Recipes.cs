@@ -15,8 +15,8 @@ namespace Play
     public static class Recipes
     {
         // Espresso, a milk drink, a filter coffee, an iced drink and a blended one; the iced drink and the
-        // blended one are unlocked by the tutorial's achievement. The hot and iced drinks fill their cups to the brim
-        // (short 150 ml, tall 250 ml); the blended mix is measured as the blender sizes it (354 ml a tall one).
+        // blended one are unlocked by the tutorial's achievement. The drinks fill their cups to the brim (short 150 ml,
+        // tall 250 ml); the blended mix is measured as the blender sizes it (354 ml a tall one).
         public static void Build(Transform canvas)
         {
             CafeController cafe = Object.FindObjectOfType<CafeController>();
@@ -37,7 +37,7 @@ namespace Play
             frappeBase.listOnRecipeBook = false;
             frappeBase.isMixerNeeded = true;
             frappeBase.mixerItem = Item(save, "frappe");
-            CoffeeRecipe frappe = Recipe("Frappe", "coffee_frappe", true, tutorial, Size(CupSize.tallCup, 7, (save, "frappe", 354f)));
+            CoffeeRecipe frappe = Recipe("Frappe", "coffee_frappe", true, tutorial, Size(CupSize.tallCup, 7, (save, "frappe", 250f)));
             frappe.parentRecipe = frappeBase;
             frappe.isMixerNeeded = true;
             frappe.mixerItem = frappeBase.mixerItem;

@@ -155,7 +155,10 @@ namespace Play
                     go.AddComponent<UnityEngine.AI.NavMeshAgent>();
                     go.AddComponent<CapsuleCollider>();
                     SceneKit.Wire(go.AddComponent<SatisfactionSystem>());
-                    SceneKit.Wire(go.AddComponent<PoliceAnimationController>());
+                    PoliceAnimationController body = go.AddComponent<PoliceAnimationController>();
+                    body.footPrintsTimer = new[] { 5f, 10f };
+                    body.trashThrowTimer = new[] { 10f, 20f };
+                    SceneKit.Wire(body);
                     SceneKit.Wire(go.AddComponent<Police>());
                 })
             };

@@ -139,7 +139,23 @@ namespace Play
             card.staffImageBarista = SceneKit.Add<Image>(name + "BaristaImage", card.transform);
             card.staffImageCleaner = SceneKit.Add<Image>(name + "CleanerImage", card.transform);
             card.lockObject = SceneKit.New(name + "Lock", card.transform, false);
+            card.gameObject.AddComponent<CanvasGroup>();
+            card.lockObject.AddComponent<CardLock>();
             return card;
+        }
+
+        // The lock lies over its card: while it shows, the card's buttons take no clicks.
+        class CardLock : MonoBehaviour
+        {
+            void OnEnable()
+            {
+                transform.parent.GetComponent<CanvasGroup>().blocksRaycasts = false;
+            }
+
+            void OnDisable()
+            {
+                transform.parent.GetComponent<CanvasGroup>().blocksRaycasts = true;
+            }
         }
     }
 }

@@ -34,7 +34,9 @@ namespace Play
             door.rotateAmount = new Vector3(0f, 90f, 0f);
             MiniDoors cabinet = Part<MiniDoors>("CabinetDoor", street, new Vector3(1.3f, 0.45f, 2.05f));
             Solid(cabinet.gameObject, new Vector3(0.5f, 0.5f, 0.1f));
+            // Open, it turns on its hinge at the left edge and stands out from the bar.
             cabinet.rotateAmount = new Vector3(0f, 100f, 0f);
+            cabinet.moveAmount = new Vector3(1.1f, 0.45f, 1.8f);
 
             // The ground floor's volumes: which floor the player is on, how many guests are inside.
             PlayerDetector floor = Part<PlayerDetector>("GroundFloor", street, new Vector3(0f, 1f, 3f));

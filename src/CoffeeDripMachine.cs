@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Filter coffee machine: runs water through the grounds in inputCup and drips the brew of the
-/// matching recipe into targetCup, waterRatio millilitres per gram of grounds, then marks the
-/// grounds depleted. A second run call stops it.
+/// matching recipe into targetCup, waterRatio millilitres per gram of grounds, then uses the
+/// grounds up. A second run call stops it.
 /// </summary>
 public class CoffeeDripMachine : MachineFunction
 {
@@ -78,10 +78,7 @@ public class CoffeeDripMachine : MachineFunction
             yield return new WaitForEndOfFrame();
         }
 
-        foreach (var fill in inputCup.fillList)
-        {
-            fill.SetFillInventoryItem(depletedCoffee);
-        }
+        inputCup.EmptyContainer();
 
         isRunning = false;
     }

@@ -1023,6 +1023,7 @@ public class Customer : InteractableItem
                 currentChair.isFull = false;
                 currentChair = null;
             }
+        if(damageHandler._charType == CharType.nonCustomer) nonCustomerManager.ClearNonCustomerData(this, customerManagerTargetPositionIndex, -1);
         LeaveShop(CustomerManager.QueueClearType.CustomerLeave);
     }
 

@@ -677,8 +677,12 @@ public class CustomerManager : MonoBehaviour
         (CustomerOrder, float) orderTuple = GenerateCustomerOrder();
         BaristaQueue customerQueue = FindAvailableQueue();
         newCustomer.GetComponent<Customer>().SetData(orderTuple.Item1, orderTuple.Item2, customerQueue);
-        customerQueue.AddCustomerToQueue(newCustomer.GetComponent<Customer>());
         newCustomer.GetComponent<Customer>().parkedCar = parkedCar;
+        // A driver who finds the lines full goes back to the car, which drives off and frees its spot.
+        if (!customerQueue.AddCustomerToQueue(newCustomer.GetComponent<Customer>()))
+        {
+            newCustomer.GetComponent<Customer>().LeaveShop(QueueClearType.CustomerLeave);
+        }
         MoveCustomers();
     }
 

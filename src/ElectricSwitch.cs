@@ -12,8 +12,9 @@ public class ElectricSwitch : MonoBehaviour
     void Start()
     {
         // This subscribes in Start but unsubscribes in OnDisable, so re-enabling the object does
-        // not add the handler again.
-        switchChangeAction += OnSwitchChange;
+        // not add the handler again. It goes first, so the machines that subscribed before it read
+        // the new state.
+        switchChangeAction = (Action<bool>)OnSwitchChange + switchChangeAction;
         MainSystemController.MainController.FuseBox.UpdateElectricSwitchInteractions(this, true);
     }
 

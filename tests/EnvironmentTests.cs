@@ -158,7 +158,8 @@ namespace Tests
             {
                 session.Run(Session.NewCafe);
                 IceMaker ice = Object.FindObjectOfType<IceMaker>();
-                session.Run("look FuseBox", "press e", "wait 0.5", "look IceMakerButton", "press e", "wait 0.5");
+                // The lever up starts the ice maker.
+                session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.True(Main.FuseBox.GetFuseBoxStatus());
                 Assert.True(ice.isRunning);
                 // During the tutorial the lever does not go down.
@@ -174,11 +175,11 @@ namespace Tests
                 // Its next step, the lever up, brings the power back to the machine.
                 session.Run(Session.Tutorial.Skip(fuseStep).Take(3).ToArray());
                 Assert.True(ice.baseMachine.electricSwitch.isElectricEnable);
+                Assert.True(ice.isRunning);
 
                 // After the tutorial the lever cuts the power and the running machine stops; a load keeps the lever down.
                 session.Run(Session.Tutorial.Skip(fuseStep + 3).ToArray());
                 session.SaveAtTheBed();
-                session.Run("look IceMakerButton", "press e", "wait 0.5");
                 Assert.True(ice.isRunning);
                 session.Run("look FuseBox", "press e", "wait 0.5");
                 Assert.False(ice.isRunning);

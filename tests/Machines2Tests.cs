@@ -78,8 +78,10 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
+                // The power coming on starts the ice maker by itself.
                 session.Run(PowerOn);
-                session.Run("look IceMakerButton", "wait 0.2", "press e", "wait 2");
+                Assert.False(Shown("There is no electricity."));
+                session.Run("wait 1.5");
                 Container bin = Find("IceBin");
                 Assert.StartsWith("ice ", Contents(bin));
                 Assert.EndsWith(" at -20", Contents(bin));
@@ -113,19 +115,22 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
                 session.Run("look Cup", "hold r 0.5", "look DripOutputSlot", "wait 0.2", "press e", "wait 0.5");
-                session.Run("look GroundCoffeeBag", "hold r 0.5", "look DripBasket", "wait 0.2", "hold r 2", "look DripButton", "wait 0.2", "press e", "wait 12");
-                Container cup = Find("Cup");
+                session.Run("look GroundCoffeeBag", "hold r 0.5", "look DripBasket", "wait 0.2", "hold r 2");
                 float grounds = Find("DripBasket").GetCupTotalAmount();
+                session.Run("look DripButton", "wait 0.2", "press e", "wait 12");
+                Container cup = Find("Cup");
                 Assert.StartsWith("coffee_filtercoffee " + Mathf.Round(grounds * 16f) + " at ", Contents(cup));
                 // A full basket brews the tall cup's filter coffee as the recipe has it.
                 (CoffeeRecipe recipe, float score) = MainSystemController.MainController.cafeController.CalculateContainerRecipe(cup);
                 Assert.Equal("coffee_filtercoffee 100", recipe?.recipeKey + " " + score);
                 // Brewed at 90, it drifts toward the room in the cup (the cups are temperature sensitive, play/Machines.cs).
                 Assert.InRange(cup.fillList[0].GetFillTemperature(), 89f, 90f);
-                Assert.StartsWith("depleted_coffee", Contents(Find("DripBasket")));
-                // Spent grounds match no recipe.
+                // The brew uses the grounds up; an empty basket brews nothing, fresh grounds brew again (the cup fills to its brim).
+                Assert.Empty(Find("DripBasket").fillList);
                 session.Run("look DripButton", "wait 0.2", "press e", "wait 0.5");
                 Assert.True(Shown("Fresh coffee beans are needed."));
+                session.Run("look DripBasket", "wait 0.2", "hold r 2", "look DripButton", "wait 0.2", "press e", "wait 12");
+                Assert.InRange(cup.GetCupTotalAmount(), 249f, 250f);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Tests
             using (Session session = new Session())
             {
                 session.Run(Session.NewCafe);
-                session.Run("look FuseBox", "wait 0.2", "press e", "wait 0.5", "look IceMakerButton", "wait 0.2", "press e",
+                session.Run("look FuseBox", "wait 0.2", "press e", "wait 0.5",
                     "look CoffeeBag", "hold r 0.5", "look GrinderHopper", "wait 0.1", "hold r 5", "look HandMachineCounter", "wait 0.1", "press e", "wait 0.5",
                     "look Portafilter", "hold r 0.5");
                 session.Run(Shot("ShortCup"));

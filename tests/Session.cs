@@ -16,9 +16,12 @@ namespace Tests
             "type CafeNameInputField Corner Cafe", "click StartGameButton", "wait 3" };
 
         readonly string m_folder = Path.Combine(Path.GetTempPath(), "cafe-tests-" + Guid.NewGuid().ToString("N"));
+        // What the game logs (the engine writes it to standard error), read when the session ends.
+        readonly StringWriter m_log = new StringWriter();
 
         public Session()
         {
+            Console.SetError(m_log);
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", m_folder);
             // The same guests, names and draws on every run.
             Environment.SetEnvironmentVariable("GAME_RANDOM_SEED", "1");
@@ -69,9 +72,14 @@ namespace Tests
             Run("look Bed", "press e", "wait 1", "click SaveButton", "wait 1", "click LoadSlot" + slot, "wait 4");
         }
 
+        // A test fails when the game threw on its path, even where the engine only logged it.
         public void Dispose()
         {
             Directory.Delete(m_folder, true);
+            Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+            string log = m_log.ToString();
+            int thrown = log.IndexOf("[Exception]");
+            Assert.True(thrown < 0, thrown < 0 ? "" : log.Substring(thrown, Math.Min(1500, log.Length - thrown)));
         }
     }
 }

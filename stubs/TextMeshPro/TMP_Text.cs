@@ -43,6 +43,16 @@ namespace TMPro
         public FontStyles fontStyle = FontStyles.Normal;
         public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
 
+        protected virtual void OnEnable()
+        {
+            Text.RaiseShownOrHidden(this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            Text.RaiseShownOrHidden(this);
+        }
+
         public virtual string text
         {
             get { return m_text; }

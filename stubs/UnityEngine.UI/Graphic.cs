@@ -40,8 +40,25 @@ namespace UnityEngine.UI
     {
         // Raised whenever the text of a label (Text or TMP_Text) changes; the host prints it.
         public static event Action<Component, string> AnyTextChanged;
+        // Raised as a label comes on screen or leaves it; the host prints the ones that came on screen.
+        public static event Action<Component> AnyLabelShownOrHidden;
 
         [SerializeField] protected string m_Text = "";
+
+        protected virtual void OnEnable()
+        {
+            RaiseShownOrHidden(this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            RaiseShownOrHidden(this);
+        }
+
+        internal static void RaiseShownOrHidden(Component label)
+        {
+            AnyLabelShownOrHidden?.Invoke(label);
+        }
 
         public virtual string text
         {
