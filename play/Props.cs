@@ -154,7 +154,9 @@ namespace Play
             shelfItem.buildigData = ScriptableObject.CreateInstance<BuildingGhostData>();
             shelfItem.buildigData.ghostPrefab = SceneKit.Prefab("WallShelfGhost", go =>
             {
-                go.AddComponent<BoxCollider>().isTrigger = true;
+                BoxCollider box = go.AddComponent<BoxCollider>();
+                box.size = new Vector3(0.8f, 0.1f, 0.4f);
+                box.isTrigger = true;
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 go.AddComponent<BuildingGhost>()._buildType = BuildingGhost.buildType.placeable;
             });

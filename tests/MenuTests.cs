@@ -113,6 +113,9 @@ namespace Tests
                 session.Run("click ContinueButton", "wait 1");
                 Assert.False(interaction.inGamePauseMenuOpenStatement);
                 Assert.Equal(1f, Time.timeScale);
+                // Faded out, the menu takes no clicks.
+                session.Run("click ContinueButton", "wait 1");
+                Assert.Equal(1f, Time.timeScale);
 
                 session.Run("press escape", "wait 1", "click QuitButton", "wait 1", "click QuitYesButton");
                 Assert.True(Application.quitRequested);

@@ -101,6 +101,15 @@ namespace Tests
                 Assert.True(Hands.GetPickedItem() == null);
                 Chair placed = Object.FindObjectOfType<Chair>();
                 Assert.True(Vector3.Distance(GameObject.Find("ChairSpot").transform.position, placed.transform.position) < 0.01f);
+
+                // The shelf goes to the Shelves tab and comes back out the same way, placed on the counter through its ghost.
+                Vector3 counter = GameObject.Find("BackCounterTop").transform.position;
+                session.Run("look Shelf", "hold r 0.5", "press escape", "wait 0.5", "press tab", "wait 0.5", "click InventoryTabButton2",
+                    "click InventoryUIItem(Clone)", "wait 0.5");
+                Assert.Equal(Props.Item("wall_shelf"), Hands.GetPickedItem().correspodingItem);
+                session.Run("look BackCounterTop", "wait 0.1", "press e", "wait 0.5");
+                Assert.True(Hands.GetPickedItem() == null);
+                Assert.True(Vector3.Distance(counter, GameObject.Find("WallShelf(Clone)").transform.position) < 0.01f);
             }
         }
 

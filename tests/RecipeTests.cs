@@ -63,7 +63,11 @@ namespace Tests
                 // The iced drink waits for the tutorial's achievement.
                 Assert.True(Row("coffee_icedamericano").lockedObj.activeSelf);
 
+                // What the details panel holds prints as it opens.
+                System.IO.StringWriter screen = new System.IO.StringWriter();
+                Play.Host.Output = screen;
                 session.Run("click DetailsButton 2", "wait 1");
+                Assert.Contains("] Espresso with steamed milk.", screen.ToString());
                 RecipeDetails details = popup.coffeeRecipesDetailPanel.GetComponent<RecipeDetails>();
                 Assert.True(popup.coffeeRecipesDetailPanel.activeSelf);
                 Assert.False(popup.coffeeRecipesPanel.activeSelf);
@@ -125,6 +129,12 @@ namespace Tests
                     Cafe.GetCraftableRecipeList().Select(r => r.recipeKey));
                 Assert.True(iced.activeSelf);
                 Assert.Equal("5$", GameObject.Find("WallShort_coffee_icedamericano").GetComponent<TMPro.TMP_Text>().text);
+
+                // A frappe: milk blended into the frappe's mix, poured to the tall cup's brim, is the recipe's tall frappe.
+                session.Run("look MilkCarton", "hold r 0.5", "look BlenderJug", "wait 0.1", "hold r+leftShift 7", "look CounterTop", "wait 0.1", "press e",
+                    "wait 0.5", "look BlenderJug", "hold r 0.5", "look BlenderSlot", "wait 0.1", "press e", "wait 0.5", "look BlenderButton", "wait 0.1",
+                    "press e", "wait 10.5", "look BlenderJug", "hold r 0.5", "look Cup", "wait 0.1", "hold r+leftShift 10");
+                Assert.Equal("coffee_frappe 100", Match("Cup"));
             }
         }
     }

@@ -38,13 +38,16 @@ namespace Tests
                 Assert.Equal("Amateur", novice.staffExperience.text);
                 Assert.Equal("$40", novice.dailySalary.text);
                 string name = novice.staffName.text;
+                // Below popularity level 5 the second candidate's lock lies over the card and takes the click, money or not.
+                session.Run("press digit1", "click HireCandidate1", "wait 1");
+                Assert.True(Line1.assignedBarista == null);
 
                 session.Run("click HireCandidate0", "wait 3");
                 Assert.Equal(name, Line1.assignedBarista.staffData.StaffName);
                 Assert.True(Line1.GetQueueStatus());
                 Assert.True(Info("Staff member hired."));
-                // 250 - 200 for the stage - 40, the first day's wage.
-                Assert.Equal(10f, Economy.GetCurrency());
+                // 250 - 200 for the stage + 10000 (developer key 1) - 40, the first day's wage.
+                Assert.Equal(10010f, Economy.GetCurrency());
                 // The staff page shows them; they walked to their stand and wait for guests.
                 Assert.Equal(name, Object.FindObjectsOfType<StaffUIItem>().First(s => s.staffIndex == 1).staffUIElement.staffName.text);
                 Assert.True(Vector3.Distance(Line1.assignedBarista.transform.position, Line1.cafePC.GetComponent<InteractableItem>().GetItemFrontPosition()) < 1f);

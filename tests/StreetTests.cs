@@ -150,11 +150,14 @@ namespace Tests
                 Assert.Equal(passer.isNonCustomerActivated, passer.damageHandler.isDead);
                 session.Run("wait 4");
                 Assert.Empty(passers.nonCustomers);
+                // Whichever way he went, his spot on the pavement is free for the next.
+                Assert.DoesNotContain(passers.targetPositions, spot => spot.isFull);
             }
         }
 
         // One guest in five comes by car: it parks through the gate, its driver joins the line with an
-        // order, and when the driver is back the car drives off and frees its spot.
+        // order, and when the driver is back the car drives off and frees its spot. A driver who finds the line full
+        // goes back at once.
         [Fact]
         public void ACarParksItsDriverQueuesAndTheSpotIsFreedWhenTheyDriveOff()
         {
@@ -173,6 +176,20 @@ namespace Tests
                 Customer car = cars.carParkings.Find(c => !earlier.Contains(c));
                 TargetPositions spot = cars.targetPositions[car.customerManagerTargetPositionIndex];
                 BaristaQueue line = Game.customerManager.GetQueue(0);
+                // While this car parks, guests fill the line's three places (developer key 3).
+                for (int i = 0; i < 3 && line.baristaQueue.Count < 3; i++)
+                {
+                    session.Run("press digit3");
+                }
+                Until(session, () => car == null, 300);
+                Assert.True(car == null);
+                Assert.False(spot.isFull);
+                Assert.DoesNotContain(Object.FindObjectsOfType<Customer>(), c => c.parkedCar != null);
+
+                earlier = new List<Customer>(cars.carParkings);
+                Until(session, () => cars.carParkings.Exists(c => c != null && !earlier.Contains(c)), 3000);
+                car = cars.carParkings.Find(c => c != null && !earlier.Contains(c));
+                spot = cars.targetPositions[car.customerManagerTargetPositionIndex];
                 Until(session, () => line.baristaQueue.Exists(c => c.parkedCar == car), 30);
                 Customer driver = line.baristaQueue.Find(c => c.parkedCar == car);
                 Assert.NotNull(driver.CustomerOrder);
@@ -202,8 +219,15 @@ namespace Tests
                 session.Run("look CafePC", "hold w 1", "wait 1");
                 Assert.False(door.isDoorOpen);
 
+                // The cabinet's door swings open on its hinge, in place, and a second E closes it where it was.
+                Transform cabinet = GameObject.Find("CabinetDoor").transform;
+                Vector3 shut = cabinet.position;
                 session.Run("look CabinetDoor", "press e", "wait 1");
-                Assert.True(GameObject.Find("CabinetDoor").GetComponent<MiniDoors>().isDoorOpen);
+                Assert.True(cabinet.GetComponent<MiniDoors>().isDoorOpen);
+                Assert.InRange(Vector3.Distance(shut, cabinet.position), 0.1f, 0.5f);
+                session.Run("look CabinetDoor", "press e", "wait 1");
+                Assert.False(cabinet.GetComponent<MiniDoors>().isDoorOpen);
+                Assert.Equal(shut, cabinet.position);
                 Assert.Contains(Object.FindObjectOfType<TrafficController>().trafficObjects, car => car.transform.localPosition != Vector3.zero);
             }
         }
