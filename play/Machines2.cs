@@ -153,7 +153,6 @@ namespace Play
                 new[] { Get(Grounds[0]), Get(Grounds[1]), Get(Grounds[2]), Get(Depleted) }, null);
             drip.inputCup.canPickedUp = false;
             drip.inputCup.transform.localPosition = new Vector3(0f, 0.4f, 0f);
-            drip.depletedCoffee = Get(Depleted);
             MachineRecipe recipe = Recipe(FilterCoffee);
             recipe.inputItem = new[] { new RecipeItemSet { item = Get(Grounds[1]), amount = 12.5f } };
             drip.recipeList = new List<MachineRecipe> { recipe };
