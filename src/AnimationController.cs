@@ -282,6 +282,10 @@ public class AnimationController : MonoBehaviour
 
     public bool fistModeLayerWeightFlag;
 
+    private float placementLayerWeightVelocity;
+    private float clubLayerWeightVelocity;
+    private float fistLayerWeightVelocity;
+
     public GameObject _CompassObject;
 
     public GameObject _MapObject;
@@ -477,9 +481,9 @@ public class AnimationController : MonoBehaviour
 
     public void Reset_IK_Hand_Objects()
     {
-        IK_LeftHand.transform.position = LeftIK_StartPosition;
-        // The stored start values are local positions but are written back as world positions.
-        IK_RightHand.transform.position = RightIK_StartPosition;
+        IK_LeftHand.transform.localPosition = LeftIK_StartPosition;
+        // The stored start values are local positions and are written back as local positions.
+        IK_RightHand.transform.localPosition = RightIK_StartPosition;
 
         _IKController.rightHandObj = legacy_IK_RightObj.transform;
         _IKController.leftHandObj = legacy_IK_LeftObj.transform;
@@ -1182,8 +1186,8 @@ public class AnimationController : MonoBehaviour
             }
 
 
-            // The stone is shown on others, and the throw coroutine then hides it again straight
-            // away through disableThrowObjectMode.
+            // The stone is shown on others, and the throw coroutine hides it again at the swing
+            // through disableThrowObjectMode.
             photonView.RPC("toggleBigStoneRPC", RpcTarget.Others, true);
             playThrowObject_InteractionFunc(Obj);
         }
@@ -1324,7 +1328,6 @@ public class AnimationController : MonoBehaviour
 
     IEnumerator playThrowObject_InteractionFuncNum(string Obj)
     {
-        disableThrowObjectMode(Obj);
         _AnimationController.SetTrigger("_Throw_Long");
         _camMovement.is_in_External_Animation = true;
 
@@ -1332,6 +1335,7 @@ public class AnimationController : MonoBehaviour
         // the same moment.
         yield return new WaitForSeconds(0.625f);
         MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("ChopSwing", 1f);
+        disableThrowObjectMode(Obj);
 
         Vector3 direction = transform.forward;
 
@@ -1468,13 +1472,13 @@ public class AnimationController : MonoBehaviour
             // Layer 4 eases toward half weight while placement mode is on, and back to zero when
             // it is off. The smoothing time is tied to Time.deltaTime, so the rate follows the
             // frame length.
-            w1 = Mathf.SmoothDamp(w1, 0.5f, ref w1, 5f * Time.deltaTime);
+            w1 = Mathf.SmoothDamp(w1, 0.5f, ref placementLayerWeightVelocity, 5f * Time.deltaTime);
             _AnimationController.SetLayerWeight(4, w1);
         }
         else if (!placementLayerWeightFlag)
         {
             float w1 = _AnimationController.GetLayerWeight(4);
-            w1 = Mathf.SmoothDamp(w1, 0f, ref w1, 3f * Time.deltaTime);
+            w1 = Mathf.SmoothDamp(w1, 0f, ref placementLayerWeightVelocity, 3f * Time.deltaTime);
             _AnimationController.SetLayerWeight(4, w1);
         }
 
@@ -1483,13 +1487,13 @@ public class AnimationController : MonoBehaviour
             // Layer 7 follows the utility controller's club flag. It fades in to full weight with
             // factor 3 and fades out with factor 4.
             float w3 = _AnimationController.GetLayerWeight(7);
-            w3 = Mathf.SmoothDamp(w3, 1f, ref w3, 3f * Time.deltaTime);
+            w3 = Mathf.SmoothDamp(w3, 1f, ref clubLayerWeightVelocity, 3f * Time.deltaTime);
             _AnimationController.SetLayerWeight(7, w3);
         }
         else if (!MainSystemController.MainController.utilityController._isClubActive)
         {
             float w3 = _AnimationController.GetLayerWeight(7);
-            w3 = Mathf.SmoothDamp(w3, 0f, ref w3, 4f * Time.deltaTime);
+            w3 = Mathf.SmoothDamp(w3, 0f, ref clubLayerWeightVelocity, 4f * Time.deltaTime);
             _AnimationController.SetLayerWeight(7, w3);
         }
 
@@ -1498,13 +1502,13 @@ public class AnimationController : MonoBehaviour
             // Layer 8 carries the fist pose. It rises to 1 while fist mode is on and decays to 0
             // once it is off.
             float w1 = _AnimationController.GetLayerWeight(8);
-            w1 = Mathf.SmoothDamp(w1, 1f, ref w1, 3f * Time.deltaTime);
+            w1 = Mathf.SmoothDamp(w1, 1f, ref fistLayerWeightVelocity, 3f * Time.deltaTime);
             _AnimationController.SetLayerWeight(8, w1);
         }
         else if (!fistModeLayerWeightFlag)
         {
             float w1 = _AnimationController.GetLayerWeight(8);
-            w1 = Mathf.SmoothDamp(w1, 0f, ref w1, 4f * Time.deltaTime);
+            w1 = Mathf.SmoothDamp(w1, 0f, ref fistLayerWeightVelocity, 4f * Time.deltaTime);
             _AnimationController.SetLayerWeight(8, w1);
         }
 
