@@ -129,7 +129,7 @@ public class CafeSkillsController : MonoBehaviour
         }
         
 
-        int maxVal = 100;
+        int maxVal = 100*cafeSkillTotalUpgradedLevel/cafeSkillTotalUpgradableLevel;
 
         // Slider
         DOTween.Kill(cafeSkillSliderTween);

@@ -79,6 +79,8 @@ namespace Tests
                 session.Run(Session.NewCafe);
                 session.Run(OpenTablet.Concat(new[] { "click CafeSkillsTabButton", "wait 2.5" }).ToArray());
                 Assert.Equal("100.00", GameObject.Find("Skill_Discount").transform.Find("priceText").GetComponent<TMP_Text>().text);
+                // No skill is bought yet: the progress bar stands empty, as its percent says.
+                Assert.Equal(0f, MainSystemController.MainController.cafeSkillsController.overallCafeSkillSumSlider.fillAmount);
 
                 string bought = Screen(session, "click BuySkill_Discount", "wait 0.5");
                 Assert.Contains("[Info] Skill unlocked!", bought);
