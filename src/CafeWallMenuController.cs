@@ -4,9 +4,19 @@ public class CafeWallMenuController : MonoBehaviour
 {
     public CafeWallMenuUIItem[] _cafeWallMenuUIItems;
     public GameObject NoCoffeeObj;
+    private bool _started;
     void Start()
     {
         MainSystemController.MainController.cafeController.RecipeStatusUpdated+=CafeWallMenuUpdate;
+        _started = true;
+    }
+
+    void OnEnable()
+    {
+        if(_started)
+        {
+            MainSystemController.MainController.cafeController.RecipeStatusUpdated+=CafeWallMenuUpdate;
+        }
     }
 
     void OnDisable()
