@@ -105,6 +105,7 @@ public class CraftingMenuController : MonoBehaviour
     /// </summary>
     IEnumerator startCrafting(float _duration, string _interactionText)
     {
+        CraftingItem craftingRecipe = selectedCraft;
         MainSystemController.MainController._animationController._Controller.GetComponent<PhotonView>().RPC("playCustomSoundRPC", RpcTarget.All, "craftingSound");
 
         PlayerPrefs.SetInt("CraftInteractionMode", 1);
@@ -124,9 +125,9 @@ public class CraftingMenuController : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
         interactingUI.SetActive(false);
-        // The recipe is read only when the timer ends, so a new selection made during crafting
-        // changes what gets crafted.
-        _craftingSystem.craftItem(selectedCraft, null);
+        // The recipe is taken when crafting starts, so a new selection made during crafting
+        // does not change what gets crafted.
+        bool crafted = _craftingSystem.craftItem(craftingRecipe, null);
 
         _inventoryCharacter.play_End_Item_Crafting();
 
@@ -136,13 +137,13 @@ public class CraftingMenuController : MonoBehaviour
 
         // Usable items that do not go to the inventory close the menu and start build mode so they
         // can be placed.
-        if (selectedCraft.craft.isUsable && selectedCraft.craftingType != CraftingType.Inventory)
+        if (crafted && craftingRecipe.craft.isUsable && craftingRecipe.craftingType != CraftingType.Inventory)
         {
             MainSystemController.MainController._MouseLook.mouseLookEnabled = true;
 
             PlayerPrefs.SetInt("CraftingPanelMode", 0);
 
-            MainSystemController.MainController._BuildManager.ActivateBuildingmode(selectedCraft.craft);
+            MainSystemController.MainController._BuildManager.ActivateBuildingmode(craftingRecipe.craft);
             gameObject.SetActive(false);
         }
 
