@@ -54,7 +54,7 @@ public class CraftingSystem : MonoBehaviour
     {
         if (checkMaterials(_craft))
         {
-            if (MainSystemController.MainController._inventoryManager.getEmptyVolume() + calculateNeededCraftWeight(_craft) - _craft.craft.itemStat.volume.statAmount > 0)
+            if (MainSystemController.MainController._inventoryManager.getEmptyVolume() + calculateNeededCraftWeight(_craft) - _craft.craft.itemStat.volume.statAmount * _craft.outputAmount > 0)
             {
                 return true;
             }
@@ -97,7 +97,7 @@ public class CraftingSystem : MonoBehaviour
         if (checkMaterials(_craft))
         {
             // This must stay the same test as in canBeCrafted, or the UI and the craft disagree.
-            if (MainSystemController.MainController._inventoryManager.getEmptyVolume() + calculateNeededCraftWeight(_craft) - _craft.craft.itemStat.volume.statAmount > 0)
+            if (MainSystemController.MainController._inventoryManager.getEmptyVolume() + calculateNeededCraftWeight(_craft) - _craft.craft.itemStat.volume.statAmount * _craft.outputAmount > 0)
             {
                 foreach (itemSet item in _craft.neededItems)
                 {
