@@ -33,8 +33,9 @@ public class EspressoMachine : MachineFunction
                 }
                 if (!targetCup.IsCupFull(0.1f))
                 {
-                    // isRunning is set inside the coroutine after the grind step, so a repeat call
-                    // during grinding can start a second shot.
+                    // isRunning is set before the coroutine starts, so a repeat call during
+                    // grinding cannot start a second shot.
+                    isRunning = true;
                     StartCoroutine(FillCup(machinePower));
                 }
                 else
