@@ -31,7 +31,8 @@ public class GrinderGFXGrindAnimation : MachineButtonAnimation
     /// </summary>
     void Awake()
     {
-        beansStartPosition = beansObj.transform.localPosition;
+        if (beansObj != null)
+            beansStartPosition = beansObj.transform.localPosition;
     }
 
 
