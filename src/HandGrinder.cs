@@ -15,6 +15,7 @@ public class HandGrinder : MachineFunction
     {
         if (index == 1) // Handle run grind
         {
+            if (isRunning) return;
             // A machine with no electric switch can never grind.
             if (machine.electricSwitch && machine.electricSwitch.isElectricEnable)
             {
