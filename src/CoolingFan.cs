@@ -62,6 +62,14 @@ public class CoolingFan : InteractableItem
         }
         isActive = !isActive;
     }
+    private void OnEnable()
+    {
+        if (electricSwitch)
+        {
+            electricSwitch.switchChangeAction -= ElectricSwitchChange;
+            electricSwitch.switchChangeAction += ElectricSwitchChange;
+        }
+    }
     /// <summary>
     /// Assumes an ElectricSwitch exists; Awake only subscribes when one is found.
     /// </summary>

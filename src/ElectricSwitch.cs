@@ -9,13 +9,23 @@ public class ElectricSwitch : MonoBehaviour
     public Action<bool> switchChangeAction;
     public bool isElectricEnable;
 
+    private bool _started;
+
     void Start()
     {
-        // This subscribes in Start but unsubscribes in OnDisable, so re-enabling the object does
-        // not add the handler again. It goes first, so the machines that subscribed before it read
-        // the new state.
+        // This subscribes in Start, and again in OnEnable after OnDisable unsubscribed. It goes
+        // first, so the machines that subscribed before it read the new state.
         switchChangeAction = (Action<bool>)OnSwitchChange + switchChangeAction;
         MainSystemController.MainController.FuseBox.UpdateElectricSwitchInteractions(this, true);
+        _started = true;
+    }
+
+    private void OnEnable()
+    {
+        if (_started)
+        {
+            Start();
+        }
     }
 
     private void OnDisable()

@@ -60,6 +60,14 @@ public class Heaters : InteractableItem
         }
         isActive = !isActive;
     }
+    private void OnEnable()
+    {
+        if (electricSwitch)
+        {
+            electricSwitch.switchChangeAction -= ElectricSwitchChange;
+            electricSwitch.switchChangeAction += ElectricSwitchChange;
+        }
+    }
     private void OnDisable()
     {
         electricSwitch.switchChangeAction -= ElectricSwitchChange;

@@ -71,6 +71,14 @@ public class MusicBox : InteractableItem
         }
     }
 
+    void OnEnable()
+    {
+        if (electricSwitch)
+        {
+            electricSwitch.switchChangeAction -= ElectricSwitchChange;
+            electricSwitch.switchChangeAction += ElectricSwitchChange;
+        }
+    }
     void OnDisable()
     {
         // Expects an ElectricSwitch. Awake checks for a missing one but this line does not, so a

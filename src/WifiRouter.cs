@@ -54,6 +54,14 @@ public class WifiRouter : InteractableItem
 
     }
 
+    void OnEnable()
+    {
+        if (this.electricSwitch)
+        {
+            this.electricSwitch.switchChangeAction -= ElectricSwitchChange;
+            this.electricSwitch.switchChangeAction += ElectricSwitchChange;
+        }
+    }
     void OnDisable()
     {
         this.electricSwitch.switchChangeAction -= ElectricSwitchChange;
