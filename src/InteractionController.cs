@@ -389,6 +389,11 @@ public class InteractionController : MonoBehaviour
         {
             isRPressedForShortSec = false;
             canPickItemLocal = false;
+            if (rPressCheck)
+            {
+                rPressCheck = false;
+                MainSystemController.MainController._MouseLook.mouseLookEnabled = true;
+            }
 
             RInteractionTween.Kill();
             RInteractionTween = (DOTween.To(() => MainSystemController.MainController._gameUIController._OverlayController.pickUpUIFilledBar.fillAmount, x => MainSystemController.MainController._gameUIController._OverlayController.pickUpUIFilledBar.fillAmount = x, 0, .25f)).SetEase(Ease.Linear);
@@ -436,9 +441,9 @@ public class InteractionController : MonoBehaviour
                 if (MainSystemController.MainController._gameUIController._playerInput.actions.FindAction("Fill").IsPressed() && canPickItemLocal && Interactable_Object != null && (Interactable_Object.canPickedUp || Interactable_Object._type == interactableType.machineSlot) && (!inGamePauseMenuOpenStatement && !MainSystemController.MainController.utilityController._isRadialMenuActive && !MainSystemController.MainController.utilityController.isInventoryOpen && !MainSystemController.MainController.utilityController.isCoffeeRecipesDetailPopupOpen && !MainSystemController.MainController.utilityController.isAchievementsPopupOpen && !MainSystemController.MainController.utilityController.isCoffeeRecipesPopupOpen && !MainSystemController.MainController.utilityController.isSleepSavePopupOpen && !MainSystemController.MainController.utilityController.isShelfPopupOpen && isRPressedForShortSec))
                 {
                     // When utilities are set to auto-disable, any active broom, roller, bag, spray
-                    // or club is toggled off first so the hands are free. Otherwise the pickup is
-                    // refused with a toast.
-                    if (MainSystemController.MainController.utilityController.isUtilityAutoDisableWhenInteract)
+                    // or club is toggled off first so the hands are free. Otherwise, with a utility
+                    // active, the pickup is refused with a toast.
+                    if (MainSystemController.MainController.utilityController.isUtilityAutoDisableWhenInteract || !MainSystemController.MainController.utilityController.IsUtilityUsage())
                     {
                         if (MainSystemController.MainController.utilityController.IsUtilityUsage())
                         {
@@ -486,6 +491,7 @@ public class InteractionController : MonoBehaviour
                     }
                     else if (!MainSystemController.MainController.utilityController.isUtilityAutoDisableWhenInteract)
                     {
+                        canPickItemLocal = false;
                         ToastMessageSystem.SendInfoWithTranslation("UI Text", "ThisActionNotAvailableRightNow", 5f, false, true, false, false);
                     }
                 }
