@@ -28,16 +28,17 @@ public class Kettle : MachineFunction
         else
         {
             // StopAllCoroutines skips the cleanup after the loop, so the container's temperature
-            // restriction stays on after a manual stop.
+            // restriction is lifted here on a manual stop.
             isRunning = false;
             StopAllCoroutines();
+            _baseHandMachine.machineContainer.SetTempChangeRestriction(false);
         }
     }
 
     public override IEnumerator HeatCup(float increment)
     {
-        // The restriction holds for the whole heat cycle and is lifted only when the loop ends
-        // normally.
+        // The restriction holds for the whole heat cycle and is lifted when the loop ends
+        // or the machine is switched off manually.
         _baseHandMachine.machineContainer.SetTempChangeRestriction(true);
         while (isRunning && _baseHandMachine.machineContainer.GetCupTemperature() < 100f)
         {
