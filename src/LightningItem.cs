@@ -46,7 +46,7 @@ public class LightningItem : InteractableItem
     public void OnOff(bool status){
 
         // Without power, the lamps keep their state while the buttons still animate.
-        if(electricSwitch.isElectricEnable){
+        if(!electricSwitch || electricSwitch.isElectricEnable){
             foreach (var item in lamps)
             {
                 item.ChangeStatus(status);
@@ -55,7 +55,7 @@ public class LightningItem : InteractableItem
 
         foreach (var item in switchs)
         {
-            item.switchObject.gameObject.SetActive(electricSwitch.isElectricEnable);
+            item.switchObject.gameObject.SetActive(!electricSwitch || electricSwitch.isElectricEnable);
             item.UseButton(!status,0);
         }
 
