@@ -4,8 +4,8 @@ using DG.Tweening;
 using HighlightPlus;
 
 /// <summary>
-/// An openable lid that tweens a separate lid object while its rest pose is taken from this
-/// transform.
+/// An openable lid that tweens a separate lid object and takes its rest pose from that
+/// object.
 /// </summary>
 public class MachineLid : InteractableItem
 {
@@ -25,10 +25,9 @@ public class MachineLid : InteractableItem
     void Awake()
     {
         effect = GetComponent<HighlightEffect>();
-        // The rest pose is read from this component's own transform, but the tweens move
-        // machineLid. The two should be the same object, or the lid closes to the wrong pose.
-        startPos = transform.localPosition;
-        startRot = transform.localEulerAngles;
+        // The rest pose is read from machineLid, the same object the tweens move.
+        startPos = machineLid.transform.localPosition;
+        startRot = machineLid.transform.localEulerAngles;
 
     }
 
