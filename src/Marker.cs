@@ -46,7 +46,7 @@ public class Marker : MonoBehaviour
                         }
                         MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("BrokenUtilitySound", 1f);
                     }
-                    else if (MainSystemController.MainController.utilityController.markerDuration > 0)
+                    else if (MainSystemController.MainController.utilityController.markerDuration > 0 && MainSystemController.MainController._gameUIController._playerInput.actions.FindAction("Interaction").WasPressedThisFrame())
                     {
                         MainSystemController.MainController._animationController._Controller.playCustomSoundRPC("markerSound", 1f);
                     }
