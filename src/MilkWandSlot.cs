@@ -36,7 +36,7 @@ public class MilkWandSlot : InteractableItem
         InteractableItem pickedItem = MainSystemController.MainController.pickupManager.GetPickedItem();
 
         // Tapping the slot always steams; frothing only happens through PutForFroth.
-        if (pickedItem && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
+        if (pickedItem && pickedItem.GetComponent<Container>() && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
         {
            PutForMilk(); 
         }
@@ -46,7 +46,7 @@ public class MilkWandSlot : InteractableItem
     {
         InteractableItem pickedItem = MainSystemController.MainController.pickupManager.GetPickedItem();
 
-        if (pickedItem && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
+        if (pickedItem && pickedItem.GetComponent<Container>() && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
         {
             pickedItem.GetComponent<BoxCollider>().enabled = true;
             // The scale is saved and restored because unparenting can change localScale.
@@ -63,7 +63,7 @@ public class MilkWandSlot : InteractableItem
     {
         InteractableItem pickedItem = MainSystemController.MainController.pickupManager.GetPickedItem();
 
-        if (pickedItem && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
+        if (pickedItem && pickedItem.GetComponent<Container>() && slotTypes.Contains(pickedItem.GetComponent<Container>()._containerType) && _stackedItemObjects.Count < 1)
         {
             pickedItem.GetComponent<BoxCollider>().enabled = true;
             Vector3 scale = pickedItem.transform.localScale;

@@ -63,6 +63,10 @@ namespace Tests
             {
                 session.Run(Session.NewCafe);
                 session.Run(PowerOn);
+                // The wand takes no kettle (a machine, not a container), by E or by F.
+                session.Run("look Kettle_lvl1", "hold r+leftShift 0.5", "look MilkWandSlot", "wait 0.1", "press e", "wait 0.2", "press f", "wait 0.5");
+                Assert.Equal("Kettle_lvl1", Hands.GetPickedItem().name);
+                session.Run("look CounterTop", "wait 0.1", "press e", "wait 0.5");
                 Container jug = Find("MilkJug");
                 session.Run("look MilkJug", "hold r 0.5", "look MilkWandSlot", "wait 0.1", "press e", "wait 0.5", "look MilkWandButton", "wait 0.2", "press e", "wait 9");
                 Assert.Equal("milk 200 at 5", Contents(jug));
