@@ -427,7 +427,7 @@ public class MouseLook : MonoBehaviour
     {
         doReRotation_CamAngle = WrapAngle(transform.rotation.eulerAngles.x);
         doReRotation_CamAngleVal = 0;
-        rotX = transform.rotation.eulerAngles.x;
+        rotX = WrapAngle(transform.rotation.eulerAngles.x);
         rotY = transform.rotation.eulerAngles.y;
         // Clearing the flag hands control back to normal look on the next LateUpdate, starting
         // from the synced rotX and rotY.
@@ -543,7 +543,7 @@ public class MouseLook : MonoBehaviour
                         // Yaw stays within 55 degrees to one side and 50 to the other around the
                         // body's current yaw. The bounds come from eulerAngles.y, which lies in
                         // 0..360.
-                        rotY = Mathf.Clamp(rotY, characterBody.transform.rotation.eulerAngles.y - 55, characterBody.transform.rotation.eulerAngles.y + 50);
+                        rotY = characterBody.transform.rotation.eulerAngles.y + Mathf.Clamp(Mathf.DeltaAngle(characterBody.transform.rotation.eulerAngles.y, rotY), -55, 50);
 
                         if (PlayerPrefs.GetInt("_InvertedMouseToggleValue") == 1)
                         {
@@ -579,7 +579,7 @@ public class MouseLook : MonoBehaviour
                     // rotX and rotY are resynced from the transform so that normal look resumes
                     // from this pose without a jump. The early return then skips all input
                     // handling for this frame.
-                    rotX = transform.rotation.eulerAngles.x;
+                    rotX = WrapAngle(transform.rotation.eulerAngles.x);
                     rotY = transform.rotation.eulerAngles.y;
                     return;
                 }
@@ -678,10 +678,10 @@ public class MouseLook : MonoBehaviour
 
 
 
-                    // This runs after the zoom block, so in zoom mode input is applied a second
-                    // time in the same frame. When the flashlight weight flag is on outside an
+                    // This runs after the zoom block and is skipped in zoom mode, which has
+                    // already applied input. When the flashlight weight flag is on outside an
                     // external animation, neither branch runs and the view holds still.
-                    if ((is_in_External_Animation == false) && (_AnimationController.handFlashLightWeightFlag == false))
+                    if ((is_in_External_Animation == false) && (_AnimationController.handFlashLightWeightFlag == false) && (_AnimationController.interactZoomMode == false))
                     {
 
                         float mouseX = 0, mouseY = 0; ;
@@ -748,7 +748,7 @@ public class MouseLook : MonoBehaviour
                             rotX = Mathf.Clamp(rotX, -clampAngle_Idle_Up, clampAngle_Idle_Down);
                             // Free look during an animation allows ±70 degrees around the body
                             // yaw.
-                            rotY = Mathf.Clamp(rotY, characterBody.transform.rotation.eulerAngles.y - freeLookAngle, characterBody.transform.rotation.eulerAngles.y + freeLookAngle);
+                            rotY = characterBody.transform.rotation.eulerAngles.y + Mathf.Clamp(Mathf.DeltaAngle(characterBody.transform.rotation.eulerAngles.y, rotY), -freeLookAngle, freeLookAngle);
 
                             if (PlayerPrefs.GetInt("_InvertedMouseToggleValue") == 1)
                             {
