@@ -25,14 +25,13 @@ public class MouseoverInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// The key argument is ignored; every branch looks up mouseoverName, so GetDescription returns
-    /// the name.
+    /// Looks up the given key in the translation table.
     /// </summary>
     private string GetLocalization(string key)
     {
         if(isBarista)
         {
-            AsyncOperationHandle<string> workerOp = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, mouseoverName);
+            AsyncOperationHandle<string> workerOp = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, key);
             // Returns an empty string when localization has not finished; there is no later
             // callback, so callers must ask again.
             if (workerOp.IsDone)
@@ -43,14 +42,14 @@ public class MouseoverInfo : MonoBehaviour
         }
         if(isCustomer)
         {
-            AsyncOperationHandle<string> consumerOp = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, mouseoverName);
+            AsyncOperationHandle<string> consumerOp = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, key);
             if (consumerOp.IsDone)
             {
                 return consumerOp.Result + " " + GetComponent<Customer>().customerName;
             }
             return "";
         }
-        AsyncOperationHandle<string> op = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, mouseoverName);
+        AsyncOperationHandle<string> op = LocalizationSettings.StringDatabase.GetLocalizedStringAsync(translationTable, key);
         if (op.IsDone)
         {
             return op.Result;
