@@ -51,10 +51,10 @@ public class MultiplayerGameManager : MonoBehaviour
         // "startInitFlag" is 1, and the flag is cleared at the end so it does not repeat.
         if(PlayerPrefs.GetInt("startInitFlag") == 1){
         //Reference For Controller 
+        MainSystemController.MainController._animationController = _LegacyManager.thisClient_MainPlayer.GetComponent<AnimationController>();
         MainSystemController.MainController._animationController.gameObject.GetComponent<OBVODEX.InputDeviceChangeHandler>().customVirtualMouse = virtualCursor;
-        // These three lines and the PlayerInput lookup below read _animationController before it
-        // is reassigned to the local player, so they use whatever controller was set before this
-        // pass.
+        // These three lines and the PlayerInput lookup below read _animationController after it
+        // is set to the local player above.
         MainSystemController.MainController._animationController.gameObject.GetComponent<OBVODEX.InputDeviceChangeHandler>().cursorRoot = cursorRoot;
         MainSystemController.MainController._animationController.gameObject.GetComponent<OBVODEX.InputDeviceChangeHandler>().cursorCanvas = cursorCanvas;
         //Player Input
