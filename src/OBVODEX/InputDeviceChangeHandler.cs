@@ -140,7 +140,7 @@ public class InputDeviceChangeHandler : MonoBehaviour
             }
         }
         else if(obj.currentControlScheme == "Keyboard&Mouse"){
-            if(currentControlDevice != ControlDeviceType.KeyboardAndMouse){
+            if(currentControlDevice != ControlDeviceType.KeyboardAndMouse || PlayerPrefs.GetString("currentControlDevice") != "Keyboard&Mouse"){
                 currentControlDevice = ControlDeviceType.KeyboardAndMouse;
 
                 if(customVirtualMouse != null){
