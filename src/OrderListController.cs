@@ -53,9 +53,8 @@ public class OrderListController : MonoBehaviour
                 _spawnedOrderUIItems.Add(orderUIItem);
             }
             orderTypeCount += 1;
-            // This adds the running count, not 1, so the total is triangular: with three recipes
-            // and no items, lastOrderCount is 1+2+3 = 6.
-            lastOrderCount +=orderTypeCount;
+            // One is added per order line, so with three recipes and no items, lastOrderCount is 3.
+            lastOrderCount += 1;
         }
 
         var itemOrder = order.GetItemOrders();
@@ -76,7 +75,7 @@ public class OrderListController : MonoBehaviour
             }
 
             orderTypeCount += 1;
-            lastOrderCount += orderTypeCount;
+            lastOrderCount += 1;
         }
 
         var orderName = customerName;
