@@ -49,6 +49,7 @@ public class OrderUIItem : MonoBehaviour
             nameOp.Completed += o =>
             {
                 cupSizeNetName = nameOp.Result;
+                UpdateRecipeName();
             };
         }
 
@@ -64,6 +65,7 @@ public class OrderUIItem : MonoBehaviour
             nameOp2.Completed += o =>
             {
                 recipeNetName = nameOp2.Result;
+                UpdateRecipeName();
                 
             };
         }
