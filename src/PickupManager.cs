@@ -878,6 +878,8 @@ public class PickupManager : MonoBehaviour
                 else
                 {
                     pickedItem.destroyRoomObject();
+                    dummyPlaceObject.transform.position = Vector3.zero;
+                    dummyPlaceObject.gameObject.SetActive(false);
                     currentGhost = null;
                     ResetPickItem();
                 }
