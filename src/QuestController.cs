@@ -143,6 +143,8 @@ public class QuestController : MonoBehaviourPunCallbacks
     {
         foreach (InteractableItem item in highlightList)
         {
+            if (!item)
+                continue;
             HighlightEffect effect = item.GetComponent<HighlightEffect>();
             effect.ProfileLoad(questProfile);
             effect.highlighted = true;
