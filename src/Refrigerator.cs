@@ -17,6 +17,7 @@ public class Refrigerator : InteractableItem
     public AudioSource audioSource;
 
     private bool _machineStatus;
+    private Coroutine _loopRoutine;
 
    
     public bool isRunning
@@ -77,7 +78,7 @@ public class Refrigerator : InteractableItem
     {
         if (isConstantLoopSound == true)
         {
-            StartCoroutine(MachineLoopAudioPlayNum());
+            _loopRoutine = StartCoroutine(MachineLoopAudioPlayNum());
         }
         else
         {
@@ -86,7 +87,7 @@ public class Refrigerator : InteractableItem
     }
 
     /// <summary>
-    /// Repeats forever once started; nothing in this class stops it, and it stops a different
+    /// Repeats until StopMachineSound stops it, and it stops a different
     /// AudioSource than the one it plays on.
     /// </summary>
     public System.Collections.IEnumerator MachineLoopAudioPlayNum()
@@ -97,7 +98,7 @@ public class Refrigerator : InteractableItem
 
         yield return new WaitForSeconds(machineLoopAudio.length);
 
-        StartCoroutine(MachineLoopAudioPlayNum());
+        _loopRoutine = StartCoroutine(MachineLoopAudioPlayNum());
     }
 
 
@@ -110,6 +111,12 @@ public class Refrigerator : InteractableItem
     {
         if (audioSource != null)
         {
+            CancelInvoke("MachineLoopAudioPlay");
+            if (_loopRoutine != null)
+            {
+                StopCoroutine(_loopRoutine);
+                _loopRoutine = null;
+            }
             audioSource.Stop();
             Invoke("MachineEndAudioPlay", UnityEngine.Random.Range(0.1f,0.2f));
         }

@@ -682,6 +682,17 @@ namespace UnityEngine
             s_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time.time + Math.Max(0f, time), rate = rate });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string name)
+        {
+            foreach (InvokeEntry e in s_invokes)
+            {
+                if (e.owner == owner && e.name == name)
+                {
+                    e.done = true;
+                }
+            }
+        }
+
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())

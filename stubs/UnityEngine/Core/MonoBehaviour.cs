@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's MonoBehaviour (UnityEngine): coroutines, Invoke by name, print.
+// Stand-in for the Unity engine's MonoBehaviour (UnityEngine): coroutines, Invoke and CancelInvoke by name, print.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -49,6 +49,14 @@ namespace UnityEngine
             }
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && routine.m_owner == this)
+            {
+                Coroutines.Stop(routine);
+            }
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_coroutines.ToArray())
@@ -62,6 +70,11 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
         }
 
         public static void print(object message)
