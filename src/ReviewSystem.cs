@@ -75,6 +75,8 @@ public class ReviewSystem : MonoBehaviour
             // the toast.
             WriteReview(_reviewTypeList[i], _reviewIndexList[i], true);
         }
+
+        UpdateReviewSystem();
     }
 
     /// <summary>

@@ -374,6 +374,7 @@ namespace Tests
                 Assert.Equal(drink, back.CustomerOrder.recipeOrders[0].coffeeRecipe.recipeKey);
                 Assert.Contains("[ordererName] " + back.customerName, screen.ToString());
                 Assert.Equal(reviews, Main.reviewSystem.GetReviewList());
+                Assert.Equal(reviews.Average().ToString("0.0"), Main.reviewSystem.overallReviewScoreTopText.text);
                 Assert.Equal(2, Object.FindObjectsOfType<ReviewUIElement>().Length);
                 Assert.Equal(popularity, Main.cafeController.popularityController.GetRawPopularityExperience());
                 Assert.Equal("4", Main._gameUIController.popularityLevelText.text);
