@@ -58,6 +58,14 @@ public class SecurityCamera : InteractableItem
 
     }
 
+    void OnEnable()
+    {
+        if (this.electricSwitch)
+        {
+            this.electricSwitch.switchChangeAction -= ElectricSwitchChange;
+            this.electricSwitch.switchChangeAction += ElectricSwitchChange;
+        }
+    }
     void OnDisable()
     {
         this.electricSwitch.switchChangeAction -= ElectricSwitchChange;
