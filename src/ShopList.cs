@@ -153,8 +153,13 @@ public class ShopList : MonoBehaviour
 
     public void ClearShoppingList()
     {
+        foreach (var item in shopItems)
+        {
+            item.Key.RemoveShopItem();
+        }
         shopItems.Clear();
         UpdateShopingListCount();
+        CalculateAfterListChange();
     }
 
     public void TogglePopup()
@@ -334,6 +339,7 @@ public class ShopList : MonoBehaviour
         {
             total += item.Value;
         }
+        listCount.text = total.ToString();
     }
 
     private void OnEnable()
