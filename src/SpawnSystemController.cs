@@ -60,7 +60,7 @@ public class SpawnPoint : MonoBehaviour
     
     public void TriggerStatusChance(bool status)
     {
-        controller.ChangeInteractionStatus(ID, status);
+        controller.TriggerStatusChange(ID, status);
     }
 
     public bool IsActive()
