@@ -30,6 +30,9 @@ namespace StaffAI
         public Transform cleanerSpawnPoint;
 
         private List<StaffAIController> _staff = new List<StaffAIController>();
+
+        // Set while LoadCleaner runs so that the cleaner spawner keeps the saved characterIndex.
+        private bool _restoringCleaner;
         
         private List<StaffPropertySet> _noviceBaristaDatas = new List<StaffPropertySet>();
         private List<StaffPropertySet> _intermediateBaristaDatas = new List<StaffPropertySet>();
@@ -198,7 +201,10 @@ namespace StaffAI
             if (staffData.StaffType == StaffType.Cleaner)
             {
                 var prefabBasedOnGender = staffData.gender == 0? MaleCleanerPrefabs : FemaleCleanerPrefabs;
-                staffData.characterIndex = UnityEngine.Random.Range(0, prefabBasedOnGender.Length);
+                if (!_restoringCleaner)
+                {
+                    staffData.characterIndex = UnityEngine.Random.Range(0, prefabBasedOnGender.Length);
+                }
                 
                 var staff = Instantiate(prefabBasedOnGender[staffData.characterIndex], SpawnPoints[0].position, Quaternion.identity);
                 var staffController = staff.GetComponent<StaffAIController>();
@@ -223,14 +229,22 @@ namespace StaffAI
         }
 
         /// <summary>
-        /// Rebuilds a saved cleaner with its saved level and experience. SpawnStaff then rolls a
-        /// new characterIndex, so the saved CharacterId does not pick the prefab.
+        /// Rebuilds a saved cleaner with its saved level and experience. SpawnStaff keeps the
+        /// saved CharacterId, so it picks the prefab.
         /// </summary>
         public void LoadCleaner(BaristaData data)
         {
             StaffData staffData = new StaffData(data.StaffName, GetStaffPropertySetByIndex(data.PropertySetId), StaffType.Cleaner, data.Gender,
                 data.Level, data.Experience, data.CharacterId);
-            SpawnStaff(staffData);
+            _restoringCleaner = true;
+            try
+            {
+                SpawnStaff(staffData);
+            }
+            finally
+            {
+                _restoringCleaner = false;
+            }
         }
     }
 }
