@@ -73,9 +73,9 @@ namespace StaffAI.Tasks {
                 var (iceMaker, iceMakerFunction) = FindIceMaker();
                 subTask.TargetObject = iceMaker;
                 ((RunMachineTask)subTask).TargetFunction = iceMakerFunction;
-                // Re-targeting the maker step appends a new collect-ice step each time a maker is
-                // found. Repeated calls therefore keep growing the list.
-                if (iceMaker != null) {
+                // Re-targeting the maker step appends a collect-ice step when a maker is found and
+                // no collect-ice step is planned yet.
+                if (iceMaker != null && !_subTasks.Exists(t => t is ConsumeResourceTask)) {
                     _subTasks.Add(new ConsumeResourceTask(iceMakerFunction.targetCup,
                         MasterSequence.SaveSystem.GetInventoryItemByIdn("ice"), _neededAmount, 1f, this));
                 }
