@@ -45,6 +45,7 @@ public class TutorialController : MonoBehaviour
                 currentTutorial = tuto;
                 tuto.gameObject.SetActive(true);
                 T.Kill();
+                tuto.GetComponent<CanvasGroup>().DOKill();
                 // The panel fades up from its current CanvasGroup alpha, which is 0 after a close.
                 T = tuto.GetComponent<CanvasGroup>().DOFade(1f, TweenTime);
             }
@@ -98,6 +99,7 @@ public class TutorialController : MonoBehaviour
         T2 = tuto.GetComponent<CanvasGroup>().DOFade(0f, TweenTime);
 
         yield return new WaitForSeconds(TweenTime);
-        tuto.SetActive(false);
+        if (currentTutorial == null || currentTutorial.gameObject != tuto)
+            tuto.SetActive(false);
     }
 }

@@ -211,6 +211,9 @@ namespace Tests
                 panel = tutorials.currentTutorial.gameObject;
                 Assert.StartsWith("Hold R to pour", panel.GetComponentInChildren<TMPro.TMP_Text>(false).text);
                 Assert.Equal(1f, Time.timeScale);
+                // Opened again while it shows, it stays.
+                session.Run("press escape", "wait 1", "click TutorialsButton", "wait 1", "click FillButton", "wait 2");
+                Assert.True(panel.activeSelf);
                 session.Run("press space", "wait 1");
                 Assert.False(panel.activeSelf);
             }

@@ -175,5 +175,11 @@ namespace DG.Tweening
         {
             return Float(target, () => target.fillAmount, f => target.fillAmount = f, Mathf.Clamp01(endValue), duration);
         }
+
+        // Kills the tweens started on this component; returns how many.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
     }
 }
