@@ -80,6 +80,7 @@ public class UIOverlayController : MonoBehaviour
     public GameObject[] gamepadControls;
     private string idleText = "Idle";
     private string workingText = "Working";
+    private Container subscribedCup;
     /// <summary>
     /// Starts the lookups for the content title and the machine idle and working words. Until a
     /// lookup completes, the English defaults in the fields stay in use.
@@ -604,6 +605,9 @@ public class UIOverlayController : MonoBehaviour
             return;
 
         // Subscribes so the overview redraws whenever the container changes.
+        if (subscribedCup != null)
+            subscribedCup.OnContainerUpdated -= UpdateCupFillOverlay;
+        subscribedCup = selectedCup;
         selectedCup.OnContainerUpdated += UpdateCupFillOverlay;
         
         cupImage.sprite = GetCupTypeSprite(selectedCup._containerType);
@@ -731,6 +735,9 @@ public class UIOverlayController : MonoBehaviour
 
     public void DisableCupFillOverlay()
     {
+        if (subscribedCup != null)
+            subscribedCup.OnContainerUpdated -= UpdateCupFillOverlay;
+        subscribedCup = null;
         cupItem.SetActive(false);
     }
 
