@@ -72,7 +72,7 @@ public class WallCleaning : MonoBehaviour
     {
         // Once the dirt falls to 80 % or less, the wall switches to the clean texture, and this
         // runs only once.
-        if (!isPainted && GetDirtAmount() <= 80f && isDirty)
+        if (GetDirtAmount() <= 80f && isDirty)
         {
             mat.SetTexture("DirtText", cleanText);
             dirtMaskTexture = null;
