@@ -245,7 +245,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     {
       // Only within the first 5 s after launch is the input device reset to Keyboard&Mouse.
       // Returning to the menu later keeps the detected device.
-      if ((double) Time.time < 5.0)
+      if (Time.time < 5f)
         PlayerPrefs.SetString("currentControlDevice", "Keyboard&Mouse");
       Time.timeScale = 1f;
       // Every mode flag is cleared on entering the main menu, so each play session starts without
@@ -289,7 +289,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   /// </summary>
   public IEnumerator TryingToConnectPhotonServers(string Username)
   {
-    yield return (object) new WaitForSecondsRealtime(0.1f);
+    yield return new WaitForSecondsRealtime(0.1f);
     if (Application.internetReachability != NetworkReachability.NotReachable)
       this.PhotonScripts.GetComponent<LobbyMainPanel>().OnLoginButtonClicked(Username);
   }
@@ -425,8 +425,8 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
       PhotonNetwork.CurrentRoom.SetCustomProperties(new ExitGames.Client.Photon.Hashtable()
       {
         {
-          (object) "backpackPrep",
-          (object) true
+          "backpackPrep",
+          true
         }
       });
       PhotonNetwork.CurrentRoom.IsOpen = false;
@@ -453,9 +453,9 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   {
     // Each wait is one full fade (0.7 s by default). The first lets the start screen fade in, and
     // the second gives the disconnect time to begin before the level load.
-    yield return (object) new WaitForSecondsRealtime(this.faderTime * 2f);
+    yield return new WaitForSecondsRealtime(this.faderTime * 2f);
     PhotonNetwork.Disconnect();
-    yield return (object) new WaitForSecondsRealtime(this.faderTime * 2f);
+    yield return new WaitForSecondsRealtime(this.faderTime * 2f);
     // Only map index 0 has a scene to load.
     if (this.currentMapIndex == 0)
       PhotonNetwork.LoadLevel("Barista Simulator");
@@ -629,7 +629,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   {
     // Loading is allowed only from a slot marked used (slot_N == 1), and only while no load is
     // running.
-    if (PlayerPrefs.GetInt("slot_" + (object) slotId) != 1 || this.isGameLoading)
+    if (PlayerPrefs.GetInt("slot_" + slotId) != 1 || this.isGameLoading)
       return;
     this.isGameLoading = true;
     this.loadingGameUIFlag = true;
@@ -644,13 +644,13 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   /// </summary>
   public void RequestSave(string fileName, int slotId)
   {
-    PlayerPrefs.SetInt("slot_" + (object) slotId, 1);
-    PlayerPrefs.SetString("slot_saveName_" + (object) slotId, fileName);
+    PlayerPrefs.SetInt("slot_" + slotId, 1);
+    PlayerPrefs.SetString("slot_saveName_" + slotId, fileName);
     PlayerPrefs.SetString("slot_" + slotId.ToString() + "slotCafeSavedName", PlayerPrefs.GetString("CafeName"));
-    PlayerPrefs.SetInt("slotsceneName" + (object) slotId, SceneManager.GetActiveScene().buildIndex);
-    PlayerPrefs.SetString("slotsaveDayTime" + (object) slotId, DateTime.Now.ToString());
-    PlayerPrefs.SetInt("slot_" + (object) slotId + "_PeacefulModeToggleValue", PlayerPrefs.GetInt("_PeacefulModeToggleValue"));
-    PlayerPrefs.SetInt("slot_" + (object) slotId + "_FriendlyFireModeToggleValue", PlayerPrefs.GetInt("_FriendlyFireModeToggleValue"));
+    PlayerPrefs.SetInt("slotsceneName" + slotId, SceneManager.GetActiveScene().buildIndex);
+    PlayerPrefs.SetString("slotsaveDayTime" + slotId, DateTime.Now.ToString());
+    PlayerPrefs.SetInt("slot_" + slotId + "_PeacefulModeToggleValue", PlayerPrefs.GetInt("_PeacefulModeToggleValue"));
+    PlayerPrefs.SetInt("slot_" + slotId + "_FriendlyFireModeToggleValue", PlayerPrefs.GetInt("_FriendlyFireModeToggleValue"));
   }
 
   /// <summary>
@@ -659,9 +659,9 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
   /// </summary>
   public IEnumerator TakeScreenshot(int slotId)
   {
-    ScreenCapture.CaptureScreenshot("ScreenShot_" + (object) slotId + ".png");
+    ScreenCapture.CaptureScreenshot("ScreenShot_" + slotId + ".png");
     for (int i = 0; i < 5; ++i)
-      yield return (object) null;
+      yield return null;
   }
 
   public void SaveFinished()
@@ -963,11 +963,11 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     // normal fade. With isInstant it waits half that (0.35 s), which is the dark midpoint of the
     // fade.
     if (!isInstant)
-      yield return (object) new WaitForSecondsRealtime(this.faderTime * 2f);
+      yield return new WaitForSecondsRealtime(this.faderTime * 2f);
     else if (isInstant)
-      yield return (object) new WaitForSecondsRealtime(this.faderTime);
+      yield return new WaitForSecondsRealtime(this.faderTime);
     closingObject.SetActive(_status);
-    yield return (object) new WaitForSecondsRealtime(0.1f);
+    yield return new WaitForSecondsRealtime(0.1f);
   }
 
   public void CanvasSwitcher(GameObject closingCanvas, GameObject enablingCanvas)
@@ -1003,7 +1003,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     this.FaderCanvas.GetComponent<Image>().DOColor((Color) color, this.faderTime).SetUpdate<Tweener>(true);
     // Realtime waits are used for the same reason. A scaled WaitForSeconds would never finish
     // while timeScale is 0.
-    yield return (object) new WaitForSecondsRealtime(this.faderTime);
+    yield return new WaitForSecondsRealtime(this.faderTime);
     // Canvases are swapped only while the fader is fully dark, so the switch is never seen.
     if (!isJustFade)
       this.CanvasSwitcher(closingCanvas, enablingCanvas);
@@ -1013,9 +1013,9 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
       this.CustomizationPlayerMale.GetComponent<CharacterCustomization>().LoadFromFile("");
     else if ((UnityEngine.Object) enablingCanvas == (UnityEngine.Object) this.CustomizationSystemFemale)
       this.CustomizationPlayerFemale.GetComponent<CharacterCustomization>().LoadFromFile("");
-    yield return (object) new WaitForSecondsRealtime(0.1f);
+    yield return new WaitForSecondsRealtime(0.1f);
     this.FaderCanvas.GetComponent<Image>().DOColor((Color) _opened, this.faderTime).SetUpdate<Tweener>(true);
-    yield return (object) new WaitForSecondsRealtime(this.faderTime);
+    yield return new WaitForSecondsRealtime(this.faderTime);
     // Input unlocks only after the fade-in has fully finished.
     this.canInteractable = true;
   }
@@ -1029,7 +1029,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     GameObject enablingCanvas,
     bool isJustFade = false)
   {
-    yield return (object) new WaitForSecondsRealtime(this.faderTime);
+    yield return new WaitForSecondsRealtime(this.faderTime);
     if (!isJustFade)
       this.CanvasSwitcher(closingCanvas, enablingCanvas);
   }
@@ -1263,26 +1263,26 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     {
       // Screens wider than 4000 px use a different width/height match weight, so the UI does not
       // scale up too far on very wide displays.
-      if ((double) Screen.width > 4000.0)
+      if (Screen.width > 4000)
         this.canvasScaler.matchWidthOrHeight = 0.4f;
       else
         this.canvasScaler.matchWidthOrHeight = 0.425f;
     }
     else if ((UnityEngine.Object) this.canvasScaler != (UnityEngine.Object) null && (UnityEngine.Object) this.staticCanvasScaler != (UnityEngine.Object) null && (UnityEngine.Object) this.cafeCanvasScaler != (UnityEngine.Object) null && ((UnityEngine.Object) this.inventoryCanvasScaler != (UnityEngine.Object) null && SceneManager.GetActiveScene().buildIndex == 1))
     {
-      if ((double) Screen.width > 4000.0)
+      if (Screen.width > 4000)
         this.canvasScaler.matchWidthOrHeight = 0.4f;
       else
         this.canvasScaler.matchWidthOrHeight = 0.525f;
-      if ((double) Screen.width > 4000.0)
+      if (Screen.width > 4000)
         this.staticCanvasScaler.matchWidthOrHeight = 0.775f;
       else
         this.staticCanvasScaler.matchWidthOrHeight = 0.575f;
-      if ((double) Screen.width > 4000.0)
+      if (Screen.width > 4000)
         this.cafeCanvasScaler.matchWidthOrHeight = 0.775f;
       else
         this.cafeCanvasScaler.matchWidthOrHeight = 0.5f;
-      if ((double) Screen.width > 4000.0)
+      if (Screen.width > 4000)
         this.inventoryCanvasScaler.matchWidthOrHeight = 0.7f;
       else
         this.inventoryCanvasScaler.matchWidthOrHeight = 0.5f;
@@ -1428,7 +1428,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
       }
       if (this.CafeNameInputField.isFocused)
       {
-        if ((double) Screen.width > 4000.0)
+        if (Screen.width > 4000)
         {
           // Lerping by deltaTime × 3 each frame closes about 5% of the remaining distance per
           // frame at 60 fps, which eases the camera in.
@@ -1509,7 +1509,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     {
       // Screen.resolutions can list the same size once per refresh rate. Only width and height are
       // kept, so each size appears once.
-      Vector2 vector2 = new Vector2((float) Screen.resolutions[index].width, (float) Screen.resolutions[index].height);
+      Vector2 vector2 = new Vector2(Screen.resolutions[index].width, Screen.resolutions[index].height);
       if (!this.AllResolutions.Contains(vector2))
         this.AllResolutions.Add(vector2);
     }
