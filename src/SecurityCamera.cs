@@ -18,9 +18,8 @@ public class SecurityCamera : InteractableItem
         this.electricSwitch = base.GetComponent<ElectricSwitch>();
         if (this.electricSwitch)
         {
-            ElectricSwitch obj = this.electricSwitch;
             // Subscribes to power changes; unsubscribed in OnDisable.
-            obj.switchChangeAction = (System.Action<bool>)System.Delegate.Combine(obj.switchChangeAction, new System.Action<bool>(ElectricSwitchChange));
+            this.electricSwitch.switchChangeAction += ElectricSwitchChange;
         }
 
         this.effect = base.GetComponent<HighlightEffect>();

@@ -17,8 +17,7 @@ public class WifiRouter : InteractableItem
         this.electricSwitch = base.GetComponent<ElectricSwitch>();
         if (this.electricSwitch)
         {
-            ElectricSwitch obj = this.electricSwitch;
-            obj.switchChangeAction = (System.Action<bool>)System.Delegate.Combine(obj.switchChangeAction, new System.Action<bool>(ElectricSwitchChange));
+            this.electricSwitch.switchChangeAction += ElectricSwitchChange;
         }
 
         this.effect = base.GetComponent<HighlightEffect>();
