@@ -152,7 +152,7 @@ namespace Play
 
             Props.Build(canvas);
             Recipes.Build(canvas);
-            Machines2.Build();
+            MachineCounter.Build();
             // The cafe's front and street.
             Street.Build();
             Shop.Build(systems, canvas);

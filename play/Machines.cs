@@ -25,7 +25,7 @@ namespace Play
         public const string Espresso = "Espresso_Lvl1", Grinder = "Grinder_lvl1", Portafilter = "Portafilter", ShortCup = "ShortCup",
             BeanBag = "CoffeeBag", KnockBox = "KnockBox", HandGrinder = "HandGrinder_1", ElectricHandGrinder = "HandGrinder_Electric1",
             HandFrother = "HandFrother_1", ElectricFrother = "Milk_FrothersLvl1", WhipCreamer = "WhipCreamer_1", Shaker = "Shaker_1",
-            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = Machines2.IceScoop;
+            MilkCarton = "MilkCarton", CreamCarton = "CreamCarton", IceBox = "IceBox", Scoop = MachineCounter.IceScoop;
 
         const int InteractableLayer = 8, SlotLayer = 17;
 
@@ -89,7 +89,7 @@ namespace Play
             Place(KnockBox, new Vector3(2.6f, 0.9f, 2.3f));
             Place(ElectricFrother, new Vector3(2.05f, 0.9f, 2.3f));
             Place(IceBox, new Vector3(3f, 0.9f, 2.3f)).GetComponent<Container>().AddFill(new CupFill(Items.Get(Items.Ice), 100f, -5f));
-            // The back counter's left end, beside the part-2 machines (play/Machines2.cs): cream and the hand
+            // The back counter's left end, beside the machine counter (play/MachineCounter.cs): cream and the hand
             // machines, with room left to put things down where the view meets the counter.
             GameObject back = Object.Instantiate(counter, new Vector3(-2.85f, 0.45f, -2.5f), Quaternion.identity);
             back.name = "HandMachineCounter";

@@ -41,7 +41,7 @@ namespace Tests
             return shown.Substring(shown.LastIndexOf(line));
         }
 
-        // The day from the start: E on the sign closes and opens the cafe; the clock (two minutes a day after the
+        // The day from the start: E on the sign closes and opens the cafe; the clock (two minutes a day after the
         // tutorial) runs on, the cafe closes by itself at 20:00, its line empties and the sign stays closed; at the new
         // day come the save reminder and the day's bills; developer key 4 stops and restarts the clock; the day, the
         // open sign and the bills come back after save and load.

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class Machines2Tests
+    public class MachineCounterTests
     {
         static PickupManager Hands => MainSystemController.MainController.pickupManager;
 

@@ -1,6 +1,6 @@
-// Machine prefabs of part 2 as their prefab files hold them (the milk wand and its jug, ice maker and scoop,
-// syrup, drip machine, dripper and filter, blender and its jug, kettle and stove), placed on a second counter
-// as a new cafe holds them; built with the machine kit of part 1 (play/Machines.cs).
+// The machine counter: the prefabs of its machines as their prefab files hold them (the milk wand and its jug, ice
+// maker and scoop, syrup, drip machine, dripper and filter, blender and its jug, kettle and stove), placed on it
+// as a new cafe holds them; built with the machine kit (play/Machines.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ using static Play.Machines;
 
 namespace Play
 {
-    public static class Machines2
+    public static class MachineCounter
     {
         public const string MilkWand = "MilkWand_lvl1", MilkJug = "MilkJug", IceMaker = "IceMaker_lvl1",
             IceScoop = "IceScoop", GroundsBag = "GroundCoffeeBag", SyrupBottle = "SyrupBottle", DripMachine = "FilterCoffeeMachine_lvl1", Dripper = "Dripper",
@@ -195,7 +195,7 @@ namespace Play
             Wire(go);
         }
 
-        // ---- Kit helpers, as the machine kit of part 1 names them ----
+        // ---- Kit helpers, as the machine kit (play/Machines.cs) names them ----
 
         // A container: a cup, jug, bag or a machine's own; pickable unless a machine holds it.
         static Container NewContainer(GameObject go, interactableType type, Container.ContainerType containerType, float capacity, InventoryItem[] accepted, InventoryItem item)
