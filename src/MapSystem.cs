@@ -18,8 +18,7 @@ public class MapSystem : MonoBehaviour
     public void DeactivateHandMap()
     {
         handMapCanvas.SetActive(false);
-        // The zoom interface is set active here as well, so closing the map does not hide it.
-        handMapZoomModeUI.SetActive(true);
+        handMapZoomModeUI.SetActive(false);
     }
 
     public void redDotDestroyer(GameObject _dot, float time)
