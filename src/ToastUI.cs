@@ -47,10 +47,9 @@ public class ToastUI : MonoBehaviour
     {
         yield return new WaitForSeconds(_duration);
         toastObject.SetActive(false);
-        // The next item is posted before isReady is set back, so posting sets it false and the
-        // line after sets it true while that toast is still showing.
-        ToastMessageSystem.nextQueueItem();
+        // The slot is freed before the next item is posted, so posting it takes the slot again.
         isReady = true;
+        ToastMessageSystem.nextQueueItem();
     }
 
     public void postAchiMessage(achiMessage _message)
@@ -70,8 +69,8 @@ public class ToastUI : MonoBehaviour
     IEnumerator achiWait(float _duration)
     {
         yield return new WaitForSeconds(_duration);
-        ToastMessageSystem.nextAchiQueueItem();
         isAchiReady = true;
+        ToastMessageSystem.nextAchiQueueItem();
     }
 
     public void postRecipeMessage(recipeMessage _message)
@@ -90,8 +89,8 @@ public class ToastUI : MonoBehaviour
     IEnumerator recipeWait(float _duration)
     {
         yield return new WaitForSeconds(_duration);
-        ToastMessageSystem.nextRecipeQueueItem();
         isRecipeReady = true;
+        ToastMessageSystem.nextRecipeQueueItem();
     }
 
     /// <summary>

@@ -94,6 +94,12 @@ namespace Tests
                 Assert.True(GameData.CharacterSkill("Connector").isUnlocked);
                 Assert.Contains("[Info] Not enough money.", Screen(session, "click BuySkill_Charisma", "wait 0.5"));
                 Assert.False(GameData.CharacterSkill("Charisma").isUnlocked);
+                // Each refusal's toast shows for a second in turn: the third, asked for while the second shows, waits for it.
+                GameObject toast = Object.FindObjectOfType<ToastUI>().toastObject;
+                session.Run("click BuySkill_Charisma", "wait 1", "click BuySkill_Charisma", "wait 0.7");
+                Assert.True(toast.activeSelf);
+                session.Run("wait 1");
+                Assert.False(toast.activeSelf);
                 Assert.Equal(50f, Economy.GetCurrency());
             }
         }
@@ -123,6 +129,12 @@ namespace Tests
                 Assert.Equal(2, Achievement("Renovator").GetAchievementProgress());
                 Assert.Equal("2", Label("cafeLevel"));
                 Assert.True(GameObject.Find("CafeStage2") != null);
+
+                // One achievement notice at a time: Renovator, earned while FirstUpgrade's shows, waits for it.
+                string third = Screen(session, "click BuyUpgrade_CafeUpgrade3", "wait 0.2");
+                Assert.True(Achievement("Renovator").GetAchievementStatus());
+                Assert.DoesNotContain("[infoText] Renovator", third);
+                Assert.Contains("[infoText] Renovator", Screen(session, "wait 1"));
             }
         }
 
