@@ -216,7 +216,7 @@ public class MainMenuController_H : MonoBehaviourPunCallbacks
     {
       if (!Directory.Exists(Application.persistentDataPath + "/SaveFiles/Offline"))
         return;
-      foreach (string file in Directory.GetFiles(Application.persistentDataPath + "/SaveFiles/Offline/", "*.cmpsim"))
+      foreach (string file in Directory.GetDirectories(Application.persistentDataPath + "/SaveFiles/Offline/", "*.cmpsim"))
       {
         foreach (FileInfo fileInfo in new DirectoryInfo(file).GetFiles("*.bsim"))
         {
