@@ -9,13 +9,13 @@ public class PopularityLevelData
     };
 
     /// <summary>
-    /// Level 1 maps to index 0. Levels at or below 0 return 0, and levels above 13 run past the end
-    /// of the array.
+    /// Level 1 maps to index 0. Levels at or below 0 return 0, and levels above 13 return the last
+    /// threshold.
     /// </summary>
     public int GetLevelExperience(int level)
     {
         if (level <= 0) return 0;
 
-        return levelExperiences[(level - 1)];
+        return levelExperiences[System.Math.Min(level, levelExperiences.Length) - 1];
     }
 }

@@ -204,6 +204,13 @@ namespace Tests
                 Assert.Equal(5, popularity.PopularityLevel);
                 Assert.Equal("5", Main._gameUIController.popularityLevelText.text);
                 Assert.Contains("Popularity increased!", screen.ToString());
+                // The last threshold, 5 000 000, makes level 14, and gains past it still show on the HUD.
+                for (int i = 0; i < 4999; i++)
+                {
+                    session.Run("press digit2");
+                }
+                Assert.Equal(14, popularity.PopularityLevel);
+                Assert.Equal("14", Main._gameUIController.popularityLevelText.text);
             }
         }
 
