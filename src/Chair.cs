@@ -71,13 +71,13 @@ public class Chair : InteractableItem
             }
         }   
         
-        // An occupied chair can never be picked up. Otherwise it is withdrawn from customer
-        // interactions before the canPickedUp check.
+        // An occupied chair can never be picked up. A free one leaves the customer interactions as
+        // it is picked up.
         if (!targetPositions.isFull)
         {
-            MainSystemController.MainController.customerManager.UpdatePossibleInteractions(this, false);
             if (canPickedUp)
             {
+                MainSystemController.MainController.customerManager.UpdatePossibleInteractions(this, false);
                 MainSystemController.MainController.pickupManager.PickupItem(this);
                 if (stackParent != null)
                 {

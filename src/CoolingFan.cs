@@ -87,15 +87,13 @@ public class CoolingFan : InteractableItem
     }
 
     /// <summary>
-    /// The fan is removed from ventilation before the pickup check, so it is dropped even when
-    /// canPickedUp is false.
+    /// The fan is removed from ventilation as it is picked up.
     /// </summary>
     public override void pickUpItem()
     {
-        MainSystemController.MainController.ventilationSystem.UpdateCoolingPossibleInteractions(this, false);
-
         if (canPickedUp)
         {
+            MainSystemController.MainController.ventilationSystem.UpdateCoolingPossibleInteractions(this, false);
             MainSystemController.MainController.pickupManager.PickupItem(this);
 
             if (stackParent != null)

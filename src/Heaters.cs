@@ -81,13 +81,13 @@ public class Heaters : InteractableItem
         OnOff(!isActive);
     }
     /// <summary>
-    /// Removed from ventilation before the pickup check, even when canPickedUp is false.
+    /// Removed from ventilation as it is picked up.
     /// </summary>
     public override void pickUpItem()
     {
-        MainSystemController.MainController.ventilationSystem.UpdateHeatingPossibleInteractions(this, false);
         if (canPickedUp)
         {
+            MainSystemController.MainController.ventilationSystem.UpdateHeatingPossibleInteractions(this, false);
             MainSystemController.MainController.pickupManager.PickupItem(this);
 
             if (stackParent != null)

@@ -96,14 +96,12 @@ public class MusicBox : InteractableItem
 
     public override void pickUpItem()
     {
-        // Leaves the possible-interaction list before the canPickedUp check, so the box is removed
-        // even when it cannot be picked up.
-        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
-        
         if (!canPickedUp)
         {
             return;
         }
+
+        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
 
         MainSystemController.MainController.pickupManager.PickupItem(this);
 

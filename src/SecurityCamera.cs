@@ -98,14 +98,13 @@ public class SecurityCamera : InteractableItem
     }
 
     /// <summary>
-    /// Removed from possible interactions before the canPickedUp check, so it is dropped even if
-    /// pickup does not happen.
+    /// Removed from possible interactions as it is picked up.
     /// </summary>
     public override void pickUpItem()
     {
-        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
         if (canPickedUp)
         {
+            MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
             MainSystemController.MainController.pickupManager.PickupItem(this);
             if (stackParent != null)
             {

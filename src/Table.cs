@@ -63,11 +63,9 @@ public class Table : InteractableItem
 
     public override void pickUpItem()
     {
-
-        MainSystemController.MainController.customerManager.UpdatePossibleInteractions(this, false);
-
         if (canPickedUp)
         {
+            MainSystemController.MainController.customerManager.UpdatePossibleInteractions(this, false);
             MainSystemController.MainController.pickupManager.PickupItem(this);
             if (stackParent != null)
             {

@@ -26,9 +26,9 @@ public class TipBox : InteractableItem
 
 	public override void pickUpItem()
 	{
-		MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
 		if (canPickedUp)
 		{
+			MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
 			MainSystemController.MainController.pickupManager.PickupItem(this);
 			if (stackParent != null)
 			{

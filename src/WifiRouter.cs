@@ -71,13 +71,13 @@ public class WifiRouter : InteractableItem
     }
 
     /// <summary>
-    /// Removed from possible interactions even if pickup is refused.
+    /// Removed from possible interactions as it is picked up.
     /// </summary>
     public override void pickUpItem()
     {
-        MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
         if (canPickedUp)
         {
+            MainSystemController.MainController.propsSystem.UpdatePossibleInteractions(this, false);
             MainSystemController.MainController.pickupManager.PickupItem(this);
             if (stackParent != null)
             {
