@@ -127,6 +127,9 @@ namespace Play
                 tray.itemSlots[i] = SceneKit.Add<ItemStorageSlot>("TraySlot" + i, tray.transform);
                 tray.itemSlots[i].transform.localPosition = new Vector3(0.15f * (i - 1), 0.05f, 0f);
             }
+            // A storage shelf of the spawn manager's, with a fixed id, so the save keeps what stands on it.
+            tray.itemID = 1;
+            Object.FindObjectOfType<SpawnManager>().storageShelf.Add(tray);
             bell.gameObject.AddComponent<AudioSource>();
             Wire(bell, interactableType.ServiceBell, new Vector3(-3.35f, 0.95f, 2.5f));
         }

@@ -495,11 +495,12 @@ public class CustomerManager : MonoBehaviour
                 bonusValue += (int)customerBoost.value;
         }
 
-        // Capacity is floor(popularity * 1.3 + unlocked parking stages). For example, level 3 with
-        // one parking stage gives floor(3.9 + 1) = 4 guests across all three lines.
+        // Capacity is floor(popularity * 1.3 + unlocked parking stages) plus the boost. For example,
+        // level 3 with one parking stage and no boost gives floor(3.9 + 1) = 4 guests across all
+        // three lines.
         maxCustomerCapacity =
             Mathf.FloorToInt(MainSystemController.MainController.cafeController.popularityController.PopularityLevel * 1.3f +
-                             MainSystemController.MainController.environmentUpgradeSystem.GetUnlockedCarParkingStageCount());
+                             MainSystemController.MainController.environmentUpgradeSystem.GetUnlockedCarParkingStageCount()) + bonusValue;
 
         int cafeQueue = 0;
         
@@ -554,21 +555,17 @@ public class CustomerManager : MonoBehaviour
     {
         if (_playerQueue.baristaQueue.Count >= _playerQueue.spawnPositions.Length)
         {
-            if (_baristaQueueOne.GetQueueStatus())
+            if (!_baristaQueueOne.GetQueueStatus() || _baristaQueueOne.baristaQueue.Count >= _baristaQueueOne.spawnPositions.Length)
             {
-                if (_baristaQueueOne.baristaQueue.Count >= _baristaQueueOne.spawnPositions.Length)
+                if (_baristaQueueTwo.GetQueueStatus())
                 {
-                    if (_baristaQueueTwo.GetQueueStatus())
+                    if (_baristaQueueTwo.baristaQueue.Count >= _baristaQueueTwo.spawnPositions.Length)
                     {
-                        if (_baristaQueueTwo.baristaQueue.Count >= _baristaQueueTwo.spawnPositions.Length)
-                        {
-                            return true;
-                        }
+                        return true;
                     }
-                    else return true;
                 }
+                else return true;
             }
-            else return true;
         }
 
         return false;
@@ -817,12 +814,13 @@ public class CustomerManager : MonoBehaviour
             return;
         }
         
+        // Kept even while no order is active (a load refills the tray), so the bell can serve it later.
+        this.deliveredOrder = deliveredOrder;
+
         if (requiredOrder == null)
         {
             return;
         }
-
-        this.deliveredOrder = deliveredOrder;
 
         //process how many recipes are delivered correctly
         List<CoffeeRecipe> coffeeRecipes = new List<CoffeeRecipe>();

@@ -180,6 +180,13 @@ namespace Tests
                 // The next guest comes once the last is gone.
                 Until(session, () => Main.customerManager.GetActiveOrder() != null);
                 Assert.NotSame(guest, Front);
+
+                // The customer skill adds its value (10) to the capacity: a second guest joins the line.
+                session.Run("look Systems/CustomerManager/Queue1/CafePC", "hold w 1", "look Systems/CustomerManager/Queue1/CafePC", "press e",
+                    "wait 0.5", "click CafeSkillsTabButton", "wait 2.5", "click BuySkill_Customer", "wait 0.5", "click CloseTabletButton");
+                Until(session, () => Line.baristaQueue.Count(c => c.parkedCar == null) >= 2, 120);
+                Assert.Equal(11, Main.customerManager.maxCustomerCapacity);
+                Assert.Equal(2, Line.baristaQueue.Count(c => c.parkedCar == null));
             }
         }
 
@@ -356,6 +363,38 @@ namespace Tests
                 session.Run("wait 50");
                 Assert.False(guest.isOrderTimeExpired);
                 Assert.DoesNotContain("A customer got tired of waiting and left.", screen.ToString());
+            }
+        }
+
+        [Fact]
+        public void ACupLeftOnTheTrayAtClosingComesBackAfterSaveAndLoadAndTheBellServesItToTheNextGuest()
+        {
+            using (Session session = new Session())
+            {
+                // The last guest of the day gets an espresso on the tray (the clock stopped meanwhile) and goes at closing.
+                Tutored(session);
+                Until(session, () => string.CompareOrdinal(Main.cafeController.TimeSystem.GetTime(), "19:30") >= 0);
+                session.Run("press digit4");
+                Until(session, () => Main.customerManager.GetActiveOrder() != null && Front.currentOrderExpireTime > 45f && !Front.isCustomerMoving);
+                session.Run(EspressoOnTheTray);
+                Customer last = Front;
+                session.Run("press digit4");
+                Until(session, () => last.isCustomerLeaving, 60);
+                Assert.Null(Main.customerManager.GetActiveOrder());
+                session.SaveAtTheBed();
+
+                session.Restart();
+                session.Run("wait 1", "click SinglePlayerButton", "wait 1", "click LoadGameButton", "wait 1", "click LoadSlot1", "wait 3");
+                Assert.False(Main.customerManager.orderTray.IsTrayEmpty());
+                // The next morning the first guest's order is served from the tray.
+                Until(session, () => string.CompareOrdinal(Main.cafeController.TimeSystem.GetTime(), "08:00") >= 0
+                    && string.CompareOrdinal(Main.cafeController.TimeSystem.GetTime(), "19:00") < 0);
+                session.Run("press digit4", "look OpenCloseSign", "press e", "wait 1");
+                Until(session, () => Main.customerManager.GetActiveOrder() != null && !Front.isCustomerMoving);
+                Customer guest = Front;
+                session.Run(RingTheBell);
+                Assert.True(guest.isCustomerLeaving);
+                Assert.True(Main.customerManager.orderTray.IsTrayEmpty());
             }
         }
 

@@ -160,6 +160,39 @@ namespace Tests
         }
 
         [Fact]
+        public void WithOnlyTheSecondBaristaHiredGuestsStillComeToTheirLineWhenThePlayersLineIsFull()
+        {
+            using (Session session = new Session())
+            {
+                session.Run(Session.NewCafe);
+                session.PlayTheTutorial();
+                // Money (developer key 1), popularity level 5 for six guests (key 2), the clock stopped (key 4); the cafe's
+                // fourth stage opens the second barista's slot, and only that barista is hired.
+                session.Run("press digit1", "press digit2", "press digit2", "press digit4");
+                session.Run(WalkToStand);
+                session.Run(OpenStaffPage);
+                session.Run(BuyStages(4));
+                session.Run("click HireBarista2", "wait 1", "click HireCandidate0", "wait 3", "press escape", "wait 1");
+                BaristaQueue player = Main.customerManager.GetQueue(0), line2 = Main.customerManager.GetQueue(2);
+                Assert.False(Line1.GetQueueStatus());
+                Assert.True(line2.GetQueueStatus());
+
+                // Guests (key 3) fill the player's line; the next guest comes on their own to the second barista's.
+                for (int i = 0; i < 10 && player.baristaQueue.Count < player.spawnPositions.Length; i++)
+                {
+                    session.Run("press digit3", "wait 0.5");
+                }
+                Assert.True(line2.baristaQueue.Count < line2.spawnPositions.Length);
+                Customer[] before = Object.FindObjectsOfType<Customer>();
+                for (int i = 0; i < 60 && !line2.baristaQueue.Except(before).Any(); i++)
+                {
+                    session.Run("wait 1");
+                }
+                Assert.NotEmpty(line2.baristaQueue.Except(before));
+            }
+        }
+
+        [Fact]
         public void AHiredBaristaMakesTheOrderOfAGuestInTheirLineAtTheMachinesAndTheGuestPays()
         {
             using (Session session = new Session())
